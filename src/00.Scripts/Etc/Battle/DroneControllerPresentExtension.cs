@@ -1,0 +1,12 @@
+using LgLdRank;
+using LgWaveCollection;
+using LgZabbyEnums;
+using UnityEngine;
+
+public static class DroneControllerPresentExtension
+{
+    public static int ToInt(this DroneController.Present present)
+    {
+        return (int)present;
+    }
+}

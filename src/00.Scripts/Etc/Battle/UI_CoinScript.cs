@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UI_CoinScript : MonoBehaviour
+{
+    public ParticleSystem backgroundParticleEffect;
+}

@@ -1,0 +1,187 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+
+public class BlImageSlider : MonoBehaviour
+{
+    [System.Serializable]
+    public class ImageSliderEvent : UnityEvent<float> { }
+
+    public GameObject m_foreGround;
+    private Image m_slider;
+    private float m_OldValue;
+
+    public GameObject m_backGround;
+    private Image m_backGroundImage;
+
+    public GameObject m_textObject;
+    private Text m_text;
+
+    public GameObject m_maskImageObject;
+    private Image m_maskImage;
+    private Mask m_maskComponent;
+
+    [SerializeField]
+    private ImageSliderEvent m_onValueChanged;
+
+    private Transform m_transForm;
+
+    //屬性
+    public Image Slider
+    {
+        get { return m_slider; }
+    }
+
+    public float Value
+    {
+        set
+        {
+            m_slider.fillAmount = value;
+
+            if (m_slider.fillAmount != m_OldValue)
+            {
+                m_onValueChanged.Invoke(m_slider.fillAmount);
+                m_OldValue = m_slider.fillAmount;
+            }
+        }
+        get
+        {
+            return m_slider.fillAmount;
+        }
+    }
+
+    public Image.FillMethod SliderDirection
+    {
+        get { return m_slider.fillMethod; }
+        set { m_slider.fillMethod = value; }
+    }
+
+    //進度條圖片
+    public Sprite ForeGroundImage
+    {
+        get { return m_slider.sprite; }
+        set { m_slider.sprite = value; }
+    }
+
+    public Color ForeGroundColor
+    {
+        get { return m_slider.color; }
+        set { m_slider.color = value; }
+    }
+
+    //背景圖片
+    public Sprite BackGroundImage
+    {
+        get { return m_backGroundImage.sprite; }
+        set { m_backGroundImage.sprite = value; }
+    }
+
+    public Color BackGroundColor
+    {
+        get { return m_backGroundImage.color; }
+        set { m_backGroundImage.color = value; }
+    }
+
+    //文字物件
+    public Text Label
+    {
+        get { return m_text; }
+    }
+
+    public string Text
+    {
+        get { return m_text.text; }
+        set { m_text.text = value; }
+    }
+
+    public Color TextColor
+    {
+        get { return m_text.color; }
+        set { m_text.color = value; }
+    }
+
+    public bool EnableText
+    {
+        get { return m_textObject.activeSelf; }
+        set { m_textObject.SetActive(value); }
+    }
+
+    public Font TextFont
+    {
+        get { return m_text.font; }
+        set { m_text.font = value; }
+    }
+
+    //文字大小
+    public int FontSize
+    {
+        get { return m_text.fontSize; }
+        set { m_text.fontSize = value; }
+    }
+
+    //文字樣式
+    public FontStyle TextStyle
+    {
+        get { return m_text.fontStyle; }
+        set { m_text.fontStyle = value; }
+    }
+
+    //遮罩圖片
+    public Sprite MaskImage
+    {
+        get { return m_maskImage.sprite; }
+        set { m_maskImage.sprite = value; }
+    }
+
+    public bool EnableMask
+    {
+        get { return m_maskComponent.enabled; }
+        set { m_maskComponent.enabled = value; m_maskImage.enabled = value; }
+    }
+
+    //滑動條事件
+    public ImageSliderEvent onValueChanged
+    {
+        set { m_onValueChanged = value; }
+        get { return m_onValueChanged; }
+    }
+
+    void Awake()
+    {
+        //元件存取
+        m_transForm = GetComponent<Transform>();
+
+        if (m_foreGround == null)
+        {
+            m_foreGround = m_transForm.FindChild("Foreground").gameObject;
+        }
+
+        m_slider = m_foreGround.GetComponent<Image>();
+
+        m_OldValue = m_slider.fillAmount;
+
+        if (m_backGround == null)
+        {
+            m_backGround = m_transForm.FindChild("Background").gameObject;
+        }
+
+        m_backGroundImage = m_backGround.GetComponent<Image>();
+
+        if (m_textObject == null)
+        {
+            m_textObject = m_transForm.FindChild("Text").gameObject;
+        }
+
+        m_text = m_textObject.GetComponent<Text>();
+
+        if (m_maskImageObject == null)
+        {
+            m_maskImageObject = m_transForm.FindChild("MaskImage").gameObject;
+        }
+
+        m_maskImage = m_maskImageObject.GetComponent<Image>();
+
+        m_maskComponent = m_maskImageObject.GetComponent<Mask>();
+
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ZombieDeadEffectScript : MonoBehaviour
+{
+	public ParticleSystem m_particleSystem;
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class BlCanvasTextManager : MonoBehaviour
+{
+	void Start()
+    {
+
+	}
+
+	void Update()
+    {
+
+	}
+}

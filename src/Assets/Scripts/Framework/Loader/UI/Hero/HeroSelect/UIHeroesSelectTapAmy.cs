@@ -1,0 +1,16 @@
+using UnityEngine;
+
+
+public class UIHeroesSelectTapAmy : UIHeroesSelectTapWithUnlcok
+{
+
+    protected override HeroScriptData.Identifier HeroType()
+    {
+        return HeroScriptData.Identifier.Amy;
+    }
+
+    protected override bool CheckUnlockCondition()
+    {
+        return BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[(int)HeroScriptData.Identifier.Amy];
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+public class UIHeroesSelectTapJason : UIHeroesSelectTap
+{
+    protected override HeroScriptData.Identifier HeroType()
+    {
+        return HeroScriptData.Identifier.Jason;
+    }
+}

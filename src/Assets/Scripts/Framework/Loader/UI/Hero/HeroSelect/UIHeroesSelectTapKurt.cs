@@ -1,0 +1,16 @@
+using UnityEngine;
+
+
+public class UIHeroesSelectTapKurt : UIHeroesSelectTapWithUnlcok
+{
+
+    protected override HeroScriptData.Identifier HeroType()
+    {
+        return HeroScriptData.Identifier.Kurt;
+    }
+
+    protected override bool CheckUnlockCondition()
+    {
+        return BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[(int)HeroScriptData.Identifier.Kurt];
+    }
+}

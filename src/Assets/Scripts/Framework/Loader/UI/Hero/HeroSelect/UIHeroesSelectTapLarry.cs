@@ -1,0 +1,16 @@
+using UnityEngine;
+
+
+public class UIHeroesSelectTapLarry : UIHeroesSelectTapWithUnlcok
+{
+
+    protected override HeroScriptData.Identifier HeroType()
+    {
+        return HeroScriptData.Identifier.Larry;
+    }
+
+    protected override bool CheckUnlockCondition()
+    {
+        return BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[(int)HeroScriptData.Identifier.Larry];
+    }
+}

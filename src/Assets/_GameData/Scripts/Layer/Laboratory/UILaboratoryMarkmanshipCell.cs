@@ -1,0 +1,54 @@
+using UnityEngine;
+
+/// <summary>
+/// 연구소 사격.
+/// </summary>
+public class UILaboratoryMarkmanshipCell : UILaboratoryCell 
+{
+	protected override BRIRIRELDataTableLab.Type LaboratoryType()
+	{
+		return BRIRIRELDataTableLab.Type.MarksmanshipResearch;
+	}
+
+	protected override string LabCellName()
+	{
+		return "lab003";
+	}
+
+	protected override string AbilityValue()
+	{
+		m_strBuilder.Length = 0;
+		// 레벨 1부터 00.0만큼 생성골드 증가 
+		double value = 0;
+		if(m_level > 0)
+		{
+			value = BlSingleton<BRIRIRELDataManager>.Instance.labData[(int)LaboratoryType()].data.value;
+		}
+		
+		m_strBuilder.AppendFormat("Lv. <color=#15D0FFff>{0:0}</color>\n", m_level);
+		if( IsContainPointValue(ref value) )
+		{
+			m_strBuilder.AppendFormat(BlSingleton<StringDataTable>.Instance.Get("lab010"), string.Format("<color=#ffA000>+{0:0.00}</color>", value));
+		}
+		else
+		{
+			m_strBuilder.AppendFormat(BlSingleton<StringDataTable>.Instance.Get("lab010"), string.Format("<color=#ffA000>+{0:0}</color>", value));
+		}
+		m_strBuilder.AppendLine();
+		
+		if(BlSingleton<BRIRIRELDataManager>.Instance.labData[(int)LaboratoryType()].IsMaxLevel(m_level) == false)
+		{
+			value = BlSingleton<BRIRIRELDataManager>.Instance.labData[(int)LaboratoryType()].nextData.value;
+			if( IsContainPointValue(ref value) )
+			{
+				m_strBuilder.AppendFormat("{0} <color=#C6F50Dff>{1:0.00}%</color>", BlSingleton<StringDataTable>.Instance.Get("lab014"), value);
+			}
+			else
+			{
+				m_strBuilder.AppendFormat("{0} <color=#C6F50Dff>{1:0}%</color>", BlSingleton<StringDataTable>.Instance.Get("lab014"), value);
+			}
+		}
+		
+		return m_strBuilder.ToString();
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UIDynamicCrystal : UIDynamicCurrency
+{
+	protected override void AddCurrencyData()
+	{
+
+	}
+}

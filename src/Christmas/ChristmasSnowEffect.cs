@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+public class ChristmasSnowEffect : MonoBehaviour
+{
+    private void Awake()
+    {
+        gameObject.SetActive(ChristmasEventManager.IsEventActivated);
+    }
+}

@@ -1,0 +1,2 @@
+public class HeroAnimationHandler : UnityEngine.MonoBehaviour {
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BlUnityColliderCircle2DRenderer : BlUnityColliderRendererBase
+{
+    protected override void Render() {}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class FleeButtonHandler : MonoBehaviour 
+{
+	public void Clicked()
+	{
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UICheckBoxWithSubImage : UILayerButton
+{
+	public Image audioOffImage;
+}
