@@ -386,7 +386,7 @@ public class BlSoundManager  : UnityEngine.MonoBehaviour
 								return playState;
 				}
 
-				public int Play(BlAudioSource.Type soundType, string clipFileName, bool bLoop)
+				public int Play(BlAudioSource.Type soundType, string clipFileName, bool bLoop = false)
 				{
 								int index = -1;
 								

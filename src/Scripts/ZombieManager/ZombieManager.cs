@@ -192,7 +192,7 @@ public class ZombieManager : BlMonoBehaviourObject
 		Vector2 zombiePosition = new Vector2();
 
 		// 카메라 사이즈에 의존하여 좀비를 생성하는 방식
-		if (attribute.zombieType == ZombieType.Normal)
+		if (attribute.zombieType == ZombieAttribute.ZombieType.Normal)
 		{
 			zombiePosition.x = Random.Range(BlScreenCoordinate2D.RectWorldCoordinate().Center().x - backgroundManager.currentBackgroundController.script.zombieLimitPositionLeftFromCenter, BlScreenCoordinate2D.RectWorldCoordinate().Center().x + backgroundManager.currentBackgroundController.script.zombieLimitPositionRightFromCenter);
 		}

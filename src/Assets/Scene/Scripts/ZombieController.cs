@@ -465,7 +465,7 @@ public class ZombieController : BlMonoBehaviourObject
 				this.damageReservedTotal -= attackInfo.damage;
 
 				string[] hitSoundfileNameArray;
-				if(this.attribute.grapihcRecord.gender == ZombieGraphicRecord.Gender.Female) {
+				if(this.attribute.grapihcRecord.gender == ZombieDataTableGraphicRecord.Gender.Female) {
 					hitSoundfileNameArray = ZombieController.hitSoundFileNameArrayForFemale;
 				} else {
 					hitSoundfileNameArray = ZombieController.hitSoundFileNameArrayForMale;

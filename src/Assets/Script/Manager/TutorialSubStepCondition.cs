@@ -196,7 +196,7 @@ public class TutorialSubStepCondition
 
 			case Type.SceneChangeAnimationFinished:
 			{
-				if( TZSceneHelper.Scene().backgroundManager.state == BackgroundManager.State.Stop )
+				if( TZSceneHelper.Scene().backgroundManager.state == BackgroundManager.State.Nornaml )
 				{
 					return true;
 				}

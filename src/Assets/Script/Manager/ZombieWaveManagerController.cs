@@ -62,7 +62,7 @@ public class ZombieWaveManagerController : BlMonoBehaviourObject
 
 		BlSingleton<ExpMarkDataTable>.Instance.ExtractComponent( generationInfo.stageRecord.MinimumZombieReward( generationInfo.waveType ), out minimumRewardEnzymeValue, out minimumRewardExponent );
 
-		if( generationInfo.waveType == ZombieDataTableWaveTierInfo.WaveType.Normal )
+		if( generationInfo.waveType == ZombieDataTableStageRecordWaveInfo.WaveType.Normal )
 		{
 			bossWave = false;
 		}

@@ -155,7 +155,7 @@ public class WeaponNewMachinegunController : WeaponNewController
 		effectCapsuleActionMoveToTransform = effectCapsule.CommandGenerator_Add<EffectCapsuleActionMoveToTransform>(0);
 		effectCapsuleActionMoveToTransform.Initialize(BulletSpeed(), trailRenderer.transform, target.zombieTransform, Vector2.zero);
 			
-		EffectCapsuleCommand effectCapsuleWork = null;	
+		EffectCapsuleAction effectCapsuleWork = null;	
 		
 		effectCapsuleWork = effectCapsule.CommandGenerator_Add<EffectCapsuleActionLookAtTransformAxisZ>(0);
 		(effectCapsuleWork as EffectCapsuleActionLookAtTransformAxisZ).Initialize(effectCapsuleActionMoveToTransform.CommandPlayTime() * 0.5f, bulletEffectTransform, target.zombieTransform, attackInfo.relativeHitPosition, -90.0f, true);
@@ -263,7 +263,7 @@ public class WeaponNewMachinegunController : WeaponNewController
 		moveCommand = effectCapsule.CommandGenerator_Add<EffectCapsuleActionMoveToTransform>(0);
 		(moveCommand as EffectCapsuleActionMoveToTransform).Initialize(BulletSpeed(), bulletEffectTransform, target.zombieTransform, attackInfo.relativeHitPosition);
 		
-		EffectCapsuleCommand effectCapsuleWork = null;
+		EffectCapsuleAction effectCapsuleWork = null;
 		
 		effectCapsuleWork = effectCapsule.CommandGenerator_Add<EffectCapsuleActionLookAtTransformAxisZ>(0);
 		(effectCapsuleWork as EffectCapsuleActionLookAtTransformAxisZ).Initialize(moveCommand.CommandPlayTime() * 0.5f, bulletEffectTransform, target.zombieTransform, attackInfo.relativeHitPosition, -90.0f, true);
@@ -339,7 +339,7 @@ public class WeaponNewMachinegunController : WeaponNewController
 		moveCommand = effectCapsule.CommandGenerator_Add<EffectCapsuleActionMoveToPosition>(0);
 		(moveCommand as EffectCapsuleActionMoveToPosition).Initialize(BulletSpeed(), bulletEffectTransform, targetPosition, hitPosition);
 
-		EffectCapsuleCommand effectCapsuleWork = null;
+		EffectCapsuleAction effectCapsuleWork = null;
 
 		effectCapsuleWork = effectCapsule.CommandGenerator_Add<EffectCapsuleActionLookAtPositionAxisZ>(0);
 		(effectCapsuleWork as EffectCapsuleActionLookAtPositionAxisZ)
@@ -409,10 +409,10 @@ public class WeaponNewMachinegunController : WeaponNewController
 			effectGameObject.tag = EffectObjectTag();
 			effectGameObject.SetActive(true);
 			
-			EffectCapsuleCommand effectCapsuleWork = null;
+			EffectCapsuleAction effectCapsuleWork = null;
 			
 			effectCapsuleWork = effectCapsule.CommandGenerator_Add<EffectCapsuleActionTriggerEvent>(0);
-			(effectCapsuleWork as EffectCapsuleActionTriggerEvent).Initialize(target, target.EffectCapsuleHeroEffectEventHandler, (int)ZombieController.HeroEffect.DamageTextShowing, attackInfo);
+			(effectCapsuleWork as EffectCapsuleActionTriggerEvent).Initialize(target, target.EffectCapsuleHeroEffectEventHandler, (int)WeaponNewController.Event.Hit, attackInfo);
 			
 			effectCapsuleWork = effectCapsule.CommandGenerator_Add<EffectCapsuleActionAttachToTransform>(0);
 			(effectCapsuleWork as EffectCapsuleActionAttachToTransform).Initialize(effectGameObject.transform, target.zombieTransform, attackInfo.relativeHitPosition);

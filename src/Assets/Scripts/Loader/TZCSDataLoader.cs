@@ -248,7 +248,7 @@ public class TZCSDataLoader : ILoadingComponent {
 
                     int implantMaxLevel = BlSingleton<BRIRIRELDataTableImplant>.Instance.GetMaxUpgradeLevel((BRIRIRELDataTableImplant.Category)implantID);
 
-                    if (implantID >= (int)BRIRIRELDataTableImplant.Category.ParticleGun_Power2 || implantLevelAdd == 0)
+                    if (implantID >= (int)BRIRIRELDataTableImplant.Category.Max || implantLevelAdd == 0)
                     {
                         continue;
                     }

@@ -363,7 +363,7 @@ public class WeaponNewCrossbowController : WeaponNewController
 				targetEffectGameObject.tag = EffectObjectTag();
 				targetEffectGameObject.SetActive(true);
 				
-				effectCapsule.CommandGenerator_Add<EffectCapsuleActionTriggerEvent>(0).Initialize(eachZombie, eachZombie.EffectCapsuleHeroEffectEventHandler, (int)WeaponNewControllerAttackInfo.Event.ApplyDamage, new object[]{attackInfo});
+				effectCapsule.CommandGenerator_Add<EffectCapsuleActionTriggerEvent>(0).Initialize(eachZombie, eachZombie.EffectCapsuleHeroEffectEventHandler, (int)WeaponNewController.Event.Hit, new object[]{attackInfo});
 								
 				effectCapsule.CommandGenerator_Add<EffectCapsuleActionAttachToTransform>(0).Initialize(targetEffectGameObject.transform, eachZombie.zombieTransform, attackInfo.relativeHitPosition);
 				

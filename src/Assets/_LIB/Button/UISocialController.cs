@@ -111,7 +111,7 @@ public class UISocialController : MonoBehaviour
 		}
 	}
 
-	void OnLevelLoaded( int level )
+	void OnLevelWasLoaded( int level )
 	{
 		if( Application.loadedLevelName == "ScenePlay" )
 		{

@@ -116,7 +116,7 @@ public class WeaponNewSniperRifle : WeaponNewController
 		actionMoveToTransform = effectCapsule.CommandGenerator_Add<EffectCapsuleActionMoveToTransform>(0);
 		actionMoveToTransform.Initialize(BulletSpeed(), trailRenderer.transform, nextTarget.zombieTransform, Vector2.zero);
 
-		effectCapsule.CommandGenerator_Add<EffectCapsuleActionLookAtTransformAxisZ>(0).Initialize(actionMoveToTransform.CommandPlayTime() * 0.5f, bulletEffectTransform, nextTarget.zombieTransform, attackInfo.relativeHitPosition, -90);
+		effectCapsule.CommandGenerator_Add<EffectCapsuleActionLookAtTransformAxisZ>(0).Initialize(actionMoveToTransform.CommandPlayTime() * 0.5f, bulletEffectTransform, nextTarget.zombieTransform, attackInfo.relativeHitPosition, -90, true);
 
 		effectCapsule.CommandGenerator_Add<EffectCapsuleActionTriggerEvent>(1).Initialize(this, this.EffectCapsuleEventHandler, (int)WeaponNewController.Event.BulletEffectFinished, new object[3]{bulletEffectObject, nextTarget, trailRenderer});
 	}
@@ -242,7 +242,7 @@ public class WeaponNewSniperRifle : WeaponNewController
 			effectCapsule.UserData(attackInfo);
 			EffectCapsuleActionMoveToTransform actionMoveToTransform = effectCapsule.CommandGenerator_Add<EffectCapsuleActionMoveToTransform>(0);
 			actionMoveToTransform.Initialize(BulletSpeed(), bulletEffectTransform, target.zombieTransform, attackInfo.relativeHitPosition);
-			effectCapsule.CommandGenerator_Add<EffectCapsuleActionLookAtTransformAxisZ>(0).Initialize(actionMoveToTransform.CommandPlayTime() * 0.5f, bulletEffectTransform, target.zombieTransform, attackInfo.relativeHitPosition, -90);
+			effectCapsule.CommandGenerator_Add<EffectCapsuleActionLookAtTransformAxisZ>(0).Initialize(actionMoveToTransform.CommandPlayTime() * 0.5f, bulletEffectTransform, target.zombieTransform, attackInfo.relativeHitPosition, -90, true);
 			effectCapsule.CommandGenerator_Add<EffectCapsuleActionTriggerEvent>(1).Initialize(this, this.EffectCapsuleEventHandler, (int)WeaponNewController.Event.BulletEffectFinished, new object[2]{bulletEffectObject, target});
 		}
 	}
@@ -305,7 +305,7 @@ public class WeaponNewSniperRifle : WeaponNewController
 
 				targetEffectObject.tag = EffectObjectTag();
 				targetEffectObject.SetActive(true);
-				effectCapsule.CommandGenerator_Add<EffectCapsuleActionTriggerEvent>(0).Initialize(zombieController, zombieController.EffectCapsuleHeroEffectEventHandler, (int)ZombieController.Event.HeroEffectAttach, new object[1]{attackInfo});
+				effectCapsule.CommandGenerator_Add<EffectCapsuleActionTriggerEvent>(0).Initialize(zombieController, zombieController.EffectCapsuleHeroEffectEventHandler, (int)WeaponNewController.Event.Hit, new object[1]{attackInfo});
 				effectCapsule.CommandGenerator_Add<EffectCapsuleActionAttachToTransform>(0).Initialize(targetEffectObject.transform, zombieController.zombieTransform, attackInfo.relativeHitPosition);
 				effectCapsule.CommandGenerator_Add<EffectCapsuleActionBlendColor>(0).Initialize(0.3f, zombieController.zombieTransform, zombieController.spriteRenderer, BlColorHelper.Create(1f, 1f, 1f, 0f), BlColorHelper.Create(1f, 1f, 1f, 0.5f));
 				GenerateDamageNumberEffect(effectCapsule, 0, 0.3f, zombieController, attackInfo);

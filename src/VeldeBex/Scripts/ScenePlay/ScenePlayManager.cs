@@ -141,7 +141,7 @@ public class ScenePlayManager : MonoBehaviour
         {
           this.PrepareNextWave(false);
         }
-        else if (this.backgroundManager.state == BackgroundManager.State.Clear)
+        else if (this.backgroundManager.state == BackgroundManager.State.Nornaml)
         {
           ZombieDataTableWaveTierInfo nextWave = BlSingleton<ZombieDataTableStage>.Instance.GetNextWave((int)BlSingleton<GameSaveDataManager>.Instance.stage.currentTier, (int)BlSingleton<GameSaveDataManager>.Instance.stage.currentWave);
           this.backgroundManager.ShowNewLevelAnimation(nextWave.tierIdentifier);

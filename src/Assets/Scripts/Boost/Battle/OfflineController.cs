@@ -58,7 +58,7 @@ public class OfflineController : MonoBehaviour
 		SaveCurrentTime( );
 	}
 
-	void OnLevelLoaded( int level )
+	void OnLevelWasLoaded( int level )
 	{
 		if( Application.loadedLevelName == "ScenePlay" )
 		{

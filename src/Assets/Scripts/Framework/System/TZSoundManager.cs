@@ -16,6 +16,12 @@ public class TZSoundManager : BlSingleton<TZSoundManager>
 		public int MaxCount;
 	}
 
+	// 効果音のチャンネル (Awake で再生確率を登録した番号)
+	public enum EffectChannelName
+	{
+		Zombie_Hit = 1,
+	}
+
 	private List<AudioPlayChance> m_playChance = new List<AudioPlayChance>();
 	private List<AudioPlayMaxCount> m_playMaxCount = new List<AudioPlayMaxCount>();
 
@@ -184,7 +190,7 @@ public class TZSoundManager : BlSingleton<TZSoundManager>
 	/// <param name="clipFileName">音声ファイル名</param>
 	/// <param name="bLoop">true:法音, false;１回再生</param>
 	/// <returns>下限値:0 失敗時:-1</returns>
-	public int Play(BlAudioSource.Type soundSpecify, int soundType, string clipFileName, bool bLoop)
+	public int Play(BlAudioSource.Type soundSpecify, int soundType, string clipFileName, bool bLoop = false)
 	{
 		BattleSoundFileNameList_Add(clipFileName);
 

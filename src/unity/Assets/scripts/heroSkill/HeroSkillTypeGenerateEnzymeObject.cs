@@ -71,7 +71,7 @@ public class HeroSkillTypeGenerateEnzymeObject : HeroSkill {
         if ( GameSaveDataManager.Instance.hero.Data( heroController.scriptData.identifier ).skillRemainingPlayTime < 0.0f )
         {
             State_Set( HeroSkill.State.WaitingCoolTime );
-			Destroy( skillActivePrefab );
+			GameObject.Destroy( skillActivePrefab );
 			skillActivePrefab = null;
         }
     }

@@ -55,7 +55,7 @@ public class HeroSkillTypeIncreaseHeroAttackDamageMultiplier : HeroSkill {
         if ( GameSaveDataManager.Instance.hero.Data( heroController.scriptData.identifier ).skillRemainingPlayTime < 0.0f )
         {
             State_Set( HeroSkill.State.WaitingCoolTime );
-			Destroy( skillActivePrefab );
+			GameObject.Destroy( skillActivePrefab );
 			skillActivePrefab = null;
         }
     }

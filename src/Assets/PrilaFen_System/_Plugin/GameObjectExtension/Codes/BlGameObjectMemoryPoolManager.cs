@@ -31,7 +31,7 @@ public class BlGameObjectMemoryPoolManager : BlSingleton<BlGameObjectMemoryPoolM
         return isExist;
     }
 
-    public void Add(GameObject originalGameObject, string poolName, bool locked)
+    public void Add(GameObject originalGameObject, string poolName, bool locked = false)
     {
         BlGameObjectMemoryPool gameObjectMemoryPool = new BlGameObjectMemoryPool(originalGameObject, poolName);
         gameObjectMemoryPool.locked = locked;

@@ -159,7 +159,7 @@ public class SkillIconManager : BlMonoBehaviourObject
         skillIconController.HideEffect();
     }
 
-    public void Add(HeroSkill.Type type, int indexIcon, float playTime, bool infinity)
+    public void Add(HeroSkill.Type type, int indexIcon, float playTime, bool infinity = false)
     {
         SkillIconController skillIconController = GetEmptySlot();
 

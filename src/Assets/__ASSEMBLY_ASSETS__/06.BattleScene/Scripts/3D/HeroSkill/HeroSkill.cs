@@ -70,7 +70,7 @@ public abstract class HeroSkill {
 	public static float CoolTimeTotal(HeroScriptData.Identifier heroIdentifier) {
         var heroRecord = BlSingleton<HeroDataTableDefinition>.Instance.Get(heroIdentifier);
         float total = heroRecord.skillCoolTime;
-        total *= 1.0f + (float)BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(BRIRIRELDataTableImplant.Category.HeroCoolDownDecrease_Junlee + (heroIdentifier - HeroScriptData.Identifier.Junlee));
+        total *= 1.0f + (float)BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(BRIRIRELDataTableImplant.Category.CoolTime_Jason + (heroIdentifier - HeroScriptData.Identifier.Jason));
         return total;
 	}
 

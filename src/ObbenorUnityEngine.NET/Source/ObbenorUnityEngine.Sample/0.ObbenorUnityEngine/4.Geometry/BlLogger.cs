@@ -1,0 +1,4 @@
+public interface BlLogger
+{
+	void Log();
+}
