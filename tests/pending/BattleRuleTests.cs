@@ -30,6 +30,7 @@ public class BattleRuleTests
 	public void AudioSourceCallbackFiresOnceWhenTheClipEndsButNotWhenTheGameStopsIt()
 	{
 		var source = new GameObject("sound").AddComponent<AudioSource>();
+		source.clip = new AudioClip();
 		var sound = new BlAudioSource();
 		sound.audioSource = source;
 		int ended = 0;
