@@ -235,7 +235,7 @@ public class BackgroundManager : BlMonoBehaviourObject
 
     public bool ShowNewLevelAnimationAfterClear()
     {
-        if (BlSingleton<GameSaveDataManager>.Instance.stage.bossState == BlEnum.StageBossState.None)
+        if (BlSingleton<GameSaveDataManager>.Instance.stage.bossState == GameSaveDataStage.BossState.Normal)
         {
             ZombieDataTableWaveTierInfo nextStageWave = BlSingleton<ZombieDataTableStage>.Instance.GetNextWave((int)BlSingleton<GameSaveDataManager>.Instance.stage.currentTier, (int)BlSingleton<GameSaveDataManager>.Instance.stage.currentWave);
             if ((int)BlSingleton<GameSaveDataManager>.Instance.stage.currentTier != nextStageWave.tierIdentifier)

@@ -194,7 +194,7 @@ public class TutorialSubStepResult
 
 			case Type.SetSubMenuShopScrollOffset:
 			{
-				( ( UIItemShopLayer )BlSingleton<UILayerController>.Instance.LayerArray[ ( int )UIMessageListener.Layer.SubMenu_ItemShop ] ).SetForceOffsetPosition( ( int )result.values[ 0 ] );
+				( ( UIItemShopLayer )BlSingleton<UILayerController>.Instance.LayerArray[ ( int )UILayerController.BRIRIRELLayer.ItemShop ] ).SetForceOffsetPosition( ( int )result.values[ 0 ] );
 			}
 			break;
 
@@ -212,7 +212,7 @@ public class TutorialSubStepResult
 
 			case Type.BRIRIRELHeroFocusSomeone:
 			{
-				UIHeroLayer heroLayer = ( UIHeroLayer )BlSingleton<UILayerController>.Instance.LayerArray[ ( int )UIMessageListener.Layer.BRIRIREL_Hero ];
+				UIHeroLayer heroLayer = ( UIHeroLayer )BlSingleton<UILayerController>.Instance.LayerArray[ ( int )UILayerController.BRIRIRELLayer.Heroes ];
 
 				heroLayer.SelectHero( ( HeroScriptData.Identifier )( int )result.values[ 0 ] );
 			}

@@ -53,7 +53,7 @@ public class UIHeroNotiTag : MonoBehaviour
 
         BlSingleton<UILayerController>.Instance.BRIRIRELController.OnHeroClicked();
 
-        UIHeroLayer heroLayer = (UIHeroLayer)BlSingleton<UILayerController>.Instance.LayerArray[(int)BRIRIREL_ButtonController.Layer.Hero];
+        UIHeroLayer heroLayer = (UIHeroLayer)BlSingleton<UILayerController>.Instance.LayerArray[(int)UILayerController.BRIRIRELLayer.Heroes];
 
         heroLayer.SelectHero(m_heroType);
     }

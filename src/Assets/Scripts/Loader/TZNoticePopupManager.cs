@@ -82,7 +82,7 @@ public class TZNoticePopupManager
 
     void CreatePopup(NoticeSaveDataRecord notice)
     {
-        if (notice.popupType == NoticeSaveDataRecord.PopupSize.Size_480_800)
+        if (notice.popupType == NoticeSaveDataRecord.PopupSize.Big)
         {
             if (notice.buttonType == NoticeSaveDataRecord.ButtonType.Confirm)
             {

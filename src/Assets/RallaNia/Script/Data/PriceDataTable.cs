@@ -64,6 +64,9 @@ public class ItemPriceTable : DataTableBase< ItemPriceTable >
 
 public class PriceDataTable : DataTableBase< PriceDataTable > 
 {	
+	// 상품 태그 (record.tagIdentifier); None, Best 는 태그 이미지를 숨긴다 (Best 값은 추정)
+	public enum Tag { None = 0, Best }
+
 	private List< List< PriceDataTableRecord > > marketRecordList = new List< List < PriceDataTableRecord > >();
 
 	void Awake()

@@ -98,7 +98,7 @@ public class UIItemResetSkillsData : UIItemData
     {
         m_skillCoolTime = 0f;
 
-        for (int i = (int)HeroScriptData.Identifier.CHRONOS; i < (int)HeroScriptData.Identifier.LEN; ++i)
+        for (int i = (int)HeroScriptData.Identifier.Jason; i < (int)HeroScriptData.Identifier.Max; ++i)
         {
             if (!BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[i])
             {

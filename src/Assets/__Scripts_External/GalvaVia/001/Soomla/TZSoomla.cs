@@ -118,21 +118,21 @@ public class TZSoomla : MonoBehaviour
             }
             
             TZAnalyticsManager.LogCompletedPurchase(originalJson, signature, orderID, marketItem.ProductId, marketItem.MarketCurrencyCode, localizedPrice, vcp.CurrencyAmount);
-            UIPopupManager.GalvaViaButtonPopup(BlSingleton<StringDataTable>.Instance.Get("itm015"),BlSingleton<StringDataTable>.Instance.Get("itm016"), BlSingleton<StringDataTable>.Instance.Get("itm021"));
+            UIPopupManager.CreateOneButtonPopup(BlSingleton<StringDataTable>.Instance.Get("itm015"),BlSingleton<StringDataTable>.Instance.Get("itm016"), BlSingleton<StringDataTable>.Instance.Get("itm021"));
         }
         onRequest = false;
     }
 
     public void OnMarketPurchaseCancelled(PurchasableVirtualItem pvi) 
     {
-        UIPopupManager.GalvaViaButtonPopup(BlSingleton<StringDataTable>.Instance.Get("itm015"), BlSingleton<StringDataTable>.Instance.Get("itm017") + string.Format("\n{0}", pvi.Description), BlSingleton<StringDataTable>.Instance.Get("itm021"));
+        UIPopupManager.CreateOneButtonPopup(BlSingleton<StringDataTable>.Instance.Get("itm015"), BlSingleton<StringDataTable>.Instance.Get("itm017") + string.Format("\n{0}", pvi.Description), BlSingleton<StringDataTable>.Instance.Get("itm021"));
         UIInGameLoadingController.Hide();
         onRequest = false;
     }
 
     public void OnUnexpectedStoreError(int alsoPush) 
     {
-        UIPopupManager.GalvaViaButtonPopup(BlSingleton<StringDataTable>.Instance.Get("itm015"),BlSingleton<StringDataTable>.Instance.Get("itm017"), BlSingleton<StringDataTable>.Instance.Get("itm021"));
+        UIPopupManager.CreateOneButtonPopup(BlSingleton<StringDataTable>.Instance.Get("itm015"),BlSingleton<StringDataTable>.Instance.Get("itm017"), BlSingleton<StringDataTable>.Instance.Get("itm021"));
         UIInGameLoadingController.Hide();
         onRequest = false;
     }

@@ -27,6 +27,6 @@ public class UIHalloweenPopup : UIPopupImageTwoButton {
 	//====================================================================================================
 	public void OnItemShopButtonClicked() {
 		BlSingleton<UILayerController>.Instance.BRIRIRELController.OnMarketClicked();
-		((UIItemShopLayer)BlSingleton<UILayerController>.Instance.LayerArray[(int)BRIRIRELButtonIndex.ItemShop]).SetForceOffsetPosition();
+		((UIItemShopLayer)BlSingleton<UILayerController>.Instance.LayerArray[(int)UILayerController.BRIRIRELLayer.ItemShop]).SetForceOffsetPosition();
 	}
 }

@@ -116,7 +116,7 @@ public class UIItemEnzymePackData : UIItemData
         BRIRIRELDataTableItemEnzymePackRecord record = BlSingleton<BRIRIRELDataTableItemEnzymePack>.Instance.Get((int)BlSingleton<GameSaveDataManager>.Instance.stage.currentTier);
         m_amountCurrency = record.value;
         m_exponentCurrency = record.exponent;
-        m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount(FreeTicket.Type.GetEnzyme);
+        m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.EnzymePack);
     }
 
     public bool CheckItemUseable()
@@ -139,9 +139,9 @@ public class UIItemEnzymePackData : UIItemData
     {
         if (m_ticket > 0)
         {
-            BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.UsedTicket(FreeTicket.Type.GetEnzyme);
-            m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount(FreeTicket.Type.GetEnzyme);
-            TZAnalyticsManager.LogUsedTicketEvent(FreeTicket.Type.GetEnzyme);
+            BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.UsedTicket((int)ItemShopType.EnzymePack);
+            m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.EnzymePack);
+            TZAnalyticsManager.LogUsedTicketEvent((int)ItemShopType.EnzymePack);
         }
         else
         {

@@ -115,7 +115,7 @@ public class UIItemEraserData : UIItemData
 
     public void RefreshData()
     {
-        m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount(FreeTicket.Type.KillAllZombie);
+        m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.Eraser);
     }
 
     public bool CheckItemUseable()
@@ -142,9 +142,9 @@ public class UIItemEraserData : UIItemData
     {
         if (m_ticket > 0)
         {
-            BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.UsedTicket(FreeTicket.Type.KillAllZombie);
-            m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount(FreeTicket.Type.KillAllZombie);
-            TZAnalyticsManager.LogUsedTicketEvent(FreeTicket.Type.KillAllZombie);
+            BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.UsedTicket((int)ItemShopType.Eraser);
+            m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.Eraser);
+            TZAnalyticsManager.LogUsedTicketEvent((int)ItemShopType.Eraser);
         }
         else
         {

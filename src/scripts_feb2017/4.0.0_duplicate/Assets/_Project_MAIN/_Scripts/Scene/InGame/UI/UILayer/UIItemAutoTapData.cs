@@ -21,7 +21,7 @@ public class UIItemAutoTapData : UIItemData
 
     public UIItemAutoTapData()
     {
-        m_order = BlSingleton<ItemPriceTable>.Instance.Get(Soomla.Store.Market.Google, (int)m_itemType + 1).order - 1;
+        m_order = BlSingleton<ItemPriceTable>.Instance.Get(Market.Google, (int)m_itemType + 1).order - 1;
     }
 
     public double AmountCurrency
@@ -136,7 +136,7 @@ public class UIItemAutoTapData : UIItemData
 
         m_requireGems = (int)dataRecord.value;
 
-        m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount((int)FreeTicketType.AutoTap);
+        m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.AutoTap);
     }
 
 
@@ -160,8 +160,8 @@ public class UIItemAutoTapData : UIItemData
     {
         if (m_ticket > 0)
         {
-            BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.UsedTicket((int)FreeTicketType.AutoTap);
-            m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount((int)FreeTicketType.AutoTap);
+            BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.UsedTicket((int)ItemShopType.AutoTap);
+            m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.AutoTap);
 
             TZAnalyticsManager.LogUsedTicketEvent((int)m_itemType);
         }
