@@ -1,6 +1,3 @@
-using LgLdRank;
-using LgWaveCollection;
-using LgZabbyEnums;
 using UnityEngine;
 
 public static class DroneControllerPresentExtension

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using BansheeGz.BGSpline.Components;
-using LgZabbyEnums;
 using UnityEngine;
 using UnityEngine.UI;
-using WebClient;
 
 public class DynamicCoinManager : BlMonoBehaviourObject
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LgZabbyEnums;
 using UnityEngine;
 
 public class DynamicCoinMemoryPoolManager : BlSingleton<DynamicCoinMemoryPoolManager>

@@ -1,9 +1,7 @@
 using System;
-using BansheeGz.BGSpline.Components;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.UI;
-using WebClient;
 
 public class UI_CoinController : BlMonoBehaviourObject
 {

@@ -1,5 +1,4 @@
 using System;
-using BansheeGz.BGSpline.Components;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Parse;
-using Parse.Common.Internal;
-using Parse.Internal;
 
 public class TZCSDataLoader : ILoadingComponent {
     // Cloud DB Event Handler

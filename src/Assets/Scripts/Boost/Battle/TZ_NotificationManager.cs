@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using MiniJSON;
 
 public class TZNotification_Manager : BlSingleton<TZNotification_Manager>
 {

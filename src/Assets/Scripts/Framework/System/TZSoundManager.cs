@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TFW.DataTable;
 
 public class TZSoundManager : BlSingleton<TZSoundManager>
 {

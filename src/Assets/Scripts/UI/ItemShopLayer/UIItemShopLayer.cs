@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BlackHole;
 using UnityEngine;
 using UnityEngine.UI;
 

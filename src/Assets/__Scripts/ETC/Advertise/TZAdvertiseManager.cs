@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using BlMessage;
 
 ////////////////////////////////////////////////////////////////////////////
 // Class : TZAdvertiseManager

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using GDataDB.Linq;
 using UnityEngine.UI;
 
 public class UpdateChecker

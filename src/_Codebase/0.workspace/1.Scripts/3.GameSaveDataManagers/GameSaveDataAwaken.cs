@@ -1,4 +1,3 @@
-using BackEnd;
 using System;
 
 public class GameSaveDataAwaken : BlMemoryStreamHandler, GameSaveDataManagerInterface {

@@ -1,4 +1,3 @@
-using BackEnd;
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 

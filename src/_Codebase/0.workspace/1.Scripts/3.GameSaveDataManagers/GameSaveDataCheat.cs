@@ -1,4 +1,3 @@
-using BackEnd;
 using System;
 
 public class GameSaveDataCheat : BlMemoryStreamHandler, GameSaveDataManagerInterface {

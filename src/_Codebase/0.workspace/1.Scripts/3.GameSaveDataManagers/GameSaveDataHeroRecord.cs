@@ -1,4 +1,3 @@
-using BackEnd;
 using System.Collections;
 using System.Collections.Generic;
 

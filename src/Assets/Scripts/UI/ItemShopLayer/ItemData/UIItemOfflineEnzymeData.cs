@@ -1,5 +1,4 @@
 using System.Text;
-using BlackHole;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Facebook.Unity;
 using System.Collections.Generic;
-using RKUtils;
 
 public class UIPopupSocialReturnContext : UIPopupSocialContext
 {

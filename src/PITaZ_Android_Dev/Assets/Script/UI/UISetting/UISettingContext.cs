@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using AnimationOrTween;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using AnimationOrTween;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using BririTor.Tz.WeekEvent;
-using BririTor.Tz.TechEvent;
 
 public class UIImplantLayer : UILayer
 {
