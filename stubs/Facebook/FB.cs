@@ -114,7 +114,7 @@ namespace Facebook.Unity
 			Dictionary<string, object> fields = parameters == null ? new Dictionary<string, object>() : new Dictionary<string, object>(parameters);
 			if (valueToSum.HasValue) fields["_valueToSum"] = valueToSum.Value;
 			LoggedAppEvents.Add(new KeyValuePair<string, Dictionary<string, object>>(logEvent, fields));
-			Console.WriteLine("[FB] app event " + logEvent + " " + FBStore.ToJson(fields).ToJsonString());
+			UnityEngine.Debug.Log("[FB] app event " + logEvent + " " + FBStore.ToJson(fields).ToJsonString());
 		}
 
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)

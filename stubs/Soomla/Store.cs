@@ -160,7 +160,7 @@ namespace Soomla.Store
 			PurchasableVirtualItem item = StoreInfo.GetItemByItemId(itemId) as PurchasableVirtualItem;
 			if (item == null) throw new VirtualItemNotFoundException("itemId", itemId);
 			StoreEvents.OnMarketPurchaseStarted(item);
-			Console.WriteLine("[Soomla] purchase of " + itemId + " cancelled: no market on this machine");
+			UnityEngine.Debug.Log("[Soomla] purchase of " + itemId + " cancelled: no market on this machine");
 			StoreEvents.OnMarketPurchaseCancelled(item);
 		}
 	}
