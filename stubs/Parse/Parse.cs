@@ -60,8 +60,6 @@ namespace Parse
 		{
 			ParseObject obj = new ParseObject(className);
 			obj.ObjectId = objectId;
-			string path = obj.FilePath;
-			if (objectId != null && File.Exists(path)) obj.LoadFrom(path);
 			return obj;
 		}
 
@@ -79,7 +77,6 @@ namespace Parse
 		}
 
 		public bool ContainsKey(string key) { return data.ContainsKey(key); }
-		public void Remove(string key) { data.Remove(key); }
 
 		public T Get<T>(string key) { return (T)ParseCodec.ConvertTo(this[key], typeof(T)); }
 
@@ -102,13 +99,18 @@ namespace Parse
 			try
 			{
 				DateTime now = DateTime.UtcNow;
+				if (ObjectId != null && !(this is ParseInstallation) && !File.Exists(FilePath))
+					return Task.FromException(new ParseException(ParseException.ErrorCode.ObjectNotFound, "Object not found for update: " + ClassName + " " + ObjectId));
 				if (ObjectId == null) ObjectId = Guid.NewGuid().ToString("N").Substring(0, 10);
-				if (CreatedAt == null)
+				// Like the server, a save updates the stored object with the keys this one holds.
+				if (File.Exists(FilePath))
 				{
-					string old = FilePath;
-					if (File.Exists(old)) { ParseObject stored = new ParseObject(ClassName); stored.LoadFrom(old); CreatedAt = stored.CreatedAt; }
-					if (CreatedAt == null) CreatedAt = now;
+					ParseObject stored = new ParseObject(ClassName);
+					stored.LoadFrom(FilePath);
+					if (CreatedAt == null) CreatedAt = stored.CreatedAt;
+					foreach (KeyValuePair<string, object> kv in stored.data) if (!data.ContainsKey(kv.Key)) data[kv.Key] = kv.Value;
 				}
+				if (CreatedAt == null) CreatedAt = now;
 				UpdatedAt = now;
 				JsonObject json = new JsonObject();
 				json["objectId"] = ObjectId;
@@ -262,9 +264,6 @@ namespace Parse
 			get { IList<string> list; return TryGetValue("channels", out list) ? list : new List<string>(); }
 			set { this["channels"] = value == null ? null : new List<string>(value); }
 		}
-
-		/// <summary>Forgets the cached installation (a host/test reloads it from the storage folder).</summary>
-		public static void Reset() { current = null; }
 	}
 
 	public class ParsePushNotificationEventArgs : EventArgs
