@@ -94,6 +94,7 @@ public class BlCSVParser : MonoBehaviour
 
             if (stringList.Length == 0)
             {
+                inputData = textReader.ReadLine();
                 continue;
             }
             else

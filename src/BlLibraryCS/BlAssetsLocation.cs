@@ -1,0 +1,6 @@
+public enum BlAssetsLocation
+{
+    ResourcesFolder,
+    StreamingFolder,
+    AssetsBundle
+}

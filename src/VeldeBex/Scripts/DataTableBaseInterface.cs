@@ -1,0 +1,6 @@
+using System.Collections;
+
+public interface DataTableBaseInterface
+{
+  IEnumerator Init(int version);
+}
