@@ -41,9 +41,9 @@ public class LanguageFontSizeDataTable : DataTableBase<LanguageFontSizeDataTable
 	}
 
 	// ----------------------------------
-	// public int Get( FontSizeType type )
+	// int Get( FontSizeType type )
 	// ----------------------------------
-	public int Get( FontSizeType type )
+	int Get( FontSizeType type )
 	{
 		return recordDictionary[ BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.language ][ (int)type ];
 	}
