@@ -1,9 +1,8 @@
 // Pending (issue 8 done-criterion): fires Jason's machine gun at a zombie through the game's own classes.
 // Waits for: the engine stand-in (GameObject hierarchy/FindChild, SpriteRenderer, Rigidbody2D, CircleCollider2D,
-// Animator, ParticleSystem, Camera.main, Resources.Load/Instantiate of the effect prefabs, a frame tick that runs
-// Awake/Start/Update), the save types (GameSaveDataManager, StatisticsDataManager) and the data tables
-// (BRIRIRELDataManager, HeroDataTableDefinition). RunFrames() below must call the stand-in's frame tick.
-using System;
+// Animator, ParticleSystem, Camera.main, placeholder prefabs from Resources.Load, EngineHost.Frames), the save types
+// (GameSaveDataManager, StatisticsDataManager) and the data tables (BRIRIRELDataManager, HeroDataTableDefinition).
+// Written before those landed: expect to adjust the scene set-up once it compiles.
 using UnityEngine;
 using Xunit;
 
@@ -36,14 +35,9 @@ public class WeaponTests
 
 		double expected = WeaponNewController.GetDamageNormal(HeroScriptData.Identifier.Jason);
 		weapon.Fire(WeaponNewControllerAttackInfo.Source.Auto, zombie);
-		RunFrames(120);
+		EngineHost.Frames(2f);
 
 		Assert.Equal(50.0, expected, 6);
 		Assert.Equal(1000 - expected, zombie.health, 6);
-	}
-
-	static void RunFrames(int count)
-	{
-		throw new NotImplementedException("call the engine stand-in's frame tick here");
 	}
 }
