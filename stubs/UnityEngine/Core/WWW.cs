@@ -15,6 +15,7 @@ namespace UnityEngine
 		public float progress { get { return 1f; } }
 		public float uploadProgress { get { return 1f; } }
 		public int bytesDownloaded { get { return data == null ? 0 : data.Length; } }
+		public int size { get { return bytesDownloaded; } }
 		public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
 
 		public WWW(string url) : this(url, (byte[])null) { }
