@@ -26,6 +26,7 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public T AddComponent<T>() where T : Component, new() { var c = new T(); c.gameObject = this; components.Add(c); return c; }
 		public T GetComponent<T>() { foreach (var c in components) if (c is T t) return t; return default(T); }
+		public T[] GetComponentsInChildren<T>() { var r = new List<T>(); foreach (var c in components) if (c is T t) r.Add(t); return r.ToArray(); }
 	}
 
 	public class Component : Object
@@ -33,6 +34,8 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject == null ? null : gameObject.transform; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+		internal virtual void EngineUpdate() { }
+		internal virtual void EngineOnAdded() { }
 	}
 
 	public class Transform : Component
@@ -42,6 +45,10 @@ namespace UnityEngine
 		public Vector3 localScale { get; set; } = Vector3.one;
 		public Quaternion rotation { get; set; } = Quaternion.identity;
 		public Transform parent { get; set; }
+	}
+
+	public class RectTransform : Transform
+	{
 	}
 
 	public class Behaviour : Component

@@ -1,0 +1,78 @@
+// Stand-in for UnityEngine's audio (AudioSource, AudioClip, AudioListener): no sound is made; a clip "plays" for its length in game time.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum AudioDataLoadState { Unloaded = 0, Loading = 1, Loaded = 2, Failed = 3 }
+
+	public sealed class AudioClip : Object
+	{
+		// A blank placeholder clip lasts this long.
+		public const float PlaceholderLength = 1f;
+		public float length { get; set; } = PlaceholderLength;
+		public int frequency { get; set; } = 44100;
+		public int channels { get; set; } = 2;
+		public int samples { get { return (int)(length * frequency); } }
+		public bool preloadAudioData { get; set; } = true;
+		public AudioDataLoadState loadState { get; private set; } = AudioDataLoadState.Loaded;
+		public bool LoadAudioData() { loadState = AudioDataLoadState.Loaded; return true; }
+		public bool UnloadAudioData() { loadState = AudioDataLoadState.Unloaded; return true; }
+	}
+
+	public sealed class AudioListener : Behaviour
+	{
+		public static float volume { get; set; } = 1f;
+		public static bool pause { get; set; }
+	}
+
+	public sealed class AudioSource : Behaviour
+	{
+		readonly List<float> m_OneShotsLeft = new List<float>();
+		bool m_Playing, m_Paused;
+		float m_Delay;
+		public AudioClip clip { get; set; }
+		public bool loop { get; set; }
+		public bool mute { get; set; }
+		public bool playOnAwake { get; set; } = true;
+		public float volume { get; set; } = 1f;
+		public float pitch { get; set; } = 1f;
+		public float panStereo { get; set; }
+		public float spatialBlend { get; set; }
+		public int priority { get; set; } = 128;
+		public bool ignoreListenerPause { get; set; }
+		public float time { get; set; }
+		public bool isPlaying { get { return (m_Playing && !m_Paused) || m_OneShotsLeft.Count > 0; } }
+		float ClipLength { get { return clip != null ? clip.length : 0f; } }
+
+		public void Play() { Play(0UL); }
+		public void Play(ulong delaySamples)
+		{
+			if (clip == null) return;
+			m_Playing = true; m_Paused = false; time = 0f;
+			m_Delay = delaySamples / (float)clip.frequency;
+		}
+		public void PlayDelayed(float delay) { Play(); if (m_Playing) m_Delay = delay; }
+		public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
+		public void PlayOneShot(AudioClip oneShot, float volumeScale) { if (oneShot != null) m_OneShotsLeft.Add(oneShot.length); }
+		public void Pause() { if (m_Playing) m_Paused = true; }
+		public void UnPause() { m_Paused = false; }
+		public void Stop() { m_Playing = false; m_Paused = false; time = 0f; m_Delay = 0f; m_OneShotsLeft.Clear(); }
+
+		internal override void EngineUpdate()
+		{
+			if (AudioListener.pause && !ignoreListenerPause) return;
+			float dt = Time.deltaTime * System.Math.Abs(pitch);
+			for (int i = m_OneShotsLeft.Count - 1; i >= 0; i--)
+				if ((m_OneShotsLeft[i] -= dt) <= 0f) m_OneShotsLeft.RemoveAt(i);
+			if (!m_Playing || m_Paused) return;
+			if (m_Delay > 0f) { m_Delay -= Time.deltaTime; return; }
+			time += dt;
+			float len = ClipLength;
+			if (time >= len)
+			{
+				if (loop && len > 0f) time %= len;
+				else { m_Playing = false; time = 0f; }
+			}
+		}
+	}
+}
