@@ -156,10 +156,14 @@ namespace UnityEngine
 		public void ResetTrigger(string name) { m_Params[StringToHash(name)] = false; }
 		public void ResetTrigger(int id) { m_Params[id] = false; }
 
+		// Playback (recorder) mode: the state's time stops advancing until StopPlayback.
+		bool m_InPlayback;
+		public void StartPlayback() { m_InPlayback = true; }
+		public void StopPlayback() { m_InPlayback = false; }
 		public void Rebind() { m_Params.Clear(); m_State = ""; m_StateTime = 0f; }
 		// Advances the current state's time by deltaTime (scaled by speed).
 		public void Update(float deltaTime) { m_StateTime += deltaTime * speed; }
-		internal override void EngineUpdate() { if (enabled) Update(Time.deltaTime); }
+		internal override void EngineUpdate() { if (enabled && !m_InPlayback) Update(Time.deltaTime); }
 	}
 
 	public sealed class AnimationState

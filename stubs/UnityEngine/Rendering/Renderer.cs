@@ -14,6 +14,7 @@ namespace UnityEngine
 		public int sortingLayerID { get; set; }
 		public bool receiveShadows { get; set; }
 		public bool useLightProbes { get; set; }
+		public UnityEngine.Rendering.ShadowCastingMode shadowCastingMode { get; set; } = UnityEngine.Rendering.ShadowCastingMode.On;
 		public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new[] { value }; } }
 		public Material material
 		{
@@ -73,4 +74,9 @@ namespace UnityEngine
 		public float minVertexDistance { get; set; } = 0.1f;
 		public void Clear() { }
 	}
+}
+
+namespace UnityEngine.Rendering
+{
+	public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
 }
