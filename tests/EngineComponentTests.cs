@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using UnityEngine;
+using Xunit;
+
+public class EngineComponentTests
+{
+	[Fact]
+	public void BoundsToRectGivesTheLowerLeftCornerAndFullSize()
+	{
+		Rect r = new Bounds(new Vector3(1f, 2f, 0f), new Vector3(4f, 6f, 0f)).ToRect();
+
+		Assert.Equal(new Rect(-1f, -1f, 4f, 6f), r);
+		Assert.True(r.Contains(new Vector2(2.9f, 4.9f)));
+		Assert.False(r.Contains(new Vector2(3.1f, 0f)));
+	}
+
+	[Fact]
+	public void GameColorsWriteTheRichTextHexThatUIAwakenLayerEmbeds()
+	{
+		// UIAwakenLayer builds "<color=#RRGGBBAA>" from a line colour; BlColorHelper.Create(color, a) swaps the alpha.
+		Color half = BlColorHelper.Create(BlColorHelper.Create(1f, 0.5f, 0f), 0.25f);
+
+		Assert.Equal("FF7F003F", half.ToHexStringRGBA());
+	}
+
+	[Fact]
+	public void ScreenshotTextureEncodesToAPngOfItsSize()
+	{
+		// TZFacebookManager.TakeScreenshot: an RGB24 texture the size of the clip rect, ReadPixels from the screen, EncodeToPNG.
+		Texture2D tex = new Texture2D(37, 21, TextureFormat.RGB24, false);
+		tex.ReadPixels(new Rect(0, 0, 37, 21), 0, 0);
+		tex.SetPixel(36, 20, Color.red);
+		byte[] png = tex.EncodeToPNG();
+
+		Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, png[..8]);
+		Assert.Equal("IHDR", System.Text.Encoding.ASCII.GetString(png, 12, 4));
+		Assert.Equal(37, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19]);
+		Assert.Equal(21, (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23]);
+		Assert.Equal(Crc(png, 12, 17), ReadBE(png, 29));
+
+		Texture2D back = new Texture2D(2, 2);
+		Assert.True(back.LoadImage(png));
+		Assert.Equal(37, back.width);
+		Assert.Equal(Color.red, back.GetPixel(36, 20));
+		Assert.Equal(Color.black, back.GetPixel(0, 0));
+	}
+
+	static uint ReadBE(byte[] b, int o) { return (uint)(b[o] << 24 | b[o + 1] << 16 | b[o + 2] << 8 | b[o + 3]); }
+	static uint Crc(byte[] b, int o, int n)
+	{
+		uint c = 0xFFFFFFFFu;
+		for (int i = o; i < o + n; i++) { c ^= b[i]; for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1; }
+		return c ^ 0xFFFFFFFFu;
+	}
+}
