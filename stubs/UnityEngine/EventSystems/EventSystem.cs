@@ -66,6 +66,7 @@ namespace UnityEngine.EventSystems
 			}
 			set { s_current = value; }
 		}
+		internal override void EngineOnAdded() { if (s_current == null) s_current = this; }
 		public BaseInputModule currentInputModule { get; set; }
 		public GameObject currentSelectedGameObject { get; private set; }
 		public bool alreadySelecting { get { return false; } }

@@ -13,6 +13,12 @@ namespace UnityEngine.UI
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 		public Canvas canvas { get { return gameObject != null ? gameObject.GetComponent<Canvas>() : null; } }
 		public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>(); } }
+		// Like Unity's RequireComponent: a graphic lives on a RectTransform with a CanvasRenderer.
+		internal override void EngineOnAdded()
+		{
+			gameObject.AddComponent<RectTransform>();
+			if (GetComponent<CanvasRenderer>() == null) gameObject.AddComponent<CanvasRenderer>();
+		}
 		public virtual void SetAllDirty() { }
 		public virtual void SetVerticesDirty() { }
 		public virtual void SetMaterialDirty() { }
@@ -83,6 +89,7 @@ namespace UnityEngine.UI
 		public bool showMaskGraphic { get; set; } = true;
 		public Graphic graphic { get { return GetComponent<Graphic>(); } }
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
+		internal override void EngineOnAdded() { gameObject.AddComponent<RectTransform>(); }
 	}
 
 	public class RectMask2D : UIBehaviour { }

@@ -174,5 +174,6 @@ namespace UnityEngine.UI
 		public float horizontalNormalizedPosition { get { return m_NormalizedPosition.x; } set { normalizedPosition = new Vector2(value, m_NormalizedPosition.y); } }
 		public float verticalNormalizedPosition { get { return m_NormalizedPosition.y; } set { normalizedPosition = new Vector2(m_NormalizedPosition.x, value); } }
 		public void StopMovement() { velocity = Vector2.zero; }
+		internal override void EngineOnAdded() { gameObject.AddComponent<RectTransform>(); }
 	}
 }
