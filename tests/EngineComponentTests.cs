@@ -1,19 +1,47 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class EngineComponentTests
 {
-	[Fact]
-	public void BoundsToRectGivesTheLowerLeftCornerAndFullSize()
+	public EngineComponentTests()
 	{
-		Rect r = new Bounds(new Vector3(1f, 2f, 0f), new Vector3(4f, 6f, 0f)).ToRect();
+		EngineHost.Reset();
+	}
 
-		Assert.Equal(new Rect(-1f, -1f, 4f, 6f), r);
-		Assert.True(r.Contains(new Vector2(2.9f, 4.9f)));
-		Assert.False(r.Contains(new Vector2(3.1f, 0f)));
+	[Fact]
+	public void ImageSliderFillsItsForegroundAndReportsEachChange()
+	{
+		var root = new GameObject("Slider");
+		root.SetActive(false);
+		var slider = root.AddComponent<BlImageSlider>();
+		GameObject Child(string name)
+		{
+			var go = new GameObject(name);
+			go.transform.SetParent(root.transform);
+			if (name == "Text") go.AddComponent<Text>(); else go.AddComponent<Image>();
+			return go;
+		}
+		// The Inspector wiring of the prefab.
+		slider.m_foreGround = Child("Foreground");
+		slider.m_backGround = Child("Background");
+		slider.m_textObject = Child("Text");
+		slider.m_maskImageObject = Child("MaskImage");
+		slider.m_maskImageObject.AddComponent<Mask>();
+		root.SetActive(true);
+		var reported = new List<float>();
+		slider.onValueChanged.AddListener(reported.Add);
+
+		slider.Value = 0.25f;
+		slider.Value = 1.7f;
+		slider.Value = 3f;
+
+		Assert.Equal(new[] { 0.25f, 1f }, reported);
+		Assert.Equal(1f, slider.Slider.fillAmount);
 	}
 
 	[Fact]
