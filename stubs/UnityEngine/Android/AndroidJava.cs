@@ -56,7 +56,6 @@ namespace UnityEngine
 		public void Call(string methodName, params object[] args) { Invoke(m_Instance, BindingFlags.Instance, methodName, args); }
 		public T Call<T>(string methodName, params object[] args) { return Cast<T>(Invoke(m_Instance, BindingFlags.Instance, methodName, args)); }
 		public void CallStatic(string methodName, params object[] args) { Invoke(null, BindingFlags.Static, methodName, args); }
-		public T CallStatic<T>(string methodName, params object[] args) { return Cast<T>(Invoke(null, BindingFlags.Static, methodName, args)); }
 		public T GetStatic<T>(string fieldName)
 		{
 			PropertyInfo p = m_Class.GetProperty(fieldName, BindingFlags.Static | BindingFlags.Public);
@@ -88,8 +87,7 @@ namespace UnityEngine.AndroidStandIns
 	// com.obbenor.zapzombies.NetworkReachable: whether this machine has a network interface up.
 	public sealed class NetworkReachable
 	{
-		public object activity { get; private set; }
-		public void Call(object activity) { this.activity = activity; }
+		public void Call(object activity) { }
 		public bool IsConnected()
 		{
 			foreach (NetworkInterface ni in NetworkInterface.GetAllNetworkInterfaces())
@@ -108,12 +106,9 @@ namespace UnityEngine.AndroidStandIns
 		}
 		static readonly List<Notification> s_Scheduled = new List<Notification>();
 		public static IList<Notification> Scheduled { get { return s_Scheduled.AsReadOnly(); } }
-		public static object Activity { get; private set; }
-		public static bool Initialized { get; private set; }
-		public static int SavedCount { get; private set; }
 
-		public static void InitActivity(object activity) { Activity = activity; Debug.Log("NotificationActivity.InitActivity"); }
-		public void InitNoti() { Initialized = true; Debug.Log("NotificationActivity.InitNoti"); }
+		public static void InitActivity(object activity) { Debug.Log("NotificationActivity.InitActivity"); }
+		public void InitNoti() { Debug.Log("NotificationActivity.InitNoti"); }
 		public void UnregistNoti() { s_Scheduled.Clear(); Debug.Log("NotificationActivity.UnregistNoti"); }
 		public void RegistNoti(string title, string body, long epochMillis, int id)
 		{
@@ -121,7 +116,7 @@ namespace UnityEngine.AndroidStandIns
 			s_Scheduled.Add(new Notification { id = id, title = title, body = body, fireTimeMillis = epochMillis });
 			Debug.Log(string.Format("NotificationActivity.RegistNoti #{0} at {1:u}: {2} / {3}", id, DateTimeOffset.FromUnixTimeMilliseconds(epochMillis).UtcDateTime, title, body));
 		}
-		public void SaveAlarmsInfo() { SavedCount = s_Scheduled.Count; Debug.Log("NotificationActivity.SaveAlarmsInfo: " + s_Scheduled.Count); }
+		public void SaveAlarmsInfo() { Debug.Log("NotificationActivity.SaveAlarmsInfo: " + s_Scheduled.Count); }
 	}
 
 	// com.parse.ParseUnityHelper

@@ -1,28 +1,16 @@
-// Stand-in for UnityEngine's audio (AudioSource, AudioClip, AudioListener): no sound is made; a clip "plays" for its length in game time.
+// Stand-in for UnityEngine's AudioSource and AudioClip: no sound is made; a clip "plays" for its length in game time.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum AudioDataLoadState { Unloaded = 0, Loading = 1, Loaded = 2, Failed = 3 }
-
 	public sealed class AudioClip : Object
 	{
 		// A blank placeholder clip lasts this long.
 		public const float PlaceholderLength = 1f;
 		public float length { get; set; } = PlaceholderLength;
-		public int frequency { get; set; } = 44100;
-		public int channels { get; set; } = 2;
-		public int samples { get { return (int)(length * frequency); } }
 		public bool preloadAudioData { get; set; } = true;
-		public AudioDataLoadState loadState { get; private set; } = AudioDataLoadState.Loaded;
-		public bool LoadAudioData() { loadState = AudioDataLoadState.Loaded; return true; }
-		public bool UnloadAudioData() { loadState = AudioDataLoadState.Unloaded; return true; }
-	}
-
-	public sealed class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
+		public bool LoadAudioData() { return true; }
+		public bool UnloadAudioData() { return true; }
 	}
 
 	public sealed class AudioSource : Behaviour
@@ -35,22 +23,10 @@ namespace UnityEngine
 		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
-		public float panStereo { get; set; }
-		public float spatialBlend { get; set; }
-		public int priority { get; set; } = 128;
-		public bool ignoreListenerPause { get; set; }
 		public float time { get; set; }
 		public bool isPlaying { get { return (m_Playing && !m_Paused) || m_OneShotsLeft.Count > 0; } }
-		float ClipLength { get { return clip != null ? clip.length : 0f; } }
 
-		public void Play() { Play(0UL); }
-		public void Play(ulong delaySamples)
-		{
-			if (clip == null) return;
-			m_Playing = true; m_Paused = false; time = 0f;
-			m_Delay = delaySamples / (float)clip.frequency;
-		}
+		public void Play() { if (clip == null) return; m_Playing = true; m_Paused = false; time = 0f; m_Delay = 0f; }
 		public void PlayDelayed(float delay) { Play(); if (m_Playing) m_Delay = delay; }
 		public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
 		public void PlayOneShot(AudioClip oneShot, float volumeScale) { if (oneShot != null) m_OneShotsLeft.Add(oneShot.length); }
@@ -60,14 +36,13 @@ namespace UnityEngine
 
 		internal override void EngineUpdate()
 		{
-			if (AudioListener.pause && !ignoreListenerPause) return;
-			float dt = Time.deltaTime * System.Math.Abs(pitch);
+			float dt = Time.deltaTime;
 			for (int i = m_OneShotsLeft.Count - 1; i >= 0; i--)
 				if ((m_OneShotsLeft[i] -= dt) <= 0f) m_OneShotsLeft.RemoveAt(i);
 			if (!m_Playing || m_Paused) return;
-			if (m_Delay > 0f) { m_Delay -= Time.deltaTime; return; }
+			if (m_Delay > 0f) { m_Delay -= dt; return; }
 			time += dt;
-			float len = ClipLength;
+			float len = clip != null ? clip.length : 0f;
 			if (time >= len)
 			{
 				if (loop && len > 0f) time %= len;

@@ -1,67 +1,37 @@
-// Stand-in for UnityEngine's textures, sprites, materials, shaders and fonts: values and pixels are kept, nothing is drawn.
+// Stand-in for UnityEngine's textures, sprites, materials and fonts: pixels are kept (PNG in and out), nothing is drawn.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, BGRA32 = 14 }
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
 	public class Texture : Object
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
 	}
 
 	public sealed class Texture2D : Texture
 	{
 		Color[] m_Pixels;
-		public TextureFormat format { get; private set; }
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
-			this.format = format;
 			Resize(width, height);
 		}
 		public override int width { get { return base.width; } set { } }
 		public override int height { get { return base.height; } set { } }
-		public bool Resize(int w, int h)
+		void Resize(int w, int h)
 		{
 			base.width = w; base.height = h;
 			m_Pixels = new Color[Math.Max(0, w) * Math.Max(0, h)];
-			return true;
 		}
-		public Color GetPixel(int x, int y) { x = Mathf.Clamp(x, 0, width - 1); y = Mathf.Clamp(y, 0, height - 1); return m_Pixels[y * width + x]; }
-		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = color; }
-		public Color[] GetPixels() { return (Color[])m_Pixels.Clone(); }
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			Color[] r = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++)
-				for (int i = 0; i < blockWidth; i++)
-					r[j * blockWidth + i] = GetPixel(x + i, y + j);
-			return r;
-		}
-		public Color32[] GetPixels32() { Color32[] r = new Color32[m_Pixels.Length]; for (int i = 0; i < r.Length; i++) r[i] = m_Pixels[i]; return r; }
-		public void SetPixels(Color[] colors) { Array.Copy(colors, m_Pixels, Math.Min(colors.Length, m_Pixels.Length)); }
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			for (int j = 0; j < blockHeight; j++)
-				for (int i = 0; i < blockWidth; i++)
-					SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-		}
-		public void SetPixels32(Color32[] colors) { for (int i = 0; i < Math.Min(colors.Length, m_Pixels.Length); i++) m_Pixels[i] = colors[i]; }
+		void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = color; }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 		// Nothing is drawn, so the screen reads back as blank (opaque black) pixels over the asked rectangle.
-		public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, false); }
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
+		public void ReadPixels(Rect source, int destX, int destY)
 		{
 			int w = (int)source.width, h = (int)source.height;
 			for (int j = 0; j < h; j++)
@@ -182,67 +152,22 @@ namespace UnityEngine
 		}
 	}
 
-	public class RenderTexture : Texture
-	{
-		public RenderTexture(int width, int height, int depth) { base.width = width; base.height = height; }
-		public static RenderTexture active { get; set; }
-	}
-
 	public sealed class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
+		Vector2 m_Pivot;
 		public Rect rect { get; private set; }
-		public Rect textureRect { get { return rect; } }
-		public Vector2 pivot { get; private set; }
 		public float pixelsPerUnit { get; private set; } = 100f;
 		// Size in world units, centred on the pivot like Unity's.
-		public Bounds bounds { get { Vector2 s = rect.size / pixelsPerUnit; Vector2 c = (rect.size * 0.5f - pivot) / pixelsPerUnit; return new Bounds(c, s); } }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+		public Bounds bounds { get { Vector2 s = rect.size / pixelsPerUnit; Vector2 c = (rect.size * 0.5f - m_Pivot) / pixelsPerUnit; return new Bounds(c, s); } }
+		// pivot is given as a fraction of the rect, as in Unity; 100 pixels per world unit.
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+			return new Sprite { rect = rect, m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), name = texture != null ? texture.name : "" };
 		}
 	}
 
-	public sealed class Shader : Object
-	{
-		static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
-		public static Shader Find(string name) { return new Shader { name = name }; }
-		public static int PropertyToID(string name) { lock (s_Ids) { int id; if (!s_Ids.TryGetValue(name, out id)) { id = s_Ids.Count + 1; s_Ids[name] = id; } return id; } }
-	}
+	// A material is only handed around by the scripts (their shader helpers are the game's own).
+	public class Material : Object { }
 
-	public class Material : Object
-	{
-		readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();
-		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
-		public Material(Material source) { shader = source.shader; name = source.name; foreach (var kv in source.m_Values) m_Values[kv.Key] = kv.Value; renderQueue = source.renderQueue; }
-		public Shader shader { get; set; }
-		public int renderQueue { get; set; } = 2000;
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return Get("_MainTex_ST_Offset", Vector2.zero); } set { m_Values["_MainTex_ST_Offset"] = value; } }
-		public Vector2 mainTextureScale { get { return Get("_MainTex_ST_Scale", Vector2.one); } set { m_Values["_MainTex_ST_Scale"] = value; } }
-		T Get<T>(string key, T fallback) { object v; return m_Values.TryGetValue(key, out v) && v is T ? (T)v : fallback; }
-		// A placeholder shader has the common properties (_Color, _MainTex) and whatever has been set.
-		public bool HasProperty(string propertyName) { return propertyName == "_Color" || propertyName == "_MainTex" || m_Values.ContainsKey(propertyName); }
-		public void SetColor(string propertyName, Color value) { m_Values[propertyName] = value; }
-		public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
-		public void SetFloat(string propertyName, float value) { m_Values[propertyName] = value; }
-		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
-		public void SetInt(string propertyName, int value) { m_Values[propertyName] = (float)value; }
-		public int GetInt(string propertyName) { return (int)Get(propertyName, 0f); }
-		public void SetVector(string propertyName, Vector4 value) { m_Values[propertyName] = value; }
-		public Vector4 GetVector(string propertyName) { return Get(propertyName, Vector4.zero); }
-		public void SetTexture(string propertyName, Texture value) { m_Values[propertyName] = value; }
-		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
-	}
-
-	public sealed class Font : Object
-	{
-		public Font() { }
-		public Font(string name) { this.name = name; }
-		public Material material { get; set; }
-		public bool dynamic { get { return true; } }
-		public int fontSize { get; set; }
-	}
+	public sealed class Font : Object { }
 }
