@@ -44,6 +44,7 @@ namespace UnityEngine.UI
 
 	public class Mask : UIBehaviour
 	{
+		public bool showMaskGraphic { get; set; } = true;
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 		internal override void EngineOnAdded() { gameObject.AddComponent<RectTransform>(); }
 	}
