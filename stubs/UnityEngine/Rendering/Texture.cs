@@ -166,8 +166,15 @@ namespace UnityEngine
 		}
 	}
 
-	// A material is only handed around by the scripts (their shader helpers are the game's own).
-	public class Material : Object { }
+	// A material keeps the values the game's own shader helpers set on it (nothing is drawn).
+	public class Material : Object
+	{
+		readonly System.Collections.Generic.Dictionary<string, object> m_Values = new System.Collections.Generic.Dictionary<string, object>();
+		public Material() { }
+		public Material(Material source) { name = source.name; foreach (var kv in source.m_Values) m_Values[kv.Key] = kv.Value; }
+		public void SetColor(string propertyName, Color value) { m_Values[propertyName] = value; }
+		public void SetFloat(string propertyName, float value) { m_Values[propertyName] = value; }
+	}
 
 	public sealed class Font : Object { }
 }
