@@ -259,7 +259,7 @@ public class WeaponNewMachinegunController : WeaponNewController
 		effectCapsule = EffectCapsuleManager.CurrentActiveEffectCapsuleManager.Generate(EffectCapsuleSystemEventHandler);
 		effectCapsule.UserData(new object[]{attackInfo});
 		
-		EffectCapsuleCommand moveCommand = null;			
+		EffectCapsuleAction moveCommand = null;			
 		moveCommand = effectCapsule.CommandGenerator_Add<EffectCapsuleActionMoveToTransform>(0);
 		(moveCommand as EffectCapsuleActionMoveToTransform).Initialize(BulletSpeed(), bulletEffectTransform, target.zombieTransform, attackInfo.relativeHitPosition);
 		
@@ -335,7 +335,7 @@ public class WeaponNewMachinegunController : WeaponNewController
 		// move bullet
 		effectCapsule = EffectCapsuleManager.CurrentActiveEffectCapsuleManager.Generate(EffectCapsuleSystemEventHandler);
 
-		EffectCapsuleCommand moveCommand = null;
+		EffectCapsuleAction moveCommand = null;
 		moveCommand = effectCapsule.CommandGenerator_Add<EffectCapsuleActionMoveToPosition>(0);
 		(moveCommand as EffectCapsuleActionMoveToPosition).Initialize(BulletSpeed(), bulletEffectTransform, targetPosition, hitPosition);
 
