@@ -34,6 +34,8 @@ namespace UnityEngine
 
 		public byte[] bytes { get { return data ?? new byte[0]; } }
 		public string text { get { return data == null ? "" : new StreamReader(new MemoryStream(data), Encoding.UTF8, true).ReadToEnd(); } }
+		public Texture2D texture { get { var t = new Texture2D(2, 2); LoadImageIntoTexture(t); return t; } }
+		public void LoadImageIntoTexture(Texture2D tex) { if (data != null) tex.LoadImage(data); }
 		public void Dispose() { }
 
 		public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
@@ -43,8 +45,11 @@ namespace UnityEngine
 
 	public class WWWForm
 	{
+		const string boundary = "WWWFormBoundary";
 		internal readonly List<KeyValuePair<string, object>> fields = new List<KeyValuePair<string, object>>();
-		public Dictionary<string, string> headers { get; } = new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
+		bool multipart { get { foreach (var f in fields) if (f.Value is byte[]) return true; return false; } }
+		// A form with binary data is sent as multipart/form-data, as Unity does; otherwise url-encoded.
+		public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", multipart ? "multipart/form-data; boundary=\"" + boundary + "\"" : "application/x-www-form-urlencoded" } }; } }
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, object>(fieldName, value)); }
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
@@ -54,13 +59,17 @@ namespace UnityEngine
 		{
 			get
 			{
-				var sb = new StringBuilder();
+				var body = new MemoryStream();
+				Action<string> write = t => { var b = Encoding.UTF8.GetBytes(t); body.Write(b, 0, b.Length); };
 				foreach (var f in fields)
 				{
-					if (sb.Length > 0) sb.Append('&');
-					sb.Append(WWW.EscapeURL(f.Key)).Append('=').Append(f.Value is string s ? WWW.EscapeURL(s) : Convert.ToBase64String((byte[])f.Value));
+					if (!multipart) { if (body.Length > 0) write("&"); write(WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL((string)f.Value)); continue; }
+					write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n");
+					if (f.Value is byte[] bytes) body.Write(bytes, 0, bytes.Length); else write((string)f.Value);
+					write("\r\n");
 				}
-				return Encoding.UTF8.GetBytes(sb.ToString());
+				if (multipart) write("--" + boundary + "--\r\n");
+				return body.ToArray();
 			}
 		}
 	}
