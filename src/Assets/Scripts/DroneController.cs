@@ -360,7 +360,7 @@ public class DroneController : MonoBehaviour {
 			}
 			
 			case Present.IncreaseHeroAttackDamageMultiplier: {
-				GameSaveDataRecord.BririrelHeroes hero         = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes;
+				GameSaveDataBRIRIRELHeroes hero         = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes;
 				if((bool)hero.bririrel_heroes_opened[2] == false) {
 					HeroDataTableSkillRecord attackRecord = BlSingleton<HeroDataTableSkill>.Instance.Get(HeroScriptData.Identifier.Amy, 1);
 					float durationTime                    = (float)BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.PlayDroneRewardDecreaseHeroAttackInterval).value;
@@ -381,7 +381,7 @@ public class DroneController : MonoBehaviour {
 			}
 			
 			case Present.IncreaseHeroCriticalChance: {
-				GameSaveDataRecord.BririrelHeroes hero     = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes;
+				GameSaveDataBRIRIRELHeroes hero     = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes;
 				if((bool)hero.bririrel_heroes_opened[3] == false) {
 					HeroDataTableSkillRecord kurtRecord = BlSingleton<HeroDataTableSkill>.Instance.Get(HeroScriptData.Identifier.Kurt, 1);
 
@@ -402,7 +402,7 @@ public class DroneController : MonoBehaviour {
 			}
 			
 			case Present.IncreaseHeroPenetrationChance: {
-				GameSaveDataRecord.BririrelHeroes hero     = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes;
+				GameSaveDataBRIRIRELHeroes hero     = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes;
 				if((bool)hero.bririrel_heroes_opened[4] == false) {
 					HeroDataTableSkillRecord edRecord = BlSingleton<HeroDataTableSkill>.Instance.Get(HeroScriptData.Identifier.Ed, 1);
 
@@ -423,7 +423,7 @@ public class DroneController : MonoBehaviour {
 			}
 			
 			case Present.GenerateEnzymesWhenTapping: {
-				GameSaveDataRecord.BririrelHeroes hero     = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes;
+				GameSaveDataBRIRIRELHeroes hero     = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes;
 				if((bool)hero.bririrel_heroes_opened[5] == false) {
 					HeroDataTableSkillRecord larryRecord = BlSingleton<HeroDataTableSkill>.Instance.Get(HeroScriptData.Identifier.Larry, 1);
 					float  enzymeValue                  = TZSceneHelper.Scene().ZombieManager_Get().waveManager.minimumRewardEnzymeValue * (larryRecord.value +1.0f);

@@ -75,7 +75,7 @@ public class GameSaveDataEventReward : BlMemoryStreamHandler, GameSaveDataManage
 	// Read & Write: Parse
 	public void WriteToParse(Parse.ParseObject parseObject) {
 		// Version
-		GameSaveDataHelper.SetParseData<int>(parseObject, "stageVersion", latestVersion);
+		GameSaveDataHelper.SetParseData<int>(parseObject, "eventRewardVersion", latestVersion);
 		GameSaveDataHelper.SetParseDataArray<string>(parseObject, "takeEventCode", m_acquiredCodeList.ToArray());
 	}
 	
@@ -87,7 +87,7 @@ public class GameSaveDataEventReward : BlMemoryStreamHandler, GameSaveDataManage
 		}
 		
 		// Input Parse Value
-		memoryStream.Write(GameSaveDataHelper.GetParseData<int>(parseObject, "stageVersion", latestVersion));
+		memoryStream.Write(GameSaveDataHelper.GetParseData<int>(parseObject, "eventRewardVersion", latestVersion));
 		memoryStream.Write(new List<string>(GameSaveDataHelper.GetParseData<IList<string>>(parseObject, "takeEventCode", m_acquiredCodeList)));
 
 		// ReadFrom
@@ -96,7 +96,7 @@ public class GameSaveDataEventReward : BlMemoryStreamHandler, GameSaveDataManage
 	}
 	
 	public void BackUpToAnotherParse(Parse.ParseObject source, Parse.ParseObject destination) {
-		GameSaveDataHelper.SetParseData<int>(source, destination, "stageVersion");
+		GameSaveDataHelper.SetParseData<int>(source, destination, "eventRewardVersion");
 		GameSaveDataHelper.SetParseData<IList<string>>(source, destination, "takeEventCode");
 	}
 	#endregion

@@ -31,7 +31,7 @@ public class StatisticsDataFactory : StatisticsDataInterface
    {
       currentGainedGold += increaseValue;
       totalGainedGold += increaseValue;
-      GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[(int)TrophyManager.Type.GET_GOLD].value = totalGainedGold;
+      GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[(int)BRIRIRELDataTableTrophy.Category.AccumulatedGoldAmount].value = totalGainedGold;
    }
 
    public void Initialize()

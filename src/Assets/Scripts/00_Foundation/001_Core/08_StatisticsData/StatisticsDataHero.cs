@@ -22,7 +22,7 @@ public class StatisticsDataHero : StatisticsDataInterface
       heroesData[(int)type - 1].weaponLevel += increaseValue;
       currentHeroesWeaponCount              += increaseValue;
       totalHeroesWeaponCount                += increaseValue;
-      GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[(int)TrophyManager.Type.UPGRADE_HERO_WEAPON].value += increaseValue;
+      GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[(int)BRIRIRELDataTableTrophy.Category.HeroLevelUpCount].value += increaseValue;
    }
 
    public double currentHeroesSkillCount { get; private set; }
@@ -32,7 +32,7 @@ public class StatisticsDataHero : StatisticsDataInterface
       heroesData[(int)type - 1].skillLevel += increaseValue;
       currentHeroesSkillCount              += increaseValue;
       totalHeroesSkillCount                += increaseValue;
-      GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[(int)TrophyManager.Type.UPGRADE_HERO_SKILL].value += increaseValue;
+      GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[(int)BRIRIRELDataTableTrophy.Category.SkillLevelUpCount].value += increaseValue;
    }
 
    public void Initialize()

@@ -17,21 +17,21 @@ public class StatisticsDataImplant : StatisticsDataInterface
    public void SetAwakenCount(double increaseValue)
    {
       totalAwakenCount += increaseValue;
-      GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[(int)TrophyManager.Type.TOTAL_WAKEN].value = totalAwakenCount;
+      GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[(int)BRIRIRELDataTableTrophy.Category.AwakenCount].value = totalAwakenCount;
    }
 
    public double totalAcquiredBiochip { get; private set; }
    public void SetAcquiredBiochip(double increaseValue)
    {
       totalAcquiredBiochip += increaseValue;
-      GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[(int)TrophyManager.Type.TOTAL_BIO_CHIP].value = totalAcquiredBiochip;
+      GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[(int)BRIRIRELDataTableTrophy.Category.AccumulatedBioChipsAmount].value = totalAcquiredBiochip;
    }
 
    public double totalAcquiredImplant { get; private set; }
    public void SetAcquiredImplant(double value)
    {
       totalAcquiredImplant = value;
-      GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[(int)TrophyManager.Type.GET_IMPLANT].value = totalAcquiredImplant;
+      GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[(int)BRIRIRELDataTableTrophy.Category.AccumulatedImplantAmount].value = totalAcquiredImplant;
    }
 
    public double totalImplantLevelUpCount { get; private set; }

@@ -1,0 +1,5 @@
+public enum BlStreamType
+{
+	WriteType,
+	ReadType,
+}

@@ -1,0 +1,5 @@
+public interface BlMemoryStreamHandler
+{
+	void WriteTo(BlMemoryStream destination);
+	bool ReadFrom(BlMemoryStream source);
+}

@@ -1,0 +1,5 @@
+public interface INoticeSaveDataInterface : BlMemoryStreamHandler
+{
+	void Initialize();
+	void Release();
+}

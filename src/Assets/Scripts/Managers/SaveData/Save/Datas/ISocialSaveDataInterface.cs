@@ -1,0 +1,6 @@
+public interface ISocialSaveDataInterface : BlMemoryStreamHandler
+{
+	void Initialize();
+	void OnSuspend();
+	void OnResume();
+}

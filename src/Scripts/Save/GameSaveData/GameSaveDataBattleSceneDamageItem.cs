@@ -1,0 +1,5 @@
+public class GameSaveDataBattleSceneDamageItem
+{
+	public long generatedTime;
+	public double damage;
+}
