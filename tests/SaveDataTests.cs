@@ -1,0 +1,121 @@
+using System.IO;
+using Parse;
+using UnityEngine;
+using Xunit;
+
+public class SaveDataTests
+{
+	static GameSaveDataManager FreshManager()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		Directory.CreateDirectory(dir);
+		Application.persistentDataPath = dir;
+		GameSaveDataManager manager = BlSingleton<GameSaveDataManager>.Instance;
+		manager.FileInitialize();
+		return manager;
+	}
+
+	static void SetProgress(GameSaveDataBlock block)
+	{
+		block.stage.currentTier = 7;
+		block.stage.currentWave = 4;
+		block.stage.bossState = GameSaveDataStage.BossState.Flee;
+		block.stage.fleeStateContinuousWaveCount = 2;
+		block.stage.BossStageClearTryCount_BeginBossStage();
+		block.stage.BossStageClearTryCount_RetryBossStage();
+		block.resource.enzyme = 1234.5;
+		block.resource.gold = 99;
+		block.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InPlay, 30);
+		block.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InAppBilling, 25);
+		block.bririrel_heroes.HeroOpened(HeroScriptData.Identifier.Amy, true);
+		block.bririrel_heroes.HeroLevel(HeroScriptData.Identifier.Jason, 12);
+		block.bririrel_heroes.HeroSkillLevel(HeroScriptData.Identifier.Amy, 3);
+		block.bririrel_itemShop.freeTicket.Add(7, 2);
+		block.bririrel_itemShop.purchaseList[2] = 1;
+	}
+
+	static void AssertProgress(GameSaveDataBlock block)
+	{
+		Assert.Equal(7, (int)block.stage.currentTier);
+		Assert.Equal(4, (int)block.stage.currentWave);
+		Assert.Equal(GameSaveDataStage.BossState.Flee, block.stage.bossState);
+		Assert.Equal(2, block.stage.fleeStateContinuousWaveCount);
+		Assert.Equal(2, block.stage.BossStageClearTryCount_Get());
+		Assert.Equal(1234.5, (double)block.resource.enzyme);
+		Assert.Equal(99.0, (double)block.resource.gold);
+		Assert.Equal(55, block.resource.crystal.Get());
+		Assert.True(block.bririrel_heroes.HeroOpened(HeroScriptData.Identifier.Amy));
+		Assert.Equal(12, block.bririrel_heroes.HeroLevel(HeroScriptData.Identifier.Jason));
+		Assert.Equal(3, block.bririrel_heroes.HeroSkillLevel(HeroScriptData.Identifier.Amy));
+		Assert.Equal(2, block.bririrel_itemShop.freeTicket.GetTicketCount(7));
+		Assert.Equal(1, block.bririrel_itemShop.purchaseList[2]);
+	}
+
+	[Fact]
+	public void ProgressSavedToTheEncryptedFileLoadsBack()
+	{
+		GameSaveDataManager manager = FreshManager();
+		SetProgress(manager.saveDataBlock);
+		manager.FileSave();
+
+		manager.saveDataBlock.DataInitialize(true);
+		manager.FileLoad();
+
+		AssertProgress(manager.saveDataBlock);
+	}
+
+	[Fact]
+	public void ProgressWrittenToParseReadsBackWithTheStageFields()
+	{
+		GameSaveDataBlock block = new GameSaveDataBlock();
+		block.DataInitialize(true);
+		SetProgress(block);
+		ParseObject parseObject = new ParseObject("SaveData");
+		block.WriteToParse(parseObject);
+
+		GameSaveDataBlock restored = new GameSaveDataBlock();
+		restored.DataInitialize(true);
+		restored.ReadFromParse(parseObject);
+
+		AssertProgress(restored);
+	}
+
+	[Fact]
+	public void CorruptSaveFileFallsBackToTheBackUp()
+	{
+		GameSaveDataManager manager = FreshManager();
+		SetProgress(manager.saveDataBlock);
+		manager.FileSave();
+		manager.FileLoad(); // a good load keeps a back-up copy
+		byte[] bytes = File.ReadAllBytes(manager.FilePath());
+		System.Array.Resize(ref bytes, bytes.Length - 1); // the cipher text no longer decrypts
+		File.WriteAllBytes(manager.FilePath(), bytes);
+
+		manager.saveDataBlock.DataInitialize(true);
+		manager.FileLoad();
+
+		AssertProgress(manager.saveDataBlock);
+	}
+
+	[Fact]
+	public void StatisticsRoundTripThroughTheirFileAndFeedTheTrophyCounters()
+	{
+		FreshManager();
+		StatisticsDataManager statistics = BlSingleton<StatisticsDataManager>.Instance;
+		statistics.FileInitialize();
+		statistics.heroStatistics.SetHeroesWeaponLevelUp(HeroScriptData.Identifier.Amy, 3);
+		statistics.itemStatistics.SetUsedCrystal(40);
+		statistics.userInfoStatistics.SetOfflineTime(120);
+		statistics.FileSave();
+
+		statistics.statisticDataBlock.FileInitialize();
+		statistics.FileLoad();
+
+		Assert.Equal(3.0, statistics.heroStatistics.heroesData[(int)HeroScriptData.Identifier.Amy - 1].weaponLevel);
+		Assert.Equal(3.0, statistics.heroStatistics.totalHeroesWeaponCount);
+		Assert.Equal(40.0, statistics.itemStatistics.totalUsedCrystal);
+		Assert.Equal(120.0, statistics.userInfoStatistics.totalOfflineTime);
+		GameSaveDataBRIRIRELTrophyItem trophy = BlSingleton<GameSaveDataManager>.Instance.bririrel_trophy.itemValueArray[(int)BRIRIRELDataTableTrophy.Category.HeroLevelUpCount];
+		Assert.Equal(3.0, (double)trophy.value);
+	}
+}
