@@ -31,6 +31,7 @@ public class SaveDataTests
 		block.bririrel_heroes.HeroLevel(HeroScriptData.Identifier.Jason, 12);
 		block.bririrel_heroes.HeroSkillLevel(HeroScriptData.Identifier.Amy, 3);
 		block.bririrel_itemShop.freeTicket.Add(7, 2);
+		block.bririrel_itemShop.usingItem.Add(3, true, 2.0, 0f, false);
 		block.bririrel_itemShop.purchaseList[2] = 1;
 	}
 
@@ -48,6 +49,7 @@ public class SaveDataTests
 		Assert.Equal(12, block.bririrel_heroes.HeroLevel(HeroScriptData.Identifier.Jason));
 		Assert.Equal(3, block.bririrel_heroes.HeroSkillLevel(HeroScriptData.Identifier.Amy));
 		Assert.Equal(2, block.bririrel_itemShop.freeTicket.GetTicketCount(7));
+		Assert.Equal(2.0, block.bririrel_itemShop.usingItem.Get(3).value);
 		Assert.Equal(1, block.bririrel_itemShop.purchaseList[2]);
 	}
 
