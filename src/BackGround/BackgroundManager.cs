@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TZFramework.Common;
 
 
 public class BackgroundManager : BlMonoBehaviourObject
@@ -235,7 +234,7 @@ public class BackgroundManager : BlMonoBehaviourObject
 
     public bool ShowNewLevelAnimationAfterClear()
     {
-        if (BlSingleton<GameSaveDataManager>.Instance.stage.bossState == BlEnum.StageBossState.None)
+        if (BlSingleton<GameSaveDataManager>.Instance.stage.bossState == GameSaveDataStage.BossState.Normal)
         {
             ZombieDataTableWaveTierInfo nextStageWave = BlSingleton<ZombieDataTableStage>.Instance.GetNextWave((int)BlSingleton<GameSaveDataManager>.Instance.stage.currentTier, (int)BlSingleton<GameSaveDataManager>.Instance.stage.currentWave);
             if ((int)BlSingleton<GameSaveDataManager>.Instance.stage.currentTier != nextStageWave.tierIdentifier)

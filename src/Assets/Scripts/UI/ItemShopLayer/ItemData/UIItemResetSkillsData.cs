@@ -1,5 +1,4 @@
 using System.Text;
-using BlackHole;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -98,7 +97,7 @@ public class UIItemResetSkillsData : UIItemData
     {
         m_skillCoolTime = 0f;
 
-        for (int i = (int)HeroScriptData.Identifier.CHRONOS; i < (int)HeroScriptData.Identifier.LEN; ++i)
+        for (int i = (int)HeroScriptData.Identifier.Jason; i < (int)HeroScriptData.Identifier.Max; ++i)
         {
             if (!BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[i])
             {
