@@ -8,8 +8,8 @@ public class SaveDataTests
 	static GameSaveDataManager FreshManager()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-		Directory.CreateDirectory(dir);
-		Application.persistentDataPath = dir;
+		EngineHost.Reset();
+		EngineHost.SetPaths(dir, Path.Combine(dir, "shipped"));
 		GameSaveDataManager manager = BlSingleton<GameSaveDataManager>.Instance;
 		manager.FileInitialize();
 		return manager;
