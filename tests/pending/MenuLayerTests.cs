@@ -22,7 +22,7 @@ public class MenuLayerTests
 
 	static void Frames(int count)
 	{
-		for (int i = 0; i < count; ++i) World.Frame();
+		for (int i = 0; i < count; ++i) EngineHost.Frame();
 	}
 
 	static T Child<T>(Transform parent, string name) where T : Component
