@@ -14,6 +14,10 @@ namespace UnityEngine
 	{
 		AnimationClip[] m_Clips = new AnimationClip[0];
 		public AnimationClip[] animationClips { get { return m_Clips; } set { m_Clips = value ?? new AnimationClip[0]; } }
+		// What the controller asset would hold beyond its clips (set by the host that stands in for the scene): the state it
+		// starts in, and the state each state goes on to when its clip ends.
+		public string defaultState = "";
+		public readonly Dictionary<string, string> transitionsOnEnd = new Dictionary<string, string>();
 	}
 
 	public abstract class StateMachineBehaviour : Object
@@ -41,7 +45,7 @@ namespace UnityEngine
 		public RuntimeAnimatorController runtimeAnimatorController
 		{
 			get { return m_Controller; }
-			set { m_Controller = value; m_Bools.Clear(); m_State = ""; m_StateTime = 0f; }
+			set { m_Controller = value; m_Bools.Clear(); m_State = value == null ? "" : value.defaultState; m_StateTime = 0f; }
 		}
 		public float speed { get; set; } = 1f;
 
@@ -76,6 +80,11 @@ namespace UnityEngine
 		// No playback recording is ever started here, so there is nothing to stop.
 		public void StopPlayback() { }
 
-		internal override void EngineUpdate() { m_StateTime += Time.deltaTime * speed; }
+		internal override void EngineUpdate()
+		{
+			m_StateTime += Time.deltaTime * speed;
+			string next;
+			if (m_Controller != null && m_StateTime >= StateLength && m_Controller.transitionsOnEnd.TryGetValue(m_State, out next)) Play(next);
+		}
 	}
 }

@@ -82,6 +82,7 @@ namespace UnityEngine
 		internal bool dontDestroyOnLoad;
 		internal bool isAsset;   // a prefab/asset placeholder: not in the scene, gets no messages
 		internal int placeholderDepth;
+		internal bool blank;     // a blank placeholder for what a scene or prefab would have held: asked for a component it lacks, it gets one
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
@@ -143,7 +144,11 @@ namespace UnityEngine
 			return c;
 		}
 
-		public Component GetComponent(Type type) { foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c; return null; }
+		public Component GetComponent(Type type)
+		{
+			foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+			return blank && !destroyed && Placeholders.CanAdd(type) ? AddComponent(type) : null;
+		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(string type) { foreach (var c in components) if (!c.destroyed && c.GetType().Name == type) return c; return null; }
 		public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
@@ -159,7 +164,7 @@ namespace UnityEngine
 		}
 
 		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-		public Component GetComponentInChildren(Type type, bool includeInactive) { return GetComponentsInChildren(type, includeInactive).FirstOrDefault(); }
+		public Component GetComponentInChildren(Type type, bool includeInactive) { return GetComponentsInChildren(type, includeInactive).FirstOrDefault() ?? (blank ? GetComponent(type) : null); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
@@ -221,7 +226,7 @@ namespace UnityEngine
 				foreach (var root in World.objects.ToArray())
 				{
 					if (!root.InScene || root.transform.parent != null || root.name != parts[0] || !root.activeInHierarchy) continue;
-					Transform t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
+					Transform t = parts.Length == 1 ? root.transform : root.transform.FindExisting(string.Join("/", parts, 1, parts.Length - 1));
 					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 				}
 				return null;

@@ -44,8 +44,8 @@ namespace UnityEngine
 			string file = FindFile(path);
 			if (EngineHost.Prefabs.TryGetValue(path, out prefab) && systemTypeInstance.IsInstanceOfType(prefab)) o = prefab;
 			else if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) o = new TextAsset(shortName, File.ReadAllBytes(file));
-			else if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject)) o = new GameObject(shortName, true);
-			else if (typeof(Component).IsAssignableFrom(systemTypeInstance) && !systemTypeInstance.IsAbstract) o = new GameObject(shortName, true).AddComponent(systemTypeInstance);
+			else if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject)) o = new GameObject(shortName, true) { blank = true };
+			else if (typeof(Component).IsAssignableFrom(systemTypeInstance) && !systemTypeInstance.IsAbstract) o = new GameObject(shortName, true) { blank = true }.AddComponent(systemTypeInstance);
 			else if (!systemTypeInstance.IsAbstract && systemTypeInstance.GetConstructor(Type.EmptyTypes) != null) { o = (Object)Activator.CreateInstance(systemTypeInstance); o.name = shortName; }
 			else return null;
 			cache[key] = o;

@@ -60,8 +60,9 @@ namespace UnityEngine
 		public bool IsChildOf(Transform parent) { for (Transform t = this; t != null; t = t.parentValue) if (t == parent) return true; return false; }
 		public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null, true); }
 
-		// Find/FindChild: a child by name, or a descendant by "a/b/c" path; null when missing.
-		public Transform Find(string name)
+		// Find/FindChild: a child by name, or a descendant by "a/b/c" path; a named child that no scene or prefab here holds comes back as a blank placeholder.
+		public Transform Find(string name) { return FindExisting(name) ?? Placeholders.Child(this, name); }
+		internal Transform FindExisting(string name)
 		{
 			Transform t = this;
 			foreach (string part in name.Split('/'))

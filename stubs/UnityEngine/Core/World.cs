@@ -235,6 +235,34 @@ namespace UnityEngine
 				&& t.IsDefined(typeof(SerializableAttribute), false) && !(t.Namespace ?? "").StartsWith("System") && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
 		}
 
+		// A concrete component type that a blank placeholder may be given when a script asks for it.
+		internal static bool CanAdd(Type t)
+		{
+			return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters && t != typeof(Transform)
+				&& t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+		}
+		// A blank child (and the missing parents of a "a/b/c" path) under a transform.
+		internal static Transform Child(Transform parent, string path)
+		{
+			Transform t = parent;
+			foreach (string part in path.Split('/'))
+			{
+				if (part.Length == 0) continue;
+				Transform next = t.FindExisting(part);
+				if (next == null)
+				{
+					var go = new GameObject(part, t.gameObject.isAsset);
+					go.blank = true;
+					go.placeholderDepth = t.gameObject.placeholderDepth;
+					if (t is RectTransform) go.AddComponent(typeof(RectTransform));
+					go.transform.SetParent(t, false);
+					next = go.transform;
+				}
+				t = next;
+			}
+			return t;
+		}
+
 		internal static void Fill(object owner, int depth) { Fill(owner, owner as Component, depth, 0); }
 		static void Fill(object target, Component owner, int depth, int nesting)
 		{
@@ -260,6 +288,7 @@ namespace UnityEngine
 				bool asset = owner.gameObject.isAsset;
 				var go = new GameObject(name, asset);
 				go.placeholderDepth = depth + 1;
+				go.blank = true;
 				if (typeof(RectTransform).IsAssignableFrom(t) || owner.transform is RectTransform) go.AddComponent(typeof(RectTransform));
 				go.transform.SetParent(owner.transform, false);
 				if (t == typeof(GameObject)) return go;
@@ -311,7 +340,7 @@ namespace UnityEngine
 		static GameObject CopyObjects(GameObject src, Dictionary<Object, Object> map)
 		{
 			var go = new GameObject(src.name, true, false);
-			go.tag = src.tag; go.layer = src.layer; go.activeSelfValue = src.activeSelfValue; go.placeholderDepth = src.placeholderDepth;
+			go.tag = src.tag; go.layer = src.layer; go.activeSelfValue = src.activeSelfValue; go.placeholderDepth = src.placeholderDepth; go.blank = src.blank;
 			map[src] = go;
 			foreach (var c in src.components)
 			{

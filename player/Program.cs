@@ -1,0 +1,111 @@
+// The Zap Zombies player: plays the Unity player's part on the engine stand-in (stubs/). It loads the first scene,
+// builds each scene's root objects when the scripts load it by name (Scenes.cs), runs the frame loop in simulated
+// time and feeds the typed input commands below, one a line, from stdin or from a file named on the command line.
+//   wait <seconds> | tap <x> <y> | press <Type.Method> [argument] | key <KeyCode> | pause | resume | show | quit
+// Usage: dotnet run --project player [-- [script file] [--data <folder>]]
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string script = null, data = Path.Combine(Path.GetTempPath(), "ZapZombiesData");
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+			else script = args[i];
+		}
+		Boot(data, ShippedData());
+		TextReader input = script == null ? Console.In : new StreamReader(script);
+		string line;
+		while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)
+		{
+			try { Run(line.Trim()); }
+			catch (Exception e) { Console.WriteLine("! " + e.Message); }
+		}
+		if (!EngineHost.QuitRequested) Application.Quit();
+		return 0;
+	}
+
+	// The data folder holds persistentDataPath, PlayerPrefs and the Parse and Facebook stand-ins' stores; the shipped data is read where it ships.
+	public static void Boot(string dataFolder, string shippedData)
+	{
+		EngineHost.Reset();
+		EngineHost.SetPaths(dataFolder, shippedData);
+		Parse.ParseClient.StorageFolder = Path.Combine(dataFolder, "Parse");
+		Facebook.Unity.FB.StorageFolder = Path.Combine(dataFolder, "Facebook");
+		EngineHost.Scenes.Clear();
+		EngineHost.Scenes.AddRange(Scenes.Names);
+		EngineHost.SceneLoader = Scenes.Build;
+		Application.LoadLevel(Scenes.Names[0]);
+	}
+
+	// The game's data ships in data/ beside the game assembly's project (copied next to the program on build).
+	public static string ShippedData()
+	{
+		for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+			if (File.Exists(Path.Combine(dir.FullName, "ZapZombies.csproj"))) return Path.Combine(dir.FullName, "data");
+		return Path.Combine(AppContext.BaseDirectory, "data");
+	}
+
+	public static void Run(string line)
+	{
+		if (line.Length == 0 || line.StartsWith("#")) return;
+		string[] w = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+		switch (w[0])
+		{
+			case "wait": EngineHost.Frames(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
+			case "tap": EngineHost.Tap(new Vector2(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture))); EngineHost.Frame(); EngineHost.Frame(); break;
+			case "press": Press(w[1], w.Length > 2 ? string.Join(" ", w.Skip(2)) : null); EngineHost.Frame(); break;
+			case "key": EngineHost.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); EngineHost.Frame(); EngineHost.Frame(); break;
+			case "pause": EngineHost.Pause(true); break;
+			case "resume": EngineHost.Pause(false); EngineHost.Frame(); break;
+			case "show": Console.Write(Show()); break;
+			case "quit": Application.Quit(); break;
+			default: Console.WriteLine("! unknown command: " + w[0]); break;
+		}
+	}
+
+	// Calls the handler a button's listener would call, on the active component of that type.
+	public static object Press(string handler, string argument)
+	{
+		int dot = handler.LastIndexOf('.');
+		string typeName = handler.Substring(0, dot), methodName = handler.Substring(dot + 1);
+		Type type = Scenes.FindType(typeName) ?? throw new ArgumentException("no type " + typeName);
+		UnityEngine.Object target = UnityEngine.Object.FindObjectOfType(type) ?? throw new ArgumentException("no active " + typeName);
+		MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+			.Where(m => m.Name == methodName && m.GetParameters().Length == (argument == null ? 0 : 1)).FirstOrDefault()
+			?? throw new ArgumentException("no handler " + handler);
+		object[] args = argument == null ? new object[0] : new[] { Convert(argument, method.GetParameters()[0].ParameterType) };
+		return method.Invoke(target, args);
+	}
+
+	static object Convert(string text, Type type)
+	{
+		if (type.IsEnum) return Enum.Parse(type, text);
+		if (type == typeof(string)) return text;
+		return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+	}
+
+	// What the screen holds: the loaded scene, then each active object that would be drawn.
+	public static string Show()
+	{
+		var s = new System.Text.StringBuilder();
+		s.AppendLine("scene " + Application.loadedLevelName);
+		foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+		{
+			var text = go.GetComponent<UnityEngine.UI.Text>();
+			if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) { s.AppendLine("  text " + PathOf(go) + ": " + text.text.Replace("\n", " / ")); continue; }
+			bool drawn = (go.GetComponent<UnityEngine.UI.Image>()?.enabled ?? false) || (go.GetComponent<Renderer>()?.enabled ?? false);
+			if (drawn) s.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} at ({1:0.##}, {2:0.##})", PathOf(go), go.transform.position.x, go.transform.position.y));
+		}
+		return s.ToString();
+	}
+
+	static string PathOf(GameObject go) { return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name; }
+}
