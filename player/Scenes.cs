@@ -33,8 +33,7 @@ public static class Scenes
 				break;
 			case "ScenePlay":
 				Camera("Hero Camera", "HeroCamera");
-				Root("Canvas", typeof(RectTransform), typeof(Canvas));
-				Root("ScenePlayManager", typeof(ScenePlayManager));
+				ScenePlay();
 				break;
 			case "ReloadDataAsync":
 				Root("SceneDataAsync", typeof(SceneDataAsync));
@@ -44,9 +43,58 @@ public static class Scenes
 		}
 	}
 
+	// The battle scene: the scene manager with the managers it looks up among its children, and the canvas with the
+	// objects the scripts find by name.
+	static void ScenePlay()
+	{
+		GameObject canvas = Root("Canvas", typeof(RectTransform), typeof(Canvas));
+		Counter(Child(canvas, "UI_Coin", typeof(UI_CoinController)));
+		Counter(Child(canvas, "UI_Gold", typeof(UI_GoldController)));
+		Counter(Child(canvas, "UI_Crystal", typeof(UI_CrystalController)));
+		Child(canvas, "ZombieWaveInfo", typeof(ZombieHealthBarController));
+
+		GameObject scene = EngineHost.Blank("ScenePlayManager");
+		scene.tag = "Scene";
+		scene.SetActive(false);
+		Hold(Child(scene, "HeroManager", typeof(HeroManager)), "heroPrefabList", 5);
+		Child(scene, "ZombieManager", typeof(ZombieManager));
+		Child(scene, "DynamicCoinManager", typeof(DynamicCoinManager));
+		Hold(Child(scene, "SkillIconManager", typeof(SkillIconManager)), "iconSpriteArray", 1);
+		scene.AddComponent<ScenePlayManager>();
+		scene.SetActive(true);
+	}
+
 	static GameObject Root(string name, params Type[] components)
 	{
-		return new GameObject(name, components);
+		GameObject go = EngineHost.Blank(name);
+		foreach (Type t in components) go.AddComponent(t);
+		return go;
+	}
+
+	static Component Child(GameObject parent, string name, Type component)
+	{
+		GameObject go = EngineHost.Blank(name);
+		if (parent.transform is RectTransform) go.AddComponent<RectTransform>();
+		go.transform.SetParent(parent.transform, false);
+		return go.AddComponent(component);
+	}
+
+	// A HUD counter: its amount is drawn by a sprite-string panel whose font holds the characters of the game's numbers.
+	static void Counter(Component counter)
+	{
+		var panel = (BlUISpriteStringPanel)Child(counter.gameObject, "Amount", typeof(BlUISpriteStringPanel));
+		panel.parentIsCanvas = true;
+		panel.spriteCharDataArray = "0123456789.,-+/:%KMBTabcdefghijklmnopqrstuvwxyz".ToCharArray();
+		Hold(panel, "spriteArray", panel.spriteCharDataArray.Length);
+	}
+
+	// A serialized array of the scene that holds the given number of blank placeholders.
+	static void Hold(Component owner, string field, int count)
+	{
+		var f = owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+		var array = Array.CreateInstance(f.FieldType.GetElementType(), count);
+		for (int i = 0; i < count; i++) array.SetValue(EngineHost.Placeholder(f.FieldType.GetElementType(), field + i), i);
+		f.SetValue(owner, array);
 	}
 
 	static void Camera(string name, string tag)

@@ -17,6 +17,17 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Object> Prefabs = new Dictionary<string, Object>();
 		/// <summary>Exceptions thrown by scripts' messages and coroutines (Unity logs them and goes on); they are also logged.</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
+		/// <summary>A blank placeholder asset of the given type, as a scene's serialized reference would hold: a prefab (a GameObject outside the scene that takes the components asked of it), a component on such a prefab, or a blank asset (sprite, clip, material…).</summary>
+		public static Object Placeholder(Type type, string name)
+		{
+			if (type == typeof(GameObject) || type == typeof(Object)) return new GameObject(name, true) { blank = true };
+			if (typeof(Component).IsAssignableFrom(type)) return new GameObject(name, true) { blank = true }.AddComponent(type);
+			var o = (Object)Activator.CreateInstance(type, true);
+			o.name = name;
+			return o;
+		}
+		/// <summary>A scene object standing for scene content that is not written here: asked for a component it lacks, it gets one (as a blank placeholder does).</summary>
+		public static GameObject Blank(string name) { return new GameObject(name) { blank = true }; }
 		/// <summary>Set by Application.Quit: the host ends its loop.</summary>
 		public static bool QuitRequested { get; internal set; }
 

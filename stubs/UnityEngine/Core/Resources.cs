@@ -33,6 +33,18 @@ namespace UnityEngine
 			return Directory.GetFiles(dir, stem + ".*").Where(f => Path.GetFileNameWithoutExtension(f) == stem && !f.EndsWith(".meta")).OrderBy(f => f).FirstOrDefault();
 		}
 
+		// The asset a shipped blank placeholder file stands for, by its extension (sounds, animator controllers, materials).
+		static Type AssetType(string file)
+		{
+			switch (Path.GetExtension(file).ToLowerInvariant())
+			{
+				case ".wav": case ".ogg": case ".mp3": return typeof(AudioClip);
+				case ".controller": return typeof(RuntimeAnimatorController);
+				case ".mat": return typeof(Material);
+				default: return null;
+			}
+		}
+
 		// A TextAsset when a file of that path (any extension) ships under Resources, a prefab the host registered, else a blank placeholder of the asked type.
 		public static Object Load(string path, Type systemTypeInstance)
 		{
@@ -43,6 +55,7 @@ namespace UnityEngine
 			Object prefab;
 			string file = FindFile(path);
 			if (EngineHost.Prefabs.TryGetValue(path, out prefab) && systemTypeInstance.IsInstanceOfType(prefab)) o = prefab;
+			else if (file != null && AssetType(file) != null && systemTypeInstance.IsAssignableFrom(AssetType(file))) { o = (Object)Activator.CreateInstance(AssetType(file), true); o.name = shortName; }
 			else if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) o = new TextAsset(shortName, File.ReadAllBytes(file));
 			else if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject)) o = new GameObject(shortName, true) { blank = true };
 			else if (typeof(Component).IsAssignableFrom(systemTypeInstance) && !systemTypeInstance.IsAbstract) o = new GameObject(shortName, true) { blank = true }.AddComponent(systemTypeInstance);
