@@ -71,9 +71,16 @@ public static class Program
 		}
 	}
 
-	// Calls the handler a button's listener would call, on the active component of that type.
+	// Calls the handler a button's listener would call, on the active component of that type; or, given the path of a
+	// button's object (as `show` prints it), clicks that button.
 	public static object Press(string handler, string argument)
 	{
+		if (handler.Contains("/"))
+		{
+			GameObject go = GameObject.Find(handler) ?? throw new ArgumentException("no object " + handler);
+			(go.GetComponentInChildren<UnityEngine.UI.Button>() ?? throw new ArgumentException("no button at " + handler)).onClick.Invoke();
+			return null;
+		}
 		int dot = handler.LastIndexOf('.');
 		string typeName = handler.Substring(0, dot), methodName = handler.Substring(dot + 1);
 		Type type = Scenes.FindType(typeName) ?? throw new ArgumentException("no type " + typeName);
@@ -100,7 +107,7 @@ public static class Program
 		foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>())
 		{
 			var text = go.GetComponent<UnityEngine.UI.Text>();
-			if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) { s.AppendLine("  text " + PathOf(go) + ": " + text.text.Replace("\n", " / ")); continue; }
+			if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) { s.AppendLine("  text " + PathOf(go) + ": " + System.Text.RegularExpressions.Regex.Replace(text.text, "<[^>]*>", "").Replace("\n", " / ")); continue; }
 			bool drawn = (go.GetComponent<UnityEngine.UI.Image>()?.enabled ?? false) || (go.GetComponent<Renderer>()?.enabled ?? false);
 			if (drawn) s.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} at ({1:0.##}, {2:0.##})", PathOf(go), go.transform.position.x, go.transform.position.y));
 		}

@@ -286,6 +286,16 @@ namespace UnityEngine
 			{
 				if (depth >= MaxDepth || owner == null || owner.gameObject == null) return null;
 				bool asset = owner.gameObject.isAsset;
+				// A reference to one of the game's managers or controllers (by the names it gives them) stands for a scene-level
+				// object that the scripts look up or set themselves: it gets the scene's live instance, else an inert blank
+				// outside the scene — never a second live copy that would run beside the real one. Other parts stand for a
+				// part of the object (a prefab's button, a slider) and are live.
+				if (t.Assembly != engine && (t.Name.Contains("Manager") || t.Name.Contains("Controller")))
+				{
+					Object live = asset ? null : Object.FindObjectOfType(t);
+					if (live != null) return live;
+					asset = true;
+				}
 				var go = new GameObject(name, asset);
 				go.placeholderDepth = depth + 1;
 				go.blank = true;
