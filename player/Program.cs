@@ -106,10 +106,16 @@ public static class Program
 		s.AppendLine("scene " + Application.loadedLevelName);
 		foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>())
 		{
-			var text = go.GetComponent<UnityEngine.UI.Text>();
-			if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) { s.AppendLine("  text " + PathOf(go) + ": " + System.Text.RegularExpressions.Regex.Replace(text.text, "<[^>]*>", "").Replace("\n", " / ")); continue; }
-			bool drawn = (go.GetComponent<UnityEngine.UI.Image>()?.enabled ?? false) || (go.GetComponent<Renderer>()?.enabled ?? false);
-			if (drawn) s.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} at ({1:0.##}, {2:0.##})", PathOf(go), go.transform.position.x, go.transform.position.y));
+			// (GetComponents, not GetComponent: looking must not give a blank placeholder the component looked for.)
+			var text = go.GetComponents<UnityEngine.UI.Text>().FirstOrDefault(t => t.enabled && !string.IsNullOrEmpty(t.text));
+			var counter = go.GetComponents<BlUISpriteStringPanel>().FirstOrDefault(p => !string.IsNullOrEmpty(p.data));
+			if (text != null || counter != null)
+			{
+				string shown = text != null ? System.Text.RegularExpressions.Regex.Replace(text.text, "<[^>]*>", "") : counter.data;
+				s.AppendLine("  text " + PathOf(go) + ": " + shown.Replace("\n", " / "));
+			}
+			else if (go.GetComponents<UnityEngine.UI.Image>().Any(i => i.enabled) || go.GetComponents<Renderer>().Any(r => r.enabled))
+				s.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} at ({1:0.##}, {2:0.##})", PathOf(go), go.transform.position.x, go.transform.position.y));
 		}
 		return s.ToString();
 	}

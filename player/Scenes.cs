@@ -21,7 +21,8 @@ public static class Scenes
 				break;
 			case "SceneLoading":
 				Root("Canvas", typeof(RectTransform), typeof(Canvas));
-				Root("SceneLoadingManager", typeof(SceneLoadingManager));
+				// The zombie prefab the memory pool clones is tagged as the pool looks it up.
+				Root("SceneLoadingManager", typeof(SceneLoadingManager)).GetComponent<SceneLoadingManager>().zombieMemoryInfo.basePrefab.tag = "Zombie";
 				break;
 			case "SceneAwaken":
 				Root("Canvas", typeof(RectTransform), typeof(Canvas));
@@ -52,16 +53,23 @@ public static class Scenes
 		Counter(Child(canvas, "UI_Gold", typeof(UI_GoldController)));
 		Counter(Child(canvas, "UI_Crystal", typeof(UI_CrystalController)));
 		Child(canvas, "ZombieWaveInfo", typeof(ZombieHealthBarController));
+		Menu(canvas);
+		foreach (string name in new[] { "InfoBottomBackground", "InfoBottomTapDamage", "InfoBottomCDPS", "InfoBottomSkillCoolTime", "IconBackground" })
+			Child(canvas, name, typeof(RectTransform));
 
+		// The managers under the scene manager start first, the scene manager last (as the game's script order has it).
+		Component[] managers = {
+			Root("HeroManager", typeof(HeroManager)).GetComponent<HeroManager>(),
+			Root("ZombieManager", typeof(ZombieManager)).GetComponent<ZombieManager>(),
+			Root("DynamicCoinManager", typeof(DynamicCoinManager)).GetComponent<DynamicCoinManager>(),
+			Root("SkillIconManager", typeof(SkillIconManager)).GetComponent<SkillIconManager>(),
+		};
+		Hold(managers[0], "heroPrefabList", 5);
+		Hold(managers[3], "iconSpriteArray", 1);
 		GameObject scene = EngineHost.Blank("ScenePlayManager");
 		scene.tag = "Scene";
-		scene.SetActive(false);
-		Hold(Child(scene, "HeroManager", typeof(HeroManager)), "heroPrefabList", 5);
-		Child(scene, "ZombieManager", typeof(ZombieManager));
-		Child(scene, "DynamicCoinManager", typeof(DynamicCoinManager));
-		Hold(Child(scene, "SkillIconManager", typeof(SkillIconManager)), "iconSpriteArray", 1);
+		foreach (Component manager in managers) manager.transform.SetParent(scene.transform, false);
 		scene.AddComponent<ScenePlayManager>();
-		scene.SetActive(true);
 	}
 
 	static GameObject Root(string name, params Type[] components)
@@ -77,6 +85,34 @@ public static class Scenes
 		if (parent.transform is RectTransform) go.AddComponent<RectTransform>();
 		go.transform.SetParent(parent.transform, false);
 		return go.AddComponent(component);
+	}
+
+	// The menu layers (in UILayerController.BRIRIRELLayer order), their background, and the bottom button bar (GMB).
+	static void Menu(GameObject canvas)
+	{
+		Type[] layerTypes = { typeof(UIHeroLayer), typeof(UILaboratoryLayer), typeof(UIMineFactoryLayer), typeof(UIImplantLayer), typeof(UIItemShopLayer), typeof(UISettingLayer), typeof(UITrophyLayer) };
+		string[] layerNames = { "UIHero", "UILaboratory", "UIMine", "UIImplant", "UIItemShop", "UISetting", "UITrophy" };
+		var layers = new UILayer[layerTypes.Length];
+		for (int i = 0; i < layers.Length; i++) layers[i] = (UILayer)Child(canvas, layerNames[i], layerTypes[i]);
+		GameObject background = Child(canvas, "UILayerBackground", typeof(UILayerBackgroundButton)).gameObject;
+
+		GameObject gmb = EngineHost.Blank("GMB");
+		gmb.AddComponent<RectTransform>();
+		gmb.transform.SetParent(canvas.transform, false);
+		var buttons = new RectTransform[(int)GMBController.BRIRIRELButtonOrder.Max];
+		string[] icons = { "IconHero", "IconResearch", "IconMine", "IconImplant", "IconShop", "IconExtra", "IconSetting", "IconTrophy", "IconLeaderBoard" };
+		for (int i = 0; i < buttons.Length; i++)
+		{
+			var button = (UIImageList)Child(gmb, icons[i], typeof(UIImageList));
+			Hold(button, "Images", 3);
+			buttons[i] = button.GetComponent<RectTransform>();
+		}
+		Child(gmb, "Extra", typeof(BRIRIRELExtraIcon));
+		GMBScript script = gmb.AddComponent<GMBScript>();
+		script.layerObjectArray = layers;
+		script.layerBackground = background;
+		script.buttonObjectArray = buttons;
+		gmb.AddComponent<GMBController>();
 	}
 
 	// A HUD counter: its amount is drawn by a sprite-string panel whose font holds the characters of the game's numbers.

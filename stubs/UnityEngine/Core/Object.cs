@@ -139,6 +139,7 @@ namespace UnityEngine
 			var c = (Component)Activator.CreateInstance(componentType, true);
 			Attach(c);
 			Placeholders.Fill(c, placeholderDepth);
+			if (blank && c.GetType().Assembly == typeof(Object).Assembly) Placeholders.FillEngineAssets(c);
 			c.EngineOnAdded();
 			if (InScene && activeInHierarchy) World.Activate(c);
 			return c;

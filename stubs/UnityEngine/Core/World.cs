@@ -263,6 +263,19 @@ namespace UnityEngine
 			return t;
 		}
 
+		// An engine component on a blank placeholder holds the blank assets a prefab's would (a sprite, a material, a clip, a font).
+		static readonly Type[] assetTypes = { typeof(Sprite), typeof(Material), typeof(AudioClip), typeof(Font) };
+		internal static void FillEngineAssets(Component c)
+		{
+			foreach (var p in c.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public))
+				if (Array.IndexOf(assetTypes, p.PropertyType) >= 0 && p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && p.GetValue(c) == null)
+				{
+					var o = (Object)Activator.CreateInstance(p.PropertyType, true);
+					o.name = c.gameObject.name;
+					p.SetValue(c, o);
+				}
+		}
+
 		internal static void Fill(object owner, int depth) { Fill(owner, owner as Component, depth, 0); }
 		static void Fill(object target, Component owner, int depth, int nesting)
 		{
@@ -287,15 +300,13 @@ namespace UnityEngine
 				if (depth >= MaxDepth || owner == null || owner.gameObject == null) return null;
 				bool asset = owner.gameObject.isAsset;
 				// A reference to one of the game's managers or controllers (by the names it gives them) stands for a scene-level
-				// object that the scripts look up or set themselves: it gets the scene's live instance, else an inert blank
-				// outside the scene — never a second live copy that would run beside the real one. Other parts stand for a
-				// part of the object (a prefab's button, a slider) and are live.
+				// object that the scripts look up or set themselves: it gets the scene's live instance, else stays empty until
+				// they do — never a second live copy that would run beside the real one. Other parts stand for a part of the
+				// object (a prefab's button, a slider) and are live.
 				if (t.Assembly != engine && (t.Name.Contains("Manager") || t.Name.Contains("Controller")))
-				{
-					Object live = asset ? null : Object.FindObjectOfType(t);
-					if (live != null) return live;
-					asset = true;
-				}
+					return asset ? null : Object.FindObjectOfType(t);
+				// A GameObject reference named as a prefab stands for a prefab asset, outside the scene.
+				if (t == typeof(GameObject) && name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0) asset = true;
 				var go = new GameObject(name, asset);
 				go.placeholderDepth = depth + 1;
 				go.blank = true;
