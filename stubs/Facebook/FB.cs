@@ -77,8 +77,13 @@ namespace Facebook.Unity
 
 	public static partial class FB
 	{
-		/// <summary>Folder of the local Facebook store (set by the host).</summary>
-		public static string StorageFolder = Path.Combine(Path.GetTempPath(), "ZapZombiesFacebook");
+		/// <summary>Folder of the local Facebook store (set by the host when the app starts: the SDK starts uninitialized and logged out).</summary>
+		public static string StorageFolder
+		{
+			get { return storageFolder; }
+			set { storageFolder = value; IsInitialized = false; AccessToken.CurrentAccessToken = null; }
+		}
+		static string storageFolder = Path.Combine(Path.GetTempPath(), "ZapZombiesFacebook");
 		/// <summary>The one local user that logging in signs in as.</summary>
 		public const string LocalUserId = "10000000000001";
 
@@ -92,6 +97,8 @@ namespace Facebook.Unity
 		{
 			AppId = appId;
 			IsInitialized = true;
+			// The SDK keeps the login across starts: it comes back from the store's session file.
+			AccessToken.CurrentAccessToken = File.Exists(SessionPath) ? new AccessToken("local-token-" + LocalUserId, LocalUserId, File.ReadAllLines(SessionPath)) : null;
 			if (onInitComplete != null) onInitComplete();
 		}
 
@@ -104,10 +111,13 @@ namespace Facebook.Unity
 		{
 			IEnumerable<string> had = AccessToken.CurrentAccessToken != null ? AccessToken.CurrentAccessToken.Permissions : new string[0];
 			AccessToken.CurrentAccessToken = new AccessToken("local-token-" + LocalUserId, LocalUserId, had.Union(permissions ?? new string[0]));
+			Directory.CreateDirectory(StorageFolder);
+			File.WriteAllLines(SessionPath, AccessToken.CurrentAccessToken.Permissions);
 			if (callback != null) callback(new LoginResult(AccessToken.CurrentAccessToken));
 		}
 
-		public static void LogOut() { AccessToken.CurrentAccessToken = null; }
+		public static void LogOut() { AccessToken.CurrentAccessToken = null; File.Delete(SessionPath); }
+		static string SessionPath { get { return Path.Combine(StorageFolder, "session.txt"); } }
 
 		public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
 		{

@@ -72,7 +72,7 @@ namespace UnityEngine
 			Resources.root = Path.Combine(shippedDataFolder, "Resources");
 			PlayerPrefs.Load(Path.Combine(dataFolder, "PlayerPrefs.txt"));
 		}
-		/// <summary>For tests: destroys every object and clears time, input, in-memory prefs, loaded assets, the scene name and the quit flag.</summary>
+		/// <summary>For tests: destroys every object and clears time, input, in-memory prefs, loaded assets, the scenes and their loader, the scene name and the quit flag.</summary>
 		public static void Reset()
 		{
 			World.Clear();
@@ -81,6 +81,8 @@ namespace UnityEngine
 			PlayerPrefs.Clear();
 			Resources.cache.Clear();
 			Prefabs.Clear();
+			Scenes.Clear();
+			SceneLoader = null;
 			Exceptions.Clear();
 			Application.Reset();
 			QuitRequested = false;

@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+// Runs the game as the player program does: its boot, its scenes, its typed commands.
+public static class Game
+{
+	// A first start on a fresh data folder, from the logo scene; returns the data folder.
+	public static string Boot()
+	{
+		string data = Path.Combine(Path.GetTempPath(), "zz-" + Path.GetRandomFileName());
+		Program.Boot(data, Program.ShippedData());
+		return data;
+	}
+
+	public static void Run(params string[] commands)
+	{
+		foreach (string command in commands) Program.Run(command);
+	}
+
+	// Boots, plays as a guest through the awaken intro into the battle scene, and taps through the battle tutorial's
+	// pages until the first zombies come.
+	public static string Play()
+	{
+		string data = Boot();
+		Run("wait 4", "press TZLoginProcess.OnGuestButtonDown", "wait 1", "press Canvas/UITwoButtonPopup(Clone)/m_leftButton");
+		for (int i = 0; i < 30 && Application.loadedLevelName != "ScenePlay"; i++) Run("wait 1");
+		Run("wait 3");
+		for (int i = 0; i < 20 && UnityEngine.Object.FindObjectsOfType<ZombieController>().Length == 0; i++) Run("tap 320 480", "wait 1");
+		return data;
+	}
+}
