@@ -87,13 +87,62 @@ public static class Scenes
 		return go.AddComponent(component);
 	}
 
+	// What a prefab's widgets find among their children: the two texts of a double text or a double-text button.
+	static void Content(GameObject root)
+	{
+		foreach (Component c in root.GetComponentsInChildren<Component>(true))
+			if (c is UIDoubleText || c is UIDoubleTextButton)
+				for (int i = c.GetComponentsInChildren<Text>(true).Length; i < 2; i++) Child(c.gameObject, "Text" + i, typeof(Text));
+	}
+
+	// Live parts of a prefab under its owner, one per component type, set in the owner's serialized field (an array, or one part).
+	static Component[] Parts(Component owner, string field, params Type[] types)
+	{
+		var parts = types.Select((t, i) => Child(owner.gameObject, t.Name + i, t)).ToArray();
+		var f = owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+		if (!f.FieldType.IsArray) f.SetValue(owner, parts[0]);
+		else
+		{
+			var array = Array.CreateInstance(f.FieldType.GetElementType(), parts.Length);
+			Array.Copy(parts, array, parts.Length);
+			f.SetValue(owner, array);
+		}
+		return parts;
+	}
+
+	// The hero, lab and mine layers' prefab content: hero tabs and texts, the research cells, the mine cell.
+	static void LayerContent(UILayer[] layers)
+	{
+		var hero = (UIHeroLayer)layers[0];
+		Parts(Parts(hero, "m_heroSelectController", typeof(UIHeroSelectController))[0], "m_heroSelectTaps", Enumerable.Repeat(typeof(UIHeroSelectTap), 5).ToArray());
+		Parts(hero.m_heroDataView, "m_heroTextData", typeof(UIHeroDataJason), typeof(UIHeroDataAmy), typeof(UIHeroDataKurt), typeof(UIHeroDataEd), typeof(UIHeroDataLarry));
+		var lab = Child(layers[1].gameObject, "Cells", typeof(UILaboratoryCellController));
+		foreach (Component cell in Parts(lab, "m_cellList", typeof(UILaboratoryZombiesCell), typeof(UILaboratoryMarkmanshipCell), typeof(UILaboratoryWeaponsCell), typeof(UILaboratoryEnzymesCell)))
+		{
+			Child(cell.gameObject, "Button", typeof(UIDoubleTextButton));
+			Child(cell.gameObject, "LevelUpEffect", typeof(UILaboratoryLevelUpEffect));
+		}
+		var mine = Child(layers[2].gameObject, "GoldCell", typeof(UIMineGoldCell)).gameObject;
+		foreach (Type t in new[] { typeof(UIDoubleTextButton), typeof(UIMineTapCursor), typeof(UIMineTapEffectManager) }) Child(mine, t.Name, t);
+	}
+
 	// The menu layers (in UILayerController.BRIRIRELLayer order), their background, and the bottom button bar (GMB).
 	static void Menu(GameObject canvas)
 	{
 		Type[] layerTypes = { typeof(UIHeroLayer), typeof(UILaboratoryLayer), typeof(UIMineFactoryLayer), typeof(UIImplantLayer), typeof(UIItemShopLayer), typeof(UISettingLayer), typeof(UITrophyLayer) };
 		string[] layerNames = { "UIHero", "UILaboratory", "UIMine", "UIImplant", "UIItemShop", "UISetting", "UITrophy" };
 		var layers = new UILayer[layerTypes.Length];
-		for (int i = 0; i < layers.Length; i++) layers[i] = (UILayer)Child(canvas, layerNames[i], layerTypes[i]);
+		// Built inactive, so that their scripts wake to their content.
+		for (int i = 0; i < layers.Length; i++)
+		{
+			GameObject go = EngineHost.Blank(layerNames[i]);
+			go.AddComponent<RectTransform>();
+			go.SetActive(false);
+			go.transform.SetParent(canvas.transform, false);
+			layers[i] = (UILayer)go.AddComponent(layerTypes[i]);
+		}
+		LayerContent(layers);
+		foreach (UILayer layer in layers) { Content(layer.gameObject); layer.gameObject.SetActive(true); }
 		GameObject background = Child(canvas, "UILayerBackground", typeof(UILayerBackgroundButton)).gameObject;
 
 		GameObject gmb = EngineHost.Blank("GMB");
