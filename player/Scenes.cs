@@ -110,7 +110,7 @@ public static class Scenes
 		return parts;
 	}
 
-	// The hero, lab and mine layers' prefab content: hero tabs and texts, the research cells, the mine cell.
+	// The layers' prefab content: hero tabs and texts, the research cells, the mine cell, the implant layer's awaken panel.
 	static void LayerContent(UILayer[] layers)
 	{
 		var hero = (UIHeroLayer)layers[0];
@@ -122,6 +122,7 @@ public static class Scenes
 			Child(cell.gameObject, "Button", typeof(UIDoubleTextButton));
 			Child(cell.gameObject, "LevelUpEffect", typeof(UILaboratoryLevelUpEffect));
 		}
+		Child(layers[3].gameObject, "UIAwaken", typeof(UIAwakenLayer));
 		var mine = Child(layers[2].gameObject, "GoldCell", typeof(UIMineGoldCell)).gameObject;
 		foreach (Type t in new[] { typeof(UIDoubleTextButton), typeof(UIMineTapCursor), typeof(UIMineTapEffectManager) }) Child(mine, t.Name, t);
 	}
@@ -156,12 +157,26 @@ public static class Scenes
 			Hold(button, "Images", 3);
 			buttons[i] = button.GetComponent<RectTransform>();
 		}
-		Child(gmb, "Extra", typeof(BRIRIRELExtraIcon));
+		ExtraIcon(Child(gmb, "Extra", typeof(RectTransform)).gameObject).AddComponent<BRIRIRELExtraIcon>();
+		foreach (Type t in new[] { typeof(BRIRIRELLaboratoryRequireMessage), typeof(BRIRIRELMineFactoryRequireMessage) })
+		{
+			GameObject message = Child(gmb, t.Name, typeof(RectTransform)).gameObject;
+			Child(message, "Text", typeof(Text));
+			message.AddComponent(t);
+		}
 		GMBScript script = gmb.AddComponent<GMBScript>();
 		script.layerObjectArray = layers;
 		script.layerBackground = background;
 		script.buttonObjectArray = buttons;
 		gmb.AddComponent<GMBController>();
+	}
+
+	// The extra button's fold-out: a mask over the icons it moves (setting, trophy, leaderboard).
+	static GameObject ExtraIcon(GameObject extra)
+	{
+		GameObject mask = Child(extra, "Mask", typeof(Mask)).gameObject;
+		for (int i = 0; i < 3; i++) Child(mask, "Icon" + i, typeof(BRIRIRELIconAnimation));
+		return extra;
 	}
 
 	// A HUD counter: its amount is drawn by a sprite-string panel whose font holds the characters of the game's numbers.
