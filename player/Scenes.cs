@@ -54,6 +54,7 @@ public static class Scenes
 		Counter(Child(canvas, "UI_Crystal", typeof(UI_CrystalController)));
 		Child(canvas, "ZombieWaveInfo", typeof(ZombieHealthBarController));
 		Menu(canvas);
+		HeroBadges(canvas);
 		foreach (string name in new[] { "InfoBottomBackground", "InfoBottomTapDamage", "InfoBottomCDPS", "InfoBottomSkillCoolTime", "IconBackground" })
 			Child(canvas, name, typeof(RectTransform));
 
@@ -169,6 +170,14 @@ public static class Scenes
 		script.layerBackground = background;
 		script.buttonObjectArray = buttons;
 		gmb.AddComponent<GMBController>();
+	}
+
+	// The hero upgrade badges beside the battle: one tag per hero, shown by UIHeroNotiManager when an upgrade is affordable.
+	static void HeroBadges(GameObject canvas)
+	{
+		GameObject badges = Child(canvas, "UIHeroNoti", typeof(RectTransform)).gameObject;
+		for (int i = 0; i < 5; i++) Child(badges, "UIHeroNotiTag" + i, typeof(UIHeroNotiTag));
+		badges.AddComponent<UIHeroNotiManager>();
 	}
 
 	// The extra button's fold-out: a mask over the icons it moves (setting, trophy, leaderboard).
