@@ -117,7 +117,7 @@ public static class Scenes
 		var hero = (UIHeroLayer)layers[0];
 		Parts(Parts(hero, "m_heroSelectController", typeof(UIHeroSelectController))[0], "m_heroSelectTaps", Enumerable.Repeat(typeof(UIHeroSelectTap), 5).ToArray());
 		Parts(hero.m_heroDataView, "m_heroTextData", typeof(UIHeroDataJason), typeof(UIHeroDataAmy), typeof(UIHeroDataKurt), typeof(UIHeroDataEd), typeof(UIHeroDataLarry));
-		var lab = Child(layers[1].gameObject, "Cells", typeof(UILaboratoryCellController));
+		var lab = layers[1].gameObject.AddComponent<UILaboratoryCellController>();
 		foreach (Component cell in Parts(lab, "m_cellList", typeof(UILaboratoryZombiesCell), typeof(UILaboratoryMarkmanshipCell), typeof(UILaboratoryWeaponsCell), typeof(UILaboratoryEnzymesCell)))
 		{
 			Child(cell.gameObject, "Button", typeof(UIDoubleTextButton));

@@ -94,4 +94,36 @@ public class MenuJobTests
 		Assert.False(heroes.bririrel_heroes_opened[3]);
 		Assert.Equal(1e6, (double)Save.resource.enzyme);
 	}
+
+	[Fact]
+	public void ALabResearchTakesItsGoldPriceAndRaisesTheDamageTheWeaponsDeal()
+	{
+		Game.Play();
+		Save.bririrel_lab.BRIRIREL_Lab_Opened(Save.bririrel_lab.BRIRIREL_Lab_MinimumTierIdentifierToOpen());
+		Save.resource.gold = 1000;
+		double damage = WeaponNewController.GetDamageNormal(HeroScriptData.Identifier.Jason);
+		Game.Run("press GMBController.OnResearchClicked", "wait 1", "press UILaboratoryCellController.OnZombiesClicked");
+		Assert.Equal(1, (int)Save.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[0]);
+		Assert.Equal(900, (double)Save.resource.gold, 6);
+		Assert.Equal(damage * 1.1, WeaponNewController.GetDamageNormal(HeroScriptData.Identifier.Jason), 6);
+		Game.Run("press UILaboratoryCellController.OnZombiesClicked");
+		Assert.Equal(760, (double)Save.resource.gold, 3);
+		Assert.Equal(damage * 1.2, WeaponNewController.GetDamageNormal(HeroScriptData.Identifier.Jason), 6);
+	}
+
+	[Fact]
+	public void BeforeItsTierTheLabStaysClosedAndWithTooLittleGoldNoResearchIsDone()
+	{
+		Game.Play();
+		Game.Run("press GMBController.OnResearchClicked", "wait 1");
+		Assert.Equal(-1, Layers.LayerIndex);
+		Assert.True(Object.FindObjectOfType<BRIRIRELLaboratoryRequireMessage>().gameObject.activeSelf);
+
+		Save.bririrel_lab.BRIRIREL_Lab_Opened(Save.bririrel_lab.BRIRIREL_Lab_MinimumTierIdentifierToOpen());
+		Save.resource.gold = 99;
+		Game.Run("press GMBController.OnResearchClicked", "wait 1", "press UILaboratoryCellController.OnZombiesClicked");
+		Assert.Equal(1, Layers.LayerIndex);
+		Assert.Equal(0, (int)Save.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[0]);
+		Assert.Equal(99, (double)Save.resource.gold);
+	}
 }
