@@ -52,7 +52,7 @@ public static class Scenes
 		Counter(Child(canvas, "UI_Coin", typeof(UI_CoinController)));
 		Counter(Child(canvas, "UI_Gold", typeof(UI_GoldController)));
 		Counter(Child(canvas, "UI_Crystal", typeof(UI_CrystalController)));
-		Child(canvas, "ZombieWaveInfo", typeof(ZombieHealthBarController));
+		BossRetryButton((ZombieHealthBarController)Child(canvas, "ZombieWaveInfo", typeof(ZombieHealthBarController)));
 		Menu(canvas);
 		foreach (string name in new[] { "InfoBottomBackground", "InfoBottomTapDamage", "InfoBottomCDPS", "InfoBottomSkillCoolTime", "IconBackground" })
 			Child(canvas, name, typeof(RectTransform));
@@ -65,7 +65,10 @@ public static class Scenes
 			Root("SkillIconManager", typeof(SkillIconManager)).GetComponent<SkillIconManager>(),
 		};
 		Hold(managers[0], "heroPrefabList", 5);
+		((HeroManager)managers[0]).weaponDamageNumberColorList = new[] { Color.white, Color.yellow, Color.red }; // auto, tap, critical
 		Hold(managers[3], "iconSpriteArray", 1);
+		Hold(managers[2], "coinSpriteArray", 3); // enzyme, gold, crystal
+		DamageNumbers();
 		GameObject scene = EngineHost.Blank("ScenePlayManager");
 		scene.tag = "Scene";
 		foreach (Component manager in managers) manager.transform.SetParent(scene.transform, false);
@@ -122,6 +125,23 @@ public static class Scenes
 		panel.parentIsCanvas = true;
 		panel.spriteCharDataArray = "0123456789.,-+/:%KMBTabcdefghijklmnopqrstuvwxyz".ToCharArray();
 		Hold(panel, "spriteArray", panel.spriteCharDataArray.Length);
+	}
+
+	// The wave info's retry button, shown while the boss has fled; a click calls the boss back.
+	static void BossRetryButton(ZombieHealthBarController waveInfo)
+	{
+		var button = (Button)Child(waveInfo.gameObject, "BossRetryButton", typeof(Button));
+		button.gameObject.AddComponent<Image>();
+		button.onClick.AddListener(waveInfo.OnBossRetryButtonClick);
+	}
+
+	// The damage-number prefab the weapons pool (loaded by path): a sprite-string panel with the digits' font.
+	static void DamageNumbers()
+	{
+		var panel = (BlUISpriteStringPanel)EngineHost.Placeholder(typeof(BlUISpriteStringPanel), "ObbenorUI_SpriteStringPanel");
+		panel.spriteCharDataArray = "0123456789.,-+/:%KMBTabcdefghijklmnopqrstuvwxyz".ToCharArray();
+		Hold(panel, "spriteArray", panel.spriteCharDataArray.Length);
+		EngineHost.Prefabs["Prefab/ObbenorUI_SpriteStringPanel"] = panel.gameObject;
 	}
 
 	// A serialized array of the scene that holds the given number of blank placeholders.

@@ -21,6 +21,9 @@ public class ZombieHealthBarController : MonoBehaviour
 
 	const float stageInfoAnimationTime = 0.25f;
 
+	public float	bossTimeLimit = ZombieBossController.totalTime;	// 보스 제한 시간: 넘기면 보스가 도망간다
+	private float	m_bossPlayTime = 0.0f;
+
 	public RectTransform rectTransform
 	{
 		get
@@ -39,6 +42,8 @@ public class ZombieHealthBarController : MonoBehaviour
 	public void Initialize()
 	{
 		m_bossZombie = null;
+		m_bossPlayTime = 0.0f;
+		rectTransform.FindChild("BossRetryButton").gameObject.SetActive(BlSingleton<GameSaveDataManager>.Instance.stage.bossState == GameSaveDataStage.BossState.Flee);
 
 		if (healthBar != null)
 		{
@@ -47,6 +52,35 @@ public class ZombieHealthBarController : MonoBehaviour
 		}
 
 		UpdateStageInfo((int)BlSingleton<GameSaveDataManager>.Instance.stage.currentTier);
+	}
+
+	// 보스 웨이브: 제한 시간 안에 잡지 못하면 보스가 도망가고, 일반 웨이브를 돌며 재도전 버튼을 기다린다
+	void Update()
+	{
+		GameSaveDataStage stage = BlSingleton<GameSaveDataManager>.Instance.stage;
+		ScenePlayManager scene = TZSceneHelper.Scene();
+		if (scene == null || stage.bossState != GameSaveDataStage.BossState.Normal || ZombieDataTableStageRecordWaveInfo.GetWaveType((int)stage.currentWave) != ZombieDataTableStageRecordWaveInfo.WaveType.Boss)
+		{	return;	}
+		if (BlSingleton<TutorialExtensionGuideBattle>.Instance.Valid() || scene.ZombieManager_Get().Cleared())
+		{	return;	}
+
+		m_bossPlayTime += Time.deltaTime;
+		if (m_bossPlayTime >= bossTimeLimit)
+		{
+			stage.bossState = GameSaveDataStage.BossState.Flee;
+			stage.bossFleeWave = (int)stage.currentWave;
+			scene.PrepareNextWave(true);
+		}
+	}
+
+	// BossRetryButton: 도망간 보스에게 다시 도전
+	public void OnBossRetryButtonClick()
+	{
+		if (BlSingleton<GameSaveDataManager>.Instance.stage.bossState != GameSaveDataStage.BossState.Flee)
+		{	return;	}
+
+		BlSingleton<GameSaveDataManager>.Instance.stage.bossState = GameSaveDataStage.BossState.RetryBossStage;
+		TZSceneHelper.Scene().PrepareNextWave(true);
 	}
 
 	public void ZombieControllerEventHandler(ZombieController sender, ZombieController.Event zombieControllerEvent, object data)
