@@ -42,6 +42,7 @@ public static class Program
 		EngineHost.Scenes.Clear();
 		EngineHost.Scenes.AddRange(Scenes.Names);
 		EngineHost.SceneLoader = Scenes.Build;
+		Scenes.SynchronizePopup();
 		Application.LoadLevel(Scenes.Names[0]);
 	}
 

@@ -72,6 +72,18 @@ public static class Scenes
 		scene.AddComponent<ScenePlayManager>();
 	}
 
+	// The cloud save's synchronize popup (a prefab): each save summary is a text of two lines.
+	public static void SynchronizePopup()
+	{
+		var popup = (UIPopupSynchronize)EngineHost.Placeholder(typeof(UIPopupSynchronize), "UISynchronizePopup");
+		foreach (string field in new[] { "m_clientText", "m_cloudText" })
+		{
+			var summary = (Component)typeof(UIPopupSynchronize).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(popup);
+			for (int i = 0; i < 2; i++) ((Component)EngineHost.Placeholder(typeof(Text), "Text" + i)).transform.SetParent(summary.transform, false);
+		}
+		EngineHost.Prefabs["Prefab/UISynchronizePopup"] = popup.gameObject;
+	}
+
 	static GameObject Root(string name, params Type[] components)
 	{
 		GameObject go = EngineHost.Blank(name);

@@ -136,12 +136,23 @@ namespace UnityEngine
 				if (transformComponent is RectTransform rt) return rt;
 				return Transform.ReplaceWithRect(this);
 			}
-			var c = (Component)Activator.CreateInstance(componentType, true);
+			var c = componentType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? (Component)Activator.CreateInstance(componentType, true) : WithoutScriptConstructor(componentType);
 			Attach(c);
 			Placeholders.Fill(c, placeholderDepth);
 			if (blank && c.GetType().Assembly == typeof(Object).Assembly) Placeholders.FillEngineAssets(c);
 			c.EngineOnAdded();
 			if (InScene && activeInHierarchy) World.Activate(c);
+			return c;
+		}
+
+		// As the engine does, a script without a parameterless constructor is made without one; its engine base's runs.
+		static Component WithoutScriptConstructor(Type type)
+		{
+			var c = (Component)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+			Type engine = type;
+			while (engine.Assembly != typeof(Object).Assembly) engine = engine.BaseType;
+			engine.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(c, null);
 			return c;
 		}
 
