@@ -99,4 +99,38 @@ public class PersistJobTests
 		Assert.Equal(id, Save.systemInfo.cloudUserID);
 		Assert.Equal(30, ReadFile(Save.FilePath()).resource.crystal.Get());
 	}
+
+	[Fact]
+	public void KeepingTheLocalSaveUploadsItAndBacksUpTheCloudOne()
+	{
+		string data = Game.Boot();
+		Game.Run("wait 4");
+		ParseObject row = Rows("SaveData").Single();
+		GameSaveDataBlock cloud = Cloud(row);
+		cloud.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InPlay, 30);
+		cloud.WriteToParse(row);
+		row.SaveAsync().Wait();
+
+		ReinstallToThePopup(data);
+		Game.Run("press Canvas/UISynchronizePopup(Clone)/m_clientButton");
+		ToScenePlay();
+		Assert.Equal(0, Save.resource.crystal.Get());
+		Assert.Equal(0, Cloud(Rows("SaveData").Single()).resource.crystal.Get());
+		ParseObject backUp = Rows("SaveBackUpData").Single();
+		Assert.Equal(row.ObjectId, backUp.Get<string>("userObjectID"));
+		Assert.Equal(30, Cloud(backUp).resource.crystal.Get());
+	}
+
+	[Fact]
+	public void ACheatReportedToADetectorShowsTheWarningWhoseButtonQuits()
+	{
+		Game.Boot();
+		Game.Run("wait 4");
+		CodeStage.AntiCheat.Detectors.SpeedHackDetector.Instance.ReportCheat();
+		Game.Run("wait 1");
+		Assert.Contains("A cheating tool was found. The game will now close.", Program.Show());
+		Assert.False(EngineHost.QuitRequested);
+		Game.Run("press Canvas/UIOneButtonPopup(Clone)/m_button");
+		Assert.True(EngineHost.QuitRequested);
+	}
 }
