@@ -133,4 +133,42 @@ public class PersistJobTests
 		Game.Run("press Canvas/UIOneButtonPopup(Clone)/m_button");
 		Assert.True(EngineHost.QuitRequested);
 	}
+
+	// A returning player's start whose saved last play time is the given seconds later than the server's clock.
+	static void StartWithTheClockRolledBack(double seconds, int earlierAbuses)
+	{
+		Game.Boot();
+		Game.Run("wait 4");
+		Save.tutorial.Complete(TutorialIdentifier.GuideBattle, true);
+		Save.awaken.introSceneWatch = true;
+		Save.systemInfo.lastPlayTime = System.DateTime.UtcNow.AddSeconds(seconds);
+		Save.systemInfo.abuseCount = earlierAbuses;
+		Login();
+	}
+
+	[Fact]
+	public void ARolledBackClockIsCountedAndWarnedInTheBattleScene()
+	{
+		StartWithTheClockRolledBack(600, 0);
+		Assert.Equal(1, Save.systemInfo.abuseCount);
+		Assert.Equal(1, Save.systemInfo.accumulatedAbuseCount);
+		Assert.False(Save.systemInfo.abusePunish);
+		Game.Run("wait 1");
+		Assert.Contains(BlSingleton<StringDataTable>.Instance.Get("abp002"), Program.Show());
+		Game.Run("press Canvas/UIOneButtonPopup(Clone)/m_button");
+		Assert.False(Save.systemInfo.bAbused);
+	}
+
+	[Fact]
+	public void TheThirdRollBackTurnsOnThePunishmentAndLessThanAMinuteIsNoAbuse()
+	{
+		StartWithTheClockRolledBack(600, 2);
+		Assert.True(Save.systemInfo.abusePunish);
+		Assert.Equal(0, Save.systemInfo.abuseCount);
+		Assert.Equal(1, Save.systemInfo.abuseStep);
+
+		StartWithTheClockRolledBack(30, 2);
+		Assert.Equal(2, Save.systemInfo.abuseCount);
+		Assert.False(Save.systemInfo.abusePunish);
+	}
 }
