@@ -87,13 +87,69 @@ public static class Scenes
 		return go.AddComponent(component);
 	}
 
+	// What a prefab's widgets find among their children: the two texts of a double text or a double-text button.
+	static void Content(GameObject root)
+	{
+		foreach (Component c in root.GetComponentsInChildren<Component>(true))
+			if (c is UIDoubleText || c is UIDoubleTextButton)
+				for (int i = c.GetComponentsInChildren<Text>(true).Length; i < 2; i++) Child(c.gameObject, "Text" + i, typeof(Text));
+	}
+
+	// The item shop's and the implant layer's content: their tables with the cell prefabs, the awaken layer, the implant explanation.
+	static void ShopContent(UILayer[] layers)
+	{
+		GameObject shop = Child(layers[4].gameObject, "Table", typeof(BlTable)).gameObject;
+		var user = shop.AddComponent<UIItemShopTableUser>();
+		user.m_cellItemDataPrefab = CellPrefab("ItemCell", typeof(UIItemCellData), 2);
+		user.m_cellGemDataPrefab = CellPrefab("GemCell", typeof(UIGemsCellData), 3);
+		Hold(Field<UIImageList>(user, "m_itemImageList"), "Images", 15);
+		Hold(Field<UIImageList>(user, "m_crystalImageList"), "Images", 6);
+
+		GameObject implant = layers[3].gameObject;
+		var table = Child(implant, "Table", typeof(UIImplantTableUser));
+		table.gameObject.AddComponent<BlTable>();
+		Hold(table.gameObject.AddComponent<UIImageList>(), "Images", 22);
+		((UIImplantTableUser)table).m_implantCellPrefab = CellPrefab("ImplantCell", typeof(UIImplantCellData), 2);
+		Child(implant, "UIAwaken", typeof(UIAwakenLayer));
+		Child(implant, "Explain", typeof(UIImplantExplain));
+	}
+
+	// A cell prefab (an asset outside the scene): its images and two texts (name, explanation) before its script's own parts.
+	static GameObject CellPrefab(string name, Type script, int images)
+	{
+		var prefab = (GameObject)EngineHost.Placeholder(typeof(GameObject), name);
+		prefab.AddComponent<RectTransform>();
+		prefab.AddComponent<Image>();
+		for (int i = 1; i < images; i++) prefab.transform.Find("Image" + i).gameObject.AddComponent<Image>();
+		foreach (string text in new[] { "Name", "Explain" }) prefab.transform.Find(text).gameObject.AddComponent<Text>();
+		prefab.AddComponent(script);
+		Content(prefab);
+		return prefab;
+	}
+
+	static T Field<T>(object owner, string field)
+	{
+		return (T)owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
+	}
+
 	// The menu layers (in UILayerController.BRIRIRELLayer order), their background, and the bottom button bar (GMB).
 	static void Menu(GameObject canvas)
 	{
 		Type[] layerTypes = { typeof(UIHeroLayer), typeof(UILaboratoryLayer), typeof(UIMineFactoryLayer), typeof(UIImplantLayer), typeof(UIItemShopLayer), typeof(UISettingLayer), typeof(UITrophyLayer) };
 		string[] layerNames = { "UIHero", "UILaboratory", "UIMine", "UIImplant", "UIItemShop", "UISetting", "UITrophy" };
 		var layers = new UILayer[layerTypes.Length];
-		for (int i = 0; i < layers.Length; i++) layers[i] = (UILayer)Child(canvas, layerNames[i], layerTypes[i]);
+		// Built inactive, so that their scripts wake to their content.
+		for (int i = 0; i < layers.Length; i++)
+		{
+			GameObject go = EngineHost.Blank(layerNames[i]);
+			go.AddComponent<RectTransform>();
+			go.SetActive(false);
+			go.transform.SetParent(canvas.transform, false);
+			layers[i] = (UILayer)go.AddComponent(layerTypes[i]);
+		}
+		ShopContent(layers);
+		// The item shop stays as the scene holds it, closed: its table wakes when it first opens, in the running scene.
+		foreach (UILayer layer in layers) { Content(layer.gameObject); layer.gameObject.SetActive(!(layer is UIItemShopLayer)); }
 		GameObject background = Child(canvas, "UILayerBackground", typeof(UILayerBackgroundButton)).gameObject;
 
 		GameObject gmb = EngineHost.Blank("GMB");
