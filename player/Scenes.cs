@@ -54,6 +54,7 @@ public static class Scenes
 		Counter(Child(canvas, "UI_Crystal", typeof(UI_CrystalController)));
 		Child(canvas, "ZombieWaveInfo", typeof(ZombieHealthBarController));
 		Menu(canvas);
+		Root("TZSoomla", typeof(TZSoomla));
 		foreach (string name in new[] { "InfoBottomBackground", "InfoBottomTapDamage", "InfoBottomCDPS", "InfoBottomSkillCoolTime", "IconBackground" })
 			Child(canvas, name, typeof(RectTransform));
 
@@ -114,11 +115,14 @@ public static class Scenes
 		Child(implant, "Explain", typeof(UIImplantExplain));
 	}
 
-	// A cell prefab (an asset outside the scene): its images and two texts (name, explanation) before its script's own parts.
+	// A cell prefab (kept under an inactive holder, so it never runs): its images and two texts (name, explanation)
+	// before its script's own parts. Not blank: a cell holds only the script it was made with.
 	static GameObject CellPrefab(string name, Type script, int images)
 	{
-		var prefab = (GameObject)EngineHost.Placeholder(typeof(GameObject), name);
-		prefab.AddComponent<RectTransform>();
+		var holder = new GameObject(name + "Prefab");
+		holder.SetActive(false);
+		var prefab = new GameObject(name, typeof(RectTransform));
+		prefab.transform.SetParent(holder.transform, false);
 		prefab.AddComponent<Image>();
 		for (int i = 1; i < images; i++) prefab.transform.Find("Image" + i).gameObject.AddComponent<Image>();
 		foreach (string text in new[] { "Name", "Explain" }) prefab.transform.Find(text).gameObject.AddComponent<Text>();

@@ -1,0 +1,111 @@
+using System.Collections.Generic;
+using System.Linq;
+using Soomla.Store;
+using UnityEngine;
+using Xunit;
+
+// Jobs 16–19: the item shop, the crystal packs, awaken and the implants, through the menu layers.
+public class ShopJobTests
+{
+	static GameSaveDataManager Save { get { return BlSingleton<GameSaveDataManager>.Instance; } }
+
+	static void Crystals(int amount) { Save.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InPlay, amount); }
+
+	static UIItemCellData Cell(ItemShopType type)
+	{
+		return Object.FindObjectsOfType<UIItemCellData>().First(c => c.ItemData.itemType == type);
+	}
+
+	static string Shown(string path) { return Program.Show().Split('\n').First(l => l.Contains(path)); }
+
+	[Fact]
+	public void TheItemShopListsItemsAndUsingOneSpendsCrystalsOrATicketAndAppliesIt()
+	{
+		Game.Play();
+		Crystals(150);
+		Game.Run("press GMBController.OnMarketClicked", "wait 1");
+		string screen = Program.Show();
+		Assert.Contains("ItemCell(Clone)/Name: Enzyme pack", screen);
+		Assert.Contains("ItemCell(Clone)/Explain: Get 500 enzyme at once.", screen);
+		Assert.Contains("ItemCell(Clone)/m_cellButton/Text0: Free x 1", screen);
+
+		// The pack's enzyme comes in drones that carry it.
+		Cell(ItemShopType.EnzymePack).OnUseButtonClick();
+		Game.Run("wait 1");
+		Assert.Equal(50, Save.resource.crystal.Get());
+		Assert.NotEmpty(Object.FindObjectsOfType<DroneController>());
+
+		if (Object.FindObjectsOfType<UIItemCellData>().Length == 0) Game.Run("press GMBController.OnMarketClicked", "wait 1");
+		Cell(ItemShopType.Eraser).OnUseButtonClick();
+		Game.Run("wait 1");
+		Assert.Equal(0, Save.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.Eraser));
+		Assert.Equal(50, Save.resource.crystal.Get());
+	}
+}
+public class ShopJobTests2
+{
+	static GameSaveDataManager Save { get { return BlSingleton<GameSaveDataManager>.Instance; } }
+
+	[Fact]
+	public void CrystalPacksListTheirPricesAndABuyIsAnsweredUnpaidUntilThePurchaseEventComes()
+	{
+		Game.Play();
+		Game.Run("press GMBController.OnMarketClicked", "wait 1");
+		Object.FindObjectOfType<UIItemShopLayer>().SetForceOffsetPosition(13);
+		Game.Run("wait 1");
+		string screen = Program.Show();
+		Assert.Contains("GemCell(Clone)/Name: ", screen);
+		var cell = Object.FindObjectsOfType<UIGemsCellData>().First();
+		cell.OnBuyButtonClick();
+		Game.Run("wait 1");
+		Assert.Equal(0, Save.resource.crystal.Get());
+		var pack = StoreInfo.GetPurchasableItemWithProductId(TZStoreAsset.TIER02_PRODUCT_ID);
+		StoreEvents.OnMarketPurchase(pack, "token", new Dictionary<string, string>());
+		Assert.Equal(((VirtualCurrencyPack)pack).CurrencyAmount, Save.resource.crystal.Get());
+		Assert.True(Save.bririrel_itemShop.adBannerBlocked);
+	}
+}
+public class ImplantJobTests
+{
+	static GameSaveDataManager Save { get { return BlSingleton<GameSaveDataManager>.Instance; } }
+
+	[Fact]
+	public void PullingUpOpensAnImplantForItsChipsAndLevellingTakesTheNextLevelsPrice()
+	{
+		Game.Play();
+		Save.bririrel_implant.bioChip = 4;
+		Game.Run("press GMBController.OnImplantClicked", "wait 1", "press UIImplantLayer.OnPullUpImplantClick");
+		Assert.Empty(Save.bririrel_implant.openImplant);
+		Assert.Equal(4, (int)Save.bririrel_implant.bioChip);
+
+		Save.bririrel_implant.bioChip = 100;
+		Game.Run("press UIImplantLayer.OnPullUpImplantClick", "wait 1");
+		int id = Assert.Single(Save.bririrel_implant.openImplant);
+		Assert.Equal(95, (int)Save.bririrel_implant.bioChip);
+		var category = (BRIRIRELDataTableImplant.Category)id;
+		int price = BlSingleton<BRIRIRELDataTableImplant>.Instance.Get(category, 2).requiredBioChips;
+		Game.Run("press UIImplantCellData.OnLevelUpButtonClick");
+		Assert.Equal(2, (int)Save.bririrel_implant.levelList[id]);
+		Assert.Equal(95 - price, (int)Save.bririrel_implant.bioChip);
+	}
+
+	[Fact]
+	public void AwakenIsClosedBelowTheMinimumTierAndFromItResetsTheRunForTheFormulasChips()
+	{
+		Game.Play();
+		Game.Run("press GMBController.OnImplantClicked", "wait 1");
+		var implant = Object.FindObjectOfType<UIImplantLayer>();
+		Assert.False(implant.m_awakenButton.GetComponent<UnityEngine.UI.Button>().interactable);
+
+		int minimum = Save.bririrel_implant.BRIRIREL_Awaken_MinimumTierIdentifierToOpen();
+		Save.stage.currentTier = minimum;
+		Save.resource.gold = 1000;
+		var record = BlSingleton<HeroDataTableImplantChip>.Instance.Get(minimum);
+		Game.Run("wait 1");
+		Assert.True(implant.m_awakenButton.GetComponent<UnityEngine.UI.Button>().interactable);
+		Game.Run("press UIImplantLayer.OnAwakenClick", "wait 1", "press UIAwakenLayer.OnAwakenClicked", "wait 3");
+		Assert.Equal(1, (int)Save.stage.currentTier);
+		Assert.Equal(0, (double)Save.resource.gold, 0);
+		Assert.True((int)Save.bririrel_implant.bioChip >= record.basicChipAmount);
+	}
+}
