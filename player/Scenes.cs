@@ -55,6 +55,7 @@ public static class Scenes
 		BossRetryButton((ZombieHealthBarController)Child(canvas, "ZombieWaveInfo", typeof(ZombieHealthBarController)));
 		Menu(canvas);
 		HeroBadges(canvas);
+		Root("TZSoomla", typeof(TZSoomla));
 		foreach (string name in new[] { "InfoBottomBackground", "InfoBottomTapDamage", "InfoBottomCDPS", "InfoBottomSkillCoolTime", "IconBackground" })
 			Child(canvas, name, typeof(RectTransform));
 
@@ -111,6 +112,45 @@ public static class Scenes
 				for (int i = c.GetComponentsInChildren<Text>(true).Length; i < 2; i++) Child(c.gameObject, "Text" + i, typeof(Text));
 	}
 
+	// The item shop's and the implant layer's content: their tables with the cell prefabs, the implant explanation.
+	static void ShopContent(UILayer[] layers)
+	{
+		GameObject shop = Child(layers[4].gameObject, "Table", typeof(BlTable)).gameObject;
+		var user = shop.AddComponent<UIItemShopTableUser>();
+		user.m_cellItemDataPrefab = CellPrefab("ItemCell", typeof(UIItemCellData), 2);
+		user.m_cellGemDataPrefab = CellPrefab("GemCell", typeof(UIGemsCellData), 3);
+		Hold(Field<UIImageList>(user, "m_itemImageList"), "Images", 15);
+		Hold(Field<UIImageList>(user, "m_crystalImageList"), "Images", 6);
+
+		GameObject implant = layers[3].gameObject;
+		var table = Child(implant, "Table", typeof(UIImplantTableUser));
+		table.gameObject.AddComponent<BlTable>();
+		Hold(table.gameObject.AddComponent<UIImageList>(), "Images", 22);
+		((UIImplantTableUser)table).m_implantCellPrefab = CellPrefab("ImplantCell", typeof(UIImplantCellData), 2);
+		Child(implant, "Explain", typeof(UIImplantExplain));
+	}
+
+	// A cell prefab (kept under an inactive holder, so it never runs): its images and two texts (name, explanation)
+	// before its script's own parts. Not blank: a cell holds only the script it was made with.
+	static GameObject CellPrefab(string name, Type script, int images)
+	{
+		var holder = new GameObject(name + "Prefab");
+		holder.SetActive(false);
+		var prefab = new GameObject(name, typeof(RectTransform));
+		prefab.transform.SetParent(holder.transform, false);
+		prefab.AddComponent<Image>();
+		for (int i = 1; i < images; i++) prefab.transform.Find("Image" + i).gameObject.AddComponent<Image>();
+		foreach (string text in new[] { "Name", "Explain" }) prefab.transform.Find(text).gameObject.AddComponent<Text>();
+		prefab.AddComponent(script);
+		Content(prefab);
+		return prefab;
+	}
+
+	static T Field<T>(object owner, string field)
+	{
+		return (T)owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
+	}
+
 	// Live parts of a prefab under its owner, one per component type, set in the owner's serialized field (an array, or one part).
 	static Component[] Parts(Component owner, string field, params Type[] types)
 	{
@@ -159,7 +199,9 @@ public static class Scenes
 			layers[i] = (UILayer)go.AddComponent(layerTypes[i]);
 		}
 		LayerContent(layers);
-		foreach (UILayer layer in layers) { Content(layer.gameObject); layer.gameObject.SetActive(true); }
+		ShopContent(layers);
+		// The item shop stays as the scene holds it, closed: its table wakes when it first opens, in the running scene.
+		foreach (UILayer layer in layers) { Content(layer.gameObject); layer.gameObject.SetActive(!(layer is UIItemShopLayer)); }
 		GameObject background = Child(canvas, "UILayerBackground", typeof(UILayerBackgroundButton)).gameObject;
 
 		GameObject gmb = EngineHost.Blank("GMB");
