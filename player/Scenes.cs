@@ -21,6 +21,7 @@ public static class Scenes
 				break;
 			case "SceneLoading":
 				Root("Canvas", typeof(RectTransform), typeof(Canvas));
+				OfflineEnzymePrefab();
 				// The zombie prefab the memory pool clones is tagged as the pool looks it up.
 				Root("SceneLoadingManager", typeof(SceneLoadingManager)).GetComponent<SceneLoadingManager>().zombieMemoryInfo.basePrefab.tag = "Zombie";
 				break;
@@ -54,6 +55,7 @@ public static class Scenes
 		Counter(Child(canvas, "UI_Crystal", typeof(UI_CrystalController)));
 		Child(canvas, "ZombieWaveInfo", typeof(ZombieHealthBarController));
 		Menu(canvas);
+		Root("TZReviewLeadController", typeof(TZReviewLeadController));
 		foreach (string name in new[] { "InfoBottomBackground", "InfoBottomTapDamage", "InfoBottomCDPS", "InfoBottomSkillCoolTime", "IconBackground" })
 			Child(canvas, name, typeof(RectTransform));
 
@@ -63,6 +65,7 @@ public static class Scenes
 			Root("ZombieManager", typeof(ZombieManager)).GetComponent<ZombieManager>(),
 			Root("DynamicCoinManager", typeof(DynamicCoinManager)).GetComponent<DynamicCoinManager>(),
 			Root("SkillIconManager", typeof(SkillIconManager)).GetComponent<SkillIconManager>(),
+			Root("DynamicMessageManager", typeof(DynamicMessageManager)).GetComponent<DynamicMessageManager>(),
 		};
 		Hold(managers[0], "heroPrefabList", 5);
 		Hold(managers[3], "iconSpriteArray", 1);
@@ -79,12 +82,27 @@ public static class Scenes
 		return go;
 	}
 
-	static Component Child(GameObject parent, string name, Type component)
+	static Component Child(GameObject parent, string name, Type component, Action<GameObject> content = null)
+	{
+		GameObject go = Part(parent, name);
+		if (content != null) content(go);
+		return go.AddComponent(component);
+	}
+
+	static GameObject Part(GameObject parent, string name)
 	{
 		GameObject go = EngineHost.Blank(name);
 		if (parent.transform is RectTransform) go.AddComponent<RectTransform>();
 		go.transform.SetParent(parent.transform, false);
-		return go.AddComponent(component);
+		return go;
+	}
+
+	// A serialized array of the scene that holds the given number of live parts, children of its owner.
+	static void Parts(Component owner, string field, Type part, int count)
+	{
+		var array = Array.CreateInstance(part, count);
+		for (int i = 0; i < count; i++) array.SetValue(Child(owner.gameObject, field + i, part), i);
+		owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(owner, array);
 	}
 
 	// The menu layers (in UILayerController.BRIRIRELLayer order), their background, and the bottom button bar (GMB).
@@ -93,7 +111,8 @@ public static class Scenes
 		Type[] layerTypes = { typeof(UIHeroLayer), typeof(UILaboratoryLayer), typeof(UIMineFactoryLayer), typeof(UIImplantLayer), typeof(UIItemShopLayer), typeof(UISettingLayer), typeof(UITrophyLayer) };
 		string[] layerNames = { "UIHero", "UILaboratory", "UIMine", "UIImplant", "UIItemShop", "UISetting", "UITrophy" };
 		var layers = new UILayer[layerTypes.Length];
-		for (int i = 0; i < layers.Length; i++) layers[i] = (UILayer)Child(canvas, layerNames[i], layerTypes[i]);
+		for (int i = 0; i < layers.Length; i++) layers[i] = (UILayer)Child(canvas, layerNames[i], layerTypes[i], LayerContent);
+		Hold(((UISettingLayer)layers[5]).m_titleImage, "Images", 6);
 		GameObject background = Child(canvas, "UILayerBackground", typeof(UILayerBackgroundButton)).gameObject;
 
 		GameObject gmb = EngineHost.Blank("GMB");
@@ -113,6 +132,80 @@ public static class Scenes
 		script.layerBackground = background;
 		script.buttonObjectArray = buttons;
 		gmb.AddComponent<GMBController>();
+	}
+
+	// What a layer holds before its script wakes (it looks its parts up in Awake).
+	static void LayerContent(GameObject layer)
+	{
+		switch (layer.name)
+		{
+			case "UITrophy": Trophies(layer); layer.AddComponent<UIDynamicCurrencyController>().m_crystalPoolManager = CrystalPool(layer); break;
+			case "UISetting": Settings(layer); break;
+		}
+	}
+
+	// The pool of flying crystals, cloned from a crystal prefab.
+	static UIDynamicCurrencyPoolManager CrystalPool(GameObject layer)
+	{
+		GameObject go = Part(layer, "CrystalPool");
+		go.SetActive(false);
+		var pool = go.AddComponent<UIDynamicCurrencyPoolManager>();
+		pool.m_crystalPrefab = ((Component)EngineHost.Placeholder(typeof(UIDynamicCrystal), "UIDynamicCrystal")).gameObject;
+		go.SetActive(true);
+		return pool;
+	}
+
+	// The offline-enzyme widget (Resources Prefab/UIOfflineEnzyme): its button image and the glow image it fades.
+	static void OfflineEnzymePrefab()
+	{
+		var prefab = (GameObject)EngineHost.Placeholder(typeof(GameObject), "UIOfflineEnzyme");
+		prefab.AddComponent<RectTransform>();
+		prefab.AddComponent<Image>();
+		((Component)EngineHost.Placeholder(typeof(Image), "Glow")).transform.SetParent(prefab.transform, false);
+		EngineHost.Prefabs["Prefab/UIOfflineEnzyme"] = prefab;
+	}
+
+	// The setting layer's pages in UISettingLayer.ContextType order: options (sound, music, push checkboxes and the
+	// buttons whose texts it sets), the guide (help pages and the support button), language, statistics, Facebook, cheat.
+	static void Settings(GameObject layer)
+	{
+		GameObject options = Part(layer, "Setting");
+		for (int i = 0; i < 3; i++) Child(options, "CheckBox" + i, typeof(UICheckBoxWithSubImage));
+		options.SetActive(false);
+		Parts(options.AddComponent<UISettingContext>(), "m_settingButtons", typeof(UILayerButton), 7);
+		options.SetActive(true);
+		GameObject guide = Part(layer, "Guide");
+		GameObject scroll = Part(guide, "Scroll");
+		scroll.AddComponent<Mask>();
+		GameObject pages = Part(scroll, "GuideObject");
+		for (int i = 0; i < 20; i++) Child(pages, "Text" + i, typeof(Text));
+		Child(pages, "SupportButton", typeof(UILayerButton));
+		pages.AddComponent<UIGuideObject>();
+		scroll.AddComponent<UIScrollLayer>();
+		guide.AddComponent<UIGuideContext>();
+		Child(layer, "Language", typeof(UILanguageContext));
+		Child(layer, "Statistics", typeof(UIAnalyticsContext));
+		Child(layer, "Facebook", typeof(UIFacebookContext));
+		GameObject cheat = Part(layer, "Cheat");
+		Child(cheat, "Stage", typeof(UICheatStage));
+		Child(cheat, "Wave", typeof(UICheatWave));
+		GameObject list = Part(cheat, "List");
+		Child(list, "Statistics", typeof(UICheatStatistics));
+		list.AddComponent<UIScrollLayer>();
+		cheat.AddComponent<UISettingInterface>();
+	}
+
+	// The trophy list: a table whose cells (cloned from the cell prefab) hold the stars, the progress slider and the reward button.
+	static void Trophies(GameObject layer)
+	{
+		var user = (UITrophyTableUser)Child(layer, "Table", typeof(UITrophyTableUser));
+		var cell = (GameObject)EngineHost.Placeholder(typeof(GameObject), "UITrophyCell");
+		cell.AddComponent<RectTransform>();
+		foreach (Type part in new[] { typeof(UITrophyAchievementImage), typeof(BlImageSlider), typeof(UILayerButton) })
+			((Component)EngineHost.Placeholder(part, part.Name)).transform.SetParent(cell.transform, false);
+		cell.AddComponent<UITrophyCellData>();
+		user.m_cellTrophyDataPrefab = cell;
+		user.gameObject.AddComponent<BlTable>();
 	}
 
 	// A HUD counter: its amount is drawn by a sprite-string panel whose font holds the characters of the game's numbers.

@@ -181,8 +181,8 @@ namespace UnityEngine
 		public Component GetComponentInParent(Type type)
 		{
 			for (Transform t = transformComponent; t != null; t = t.parent)
-				if (t.gameObject.activeInHierarchy) { var c = t.gameObject.GetComponent(type); if (c != null) return c; }
-			return null;
+				if (t.gameObject.activeInHierarchy) { var c = t.gameObject.components.FirstOrDefault(x => !x.destroyed && type.IsInstanceOfType(x)); if (c != null) return c; }
+			return blank ? GetComponent(type) : null;
 		}
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
 		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }

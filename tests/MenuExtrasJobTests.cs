@@ -1,0 +1,157 @@
+using System;
+using System.Linq;
+using Parse;
+using UnityEngine;
+using UnityEngine.AndroidStandIns;
+using Xunit;
+
+// Jobs 20–25: trophies, settings, the cheat panel, the offline enzyme, notifications and the review prompt.
+public class MenuExtrasJobTests
+{
+	static GameSaveDataManager Save { get { return BlSingleton<GameSaveDataManager>.Instance; } }
+
+	[Fact]
+	public void KillsAdvanceTheZombieTrophyAndClaimingItGivesItsCrystalsAndTheNextLevel()
+	{
+		Game.Play();
+		Game.Run("tap 320 480", "wait 1", "tap 320 480", "wait 2");
+		var kills = BlSingleton<StatisticsDataManager>.Instance.battleSceneStatistics;
+		Assert.Equal(kills.totalKillZombies, Save.bririrel_trophy.itemValueArray[0].value);
+		kills.SetKillZombies(100);
+		int crystals = Save.resource.crystal.Get();
+		Game.Run("press GMBController.OnTrophyClicked", "wait 2", "press UITrophyCellData.OnRewardButtonClick");
+		Assert.Equal(crystals + 5, Save.resource.crystal.Get());
+		Assert.Equal(1, (int)Save.bririrel_trophy.rewardedLevelArray[0]);
+		Assert.Equal(2, (int)Save.bririrel_trophy.levelArray[0]);
+		Assert.Contains("Kill 300 zombies.", Program.Show());
+	}
+
+	[Fact]
+	public void ATrophyBelowItsGoalGivesNothing()
+	{
+		Game.Play();
+		Game.Run("press GMBController.OnTrophyClicked", "wait 2", "press UITrophyCellData.OnRewardButtonClick");
+		Assert.Equal(0, Save.resource.crystal.Get());
+		Assert.Equal(1, (int)Save.bririrel_trophy.levelArray[0]);
+		Assert.Equal(0, (int)Save.bririrel_trophy.rewardedLevelArray[0]);
+	}
+
+	[Fact]
+	public void SettingsToggleAndKeepSoundMusicAndPushLogInToFacebookShowVersionAndTurnPages()
+	{
+		string data = Game.Play();
+		Game.Run("press GMBController.OnSettingClicked", "wait 2", "press UISettingContext.OnSoundOnOffButtonClicked",
+			"press UISettingContext.OnMusicOnOffButtonClicked", "press UISettingContext.OnPushOnOffButtonClicked");
+		Assert.DoesNotContain("Push", ParseInstallation.CurrentInstallation.Channels);
+		Game.Run("press UISettingContext.OnFacebookLogInButtonClicked", "wait 1");
+		Assert.True(BlSingleton<TZFacebookManager>.Instance.IsLoggedIn());
+		string screen = Program.Show();
+		Assert.Contains("Version: 1.0.5 (p1) / User ID: " + Save.systemInfo.cloudUserID, screen);
+		Assert.Contains("m_settingButtons0: Sound Off", screen);
+		Game.Run("press UISettingLayer.OnGuideClicked", "wait 2");
+		screen = Program.Show();
+		Assert.Contains("m_titleText: Guide", screen);
+		Assert.Contains("GuideObject/Text19: Share your statistics on Facebook.", screen);
+		Game.Run("press UIGuideObject.OnSupportButtonClicked");
+		Assert.StartsWith("mailto:support@tapgame.example", Application.openedURLs.Last());
+		Game.Run("press UISettingLayer.OnCloseButtonClickedAtContext", "wait 2", "press UISettingContext.OnFacebookLogInButtonClicked");
+		Assert.False(BlSingleton<TZFacebookManager>.Instance.IsLoggedIn());
+		Game.Run("pause");
+		Program.Boot(data, Program.ShippedData());
+		Game.Run("wait 4");
+		Assert.False(Save.bririrel_setting.soundPlay);
+		Assert.False(Save.bririrel_setting.musicPlay);
+		Assert.False(Save.bririrel_setting.pushState);
+	}
+
+	[Fact]
+	public void TheCheatPanelMovesTheWaveAndTheTierAndShowsTheStatistics()
+	{
+		Game.Play();
+		Game.Run("press GMBController.OnSettingClicked", "wait 2", "press UISettingLayer.OnCheatClicked", "wait 2",
+			"press UICheatWave.OnIncreaseWave", "press UICheatWave.OnIncreaseWave", "press UICheatWave.OnMoveWave", "wait 1");
+		Assert.Equal(4, (int)Save.stage.currentWave);
+		Assert.Contains("Accumulate / ", Program.Show());
+		// Ten tiers on: tier 11's last wave, whose next wave lies past the table's 10 tiers, so play starts over at tier 1.
+		Game.Run("press UICheatStage.OnMoveTier", "wait 1");
+		Assert.Equal(1, (int)Save.stage.currentTier);
+		Assert.Equal(1, (int)Save.stage.currentWave);
+	}
+
+	[Fact]
+	public void ACheatWavePastTheTenthMovesOnToTheNextTier()
+	{
+		Game.Play();
+		Save.stage.currentWave = 9;
+		Game.Run("press GMBController.OnSettingClicked", "wait 2", "press UISettingLayer.OnCheatClicked", "wait 2",
+			"press UICheatWave.OnIncreaseWave", "press UICheatWave.OnIncreaseWave", "press UICheatWave.OnMoveWave", "wait 1");
+		Assert.Equal(2, (int)Save.stage.currentTier);
+		Assert.Equal(2, (int)Save.stage.currentWave);
+	}
+
+	// Pauses, sets the saved last play time back by the given minutes, resumes; returns the offline widget, if any.
+	static UIOfflineEnzyme AwayFor(double minutes)
+	{
+		Game.Run("pause");
+		Save.systemInfo.lastPlayTime = DateTime.UtcNow.AddMinutes(-minutes);
+		Game.Run("resume", "wait 2");
+		return UnityEngine.Object.FindObjectOfType<UIOfflineEnzyme>();
+	}
+
+	[Fact]
+	public void ResumingAfterTimeAwayOffersTheOfflineEnzymeAndATapCollectsIt()
+	{
+		Game.Play();
+		UIOfflineEnzyme widget = AwayFor(180);
+		Assert.NotNull(widget);
+		Assert.Equal(OfflineController.GetOfflineEznyme(180), widget.Enzyme, 6);
+		double before = (double)Save.resource.enzyme;
+		Game.Run("press UIOfflineEnzyme.GetEnzymeClick", "wait 3");
+		Assert.Equal(before + widget.Enzyme, (double)Save.resource.enzyme, 3);
+	}
+
+	[Fact]
+	public void TheOfflineRewardIsCappedAtItsMaximumAndNeedsTheMinimumTime()
+	{
+		Game.Play();
+		Assert.Null(AwayFor(5));
+		Assert.Equal(OfflineController.GetOfflineEznyme(720), AwayFor(3 * 24 * 60).Enzyme, 6);
+	}
+
+	[Fact]
+	public void PauseSchedulesTheTablesNotificationsResumeClearsThemAndPushIsSubscribed()
+	{
+		Game.Play();
+		Assert.Contains("Push", ParseInstallation.CurrentInstallation.Channels);
+		Game.Run("pause");
+		Assert.Equal(10, NotificationActivity.Scheduled.Count);
+		var daily = NotificationActivity.Scheduled.Single(n => n.id == 3);
+		Assert.InRange(daily.fireTimeMillis - DateTimeOffset.UtcNow.AddHours(24).ToUnixTimeMilliseconds(), -60000, 60000);
+		Assert.Equal("Zap Zombies", daily.title);
+		Game.Run("resume");
+		Assert.Empty(NotificationActivity.Scheduled);
+	}
+
+	[Fact]
+	public void UnlockingLarryAsksForAReviewWhoseButtonOpensTheStore()
+	{
+		Game.Play();
+		Save.bririrel_heroes.bririrel_heroes_opened[5] = true;
+		Game.Run("wait 1");
+		Assert.True(Save.estimate.bShowLarryReview);
+		Game.Run("press Canvas/UITwoButtonPopup(Clone)/m_rightButton");
+		Assert.Equal("http://reviews.example/storelink.html", Application.openedURLs.Last());
+		Assert.True(Save.estimate.isReviewed);
+	}
+
+	[Fact]
+	public void ADeclinedReviewStaysAwayForThirtyDays()
+	{
+		string data = Game.Play();
+		Save.bririrel_heroes.bririrel_heroes_opened[5] = true;
+		Game.Run("wait 1", "press Canvas/UITwoButtonPopup(Clone)/m_leftButton", "pause");
+		Program.Boot(data, Program.ShippedData());
+		Game.Run("wait 4", "press TZLoginProcess.OnGuestButtonDown", "wait 12");
+		Assert.False(UnityEngine.Object.FindObjectsOfType<TZReviewLeadController>().Any());
+	}
+}
