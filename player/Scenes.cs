@@ -53,7 +53,7 @@ public static class Scenes
 		Counter(Child(canvas, "UI_Coin", typeof(UI_CoinController)));
 		Counter(Child(canvas, "UI_Gold", typeof(UI_GoldController)));
 		Counter(Child(canvas, "UI_Crystal", typeof(UI_CrystalController)));
-		Child(canvas, "ZombieWaveInfo", typeof(ZombieHealthBarController));
+		BossRetryButton((ZombieHealthBarController)Child(canvas, "ZombieWaveInfo", typeof(ZombieHealthBarController)));
 		Menu(canvas);
 		Root("TZReviewLeadController", typeof(TZReviewLeadController));
 		foreach (string name in new[] { "InfoBottomBackground", "InfoBottomTapDamage", "InfoBottomCDPS", "InfoBottomSkillCoolTime", "IconBackground" })
@@ -68,11 +68,26 @@ public static class Scenes
 			Root("DynamicMessageManager", typeof(DynamicMessageManager)).GetComponent<DynamicMessageManager>(),
 		};
 		Hold(managers[0], "heroPrefabList", 5);
+		((HeroManager)managers[0]).weaponDamageNumberColorList = new[] { Color.white, Color.yellow, Color.red }; // auto, tap, critical
 		Hold(managers[3], "iconSpriteArray", 1);
+		Hold(managers[2], "coinSpriteArray", 3); // enzyme, gold, crystal
+		DamageNumbers();
 		GameObject scene = EngineHost.Blank("ScenePlayManager");
 		scene.tag = "Scene";
 		foreach (Component manager in managers) manager.transform.SetParent(scene.transform, false);
 		scene.AddComponent<ScenePlayManager>();
+	}
+
+	// The cloud save's synchronize popup (a prefab): each save summary is a text of two lines.
+	public static void SynchronizePopup()
+	{
+		var popup = (UIPopupSynchronize)EngineHost.Placeholder(typeof(UIPopupSynchronize), "UISynchronizePopup");
+		foreach (string field in new[] { "m_clientText", "m_cloudText" })
+		{
+			var summary = (Component)typeof(UIPopupSynchronize).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(popup);
+			for (int i = 0; i < 2; i++) ((Component)EngineHost.Placeholder(typeof(Text), "Text" + i)).transform.SetParent(summary.transform, false);
+		}
+		EngineHost.Prefabs["Prefab/UISynchronizePopup"] = popup.gameObject;
 	}
 
 	static GameObject Root(string name, params Type[] components)
@@ -82,11 +97,9 @@ public static class Scenes
 		return go;
 	}
 
-	static Component Child(GameObject parent, string name, Type component, Action<GameObject> content = null)
+	static Component Child(GameObject parent, string name, Type component)
 	{
-		GameObject go = Part(parent, name);
-		if (content != null) content(go);
-		return go.AddComponent(component);
+		return Part(parent, name).AddComponent(component);
 	}
 
 	static GameObject Part(GameObject parent, string name)
@@ -97,12 +110,48 @@ public static class Scenes
 		return go;
 	}
 
-	// A serialized array of the scene that holds the given number of live parts, children of its owner.
-	static void Parts(Component owner, string field, Type part, int count)
+	// What a prefab's widgets find among their children: the two texts of a double text or a double-text button.
+	static void Content(GameObject root)
 	{
-		var array = Array.CreateInstance(part, count);
-		for (int i = 0; i < count; i++) array.SetValue(Child(owner.gameObject, field + i, part), i);
-		owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(owner, array);
+		foreach (Component c in root.GetComponentsInChildren<Component>(true))
+			if (c is UIDoubleText || c is UIDoubleTextButton)
+				for (int i = c.GetComponentsInChildren<Text>(true).Length; i < 2; i++) Child(c.gameObject, "Text" + i, typeof(Text));
+	}
+
+	// Live parts of a prefab under its owner, one per component type, set in the owner's serialized field (an array, or one part).
+	static Component[] Parts(Component owner, string field, params Type[] types)
+	{
+		var parts = types.Select((t, i) => Child(owner.gameObject, t.Name + i, t)).ToArray();
+		var f = owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+		if (!f.FieldType.IsArray) f.SetValue(owner, parts[0]);
+		else
+		{
+			var array = Array.CreateInstance(f.FieldType.GetElementType(), parts.Length);
+			Array.Copy(parts, array, parts.Length);
+			f.SetValue(owner, array);
+		}
+		return parts;
+	}
+
+	// The layers' prefab content: hero tabs and texts, the research cells, the mine cell, the implant layer's awaken panel.
+	static void LayerContent(UILayer[] layers)
+	{
+		var hero = (UIHeroLayer)layers[0];
+		Parts(Parts(hero, "m_heroSelectController", typeof(UIHeroSelectController))[0], "m_heroSelectTaps", Enumerable.Repeat(typeof(UIHeroSelectTap), 5).ToArray());
+		Parts(hero.m_heroDataView, "m_heroTextData", typeof(UIHeroDataJason), typeof(UIHeroDataAmy), typeof(UIHeroDataKurt), typeof(UIHeroDataEd), typeof(UIHeroDataLarry));
+		var lab = Child(layers[1].gameObject, "Cells", typeof(UILaboratoryCellController));
+		foreach (Component cell in Parts(lab, "m_cellList", typeof(UILaboratoryZombiesCell), typeof(UILaboratoryMarkmanshipCell), typeof(UILaboratoryWeaponsCell), typeof(UILaboratoryEnzymesCell)))
+		{
+			Child(cell.gameObject, "Button", typeof(UIDoubleTextButton));
+			Child(cell.gameObject, "LevelUpEffect", typeof(UILaboratoryLevelUpEffect));
+		}
+		Child(layers[3].gameObject, "UIAwaken", typeof(UIAwakenLayer));
+		var mine = Child(layers[2].gameObject, "GoldCell", typeof(UIMineGoldCell)).gameObject;
+		foreach (Type t in new[] { typeof(UIDoubleTextButton), typeof(UIMineTapCursor), typeof(UIMineTapEffectManager) }) Child(mine, t.Name, t);
+		Settings(layers[5].gameObject);
+		Hold(((UISettingLayer)layers[5]).m_titleImage, "Images", 6);
+		Trophies(layers[6].gameObject);
+		layers[6].gameObject.AddComponent<UIDynamicCurrencyController>().m_crystalPoolManager = CrystalPool(layers[6].gameObject);
 	}
 
 	// The menu layers (in UILayerController.BRIRIRELLayer order), their background, and the bottom button bar (GMB).
@@ -111,8 +160,17 @@ public static class Scenes
 		Type[] layerTypes = { typeof(UIHeroLayer), typeof(UILaboratoryLayer), typeof(UIMineFactoryLayer), typeof(UIImplantLayer), typeof(UIItemShopLayer), typeof(UISettingLayer), typeof(UITrophyLayer) };
 		string[] layerNames = { "UIHero", "UILaboratory", "UIMine", "UIImplant", "UIItemShop", "UISetting", "UITrophy" };
 		var layers = new UILayer[layerTypes.Length];
-		for (int i = 0; i < layers.Length; i++) layers[i] = (UILayer)Child(canvas, layerNames[i], layerTypes[i], LayerContent);
-		Hold(((UISettingLayer)layers[5]).m_titleImage, "Images", 6);
+		// Built inactive, so that their scripts wake to their content.
+		for (int i = 0; i < layers.Length; i++)
+		{
+			GameObject go = EngineHost.Blank(layerNames[i]);
+			go.AddComponent<RectTransform>();
+			go.SetActive(false);
+			go.transform.SetParent(canvas.transform, false);
+			layers[i] = (UILayer)go.AddComponent(layerTypes[i]);
+		}
+		LayerContent(layers);
+		foreach (UILayer layer in layers) { Content(layer.gameObject); layer.gameObject.SetActive(true); }
 		GameObject background = Child(canvas, "UILayerBackground", typeof(UILayerBackgroundButton)).gameObject;
 
 		GameObject gmb = EngineHost.Blank("GMB");
@@ -126,7 +184,13 @@ public static class Scenes
 			Hold(button, "Images", 3);
 			buttons[i] = button.GetComponent<RectTransform>();
 		}
-		Child(gmb, "Extra", typeof(BRIRIRELExtraIcon));
+		ExtraIcon(Child(gmb, "Extra", typeof(RectTransform)).gameObject).AddComponent<BRIRIRELExtraIcon>();
+		foreach (Type t in new[] { typeof(BRIRIRELLaboratoryRequireMessage), typeof(BRIRIRELMineFactoryRequireMessage) })
+		{
+			GameObject message = Child(gmb, t.Name, typeof(RectTransform)).gameObject;
+			Child(message, "Text", typeof(Text));
+			message.AddComponent(t);
+		}
 		GMBScript script = gmb.AddComponent<GMBScript>();
 		script.layerObjectArray = layers;
 		script.layerBackground = background;
@@ -134,24 +198,19 @@ public static class Scenes
 		gmb.AddComponent<GMBController>();
 	}
 
-	// What a layer holds before its script wakes (it looks its parts up in Awake).
-	static void LayerContent(GameObject layer)
+	// The extra button's fold-out: a mask over the icons it moves (setting, trophy, leaderboard).
+	static GameObject ExtraIcon(GameObject extra)
 	{
-		switch (layer.name)
-		{
-			case "UITrophy": Trophies(layer); layer.AddComponent<UIDynamicCurrencyController>().m_crystalPoolManager = CrystalPool(layer); break;
-			case "UISetting": Settings(layer); break;
-		}
+		GameObject mask = Child(extra, "Mask", typeof(Mask)).gameObject;
+		for (int i = 0; i < 3; i++) Child(mask, "Icon" + i, typeof(BRIRIRELIconAnimation));
+		return extra;
 	}
 
 	// The pool of flying crystals, cloned from a crystal prefab.
 	static UIDynamicCurrencyPoolManager CrystalPool(GameObject layer)
 	{
-		GameObject go = Part(layer, "CrystalPool");
-		go.SetActive(false);
-		var pool = go.AddComponent<UIDynamicCurrencyPoolManager>();
+		var pool = (UIDynamicCurrencyPoolManager)Child(layer, "CrystalPool", typeof(UIDynamicCurrencyPoolManager));
 		pool.m_crystalPrefab = ((Component)EngineHost.Placeholder(typeof(UIDynamicCrystal), "UIDynamicCrystal")).gameObject;
-		go.SetActive(true);
 		return pool;
 	}
 
@@ -170,16 +229,15 @@ public static class Scenes
 	static void Settings(GameObject layer)
 	{
 		GameObject options = Part(layer, "Setting");
-		for (int i = 0; i < 3; i++) Child(options, "CheckBox" + i, typeof(UICheckBoxWithSubImage));
-		options.SetActive(false);
-		Parts(options.AddComponent<UISettingContext>(), "m_settingButtons", typeof(UILayerButton), 7);
-		options.SetActive(true);
+		var buttons = new UILayerButton[7];
+		for (int i = 0; i < 7; i++) buttons[i] = (UILayerButton)Awoken(options, "Button" + i, i < 3 ? typeof(UICheckBoxWithSubImage) : typeof(UILayerButton));
+		typeof(UISettingContext).GetField("m_settingButtons", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(options.AddComponent<UISettingContext>(), buttons);
 		GameObject guide = Part(layer, "Guide");
 		GameObject scroll = Part(guide, "Scroll");
 		scroll.AddComponent<Mask>();
 		GameObject pages = Part(scroll, "GuideObject");
 		for (int i = 0; i < 20; i++) Child(pages, "Text" + i, typeof(Text));
-		Child(pages, "SupportButton", typeof(UILayerButton));
+		Awoken(pages, "SupportButton", typeof(UILayerButton));
 		pages.AddComponent<UIGuideObject>();
 		scroll.AddComponent<UIScrollLayer>();
 		guide.AddComponent<UIGuideContext>();
@@ -193,6 +251,14 @@ public static class Scenes
 		Child(list, "Statistics", typeof(UICheatStatistics));
 		list.AddComponent<UIScrollLayer>();
 		cheat.AddComponent<UISettingInterface>();
+	}
+
+	// A button already awake (its text found) when the page that reads it wakes.
+	static Component Awoken(GameObject parent, string name, Type component)
+	{
+		Component c = Root(name, typeof(RectTransform), component).GetComponent(component);
+		c.transform.SetParent(parent.transform, false);
+		return c;
 	}
 
 	// The trophy list: a table whose cells (cloned from the cell prefab) hold the stars, the progress slider and the reward button.
@@ -215,6 +281,23 @@ public static class Scenes
 		panel.parentIsCanvas = true;
 		panel.spriteCharDataArray = "0123456789.,-+/:%KMBTabcdefghijklmnopqrstuvwxyz".ToCharArray();
 		Hold(panel, "spriteArray", panel.spriteCharDataArray.Length);
+	}
+
+	// The wave info's retry button, shown while the boss has fled; a click calls the boss back.
+	static void BossRetryButton(ZombieHealthBarController waveInfo)
+	{
+		var button = (Button)Child(waveInfo.gameObject, "BossRetryButton", typeof(Button));
+		button.gameObject.AddComponent<Image>();
+		button.onClick.AddListener(waveInfo.OnBossRetryButtonClick);
+	}
+
+	// The damage-number prefab the weapons pool (loaded by path): a sprite-string panel with the digits' font.
+	static void DamageNumbers()
+	{
+		var panel = (BlUISpriteStringPanel)EngineHost.Placeholder(typeof(BlUISpriteStringPanel), "ObbenorUI_SpriteStringPanel");
+		panel.spriteCharDataArray = "0123456789.,-+/:%KMBTabcdefghijklmnopqrstuvwxyz".ToCharArray();
+		Hold(panel, "spriteArray", panel.spriteCharDataArray.Length);
+		EngineHost.Prefabs["Prefab/ObbenorUI_SpriteStringPanel"] = panel.gameObject;
 	}
 
 	// A serialized array of the scene that holds the given number of blank placeholders.

@@ -47,7 +47,7 @@ public class MenuExtrasJobTests
 		Assert.True(BlSingleton<TZFacebookManager>.Instance.IsLoggedIn());
 		string screen = Program.Show();
 		Assert.Contains("Version: 1.0.5 (p1) / User ID: " + Save.systemInfo.cloudUserID, screen);
-		Assert.Contains("m_settingButtons0: Sound Off", screen);
+		Assert.Contains("Setting/Button0: Sound Off", screen);
 		Game.Run("press UISettingLayer.OnGuideClicked", "wait 2");
 		screen = Program.Show();
 		Assert.Contains("m_titleText: Guide", screen);
@@ -106,7 +106,7 @@ public class MenuExtrasJobTests
 		Assert.NotNull(widget);
 		Assert.Equal(OfflineController.GetOfflineEznyme(180), widget.Enzyme, 6);
 		double before = (double)Save.resource.enzyme;
-		Game.Run("press UIOfflineEnzyme.GetEnzymeClick", "wait 3");
+		Game.Run("press UIOfflineEnzyme.GetEnzymeClick", "wait 6");
 		Assert.Equal(before + widget.Enzyme, (double)Save.resource.enzyme, 3);
 	}
 
