@@ -21,6 +21,7 @@ public static class Scenes
 				break;
 			case "SceneLoading":
 				Root("Canvas", typeof(RectTransform), typeof(Canvas));
+				OfflineEnzymePrefab();
 				// The zombie prefab the memory pool clones is tagged as the pool looks it up.
 				Root("SceneLoadingManager", typeof(SceneLoadingManager)).GetComponent<SceneLoadingManager>().zombieMemoryInfo.basePrefab.tag = "Zombie";
 				break;
@@ -56,6 +57,7 @@ public static class Scenes
 		Menu(canvas);
 		HeroBadges(canvas);
 		Root("TZSoomla", typeof(TZSoomla));
+		Root("TZReviewLeadController", typeof(TZReviewLeadController));
 		foreach (string name in new[] { "InfoBottomBackground", "InfoBottomTapDamage", "InfoBottomCDPS", "InfoBottomSkillCoolTime", "IconBackground" })
 			Child(canvas, name, typeof(RectTransform));
 
@@ -65,6 +67,7 @@ public static class Scenes
 			Root("ZombieManager", typeof(ZombieManager)).GetComponent<ZombieManager>(),
 			Root("DynamicCoinManager", typeof(DynamicCoinManager)).GetComponent<DynamicCoinManager>(),
 			Root("SkillIconManager", typeof(SkillIconManager)).GetComponent<SkillIconManager>(),
+			Root("DynamicMessageManager", typeof(DynamicMessageManager)).GetComponent<DynamicMessageManager>(),
 		};
 		Hold(managers[0], "heroPrefabList", 5);
 		((HeroManager)managers[0]).weaponDamageNumberColorList = new[] { Color.white, Color.yellow, Color.red }; // auto, tap, critical
@@ -98,10 +101,15 @@ public static class Scenes
 
 	static Component Child(GameObject parent, string name, Type component)
 	{
+		return Part(parent, name).AddComponent(component);
+	}
+
+	static GameObject Part(GameObject parent, string name)
+	{
 		GameObject go = EngineHost.Blank(name);
 		if (parent.transform is RectTransform) go.AddComponent<RectTransform>();
 		go.transform.SetParent(parent.transform, false);
-		return go.AddComponent(component);
+		return go;
 	}
 
 	// What a prefab's widgets find among their children: the two texts of a double text or a double-text button.
@@ -181,6 +189,10 @@ public static class Scenes
 		Child(layers[3].gameObject, "UIAwaken", typeof(UIAwakenLayer));
 		var mine = Child(layers[2].gameObject, "GoldCell", typeof(UIMineGoldCell)).gameObject;
 		foreach (Type t in new[] { typeof(UIDoubleTextButton), typeof(UIMineTapCursor), typeof(UIMineTapEffectManager) }) Child(mine, t.Name, t);
+		Settings(layers[5].gameObject);
+		Hold(((UISettingLayer)layers[5]).m_titleImage, "Images", 6);
+		Trophies(layers[6].gameObject);
+		layers[6].gameObject.AddComponent<UIDynamicCurrencyController>().m_crystalPoolManager = CrystalPool(layers[6].gameObject);
 	}
 
 	// The menu layers (in UILayerController.BRIRIRELLayer order), their background, and the bottom button bar (GMB).
@@ -243,6 +255,74 @@ public static class Scenes
 		GameObject mask = Child(extra, "Mask", typeof(Mask)).gameObject;
 		for (int i = 0; i < 3; i++) Child(mask, "Icon" + i, typeof(BRIRIRELIconAnimation));
 		return extra;
+	}
+
+	// The pool of flying crystals, cloned from a crystal prefab.
+	static UIDynamicCurrencyPoolManager CrystalPool(GameObject layer)
+	{
+		var pool = (UIDynamicCurrencyPoolManager)Child(layer, "CrystalPool", typeof(UIDynamicCurrencyPoolManager));
+		pool.m_crystalPrefab = ((Component)EngineHost.Placeholder(typeof(UIDynamicCrystal), "UIDynamicCrystal")).gameObject;
+		return pool;
+	}
+
+	// The offline-enzyme widget (Resources Prefab/UIOfflineEnzyme): its button image and the glow image it fades.
+	static void OfflineEnzymePrefab()
+	{
+		var prefab = (GameObject)EngineHost.Placeholder(typeof(GameObject), "UIOfflineEnzyme");
+		prefab.AddComponent<RectTransform>();
+		prefab.AddComponent<Image>();
+		((Component)EngineHost.Placeholder(typeof(Image), "Glow")).transform.SetParent(prefab.transform, false);
+		EngineHost.Prefabs["Prefab/UIOfflineEnzyme"] = prefab;
+	}
+
+	// The setting layer's pages in UISettingLayer.ContextType order: options (sound, music, push checkboxes and the
+	// buttons whose texts it sets), the guide (help pages and the support button), language, statistics, Facebook, cheat.
+	static void Settings(GameObject layer)
+	{
+		GameObject options = Part(layer, "Setting");
+		var buttons = new UILayerButton[7];
+		for (int i = 0; i < 7; i++) buttons[i] = (UILayerButton)Awoken(options, "Button" + i, i < 3 ? typeof(UICheckBoxWithSubImage) : typeof(UILayerButton));
+		typeof(UISettingContext).GetField("m_settingButtons", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(options.AddComponent<UISettingContext>(), buttons);
+		GameObject guide = Part(layer, "Guide");
+		GameObject scroll = Part(guide, "Scroll");
+		scroll.AddComponent<Mask>();
+		GameObject pages = Part(scroll, "GuideObject");
+		for (int i = 0; i < 20; i++) Child(pages, "Text" + i, typeof(Text));
+		Awoken(pages, "SupportButton", typeof(UILayerButton));
+		pages.AddComponent<UIGuideObject>();
+		scroll.AddComponent<UIScrollLayer>();
+		guide.AddComponent<UIGuideContext>();
+		Child(layer, "Language", typeof(UILanguageContext));
+		Child(layer, "Statistics", typeof(UIAnalyticsContext));
+		Child(layer, "Facebook", typeof(UIFacebookContext));
+		GameObject cheat = Part(layer, "Cheat");
+		Child(cheat, "Stage", typeof(UICheatStage));
+		Child(cheat, "Wave", typeof(UICheatWave));
+		GameObject list = Part(cheat, "List");
+		Child(list, "Statistics", typeof(UICheatStatistics));
+		list.AddComponent<UIScrollLayer>();
+		cheat.AddComponent<UISettingInterface>();
+	}
+
+	// A button already awake (its text found) when the page that reads it wakes.
+	static Component Awoken(GameObject parent, string name, Type component)
+	{
+		Component c = Root(name, typeof(RectTransform), component).GetComponent(component);
+		c.transform.SetParent(parent.transform, false);
+		return c;
+	}
+
+	// The trophy list: a table whose cells (cloned from the cell prefab) hold the stars, the progress slider and the reward button.
+	static void Trophies(GameObject layer)
+	{
+		var user = (UITrophyTableUser)Child(layer, "Table", typeof(UITrophyTableUser));
+		var cell = (GameObject)EngineHost.Placeholder(typeof(GameObject), "UITrophyCell");
+		cell.AddComponent<RectTransform>();
+		foreach (Type part in new[] { typeof(UITrophyAchievementImage), typeof(BlImageSlider), typeof(UILayerButton) })
+			((Component)EngineHost.Placeholder(part, part.Name)).transform.SetParent(cell.transform, false);
+		cell.AddComponent<UITrophyCellData>();
+		user.m_cellTrophyDataPrefab = cell;
+		user.gameObject.AddComponent<BlTable>();
 	}
 
 	// A HUD counter: its amount is drawn by a sprite-string panel whose font holds the characters of the game's numbers.
