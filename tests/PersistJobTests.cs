@@ -171,4 +171,75 @@ public class PersistJobTests
 		Assert.Equal(2, Save.systemInfo.abuseCount);
 		Assert.False(Save.systemInfo.abusePunish);
 	}
+
+	static ParseObject Row(string className, params object[] fields)
+	{
+		var row = ParseObject.Create(className);
+		for (int i = 0; i < fields.Length; i += 2) row[(string)fields[i]] = fields[i + 1];
+		row.SaveAsync().Wait();
+		return row;
+	}
+
+	static ParseFile File_(string name, byte[] bytes)
+	{
+		var file = new ParseFile(name, bytes);
+		file.SaveAsync().Wait();
+		return file;
+	}
+
+	[Fact]
+	public void ASupportRowForTheUserIsGrantedAtTheNextStartAndDeleted()
+	{
+		string data = Game.Boot();
+		Game.Run("wait 4");
+		Row("CS_Data", "userObjectID", Save.systemInfo.cloudUserID, "freeCrystal", new[] { 20 }, "purchaseCrystal", new[] { 5 },
+			"freeTicketID", new[] { 7 }, "freeTicketCount", new[] { 2 }, "implantOpenInfo", new[] { 1 }, "implantLevelInfo", new[] { 2 },
+			"biochip", 15, "currentStage", 3);
+		int tickets = Save.bririrel_itemShop.freeTicket.GetTicketCount(7);
+		Login();
+		Game.Run("quit");
+
+		Restart(data);
+		Assert.Equal(25, Save.resource.crystal.Get());
+		Assert.Equal(tickets + 2, Save.bririrel_itemShop.freeTicket.GetTicketCount(7));
+		Assert.True(Save.bririrel_implant.openList[1]);
+		Assert.Equal(2, (int)Save.bririrel_implant.levelList[1]);
+		Assert.Equal(15, (int)Save.bririrel_implant.bioChip);
+		Assert.Equal(4, (int)Save.stage.currentTier);
+		Assert.Empty(Rows("CS_Data"));
+	}
+
+	[Fact]
+	public void TheRemoteDataRowReloadsTheSystemDroneAndAdTables()
+	{
+		Game.Boot();
+		string tables = Path.Combine(Program.ShippedData(), "ScriptData", "TapZombie_System");
+		string system = File.ReadAllText(Path.Combine(tables, "System.csv")).Replace("SynchronizeSaveTimeTerm,60", "SynchronizeSaveTimeTerm,90");
+		string ads = File.ReadAllText(Path.Combine(tables, "AdControl.csv")).Replace("1,4", "1,9");
+		string drones = File.ReadAllText(Path.Combine(Program.ShippedData(), "ScriptData", "TapZombie_NpcReward", "NpcReward.csv")).Replace("1,0.3,1", "1,0.3,8");
+		Row("RemoteData", "Key", "zz_switch", "DataSwitch", -1);
+		Row("RemoteData", "Key", "zz_data2", "NewFrontier", File_("System.csv", System.Text.Encoding.UTF8.GetBytes(system)),
+			"NpcReward", File_("NpcReward.csv", System.Text.Encoding.UTF8.GetBytes(drones)), "AdControl", File_("AdControl.csv", System.Text.Encoding.UTF8.GetBytes(ads)));
+		Game.Run("wait 4");
+		Assert.Equal(90, BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.SynchronizeSaveTimeTerm).value);
+		Assert.Equal(8f, BlSingleton<DroneDataTable>.Instance.Get(1).minimumStage);
+		Assert.Equal(9, BlSingleton<AdvertisementDataTable>.Instance.Get(AdvertisementDataTableRecord.Type.TapJoy).priority);
+	}
+
+	[Fact]
+	public void ANoticeInsideItsDatesOpensItsPopupWithItsBanner()
+	{
+		string data = Game.Boot();
+		byte[] png = new Texture2D(4, 2).EncodeToPNG();
+		Row("NoticeData", "NoticeName", "NoticeList", "NoticeList", new[] { "sale", "old" });
+		Row("NoticeData", "NoticeName", "sale", "StartDate", System.DateTime.UtcNow.AddDays(-1), "EndDate", System.DateTime.UtcNow.AddDays(1),
+			"PopupType", 0, "ButtonType", 0, "Context", "Half price", "BannerImage", File_("sale.png", png));
+		Row("NoticeData", "NoticeName", "old", "StartDate", System.DateTime.UtcNow.AddDays(-9), "EndDate", System.DateTime.UtcNow.AddDays(-8),
+			"PopupType", 0, "ButtonType", 0, "Context", "Over");
+		Game.Run("wait 4", "press TZLoginProcess.OnGuestButtonDown", "wait 1", "press Canvas/UITwoButtonPopup(Clone)/m_leftButton", "wait 2");
+		Assert.Equal(png, File.ReadAllBytes(Path.Combine(data, "sale.image")));
+		string screen = Program.Show();
+		Assert.Contains("UIOneButtonBigPopup(Clone)", screen);
+		Assert.Equal("SceneLoading", Application.loadedLevelName);
+	}
 }
