@@ -52,7 +52,7 @@ public static class Scenes
 		Counter(Child(canvas, "UI_Coin", typeof(UI_CoinController)));
 		Counter(Child(canvas, "UI_Gold", typeof(UI_GoldController)));
 		Counter(Child(canvas, "UI_Crystal", typeof(UI_CrystalController)));
-		Child(canvas, "ZombieWaveInfo", typeof(ZombieHealthBarController));
+		BossRetryButton((ZombieHealthBarController)Child(canvas, "ZombieWaveInfo", typeof(ZombieHealthBarController)));
 		Menu(canvas);
 		foreach (string name in new[] { "InfoBottomBackground", "InfoBottomTapDamage", "InfoBottomCDPS", "InfoBottomSkillCoolTime", "IconBackground" })
 			Child(canvas, name, typeof(RectTransform));
@@ -65,7 +65,10 @@ public static class Scenes
 			Root("SkillIconManager", typeof(SkillIconManager)).GetComponent<SkillIconManager>(),
 		};
 		Hold(managers[0], "heroPrefabList", 5);
+		((HeroManager)managers[0]).weaponDamageNumberColorList = new[] { Color.white, Color.yellow, Color.red }; // auto, tap, critical
 		Hold(managers[3], "iconSpriteArray", 1);
+		Hold(managers[2], "coinSpriteArray", 3); // enzyme, gold, crystal
+		DamageNumbers();
 		GameObject scene = EngineHost.Blank("ScenePlayManager");
 		scene.tag = "Scene";
 		foreach (Component manager in managers) manager.transform.SetParent(scene.transform, false);
@@ -99,13 +102,63 @@ public static class Scenes
 		return go.AddComponent(component);
 	}
 
+	// What a prefab's widgets find among their children: the two texts of a double text or a double-text button.
+	static void Content(GameObject root)
+	{
+		foreach (Component c in root.GetComponentsInChildren<Component>(true))
+			if (c is UIDoubleText || c is UIDoubleTextButton)
+				for (int i = c.GetComponentsInChildren<Text>(true).Length; i < 2; i++) Child(c.gameObject, "Text" + i, typeof(Text));
+	}
+
+	// Live parts of a prefab under its owner, one per component type, set in the owner's serialized field (an array, or one part).
+	static Component[] Parts(Component owner, string field, params Type[] types)
+	{
+		var parts = types.Select((t, i) => Child(owner.gameObject, t.Name + i, t)).ToArray();
+		var f = owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+		if (!f.FieldType.IsArray) f.SetValue(owner, parts[0]);
+		else
+		{
+			var array = Array.CreateInstance(f.FieldType.GetElementType(), parts.Length);
+			Array.Copy(parts, array, parts.Length);
+			f.SetValue(owner, array);
+		}
+		return parts;
+	}
+
+	// The layers' prefab content: hero tabs and texts, the research cells, the mine cell, the implant layer's awaken panel.
+	static void LayerContent(UILayer[] layers)
+	{
+		var hero = (UIHeroLayer)layers[0];
+		Parts(Parts(hero, "m_heroSelectController", typeof(UIHeroSelectController))[0], "m_heroSelectTaps", Enumerable.Repeat(typeof(UIHeroSelectTap), 5).ToArray());
+		Parts(hero.m_heroDataView, "m_heroTextData", typeof(UIHeroDataJason), typeof(UIHeroDataAmy), typeof(UIHeroDataKurt), typeof(UIHeroDataEd), typeof(UIHeroDataLarry));
+		var lab = Child(layers[1].gameObject, "Cells", typeof(UILaboratoryCellController));
+		foreach (Component cell in Parts(lab, "m_cellList", typeof(UILaboratoryZombiesCell), typeof(UILaboratoryMarkmanshipCell), typeof(UILaboratoryWeaponsCell), typeof(UILaboratoryEnzymesCell)))
+		{
+			Child(cell.gameObject, "Button", typeof(UIDoubleTextButton));
+			Child(cell.gameObject, "LevelUpEffect", typeof(UILaboratoryLevelUpEffect));
+		}
+		Child(layers[3].gameObject, "UIAwaken", typeof(UIAwakenLayer));
+		var mine = Child(layers[2].gameObject, "GoldCell", typeof(UIMineGoldCell)).gameObject;
+		foreach (Type t in new[] { typeof(UIDoubleTextButton), typeof(UIMineTapCursor), typeof(UIMineTapEffectManager) }) Child(mine, t.Name, t);
+	}
+
 	// The menu layers (in UILayerController.BRIRIRELLayer order), their background, and the bottom button bar (GMB).
 	static void Menu(GameObject canvas)
 	{
 		Type[] layerTypes = { typeof(UIHeroLayer), typeof(UILaboratoryLayer), typeof(UIMineFactoryLayer), typeof(UIImplantLayer), typeof(UIItemShopLayer), typeof(UISettingLayer), typeof(UITrophyLayer) };
 		string[] layerNames = { "UIHero", "UILaboratory", "UIMine", "UIImplant", "UIItemShop", "UISetting", "UITrophy" };
 		var layers = new UILayer[layerTypes.Length];
-		for (int i = 0; i < layers.Length; i++) layers[i] = (UILayer)Child(canvas, layerNames[i], layerTypes[i]);
+		// Built inactive, so that their scripts wake to their content.
+		for (int i = 0; i < layers.Length; i++)
+		{
+			GameObject go = EngineHost.Blank(layerNames[i]);
+			go.AddComponent<RectTransform>();
+			go.SetActive(false);
+			go.transform.SetParent(canvas.transform, false);
+			layers[i] = (UILayer)go.AddComponent(layerTypes[i]);
+		}
+		LayerContent(layers);
+		foreach (UILayer layer in layers) { Content(layer.gameObject); layer.gameObject.SetActive(true); }
 		GameObject background = Child(canvas, "UILayerBackground", typeof(UILayerBackgroundButton)).gameObject;
 
 		GameObject gmb = EngineHost.Blank("GMB");
@@ -119,12 +172,26 @@ public static class Scenes
 			Hold(button, "Images", 3);
 			buttons[i] = button.GetComponent<RectTransform>();
 		}
-		Child(gmb, "Extra", typeof(BRIRIRELExtraIcon));
+		ExtraIcon(Child(gmb, "Extra", typeof(RectTransform)).gameObject).AddComponent<BRIRIRELExtraIcon>();
+		foreach (Type t in new[] { typeof(BRIRIRELLaboratoryRequireMessage), typeof(BRIRIRELMineFactoryRequireMessage) })
+		{
+			GameObject message = Child(gmb, t.Name, typeof(RectTransform)).gameObject;
+			Child(message, "Text", typeof(Text));
+			message.AddComponent(t);
+		}
 		GMBScript script = gmb.AddComponent<GMBScript>();
 		script.layerObjectArray = layers;
 		script.layerBackground = background;
 		script.buttonObjectArray = buttons;
 		gmb.AddComponent<GMBController>();
+	}
+
+	// The extra button's fold-out: a mask over the icons it moves (setting, trophy, leaderboard).
+	static GameObject ExtraIcon(GameObject extra)
+	{
+		GameObject mask = Child(extra, "Mask", typeof(Mask)).gameObject;
+		for (int i = 0; i < 3; i++) Child(mask, "Icon" + i, typeof(BRIRIRELIconAnimation));
+		return extra;
 	}
 
 	// A HUD counter: its amount is drawn by a sprite-string panel whose font holds the characters of the game's numbers.
@@ -134,6 +201,23 @@ public static class Scenes
 		panel.parentIsCanvas = true;
 		panel.spriteCharDataArray = "0123456789.,-+/:%KMBTabcdefghijklmnopqrstuvwxyz".ToCharArray();
 		Hold(panel, "spriteArray", panel.spriteCharDataArray.Length);
+	}
+
+	// The wave info's retry button, shown while the boss has fled; a click calls the boss back.
+	static void BossRetryButton(ZombieHealthBarController waveInfo)
+	{
+		var button = (Button)Child(waveInfo.gameObject, "BossRetryButton", typeof(Button));
+		button.gameObject.AddComponent<Image>();
+		button.onClick.AddListener(waveInfo.OnBossRetryButtonClick);
+	}
+
+	// The damage-number prefab the weapons pool (loaded by path): a sprite-string panel with the digits' font.
+	static void DamageNumbers()
+	{
+		var panel = (BlUISpriteStringPanel)EngineHost.Placeholder(typeof(BlUISpriteStringPanel), "ObbenorUI_SpriteStringPanel");
+		panel.spriteCharDataArray = "0123456789.,-+/:%KMBTabcdefghijklmnopqrstuvwxyz".ToCharArray();
+		Hold(panel, "spriteArray", panel.spriteCharDataArray.Length);
+		EngineHost.Prefabs["Prefab/ObbenorUI_SpriteStringPanel"] = panel.gameObject;
 	}
 
 	// A serialized array of the scene that holds the given number of blank placeholders.
