@@ -139,7 +139,7 @@ public class PersistJobTests
 	{
 		Game.Boot();
 		Game.Run("wait 4");
-		Save.tutorial.Complete(TutorialIdentifier.GuideBattle, true);
+		foreach (TutorialIdentifier guide in System.Enum.GetValues(typeof(TutorialIdentifier))) if (guide != TutorialIdentifier.None) Save.tutorial.Complete(guide, true);
 		Save.awaken.introSceneWatch = true;
 		Save.systemInfo.lastPlayTime = System.DateTime.UtcNow.AddSeconds(seconds);
 		Save.systemInfo.abuseCount = earlierAbuses;
@@ -166,6 +166,11 @@ public class PersistJobTests
 		Assert.True(Save.systemInfo.abusePunish);
 		Assert.Equal(0, Save.systemInfo.abuseCount);
 		Assert.Equal(1, Save.systemInfo.abuseStep);
+		Save.stage.currentTier = 20;
+		Game.Run("press GMBController.OnImplantClicked", "wait 1", "press UIImplantLayer.OnAwakenClick", "wait 1", "press UIAwakenLayer.OnAwakenClicked", "wait 1");
+		Assert.Equal(1, (int)Save.stage.currentTier);
+		Assert.Equal(0, (int)Save.bririrel_implant.bioChip);
+		Assert.False(Save.systemInfo.abusePunish);
 
 		StartWithTheClockRolledBack(30, 2);
 		Assert.Equal(2, Save.systemInfo.abuseCount);
@@ -241,5 +246,38 @@ public class PersistJobTests
 		string screen = Program.Show();
 		Assert.Contains("UIOneButtonBigPopup(Clone)", screen);
 		Assert.Equal("SceneLoading", Application.loadedLevelName);
+	}
+
+	static void Corrupt(string path)
+	{
+		byte[] bytes = File.ReadAllBytes(path);
+		System.Array.Resize(ref bytes, bytes.Length - 1);
+		File.WriteAllBytes(path, bytes);
+	}
+
+	[Fact]
+	public void ACorruptSaveFallsBackToTheBackUpWithItsStatisticsAndAnUnreadablePairStartsANewSave()
+	{
+		string data = Game.Boot();
+		Game.Run("wait 4");
+		Save.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InPlay, 30);
+		BlSingleton<StatisticsDataManager>.Instance.implantStatistics.SetAwakenCount(2.0);
+		Login();
+		Game.Run("quit");
+		Program.Boot(data, Program.ShippedData());
+		Game.Run("wait 4");
+		Corrupt(Path.Combine(data, "GameSaveFileName.dat"));
+		File.WriteAllBytes(Path.Combine(data, "ZapZombiesStasticsData.dat"), new byte[4]);
+
+		Program.Boot(data, Program.ShippedData());
+		Game.Run("wait 4");
+		Assert.Equal(30, Save.resource.crystal.Get());
+		Assert.Equal(2.0, BlSingleton<StatisticsDataManager>.Instance.implantStatistics.totalAwakenCount);
+
+		Corrupt(Path.Combine(data, "GameSaveFileNameBackUp.dat"));
+		Program.Boot(data, Program.ShippedData());
+		Game.Run("wait 4");
+		Assert.Equal(0, Save.resource.crystal.Get());
+		Assert.Equal(1, (int)Save.stage.currentTier);
 	}
 }
