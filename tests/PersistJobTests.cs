@@ -85,6 +85,7 @@ public class PersistJobTests
 		string id = Save.systemInfo.cloudUserID;
 		Assert.Equal(id, Rows("SaveData").Single().ObjectId);
 		Save.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InPlay, 30);
+		BlSingleton<StatisticsDataManager>.Instance.implantStatistics.SetAwakenCount(2.0);
 		Login();
 		Game.Run("quit");
 		Restart(data);
@@ -96,6 +97,7 @@ public class PersistJobTests
 		Game.Run("press Canvas/UISynchronizePopup(Clone)/m_cloudButton");
 		ToScenePlay();
 		Assert.Equal(30, Save.resource.crystal.Get());
+		Assert.Equal(2.0, BlSingleton<StatisticsDataManager>.Instance.implantStatistics.totalAwakenCount);
 		Assert.Equal(id, Save.systemInfo.cloudUserID);
 		Assert.Equal(30, ReadFile(Save.FilePath()).resource.crystal.Get());
 	}
@@ -279,5 +281,41 @@ public class PersistJobTests
 		Game.Run("wait 4");
 		Assert.Equal(0, Save.resource.crystal.Get());
 		Assert.Equal(1, (int)Save.stage.currentTier);
+	}
+
+	[Fact]
+	public void TheSocialAndNoticeFilesAreWrittenAndReadBackAtTheNextStart()
+	{
+		string data = Game.Boot();
+		Row("NoticeData", "NoticeName", "NoticeList", "NoticeList", new[] { "soon" });
+		Row("NoticeData", "NoticeName", "soon", "StartDate", System.DateTime.UtcNow.AddDays(1), "EndDate", System.DateTime.UtcNow.AddDays(2), "Context", "Soon");
+		Game.Run("wait 4", "press TZLoginProcess.OnFacebookButtonDown");
+		ToScenePlay();
+		var sent = new SocialSendSaveDataRecord { userId = "friend1", sentDate = System.DateTime.UtcNow };
+		BlSingleton<SocialSaveDataManager>.Instance.socialSendData.AddRecord(sent);
+		Game.Run("quit");
+		Assert.True(File.Exists(BlSingleton<SocialSaveDataManager>.Instance.FilePath()));
+
+		Program.Boot(data, Program.ShippedData());
+		Game.Run("wait 4");
+		Assert.True(BlSingleton<TZFacebookManager>.Instance.IsLoggedIn());
+		Assert.True(BlSingleton<SocialSaveDataManager>.Instance.socialSendData.IsRecordedUserExist("friend1"));
+		Assert.Equal("Soon", BlSingleton<NoticeSaveDataManager>.Instance.noticeData.noticeList.Single().noticeContext);
+	}
+
+	[Fact]
+	public void ASupportRowForAnotherUserAndARemoteSwitchAtZeroChangeNothing()
+	{
+		string data = Game.Boot();
+		byte[] system = System.Text.Encoding.UTF8.GetBytes("type,value\nSynchronizeSaveTimeTerm,90\n");
+		Row("RemoteData", "Key", "zz_switch", "DataSwitch", 0);
+		Row("RemoteData", "Key", "zz_data", "NewFrontier", File_("System.csv", system), "NpcReward", File_("NpcReward.csv", system), "AdControl", File_("AdControl.csv", system));
+		Row("CS_Data", "userObjectID", "someoneElse", "freeCrystal", new[] { 20 });
+		Login();
+		Game.Run("quit");
+		Restart(data);
+		Assert.Equal(60, BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.SynchronizeSaveTimeTerm).value);
+		Assert.Equal(0, Save.resource.crystal.Get());
+		Assert.Equal("someoneElse", Rows("CS_Data").Single().Get<string>("userObjectID"));
 	}
 }
