@@ -95,6 +95,7 @@ public static class Scenes
 		var layers = new UILayer[layerTypes.Length];
 		for (int i = 0; i < layers.Length; i++) layers[i] = (UILayer)Child(canvas, layerNames[i], layerTypes[i]);
 		GameObject background = Child(canvas, "UILayerBackground", typeof(UILayerBackgroundButton)).gameObject;
+		SettingContexts(layers[5].gameObject);
 
 		GameObject gmb = EngineHost.Blank("GMB");
 		gmb.AddComponent<RectTransform>();
@@ -113,6 +114,22 @@ public static class Scenes
 		script.layerBackground = background;
 		script.buttonObjectArray = buttons;
 		gmb.AddComponent<GMBController>();
+	}
+
+	// The setting layer's contexts, in UISettingLayer.ContextType order (Setting, Guide, Language, Statistics, Facebook);
+	// the setting context holds its sound, music and push switches.
+	static void SettingContexts(GameObject setting)
+	{
+		foreach (Type t in new[] { typeof(UISettingContext), typeof(UIGuideContext), typeof(UILanguageContext), typeof(UIAnalyticsContext), typeof(UIFacebookContext) })
+		{
+			GameObject context = Child(setting, t.Name, typeof(RectTransform)).gameObject;
+			if (t == typeof(UISettingContext))
+				foreach (string name in new[] { "Sound", "Music", "Push" }) Child(context, name, typeof(UICheckBoxWithSubImage));
+			context.SetActive(false);
+			Component c = context.AddComponent(t);
+			if (t == typeof(UISettingContext)) Hold(c, "m_settingButtons", 7);
+			context.SetActive(true);
+		}
 	}
 
 	// A HUD counter: its amount is drawn by a sprite-string panel whose font holds the characters of the game's numbers.
