@@ -54,6 +54,11 @@ public static class Scenes
 		Counter(Child(canvas, "UI_Crystal", typeof(UI_CrystalController)));
 		Child(canvas, "ZombieWaveInfo", typeof(ZombieHealthBarController));
 		Menu(canvas);
+		Prefab("Prefab/UISocialButton", typeof(RectTransform), typeof(UISocialButton));
+		var giftDrone = Prefab("Prefab/PictureDrone", typeof(PictureDroneController)).GetComponent<PictureDroneController>();
+		Hold(giftDrone, "spriteBody", 2);
+		Hold(giftDrone, "spriteBox", 4);
+		SocialPopup();
 		foreach (string name in new[] { "InfoBottomBackground", "InfoBottomTapDamage", "InfoBottomCDPS", "InfoBottomSkillCoolTime", "IconBackground" })
 			Child(canvas, name, typeof(RectTransform));
 
@@ -70,6 +75,40 @@ public static class Scenes
 		scene.tag = "Scene";
 		foreach (Component manager in managers) manager.transform.SetParent(scene.transform, false);
 		scene.AddComponent<ScenePlayManager>();
+	}
+
+	// A prefab the scripts load by its Resources path, holding the given components.
+	static GameObject Prefab(string path, params Type[] components)
+	{
+		var prefab = (GameObject)EngineHost.Placeholder(typeof(GameObject), path.Substring(path.LastIndexOf('/') + 1));
+		foreach (Type t in components) prefab.AddComponent(t);
+		EngineHost.Prefabs[path] = prefab;
+		return prefab;
+	}
+
+	// The Facebook friends popup: its friend table (the table user beside its table) and its two buttons with their labels.
+	static void SocialPopup()
+	{
+		GameObject popup = Prefab("Prefab/UISocialFriend", typeof(RectTransform));
+		var user = (UIPopupSocialTableUser)Part(popup, "Table", typeof(UIPopupSocialTableUser));
+		user.m_table = user.gameObject.AddComponent<BlTable>();
+		var layer = popup.AddComponent<UIPopupSocialLayer>();
+		user.m_layer = layer;
+		foreach (string name in new[] { "m_tableUser", "m_button", "m_invitePopupButton" })
+		{
+			var f = typeof(UIPopupSocialLayer).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			if (name != "m_tableUser") Part(Part(popup, name, typeof(RectTransform)).gameObject, "Text", typeof(Text));
+			f.SetValue(layer, name == "m_tableUser" ? user : popup.transform.Find(name).gameObject.AddComponent<UILayerButton>());
+		}
+	}
+
+	// A child of a prefab, holding the given component.
+	static Component Part(GameObject parent, string name, Type component)
+	{
+		var go = (GameObject)EngineHost.Placeholder(typeof(GameObject), name);
+		go.AddComponent<RectTransform>();
+		go.transform.SetParent(parent.transform, false);
+		return component == typeof(RectTransform) ? go.GetComponent<RectTransform>() : go.AddComponent(component);
 	}
 
 	static GameObject Root(string name, params Type[] components)
@@ -93,9 +132,8 @@ public static class Scenes
 		Type[] layerTypes = { typeof(UIHeroLayer), typeof(UILaboratoryLayer), typeof(UIMineFactoryLayer), typeof(UIImplantLayer), typeof(UIItemShopLayer), typeof(UISettingLayer), typeof(UITrophyLayer) };
 		string[] layerNames = { "UIHero", "UILaboratory", "UIMine", "UIImplant", "UIItemShop", "UISetting", "UITrophy" };
 		var layers = new UILayer[layerTypes.Length];
-		for (int i = 0; i < layers.Length; i++) layers[i] = (UILayer)Child(canvas, layerNames[i], layerTypes[i]);
+		for (int i = 0; i < layers.Length; i++) layers[i] = i == 5 ? SettingLayer(canvas) : (UILayer)Child(canvas, layerNames[i], layerTypes[i]);
 		GameObject background = Child(canvas, "UILayerBackground", typeof(UILayerBackgroundButton)).gameObject;
-		SettingContexts(layers[5].gameObject);
 
 		GameObject gmb = EngineHost.Blank("GMB");
 		gmb.AddComponent<RectTransform>();
@@ -118,8 +156,9 @@ public static class Scenes
 
 	// The setting layer's contexts, in UISettingLayer.ContextType order (Setting, Guide, Language, Statistics, Facebook);
 	// the setting context holds its sound, music and push switches.
-	static void SettingContexts(GameObject setting)
+	static UILayer SettingLayer(GameObject canvas)
 	{
+		GameObject setting = Child(canvas, "UISetting", typeof(RectTransform)).gameObject;
 		foreach (Type t in new[] { typeof(UISettingContext), typeof(UIGuideContext), typeof(UILanguageContext), typeof(UIAnalyticsContext), typeof(UIFacebookContext) })
 		{
 			GameObject context = Child(setting, t.Name, typeof(RectTransform)).gameObject;
@@ -130,6 +169,9 @@ public static class Scenes
 			if (t == typeof(UISettingContext)) Hold(c, "m_settingButtons", 7);
 			context.SetActive(true);
 		}
+		var layer = setting.AddComponent<UISettingLayer>();
+		Hold(layer.m_titleImage, "Images", 6);
+		return layer;
 	}
 
 	// A HUD counter: its amount is drawn by a sprite-string panel whose font holds the characters of the game's numbers.

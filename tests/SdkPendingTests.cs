@@ -43,9 +43,12 @@ public class SdkPendingTests
 
 		List<object> gifts = null;
 		facebook.GetGift(r => gifts = (List<object>)r.ResultDictionary["data"]);
+		UnityEngine.EngineHost.Frame();
 		Assert.Single(gifts);
 		facebook.DeleteGift((string)((Dictionary<string, object>)gifts[0])["id"], null);
+		UnityEngine.EngineHost.Frame();
 		facebook.GetGift(r => gifts = (List<object>)r.ResultDictionary["data"]);
+		UnityEngine.EngineHost.Frame();
 		Assert.Empty(gifts);
 	}
 }

@@ -26,6 +26,19 @@ namespace Facebook.Unity
 			Answer(query, method, callback, fields, image);
 		}
 
+		// Graph API answers come back over the network: on a later frame, as the SDK delivers them.
+		static FBCallbacks callbacks;
+		static void Later(Action answer)
+		{
+			if (callbacks == null)
+			{
+				GameObject go = new GameObject("FacebookCallbacks");
+				UnityEngine.Object.DontDestroyOnLoad(go);
+				callbacks = go.AddComponent<FBCallbacks>();
+			}
+			callbacks.StartCoroutine(FBCallbacks.Next(answer));
+		}
+
 		// Splits a multipart/form-data body into its named parts.
 		static IEnumerable<KeyValuePair<string, byte[]>> MultipartParts(WWWForm form)
 		{
@@ -55,6 +68,11 @@ namespace Facebook.Unity
 				pos = next;
 			}
 		}
+	}
+
+	class FBCallbacks : MonoBehaviour
+	{
+		internal static System.Collections.IEnumerator Next(Action answer) { yield return null; answer(); }
 	}
 
 	static partial class FBStore

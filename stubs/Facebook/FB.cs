@@ -135,7 +135,7 @@ namespace Facebook.Unity
 		static void Answer(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, Dictionary<string, object> fields, byte[] image)
 		{
 			GraphResult result = FBStore.Graph(query, method, fields, image);
-			if (callback != null) callback(result);
+			if (callback != null) Later(() => callback(result));
 		}
 
 		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)

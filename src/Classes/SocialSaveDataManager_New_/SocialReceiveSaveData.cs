@@ -16,7 +16,7 @@ public class SocialReceiveSaveDataRecord : BlMemoryStreamHandler, ISocialSaveDat
 		version = latestVersion;	//버전호환을 위해서 사이즈 줄이지 말것..
 		userId = string.Empty;
 		userFirstName = string.Empty;
-		sentDate = System.DateTime.Now;
+		sentDate = System.DateTime.UtcNow;
 		requestId = string.Empty;
 		bReturned = false;
 		userLastName = string.Empty;

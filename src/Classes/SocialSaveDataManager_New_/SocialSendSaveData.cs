@@ -47,7 +47,7 @@ public class SocialSendSaveData : BlMemoryStreamHandler, ISocialSaveDataInterfac
 	{
         for (int i = 0; i < sendRecordList.Count; ++i)
 		{
-            if ((System.DateTime.Now - sendRecordList[i].sentDate).TotalDays > gettingGiftCooldown)
+            if ((System.DateTime.UtcNow - sendRecordList[i].sentDate).TotalDays > gettingGiftCooldown)
 			{
                 sendRecordList.RemoveAt(i);
                 --i;

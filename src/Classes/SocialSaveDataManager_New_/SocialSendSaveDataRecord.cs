@@ -13,7 +13,7 @@ public class SocialSendSaveDataRecord : BlMemoryStreamHandler, ISocialSaveDataIn
 	{
 		version = latestVersion;
 		userId = string.Empty;
-		sentDate = System.DateTime.Now;
+		sentDate = System.DateTime.UtcNow;
 	}
 
 	public void WriteTo(BlMemoryStream destination)

@@ -180,7 +180,7 @@ public class TZFacebookManager : BlSingleton<TZFacebookManager>
 			,	filters:      null
 			,	excludeIds:   null
 			,	maxRecipients: null
-			,	data:         string.Empty
+			,	data:         data
 			,	title:        string.Empty
 			,	callback:     callback
 			);

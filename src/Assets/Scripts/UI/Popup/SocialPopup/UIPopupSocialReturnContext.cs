@@ -160,7 +160,7 @@ public class UIPopupSocialReturnContext : UIPopupSocialContext
                 record.requestId = (string)senderPropertyObject;
                 if (!giftProperty.TryGetValue("created_time", out senderPropertyObject))
                     continue;
-                record.sentDate = System.DateTime.Parse((string)senderPropertyObject);
+                record.sentDate = System.DateTime.Parse((string)senderPropertyObject).ToUniversalTime();
 
                 if (!senderProperty.TryGetValue("id", out senderPropertyObject))
                     continue;

@@ -57,7 +57,7 @@ public class SocialReceiveSaveData : BlMemoryStreamHandler, ISocialSaveDataInter
 		for (int i = 0; i < receivedRecordList.Count; i++)
 		{
 			SocialReceiveSaveDataRecord socialReceiveSaveDataRecord = receivedRecordList[i];
-			if ((DateTime.Now - socialReceiveSaveDataRecord.sentDate).TotalDays > (double)gettingGiftCooldown)
+			if ((DateTime.UtcNow - socialReceiveSaveDataRecord.sentDate).TotalDays > (double)gettingGiftCooldown)
 			{
 				receivedRecordList.RemoveAt(i);
 				i--;
