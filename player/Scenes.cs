@@ -55,9 +55,9 @@ public static class Scenes
 		BossRetryButton((ZombieHealthBarController)Child(canvas, "ZombieWaveInfo", typeof(ZombieHealthBarController)));
 		Menu(canvas);
 		Prefab("Prefab/UISocialButton", typeof(RectTransform), typeof(UISocialButton));
-		var giftDrone = Prefab("Prefab/PictureDrone", typeof(PictureDroneController)).GetComponent<PictureDroneController>();
-		Hold(giftDrone, "spriteBody", 2);
-		Hold(giftDrone, "spriteBox", 4);
+		DronePrefab("Prefab/PictureDrone", typeof(PictureDroneController));
+		DronePrefab("Object/Drone/_Prefab/Drone", typeof(DroneController));
+		Root("TZDeeplinkGiftController", typeof(TZDeeplinkGiftController));
 		SocialPopup();
 		foreach (string name in new[] { "InfoBottomBackground", "InfoBottomTapDamage", "InfoBottomCDPS", "InfoBottomSkillCoolTime", "IconBackground" })
 			Child(canvas, name, typeof(RectTransform));
@@ -87,6 +87,14 @@ public static class Scenes
 		foreach (Type t in components) prefab.AddComponent(t);
 		EngineHost.Prefabs[path] = prefab;
 		return prefab;
+	}
+
+	// A drone prefab with its body and box sprites (closed, open; and the Christmas pair).
+	static void DronePrefab(string path, Type type)
+	{
+		Component drone = Prefab(path, type).GetComponent(type);
+		Hold(drone, "spriteBody", 2);
+		Hold(drone, "spriteBox", 4);
 	}
 
 	// The Facebook friends popup: its friend table (the table user beside its table) and its two buttons with their labels.

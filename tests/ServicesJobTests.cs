@@ -109,4 +109,48 @@ public class ServicesJobTests
 		sent.AddRecord(record);
 		Assert.True(sent.IsRecordedUserExist("20001"));
 	}
+
+	// A coupon link as the deep-link gift controller decodes it: each of its four steps undoes itself, so encoding runs them in reverse.
+	static string CouponLink(string coupon)
+	{
+		char[] c = coupon.Select(ch => ch >= '0' && ch <= '9' ? (char)('9' - ch + '0') : ch >= 'A' && ch <= 'Z' ? (char)('Z' - ch + 'A') : ch >= 'a' && ch <= 'z' ? (char)('z' - ch + 'a') : ch == '+' ? '!' : ch).ToArray();
+		int n = c.Length;
+		for (int i = 0; i < n / 2; i++) { char t = c[i]; c[i] = c[n / 2 + i]; c[n / 2 + i] = t; }
+		Array.Reverse(c);
+		for (int i = 0; i < n - 1; i += 2) { char t = c[i]; c[i] = c[i + 1]; c[i + 1] = t; }
+		return "zapzombies://" + new string(c) + "?mat_click_id=1";
+	}
+
+	static void OpenLink(string coupon) { Game.Run("press TZAnalyticsMAT.OnDeepLinkCallback " + CouponLink(coupon), "pause", "resume", "wait 2"); }
+
+	[Fact]
+	public void ACouponDeepLinkSendsAGiftDroneWithItsCrystalsAndTheSameEventCodeGivesNothingTheSecondTime()
+	{
+		Game.Play();
+		OpenLink("Coupon+2+50+EVT01");
+		DroneController drone = Object.FindObjectsOfType<DroneController>().Single();
+		Game.Run("wait 3");
+		var resource = BlSingleton<GameSaveDataManager>.Instance.resource;
+		for (int i = 0; i < 6 && resource.crystal.Get() == 0; i++)
+		{
+			Vector3 at = Camera.main.WorldToScreenPoint(drone.transform.position);
+			Game.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.y), "wait 1");
+		}
+		Game.Run("wait 5");
+		Assert.Equal(50, resource.crystal.Get());
+		Assert.Empty(Object.FindObjectsOfType<DroneController>());
+		OpenLink("Coupon+2+50+EVT01");
+		Assert.Empty(Object.FindObjectsOfType<DroneController>());
+	}
+
+	[Fact]
+	public void DeepLinksThatAreNoCouponOrGiveNothingSendNoDrone()
+	{
+		Game.Play();
+		OpenLink("Coupon+2+0+EVT02");
+		OpenLink("Reward+2+50+EVT03");
+		OpenLink("Coupon+2+50");
+		Assert.Empty(Object.FindObjectsOfType<DroneController>());
+		Assert.False(BlSingleton<GameSaveDataManager>.Instance.eventReward.CheckEventCode("EVT03"));
+	}
 }
