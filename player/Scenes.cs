@@ -58,6 +58,11 @@ public static class Scenes
 		HeroBadges(canvas);
 		Root("TZSoomla", typeof(TZSoomla));
 		Root("TZReviewLeadController", typeof(TZReviewLeadController));
+		Prefab("Prefab/UISocialButton", typeof(RectTransform), typeof(UISocialButton));
+		DronePrefab("Prefab/PictureDrone", typeof(PictureDroneController));
+		DronePrefab("Object/Drone/_Prefab/Drone", typeof(DroneController));
+		Root("TZDeeplinkGiftController", typeof(TZDeeplinkGiftController));
+		SocialPopup();
 		foreach (string name in new[] { "InfoBottomBackground", "InfoBottomTapDamage", "InfoBottomCDPS", "InfoBottomSkillCoolTime", "IconBackground" })
 			Child(canvas, name, typeof(RectTransform));
 
@@ -78,6 +83,48 @@ public static class Scenes
 		scene.tag = "Scene";
 		foreach (Component manager in managers) manager.transform.SetParent(scene.transform, false);
 		scene.AddComponent<ScenePlayManager>();
+	}
+
+	// A prefab the scripts load by its Resources path, holding the given components.
+	static GameObject Prefab(string path, params Type[] components)
+	{
+		var prefab = (GameObject)EngineHost.Placeholder(typeof(GameObject), path.Substring(path.LastIndexOf('/') + 1));
+		foreach (Type t in components) prefab.AddComponent(t);
+		EngineHost.Prefabs[path] = prefab;
+		return prefab;
+	}
+
+	// A drone prefab with its body and box sprites (closed, open; and the Christmas pair).
+	static void DronePrefab(string path, Type type)
+	{
+		Component drone = Prefab(path, type).GetComponent(type);
+		Hold(drone, "spriteBody", 2);
+		Hold(drone, "spriteBox", 4);
+	}
+
+	// The Facebook friends popup: its friend table (the table user beside its table) and its two buttons with their labels.
+	static void SocialPopup()
+	{
+		GameObject popup = Prefab("Prefab/UISocialFriend", typeof(RectTransform));
+		var user = (UIPopupSocialTableUser)Part(popup, "Table", typeof(UIPopupSocialTableUser));
+		user.m_table = user.gameObject.AddComponent<BlTable>();
+		var layer = popup.AddComponent<UIPopupSocialLayer>();
+		user.m_layer = layer;
+		foreach (string name in new[] { "m_tableUser", "m_button", "m_invitePopupButton" })
+		{
+			var f = typeof(UIPopupSocialLayer).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			if (name != "m_tableUser") Part(Part(popup, name, typeof(RectTransform)).gameObject, "Text", typeof(Text));
+			f.SetValue(layer, name == "m_tableUser" ? user : popup.transform.Find(name).gameObject.AddComponent<UILayerButton>());
+		}
+	}
+
+	// A child of a prefab, holding the given component.
+	static Component Part(GameObject parent, string name, Type component)
+	{
+		var go = (GameObject)EngineHost.Placeholder(typeof(GameObject), name);
+		go.AddComponent<RectTransform>();
+		go.transform.SetParent(parent.transform, false);
+		return component == typeof(RectTransform) ? go.GetComponent<RectTransform>() : go.AddComponent(component);
 	}
 
 	// The cloud save's synchronize popup (a prefab): each save summary is a text of two lines.
@@ -214,6 +261,8 @@ public static class Scenes
 		ShopContent(layers);
 		// The item shop stays as the scene holds it, closed: its table wakes when it first opens, in the running scene.
 		foreach (UILayer layer in layers) { Content(layer.gameObject); layer.gameObject.SetActive(!(layer is UIItemShopLayer)); }
+		SettingContexts(layers[5].gameObject);
+		foreach (UILayer layer in layers) { Content(layer.gameObject); layer.gameObject.SetActive(true); }
 		GameObject background = Child(canvas, "UILayerBackground", typeof(UILayerBackgroundButton)).gameObject;
 
 		GameObject gmb = EngineHost.Blank("GMB");
@@ -247,6 +296,19 @@ public static class Scenes
 		GameObject badges = Child(canvas, "UIHeroNoti", typeof(RectTransform)).gameObject;
 		for (int i = 0; i < 5; i++) Child(badges, "UIHeroNotiTag" + i, typeof(UIHeroNotiTag));
 		badges.AddComponent<UIHeroNotiManager>();
+	// The setting layer's contexts, in UISettingLayer.ContextType order (Setting, Guide, Language, Statistics, Facebook);
+	// the setting context holds its sound, music and push switches.
+	static void SettingContexts(GameObject setting)
+	{
+		foreach (Type t in new[] { typeof(UISettingContext), typeof(UIGuideContext), typeof(UILanguageContext), typeof(UIAnalyticsContext), typeof(UIFacebookContext) })
+		{
+			GameObject context = Child(setting, t.Name, typeof(RectTransform)).gameObject;
+			if (t == typeof(UISettingContext))
+				foreach (string name in new[] { "Sound", "Music", "Push" }) Child(context, name, typeof(UICheckBoxWithSubImage));
+			Component c = context.AddComponent(t);
+			if (t == typeof(UISettingContext)) Hold(c, "m_settingButtons", 7);
+		}
+		Hold(setting.GetComponent<UISettingLayer>().m_titleImage, "Images", 6);
 	}
 
 	// The extra button's fold-out: a mask over the icons it moves (setting, trophy, leaderboard).
