@@ -21,6 +21,7 @@ public static class Scenes
 				break;
 			case "SceneLoading":
 				Root("Canvas", typeof(RectTransform), typeof(Canvas));
+				OfflineEnzymePrefab();
 				// The zombie prefab the memory pool clones is tagged as the pool looks it up.
 				Root("SceneLoadingManager", typeof(SceneLoadingManager)).GetComponent<SceneLoadingManager>().zombieMemoryInfo.basePrefab.tag = "Zombie";
 				break;
@@ -52,9 +53,16 @@ public static class Scenes
 		Counter(Child(canvas, "UI_Coin", typeof(UI_CoinController)));
 		Counter(Child(canvas, "UI_Gold", typeof(UI_GoldController)));
 		Counter(Child(canvas, "UI_Crystal", typeof(UI_CrystalController)));
-		Child(canvas, "ZombieWaveInfo", typeof(ZombieHealthBarController));
+		BossRetryButton((ZombieHealthBarController)Child(canvas, "ZombieWaveInfo", typeof(ZombieHealthBarController)));
 		Menu(canvas);
 		HeroBadges(canvas);
+		Root("TZSoomla", typeof(TZSoomla));
+		Root("TZReviewLeadController", typeof(TZReviewLeadController));
+		Prefab("Prefab/UISocialButton", typeof(RectTransform), typeof(UISocialButton));
+		DronePrefab("Prefab/PictureDrone", typeof(PictureDroneController));
+		DronePrefab("Object/Drone/_Prefab/Drone", typeof(DroneController));
+		Root("TZDeeplinkGiftController", typeof(TZDeeplinkGiftController));
+		SocialPopup();
 		foreach (string name in new[] { "InfoBottomBackground", "InfoBottomTapDamage", "InfoBottomCDPS", "InfoBottomSkillCoolTime", "IconBackground" })
 			Child(canvas, name, typeof(RectTransform));
 
@@ -64,13 +72,71 @@ public static class Scenes
 			Root("ZombieManager", typeof(ZombieManager)).GetComponent<ZombieManager>(),
 			Root("DynamicCoinManager", typeof(DynamicCoinManager)).GetComponent<DynamicCoinManager>(),
 			Root("SkillIconManager", typeof(SkillIconManager)).GetComponent<SkillIconManager>(),
+			Root("DynamicMessageManager", typeof(DynamicMessageManager)).GetComponent<DynamicMessageManager>(),
 		};
 		Hold(managers[0], "heroPrefabList", 5);
+		((HeroManager)managers[0]).weaponDamageNumberColorList = new[] { Color.white, Color.yellow, Color.red }; // auto, tap, critical
 		Hold(managers[3], "iconSpriteArray", 1);
+		Hold(managers[2], "coinSpriteArray", 3); // enzyme, gold, crystal
+		DamageNumbers();
 		GameObject scene = EngineHost.Blank("ScenePlayManager");
 		scene.tag = "Scene";
 		foreach (Component manager in managers) manager.transform.SetParent(scene.transform, false);
 		scene.AddComponent<ScenePlayManager>();
+	}
+
+	// A prefab the scripts load by its Resources path, holding the given components.
+	static GameObject Prefab(string path, params Type[] components)
+	{
+		var prefab = (GameObject)EngineHost.Placeholder(typeof(GameObject), path.Substring(path.LastIndexOf('/') + 1));
+		foreach (Type t in components) prefab.AddComponent(t);
+		EngineHost.Prefabs[path] = prefab;
+		return prefab;
+	}
+
+	// A drone prefab with its body and box sprites (closed, open; and the Christmas pair).
+	static void DronePrefab(string path, Type type)
+	{
+		Component drone = Prefab(path, type).GetComponent(type);
+		Hold(drone, "spriteBody", 2);
+		Hold(drone, "spriteBox", 4);
+	}
+
+	// The Facebook friends popup: its friend table (the table user beside its table) and its two buttons with their labels.
+	static void SocialPopup()
+	{
+		GameObject popup = Prefab("Prefab/UISocialFriend", typeof(RectTransform));
+		var user = (UIPopupSocialTableUser)Part(popup, "Table", typeof(UIPopupSocialTableUser));
+		user.m_table = user.gameObject.AddComponent<BlTable>();
+		var layer = popup.AddComponent<UIPopupSocialLayer>();
+		user.m_layer = layer;
+		foreach (string name in new[] { "m_tableUser", "m_button", "m_invitePopupButton" })
+		{
+			var f = typeof(UIPopupSocialLayer).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			if (name != "m_tableUser") Part(Part(popup, name, typeof(RectTransform)).gameObject, "Text", typeof(Text));
+			f.SetValue(layer, name == "m_tableUser" ? user : popup.transform.Find(name).gameObject.AddComponent<UILayerButton>());
+		}
+	}
+
+	// A child of a prefab, holding the given component.
+	static Component Part(GameObject parent, string name, Type component)
+	{
+		var go = (GameObject)EngineHost.Placeholder(typeof(GameObject), name);
+		go.AddComponent<RectTransform>();
+		go.transform.SetParent(parent.transform, false);
+		return component == typeof(RectTransform) ? go.GetComponent<RectTransform>() : go.AddComponent(component);
+	}
+
+	// The cloud save's synchronize popup (a prefab): each save summary is a text of two lines.
+	public static void SynchronizePopup()
+	{
+		var popup = (UIPopupSynchronize)EngineHost.Placeholder(typeof(UIPopupSynchronize), "UISynchronizePopup");
+		foreach (string field in new[] { "m_clientText", "m_cloudText" })
+		{
+			var summary = (Component)typeof(UIPopupSynchronize).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(popup);
+			for (int i = 0; i < 2; i++) ((Component)EngineHost.Placeholder(typeof(Text), "Text" + i)).transform.SetParent(summary.transform, false);
+		}
+		EngineHost.Prefabs["Prefab/UISynchronizePopup"] = popup.gameObject;
 	}
 
 	static GameObject Root(string name, params Type[] components)
@@ -82,10 +148,15 @@ public static class Scenes
 
 	static Component Child(GameObject parent, string name, Type component)
 	{
+		return Part(parent, name).AddComponent(component);
+	}
+
+	static GameObject Part(GameObject parent, string name)
+	{
 		GameObject go = EngineHost.Blank(name);
 		if (parent.transform is RectTransform) go.AddComponent<RectTransform>();
 		go.transform.SetParent(parent.transform, false);
-		return go.AddComponent(component);
+		return go;
 	}
 
 	// What a prefab's widgets find among their children: the two texts of a double text or a double-text button.
@@ -94,6 +165,45 @@ public static class Scenes
 		foreach (Component c in root.GetComponentsInChildren<Component>(true))
 			if (c is UIDoubleText || c is UIDoubleTextButton)
 				for (int i = c.GetComponentsInChildren<Text>(true).Length; i < 2; i++) Child(c.gameObject, "Text" + i, typeof(Text));
+	}
+
+	// The item shop's and the implant layer's content: their tables with the cell prefabs, the implant explanation.
+	static void ShopContent(UILayer[] layers)
+	{
+		GameObject shop = Child(layers[4].gameObject, "Table", typeof(BlTable)).gameObject;
+		var user = shop.AddComponent<UIItemShopTableUser>();
+		user.m_cellItemDataPrefab = CellPrefab("ItemCell", typeof(UIItemCellData), 2);
+		user.m_cellGemDataPrefab = CellPrefab("GemCell", typeof(UIGemsCellData), 3);
+		Hold(Field<UIImageList>(user, "m_itemImageList"), "Images", 15);
+		Hold(Field<UIImageList>(user, "m_crystalImageList"), "Images", 6);
+
+		GameObject implant = layers[3].gameObject;
+		var table = Child(implant, "Table", typeof(UIImplantTableUser));
+		table.gameObject.AddComponent<BlTable>();
+		Hold(table.gameObject.AddComponent<UIImageList>(), "Images", 22);
+		((UIImplantTableUser)table).m_implantCellPrefab = CellPrefab("ImplantCell", typeof(UIImplantCellData), 2);
+		Child(implant, "Explain", typeof(UIImplantExplain));
+	}
+
+	// A cell prefab (kept under an inactive holder, so it never runs): its images and two texts (name, explanation)
+	// before its script's own parts. Not blank: a cell holds only the script it was made with.
+	static GameObject CellPrefab(string name, Type script, int images)
+	{
+		var holder = new GameObject(name + "Prefab");
+		holder.SetActive(false);
+		var prefab = new GameObject(name, typeof(RectTransform));
+		prefab.transform.SetParent(holder.transform, false);
+		prefab.AddComponent<Image>();
+		for (int i = 1; i < images; i++) prefab.transform.Find("Image" + i).gameObject.AddComponent<Image>();
+		foreach (string text in new[] { "Name", "Explain" }) prefab.transform.Find(text).gameObject.AddComponent<Text>();
+		prefab.AddComponent(script);
+		Content(prefab);
+		return prefab;
+	}
+
+	static T Field<T>(object owner, string field)
+	{
+		return (T)owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
 	}
 
 	// Live parts of a prefab under its owner, one per component type, set in the owner's serialized field (an array, or one part).
@@ -126,6 +236,10 @@ public static class Scenes
 		Child(layers[3].gameObject, "UIAwaken", typeof(UIAwakenLayer));
 		var mine = Child(layers[2].gameObject, "GoldCell", typeof(UIMineGoldCell)).gameObject;
 		foreach (Type t in new[] { typeof(UIDoubleTextButton), typeof(UIMineTapCursor), typeof(UIMineTapEffectManager) }) Child(mine, t.Name, t);
+		Settings(layers[5].gameObject);
+		Hold(((UISettingLayer)layers[5]).m_titleImage, "Images", 6);
+		Trophies(layers[6].gameObject);
+		layers[6].gameObject.AddComponent<UIDynamicCurrencyController>().m_crystalPoolManager = CrystalPool(layers[6].gameObject);
 	}
 
 	// The menu layers (in UILayerController.BRIRIRELLayer order), their background, and the bottom button bar (GMB).
@@ -144,6 +258,10 @@ public static class Scenes
 			layers[i] = (UILayer)go.AddComponent(layerTypes[i]);
 		}
 		LayerContent(layers);
+		ShopContent(layers);
+		// The item shop stays as the scene holds it, closed: its table wakes when it first opens, in the running scene.
+		foreach (UILayer layer in layers) { Content(layer.gameObject); layer.gameObject.SetActive(!(layer is UIItemShopLayer)); }
+		SettingContexts(layers[5].gameObject);
 		foreach (UILayer layer in layers) { Content(layer.gameObject); layer.gameObject.SetActive(true); }
 		GameObject background = Child(canvas, "UILayerBackground", typeof(UILayerBackgroundButton)).gameObject;
 
@@ -178,6 +296,19 @@ public static class Scenes
 		GameObject badges = Child(canvas, "UIHeroNoti", typeof(RectTransform)).gameObject;
 		for (int i = 0; i < 5; i++) Child(badges, "UIHeroNotiTag" + i, typeof(UIHeroNotiTag));
 		badges.AddComponent<UIHeroNotiManager>();
+	// The setting layer's contexts, in UISettingLayer.ContextType order (Setting, Guide, Language, Statistics, Facebook);
+	// the setting context holds its sound, music and push switches.
+	static void SettingContexts(GameObject setting)
+	{
+		foreach (Type t in new[] { typeof(UISettingContext), typeof(UIGuideContext), typeof(UILanguageContext), typeof(UIAnalyticsContext), typeof(UIFacebookContext) })
+		{
+			GameObject context = Child(setting, t.Name, typeof(RectTransform)).gameObject;
+			if (t == typeof(UISettingContext))
+				foreach (string name in new[] { "Sound", "Music", "Push" }) Child(context, name, typeof(UICheckBoxWithSubImage));
+			Component c = context.AddComponent(t);
+			if (t == typeof(UISettingContext)) Hold(c, "m_settingButtons", 7);
+		}
+		Hold(setting.GetComponent<UISettingLayer>().m_titleImage, "Images", 6);
 	}
 
 	// The extra button's fold-out: a mask over the icons it moves (setting, trophy, leaderboard).
@@ -188,6 +319,74 @@ public static class Scenes
 		return extra;
 	}
 
+	// The pool of flying crystals, cloned from a crystal prefab.
+	static UIDynamicCurrencyPoolManager CrystalPool(GameObject layer)
+	{
+		var pool = (UIDynamicCurrencyPoolManager)Child(layer, "CrystalPool", typeof(UIDynamicCurrencyPoolManager));
+		pool.m_crystalPrefab = ((Component)EngineHost.Placeholder(typeof(UIDynamicCrystal), "UIDynamicCrystal")).gameObject;
+		return pool;
+	}
+
+	// The offline-enzyme widget (Resources Prefab/UIOfflineEnzyme): its button image and the glow image it fades.
+	static void OfflineEnzymePrefab()
+	{
+		var prefab = (GameObject)EngineHost.Placeholder(typeof(GameObject), "UIOfflineEnzyme");
+		prefab.AddComponent<RectTransform>();
+		prefab.AddComponent<Image>();
+		((Component)EngineHost.Placeholder(typeof(Image), "Glow")).transform.SetParent(prefab.transform, false);
+		EngineHost.Prefabs["Prefab/UIOfflineEnzyme"] = prefab;
+	}
+
+	// The setting layer's pages in UISettingLayer.ContextType order: options (sound, music, push checkboxes and the
+	// buttons whose texts it sets), the guide (help pages and the support button), language, statistics, Facebook, cheat.
+	static void Settings(GameObject layer)
+	{
+		GameObject options = Part(layer, "Setting");
+		var buttons = new UILayerButton[7];
+		for (int i = 0; i < 7; i++) buttons[i] = (UILayerButton)Awoken(options, "Button" + i, i < 3 ? typeof(UICheckBoxWithSubImage) : typeof(UILayerButton));
+		typeof(UISettingContext).GetField("m_settingButtons", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(options.AddComponent<UISettingContext>(), buttons);
+		GameObject guide = Part(layer, "Guide");
+		GameObject scroll = Part(guide, "Scroll");
+		scroll.AddComponent<Mask>();
+		GameObject pages = Part(scroll, "GuideObject");
+		for (int i = 0; i < 20; i++) Child(pages, "Text" + i, typeof(Text));
+		Awoken(pages, "SupportButton", typeof(UILayerButton));
+		pages.AddComponent<UIGuideObject>();
+		scroll.AddComponent<UIScrollLayer>();
+		guide.AddComponent<UIGuideContext>();
+		Child(layer, "Language", typeof(UILanguageContext));
+		Child(layer, "Statistics", typeof(UIAnalyticsContext));
+		Child(layer, "Facebook", typeof(UIFacebookContext));
+		GameObject cheat = Part(layer, "Cheat");
+		Child(cheat, "Stage", typeof(UICheatStage));
+		Child(cheat, "Wave", typeof(UICheatWave));
+		GameObject list = Part(cheat, "List");
+		Child(list, "Statistics", typeof(UICheatStatistics));
+		list.AddComponent<UIScrollLayer>();
+		cheat.AddComponent<UISettingInterface>();
+	}
+
+	// A button already awake (its text found) when the page that reads it wakes.
+	static Component Awoken(GameObject parent, string name, Type component)
+	{
+		Component c = Root(name, typeof(RectTransform), component).GetComponent(component);
+		c.transform.SetParent(parent.transform, false);
+		return c;
+	}
+
+	// The trophy list: a table whose cells (cloned from the cell prefab) hold the stars, the progress slider and the reward button.
+	static void Trophies(GameObject layer)
+	{
+		var user = (UITrophyTableUser)Child(layer, "Table", typeof(UITrophyTableUser));
+		var cell = (GameObject)EngineHost.Placeholder(typeof(GameObject), "UITrophyCell");
+		cell.AddComponent<RectTransform>();
+		foreach (Type part in new[] { typeof(UITrophyAchievementImage), typeof(BlImageSlider), typeof(UILayerButton) })
+			((Component)EngineHost.Placeholder(part, part.Name)).transform.SetParent(cell.transform, false);
+		cell.AddComponent<UITrophyCellData>();
+		user.m_cellTrophyDataPrefab = cell;
+		user.gameObject.AddComponent<BlTable>();
+	}
+
 	// A HUD counter: its amount is drawn by a sprite-string panel whose font holds the characters of the game's numbers.
 	static void Counter(Component counter)
 	{
@@ -195,6 +394,23 @@ public static class Scenes
 		panel.parentIsCanvas = true;
 		panel.spriteCharDataArray = "0123456789.,-+/:%KMBTabcdefghijklmnopqrstuvwxyz".ToCharArray();
 		Hold(panel, "spriteArray", panel.spriteCharDataArray.Length);
+	}
+
+	// The wave info's retry button, shown while the boss has fled; a click calls the boss back.
+	static void BossRetryButton(ZombieHealthBarController waveInfo)
+	{
+		var button = (Button)Child(waveInfo.gameObject, "BossRetryButton", typeof(Button));
+		button.gameObject.AddComponent<Image>();
+		button.onClick.AddListener(waveInfo.OnBossRetryButtonClick);
+	}
+
+	// The damage-number prefab the weapons pool (loaded by path): a sprite-string panel with the digits' font.
+	static void DamageNumbers()
+	{
+		var panel = (BlUISpriteStringPanel)EngineHost.Placeholder(typeof(BlUISpriteStringPanel), "ObbenorUI_SpriteStringPanel");
+		panel.spriteCharDataArray = "0123456789.,-+/:%KMBTabcdefghijklmnopqrstuvwxyz".ToCharArray();
+		Hold(panel, "spriteArray", panel.spriteCharDataArray.Length);
+		EngineHost.Prefabs["Prefab/ObbenorUI_SpriteStringPanel"] = panel.gameObject;
 	}
 
 	// A serialized array of the scene that holds the given number of blank placeholders.
