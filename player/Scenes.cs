@@ -260,9 +260,8 @@ public static class Scenes
 		LayerContent(layers);
 		ShopContent(layers);
 		// The item shop stays as the scene holds it, closed: its table wakes when it first opens, in the running scene.
-		foreach (UILayer layer in layers) { Content(layer.gameObject); layer.gameObject.SetActive(!(layer is UIItemShopLayer)); }
 		SettingContexts(layers[5].gameObject);
-		foreach (UILayer layer in layers) { Content(layer.gameObject); layer.gameObject.SetActive(true); }
+		foreach (UILayer layer in layers) { Content(layer.gameObject); layer.gameObject.SetActive(!(layer is UIItemShopLayer)); }
 		GameObject background = Child(canvas, "UILayerBackground", typeof(UILayerBackgroundButton)).gameObject;
 
 		GameObject gmb = EngineHost.Blank("GMB");
@@ -296,6 +295,8 @@ public static class Scenes
 		GameObject badges = Child(canvas, "UIHeroNoti", typeof(RectTransform)).gameObject;
 		for (int i = 0; i < 5; i++) Child(badges, "UIHeroNotiTag" + i, typeof(UIHeroNotiTag));
 		badges.AddComponent<UIHeroNotiManager>();
+	}
+
 	// The setting layer's contexts, in UISettingLayer.ContextType order (Setting, Guide, Language, Statistics, Facebook);
 	// the setting context holds its sound, music and push switches.
 	static void SettingContexts(GameObject setting)

@@ -193,7 +193,6 @@ namespace UnityEngine
 		{
 			for (Transform t = transformComponent; t != null; t = t.parent)
 				if (t.gameObject.activeInHierarchy) { var c = t.gameObject.GetComponents(type).FirstOrDefault(); if (c != null) return c; }
-				if (t.gameObject.activeInHierarchy) { var c = t.gameObject.components.FirstOrDefault(x => !x.destroyed && type.IsInstanceOfType(x)); if (c != null) return c; }
 			return blank ? GetComponent(type) : null;
 		}
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
