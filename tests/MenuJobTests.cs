@@ -117,7 +117,7 @@ public class MenuJobTests
 		Game.Play();
 		Game.Run("press GMBController.OnResearchClicked", "wait 1");
 		Assert.Equal(-1, Layers.LayerIndex);
-		Assert.True(Object.FindObjectOfType<BRIRIRELLaboratoryRequireMessage>().gameObject.activeSelf);
+		Assert.NotNull(Object.FindObjectOfType<BRIRIRELLaboratoryRequireMessage>());
 
 		Save.bririrel_lab.BRIRIREL_Lab_Opened(Save.bririrel_lab.BRIRIREL_Lab_MinimumTierIdentifierToOpen());
 		Save.resource.gold = 99;
@@ -125,5 +125,59 @@ public class MenuJobTests
 		Assert.Equal(1, Layers.LayerIndex);
 		Assert.Equal(0, (int)Save.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[0]);
 		Assert.Equal(99, (double)Save.resource.gold);
+	}
+
+	// A tap on the mine: the touch begins, and in that frame the mine's event trigger calls its handler with the mine's rect.
+	static void TapMine()
+	{
+		var mine = Object.FindObjectOfType<UIMineGoldCell>();
+		var rect = mine.GetComponent<RectTransform>();
+		EngineHost.Tap(new Vector2(rect.position.x, rect.position.y));
+		EngineHost.Frame();
+		mine.OnMineTapButtonClicked(rect);
+		EngineHost.Frame();
+	}
+
+	[Fact]
+	public void TheMineGivesTheTablesGoldPerTapAndPerSecondAndLevelsUpForEnzyme()
+	{
+		Game.Play();
+		Save.bririrel_factory.BRIRIREL_Factory_Opened(Save.bririrel_factory.BRIRIREL_Factory_MinimumTierIdentifierToOpen());
+		var record = BlSingleton<BRIRIRELDataTableFactoryGold>.Instance;
+		Game.Run("press GMBController.OnMineClicked", "wait 1");
+		Assert.Equal(2, Layers.LayerIndex);
+		double gold = Save.resource.gold;
+		TapMine();
+		Assert.Equal(gold + record.Get(1).outputPerTapping, (double)Save.resource.gold, 3);
+
+		Save.resource.enzyme = 100;
+		Game.Run("press UIMineGoldCell.OnLevelUpButtonClicked");
+		Assert.Equal(2, (int)Save.bririrel_factory.bririrel_factory_goldLevel);
+		Assert.Equal(100 - 65, (double)Save.resource.enzyme, 3);
+		gold = Save.resource.gold;
+		TapMine();
+		Assert.Equal(gold + record.Get(2).outputPerTapping, (double)Save.resource.gold, 3);
+
+		Game.Run("press UILayerBackgroundButton.CloseOpenedBRIRIRELLayer", "wait 1");
+		gold = Save.resource.gold;
+		Game.Run("wait 10");
+		Assert.InRange(Save.resource.gold - gold, 9 * 1.2, 11 * 1.2);
+	}
+
+	[Fact]
+	public void BeforeItsTierTheMineIsClosedAndGivesNothingAndALevelUpNeedsItsEnzyme()
+	{
+		Game.Play();
+		Game.Run("press GMBController.OnMineClicked");
+		Assert.Equal(-1, Layers.LayerIndex);
+		Assert.NotNull(Object.FindObjectOfType<BRIRIRELMineFactoryRequireMessage>());
+		Game.Run("wait 5");
+		Assert.Equal(0, (double)Save.resource.gold);
+
+		Save.bririrel_factory.BRIRIREL_Factory_Opened(Save.bririrel_factory.BRIRIREL_Factory_MinimumTierIdentifierToOpen());
+		Save.resource.enzyme = 64;
+		Game.Run("press GMBController.OnMineClicked", "wait 1", "press UIMineGoldCell.OnLevelUpButtonClicked");
+		Assert.Equal(1, (int)Save.bririrel_factory.bririrel_factory_goldLevel);
+		Assert.Equal(64, (double)Save.resource.enzyme);
 	}
 }
