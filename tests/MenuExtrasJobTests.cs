@@ -14,10 +14,11 @@ public class MenuExtrasJobTests
 	public void KillsAdvanceTheZombieTrophyAndClaimingItGivesItsCrystalsAndTheNextLevel()
 	{
 		Game.Play();
-		Game.Run("tap 320 480", "wait 1", "tap 320 480", "wait 2");
+		for (int i = 0; i < 30; i++) Game.Run("tap 320 480", "wait 0.3");
 		var kills = BlSingleton<StatisticsDataManager>.Instance.battleSceneStatistics;
+		Assert.True(kills.totalKillZombies > 0);
 		Assert.Equal(kills.totalKillZombies, Save.bririrel_trophy.itemValueArray[0].value);
-		kills.SetKillZombies(100);
+		kills.SetKillZombies(100 - kills.totalKillZombies); // the rest of the goal's kills, as each kill records them
 		int crystals = Save.resource.crystal.Get();
 		Game.Run("press GMBController.OnTrophyClicked", "wait 2", "press UITrophyCellData.OnRewardButtonClick");
 		Assert.Equal(crystals + 5, Save.resource.crystal.Get());
@@ -56,9 +57,8 @@ public class MenuExtrasJobTests
 		Assert.StartsWith("mailto:support@tapgame.example", Application.openedURLs.Last());
 		Game.Run("press UISettingLayer.OnCloseButtonClickedAtContext", "wait 2", "press UISettingContext.OnFacebookLogInButtonClicked");
 		Assert.False(BlSingleton<TZFacebookManager>.Instance.IsLoggedIn());
-		Game.Run("pause");
-		Program.Boot(data, Program.ShippedData());
-		Game.Run("wait 4");
+		Game.Run("quit");
+		Restart(data);
 		Assert.False(Save.bririrel_setting.soundPlay);
 		Assert.False(Save.bririrel_setting.musicPlay);
 		Assert.False(Save.bririrel_setting.pushState);
@@ -149,9 +149,21 @@ public class MenuExtrasJobTests
 	{
 		string data = Game.Play();
 		Save.bririrel_heroes.bririrel_heroes_opened[5] = true;
-		Game.Run("wait 1", "press Canvas/UITwoButtonPopup(Clone)/m_leftButton", "pause");
+		Game.Run("wait 1", "press Canvas/UITwoButtonPopup(Clone)/m_leftButton", "quit");
+		Restart(data);
+		Assert.Equal("ScenePlay", Application.loadedLevelName);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<TZReviewLeadController>());
+		Save.estimate.lastSeenReview = DateTime.Now.AddDays(-31);
+		Game.Run("quit");
+		Restart(data);
+		Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<TZReviewLeadController>());
+	}
+
+	// A later start on the same data folder, into the battle scene.
+	static void Restart(string data)
+	{
 		Program.Boot(data, Program.ShippedData());
-		Game.Run("wait 4", "press TZLoginProcess.OnGuestButtonDown", "wait 12");
-		Assert.False(UnityEngine.Object.FindObjectsOfType<TZReviewLeadController>().Any());
+		Game.Run("wait 4", "press TZLoginProcess.OnGuestButtonDown", "wait 1", "press Canvas/UITwoButtonPopup(Clone)/m_leftButton");
+		for (int i = 0; i < 30 && Application.loadedLevelName != "ScenePlay"; i++) Game.Run("wait 1");
 	}
 }
