@@ -243,7 +243,15 @@ public static class Scenes
 		guide.AddComponent<UIGuideContext>();
 		Child(layer, "Language", typeof(UILanguageContext));
 		Child(layer, "Statistics", typeof(UIAnalyticsContext));
-		Child(layer, "Facebook", typeof(UIFacebookContext));
+		GameObject facebook = Part(layer, "Facebook");
+		GameObject share = Part(facebook, "ShareImage");
+		GameObject heroes = Part(share, "Heroes"), figures = Part(share, "Figures");
+		for (int i = 0; i < 5; i++) Child(heroes, "Hero" + i, typeof(UIImageText));
+		for (int i = 0; i < 8; i++) Child(figures, "Figure" + i, typeof(UIDoubleText));
+		heroes.AddComponent<UIImageTextList>();
+		figures.AddComponent<UIDoubleTextList>();
+		share.AddComponent<UIShareImage>();
+		facebook.AddComponent<UIFacebookContext>();
 		GameObject cheat = Part(layer, "Cheat");
 		Child(cheat, "Stage", typeof(UICheatStage));
 		Child(cheat, "Wave", typeof(UICheatWave));

@@ -55,6 +55,13 @@ public class MenuExtrasJobTests
 		Assert.Contains("GuideObject/Text19: Share your statistics on Facebook.", screen);
 		Game.Run("press UIGuideObject.OnSupportButtonClicked");
 		Assert.StartsWith("mailto:support@tapgame.example", Application.openedURLs.Last());
+		foreach (string page in new[] { "Langauge", "Stastics", "Facebook" })
+			Game.Run("press UISettingLayer.OnCloseButtonClickedAtContext", "wait 2", "press UISettingLayer.On" + page + "Clicked", "wait 2");
+		screen = Program.Show();
+		Assert.Contains("m_titleText: Facebook", screen);
+		Assert.Contains("Figures/Figure0/Text0: Tier", screen);
+		Game.Run("press UISettingLayer.OnCloseButtonClickedAtContext", "wait 2");
+		Assert.Contains("m_titleText: Statistics", Program.Show());
 		Game.Run("press UISettingLayer.OnCloseButtonClickedAtContext", "wait 2", "press UISettingContext.OnFacebookLogInButtonClicked");
 		Assert.False(BlSingleton<TZFacebookManager>.Instance.IsLoggedIn());
 		Game.Run("quit");
