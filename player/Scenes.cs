@@ -55,7 +55,14 @@ public static class Scenes
 		Counter(Child(canvas, "UI_Crystal", typeof(UI_CrystalController)));
 		BossRetryButton((ZombieHealthBarController)Child(canvas, "ZombieWaveInfo", typeof(ZombieHealthBarController)));
 		Menu(canvas);
+		HeroBadges(canvas);
+		Root("TZSoomla", typeof(TZSoomla));
 		Root("TZReviewLeadController", typeof(TZReviewLeadController));
+		Prefab("Prefab/UISocialButton", typeof(RectTransform), typeof(UISocialButton));
+		DronePrefab("Prefab/PictureDrone", typeof(PictureDroneController));
+		DronePrefab("Object/Drone/_Prefab/Drone", typeof(DroneController));
+		Root("TZDeeplinkGiftController", typeof(TZDeeplinkGiftController));
+		SocialPopup();
 		foreach (string name in new[] { "InfoBottomBackground", "InfoBottomTapDamage", "InfoBottomCDPS", "InfoBottomSkillCoolTime", "IconBackground" })
 			Child(canvas, name, typeof(RectTransform));
 
@@ -76,6 +83,48 @@ public static class Scenes
 		scene.tag = "Scene";
 		foreach (Component manager in managers) manager.transform.SetParent(scene.transform, false);
 		scene.AddComponent<ScenePlayManager>();
+	}
+
+	// A prefab the scripts load by its Resources path, holding the given components.
+	static GameObject Prefab(string path, params Type[] components)
+	{
+		var prefab = (GameObject)EngineHost.Placeholder(typeof(GameObject), path.Substring(path.LastIndexOf('/') + 1));
+		foreach (Type t in components) prefab.AddComponent(t);
+		EngineHost.Prefabs[path] = prefab;
+		return prefab;
+	}
+
+	// A drone prefab with its body and box sprites (closed, open; and the Christmas pair).
+	static void DronePrefab(string path, Type type)
+	{
+		Component drone = Prefab(path, type).GetComponent(type);
+		Hold(drone, "spriteBody", 2);
+		Hold(drone, "spriteBox", 4);
+	}
+
+	// The Facebook friends popup: its friend table (the table user beside its table) and its two buttons with their labels.
+	static void SocialPopup()
+	{
+		GameObject popup = Prefab("Prefab/UISocialFriend", typeof(RectTransform));
+		var user = (UIPopupSocialTableUser)Part(popup, "Table", typeof(UIPopupSocialTableUser));
+		user.m_table = user.gameObject.AddComponent<BlTable>();
+		var layer = popup.AddComponent<UIPopupSocialLayer>();
+		user.m_layer = layer;
+		foreach (string name in new[] { "m_tableUser", "m_button", "m_invitePopupButton" })
+		{
+			var f = typeof(UIPopupSocialLayer).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			if (name != "m_tableUser") Part(Part(popup, name, typeof(RectTransform)).gameObject, "Text", typeof(Text));
+			f.SetValue(layer, name == "m_tableUser" ? user : popup.transform.Find(name).gameObject.AddComponent<UILayerButton>());
+		}
+	}
+
+	// A child of a prefab, holding the given component.
+	static Component Part(GameObject parent, string name, Type component)
+	{
+		var go = (GameObject)EngineHost.Placeholder(typeof(GameObject), name);
+		go.AddComponent<RectTransform>();
+		go.transform.SetParent(parent.transform, false);
+		return component == typeof(RectTransform) ? go.GetComponent<RectTransform>() : go.AddComponent(component);
 	}
 
 	// The cloud save's synchronize popup (a prefab): each save summary is a text of two lines.
@@ -116,6 +165,45 @@ public static class Scenes
 		foreach (Component c in root.GetComponentsInChildren<Component>(true))
 			if (c is UIDoubleText || c is UIDoubleTextButton)
 				for (int i = c.GetComponentsInChildren<Text>(true).Length; i < 2; i++) Child(c.gameObject, "Text" + i, typeof(Text));
+	}
+
+	// The item shop's and the implant layer's content: their tables with the cell prefabs, the implant explanation.
+	static void ShopContent(UILayer[] layers)
+	{
+		GameObject shop = Child(layers[4].gameObject, "Table", typeof(BlTable)).gameObject;
+		var user = shop.AddComponent<UIItemShopTableUser>();
+		user.m_cellItemDataPrefab = CellPrefab("ItemCell", typeof(UIItemCellData), 2);
+		user.m_cellGemDataPrefab = CellPrefab("GemCell", typeof(UIGemsCellData), 3);
+		Hold(Field<UIImageList>(user, "m_itemImageList"), "Images", 15);
+		Hold(Field<UIImageList>(user, "m_crystalImageList"), "Images", 6);
+
+		GameObject implant = layers[3].gameObject;
+		var table = Child(implant, "Table", typeof(UIImplantTableUser));
+		table.gameObject.AddComponent<BlTable>();
+		Hold(table.gameObject.AddComponent<UIImageList>(), "Images", 22);
+		((UIImplantTableUser)table).m_implantCellPrefab = CellPrefab("ImplantCell", typeof(UIImplantCellData), 2);
+		Child(implant, "Explain", typeof(UIImplantExplain));
+	}
+
+	// A cell prefab (kept under an inactive holder, so it never runs): its images and two texts (name, explanation)
+	// before its script's own parts. Not blank: a cell holds only the script it was made with.
+	static GameObject CellPrefab(string name, Type script, int images)
+	{
+		var holder = new GameObject(name + "Prefab");
+		holder.SetActive(false);
+		var prefab = new GameObject(name, typeof(RectTransform));
+		prefab.transform.SetParent(holder.transform, false);
+		prefab.AddComponent<Image>();
+		for (int i = 1; i < images; i++) prefab.transform.Find("Image" + i).gameObject.AddComponent<Image>();
+		foreach (string text in new[] { "Name", "Explain" }) prefab.transform.Find(text).gameObject.AddComponent<Text>();
+		prefab.AddComponent(script);
+		Content(prefab);
+		return prefab;
+	}
+
+	static T Field<T>(object owner, string field)
+	{
+		return (T)owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
 	}
 
 	// Live parts of a prefab under its owner, one per component type, set in the owner's serialized field (an array, or one part).
@@ -170,6 +258,10 @@ public static class Scenes
 			layers[i] = (UILayer)go.AddComponent(layerTypes[i]);
 		}
 		LayerContent(layers);
+		ShopContent(layers);
+		// The item shop stays as the scene holds it, closed: its table wakes when it first opens, in the running scene.
+		foreach (UILayer layer in layers) { Content(layer.gameObject); layer.gameObject.SetActive(!(layer is UIItemShopLayer)); }
+		SettingContexts(layers[5].gameObject);
 		foreach (UILayer layer in layers) { Content(layer.gameObject); layer.gameObject.SetActive(true); }
 		GameObject background = Child(canvas, "UILayerBackground", typeof(UILayerBackgroundButton)).gameObject;
 
@@ -196,6 +288,27 @@ public static class Scenes
 		script.layerBackground = background;
 		script.buttonObjectArray = buttons;
 		gmb.AddComponent<GMBController>();
+	}
+
+	// The hero upgrade badges beside the battle: one tag per hero, shown by UIHeroNotiManager when an upgrade is affordable.
+	static void HeroBadges(GameObject canvas)
+	{
+		GameObject badges = Child(canvas, "UIHeroNoti", typeof(RectTransform)).gameObject;
+		for (int i = 0; i < 5; i++) Child(badges, "UIHeroNotiTag" + i, typeof(UIHeroNotiTag));
+		badges.AddComponent<UIHeroNotiManager>();
+	// The setting layer's contexts, in UISettingLayer.ContextType order (Setting, Guide, Language, Statistics, Facebook);
+	// the setting context holds its sound, music and push switches.
+	static void SettingContexts(GameObject setting)
+	{
+		foreach (Type t in new[] { typeof(UISettingContext), typeof(UIGuideContext), typeof(UILanguageContext), typeof(UIAnalyticsContext), typeof(UIFacebookContext) })
+		{
+			GameObject context = Child(setting, t.Name, typeof(RectTransform)).gameObject;
+			if (t == typeof(UISettingContext))
+				foreach (string name in new[] { "Sound", "Music", "Push" }) Child(context, name, typeof(UICheckBoxWithSubImage));
+			Component c = context.AddComponent(t);
+			if (t == typeof(UISettingContext)) Hold(c, "m_settingButtons", 7);
+		}
+		Hold(setting.GetComponent<UISettingLayer>().m_titleImage, "Images", 6);
 	}
 
 	// The extra button's fold-out: a mask over the icons it moves (setting, trophy, leaderboard).

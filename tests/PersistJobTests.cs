@@ -85,6 +85,7 @@ public class PersistJobTests
 		string id = Save.systemInfo.cloudUserID;
 		Assert.Equal(id, Rows("SaveData").Single().ObjectId);
 		Save.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InPlay, 30);
+		BlSingleton<StatisticsDataManager>.Instance.implantStatistics.SetAwakenCount(2.0);
 		Login();
 		Game.Run("quit");
 		Restart(data);
@@ -96,6 +97,7 @@ public class PersistJobTests
 		Game.Run("press Canvas/UISynchronizePopup(Clone)/m_cloudButton");
 		ToScenePlay();
 		Assert.Equal(30, Save.resource.crystal.Get());
+		Assert.Equal(2.0, BlSingleton<StatisticsDataManager>.Instance.implantStatistics.totalAwakenCount);
 		Assert.Equal(id, Save.systemInfo.cloudUserID);
 		Assert.Equal(30, ReadFile(Save.FilePath()).resource.crystal.Get());
 	}
@@ -139,7 +141,7 @@ public class PersistJobTests
 	{
 		Game.Boot();
 		Game.Run("wait 4");
-		Save.tutorial.Complete(TutorialIdentifier.GuideBattle, true);
+		foreach (TutorialIdentifier guide in System.Enum.GetValues(typeof(TutorialIdentifier))) if (guide != TutorialIdentifier.None) Save.tutorial.Complete(guide, true);
 		Save.awaken.introSceneWatch = true;
 		Save.systemInfo.lastPlayTime = System.DateTime.UtcNow.AddSeconds(seconds);
 		Save.systemInfo.abuseCount = earlierAbuses;
@@ -166,9 +168,154 @@ public class PersistJobTests
 		Assert.True(Save.systemInfo.abusePunish);
 		Assert.Equal(0, Save.systemInfo.abuseCount);
 		Assert.Equal(1, Save.systemInfo.abuseStep);
+		Save.stage.currentTier = 20;
+		Game.Run("press GMBController.OnImplantClicked", "wait 1", "press UIImplantLayer.OnAwakenClick", "wait 1", "press UIAwakenLayer.OnAwakenClicked", "wait 1");
+		Assert.Equal(1, (int)Save.stage.currentTier);
+		Assert.Equal(0, (int)Save.bririrel_implant.bioChip);
+		Assert.False(Save.systemInfo.abusePunish);
 
 		StartWithTheClockRolledBack(30, 2);
 		Assert.Equal(2, Save.systemInfo.abuseCount);
 		Assert.False(Save.systemInfo.abusePunish);
+	}
+
+	static ParseObject Row(string className, params object[] fields)
+	{
+		var row = ParseObject.Create(className);
+		for (int i = 0; i < fields.Length; i += 2) row[(string)fields[i]] = fields[i + 1];
+		row.SaveAsync().Wait();
+		return row;
+	}
+
+	static ParseFile File_(string name, byte[] bytes)
+	{
+		var file = new ParseFile(name, bytes);
+		file.SaveAsync().Wait();
+		return file;
+	}
+
+	[Fact]
+	public void ASupportRowForTheUserIsGrantedAtTheNextStartAndDeleted()
+	{
+		string data = Game.Boot();
+		Game.Run("wait 4");
+		Row("CS_Data", "userObjectID", Save.systemInfo.cloudUserID, "freeCrystal", new[] { 20 }, "purchaseCrystal", new[] { 5 },
+			"freeTicketID", new[] { 7 }, "freeTicketCount", new[] { 2 }, "implantOpenInfo", new[] { 1 }, "implantLevelInfo", new[] { 2 },
+			"biochip", 15, "currentStage", 3);
+		int tickets = Save.bririrel_itemShop.freeTicket.GetTicketCount(7);
+		Login();
+		Game.Run("quit");
+
+		Restart(data);
+		Assert.Equal(25, Save.resource.crystal.Get());
+		Assert.Equal(tickets + 2, Save.bririrel_itemShop.freeTicket.GetTicketCount(7));
+		Assert.True(Save.bririrel_implant.openList[1]);
+		Assert.Equal(2, (int)Save.bririrel_implant.levelList[1]);
+		Assert.Equal(15, (int)Save.bririrel_implant.bioChip);
+		Assert.Equal(4, (int)Save.stage.currentTier);
+		Assert.Empty(Rows("CS_Data"));
+	}
+
+	[Fact]
+	public void TheRemoteDataRowReloadsTheSystemDroneAndAdTables()
+	{
+		Game.Boot();
+		string tables = Path.Combine(Program.ShippedData(), "ScriptData", "TapZombie_System");
+		string system = File.ReadAllText(Path.Combine(tables, "System.csv")).Replace("SynchronizeSaveTimeTerm,60", "SynchronizeSaveTimeTerm,90");
+		string ads = File.ReadAllText(Path.Combine(tables, "AdControl.csv")).Replace("1,4", "1,9");
+		string drones = File.ReadAllText(Path.Combine(Program.ShippedData(), "ScriptData", "TapZombie_NpcReward", "NpcReward.csv")).Replace("1,0.3,1", "1,0.3,8");
+		Row("RemoteData", "Key", "zz_switch", "DataSwitch", -1);
+		Row("RemoteData", "Key", "zz_data2", "NewFrontier", File_("System.csv", System.Text.Encoding.UTF8.GetBytes(system)),
+			"NpcReward", File_("NpcReward.csv", System.Text.Encoding.UTF8.GetBytes(drones)), "AdControl", File_("AdControl.csv", System.Text.Encoding.UTF8.GetBytes(ads)));
+		Game.Run("wait 4");
+		Assert.Equal(90, BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.SynchronizeSaveTimeTerm).value);
+		Assert.Equal(8f, BlSingleton<DroneDataTable>.Instance.Get(1).minimumStage);
+		Assert.Equal(9, BlSingleton<AdvertisementDataTable>.Instance.Get(AdvertisementDataTableRecord.Type.TapJoy).priority);
+	}
+
+	[Fact]
+	public void ANoticeInsideItsDatesOpensItsPopupWithItsBanner()
+	{
+		string data = Game.Boot();
+		byte[] png = new Texture2D(4, 2).EncodeToPNG();
+		Row("NoticeData", "NoticeName", "NoticeList", "NoticeList", new[] { "sale", "old" });
+		Row("NoticeData", "NoticeName", "sale", "StartDate", System.DateTime.UtcNow.AddDays(-1), "EndDate", System.DateTime.UtcNow.AddDays(1),
+			"PopupType", 0, "ButtonType", 0, "Context", "Half price", "BannerImage", File_("sale.png", png));
+		Row("NoticeData", "NoticeName", "old", "StartDate", System.DateTime.UtcNow.AddDays(-9), "EndDate", System.DateTime.UtcNow.AddDays(-8),
+			"PopupType", 0, "ButtonType", 0, "Context", "Over");
+		Game.Run("wait 4", "press TZLoginProcess.OnGuestButtonDown", "wait 1", "press Canvas/UITwoButtonPopup(Clone)/m_leftButton", "wait 2");
+		Assert.Equal(png, File.ReadAllBytes(Path.Combine(data, "sale.image")));
+		string screen = Program.Show();
+		Assert.Contains("UIOneButtonBigPopup(Clone)", screen);
+		Assert.Equal("SceneLoading", Application.loadedLevelName);
+	}
+
+	static void Corrupt(string path)
+	{
+		byte[] bytes = File.ReadAllBytes(path);
+		System.Array.Resize(ref bytes, bytes.Length - 1);
+		File.WriteAllBytes(path, bytes);
+	}
+
+	[Fact]
+	public void ACorruptSaveFallsBackToTheBackUpWithItsStatisticsAndAnUnreadablePairStartsANewSave()
+	{
+		string data = Game.Boot();
+		Game.Run("wait 4");
+		Save.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InPlay, 30);
+		BlSingleton<StatisticsDataManager>.Instance.implantStatistics.SetAwakenCount(2.0);
+		Login();
+		Game.Run("quit");
+		Program.Boot(data, Program.ShippedData());
+		Game.Run("wait 4");
+		Corrupt(Path.Combine(data, "GameSaveFileName.dat"));
+		File.WriteAllBytes(Path.Combine(data, "ZapZombiesStasticsData.dat"), new byte[4]);
+
+		Program.Boot(data, Program.ShippedData());
+		Game.Run("wait 4");
+		Assert.Equal(30, Save.resource.crystal.Get());
+		Assert.Equal(2.0, BlSingleton<StatisticsDataManager>.Instance.implantStatistics.totalAwakenCount);
+
+		Corrupt(Path.Combine(data, "GameSaveFileNameBackUp.dat"));
+		Program.Boot(data, Program.ShippedData());
+		Game.Run("wait 4");
+		Assert.Equal(0, Save.resource.crystal.Get());
+		Assert.Equal(1, (int)Save.stage.currentTier);
+	}
+
+	[Fact]
+	public void TheSocialAndNoticeFilesAreWrittenAndReadBackAtTheNextStart()
+	{
+		string data = Game.Boot();
+		Row("NoticeData", "NoticeName", "NoticeList", "NoticeList", new[] { "soon" });
+		Row("NoticeData", "NoticeName", "soon", "StartDate", System.DateTime.UtcNow.AddDays(1), "EndDate", System.DateTime.UtcNow.AddDays(2), "Context", "Soon");
+		Game.Run("wait 4", "press TZLoginProcess.OnFacebookButtonDown");
+		ToScenePlay();
+		var sent = new SocialSendSaveDataRecord { userId = "friend1", sentDate = System.DateTime.UtcNow };
+		BlSingleton<SocialSaveDataManager>.Instance.socialSendData.AddRecord(sent);
+		Game.Run("quit");
+		Assert.True(File.Exists(BlSingleton<SocialSaveDataManager>.Instance.FilePath()));
+
+		Program.Boot(data, Program.ShippedData());
+		Game.Run("wait 4");
+		Assert.True(BlSingleton<TZFacebookManager>.Instance.IsLoggedIn());
+		Assert.True(BlSingleton<SocialSaveDataManager>.Instance.socialSendData.IsRecordedUserExist("friend1"));
+		Assert.Equal("Soon", BlSingleton<NoticeSaveDataManager>.Instance.noticeData.noticeList.Single().noticeContext);
+	}
+
+	[Fact]
+	public void ASupportRowForAnotherUserAndARemoteSwitchAtZeroChangeNothing()
+	{
+		string data = Game.Boot();
+		byte[] system = System.Text.Encoding.UTF8.GetBytes("type,value\nSynchronizeSaveTimeTerm,90\n");
+		Row("RemoteData", "Key", "zz_switch", "DataSwitch", 0);
+		Row("RemoteData", "Key", "zz_data", "NewFrontier", File_("System.csv", system), "NpcReward", File_("NpcReward.csv", system), "AdControl", File_("AdControl.csv", system));
+		Row("CS_Data", "userObjectID", "someoneElse", "freeCrystal", new[] { 20 });
+		Login();
+		Game.Run("quit");
+		Restart(data);
+		Assert.Equal(60, BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.SynchronizeSaveTimeTerm).value);
+		Assert.Equal(0, Save.resource.crystal.Get());
+		Assert.Equal("someoneElse", Rows("CS_Data").Single().Get<string>("userObjectID"));
 	}
 }

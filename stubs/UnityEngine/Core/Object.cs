@@ -192,6 +192,7 @@ namespace UnityEngine
 		public Component GetComponentInParent(Type type)
 		{
 			for (Transform t = transformComponent; t != null; t = t.parent)
+				if (t.gameObject.activeInHierarchy) { var c = t.gameObject.GetComponents(type).FirstOrDefault(); if (c != null) return c; }
 				if (t.gameObject.activeInHierarchy) { var c = t.gameObject.components.FirstOrDefault(x => !x.destroyed && type.IsInstanceOfType(x)); if (c != null) return c; }
 			return blank ? GetComponent(type) : null;
 		}
