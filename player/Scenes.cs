@@ -260,7 +260,6 @@ public static class Scenes
 		LayerContent(layers);
 		ShopContent(layers);
 		// The item shop stays as the scene holds it, closed: its table wakes when it first opens, in the running scene.
-		SettingContexts(layers[5].gameObject);
 		foreach (UILayer layer in layers) { Content(layer.gameObject); layer.gameObject.SetActive(!(layer is UIItemShopLayer)); }
 		GameObject background = Child(canvas, "UILayerBackground", typeof(UILayerBackgroundButton)).gameObject;
 
@@ -295,21 +294,6 @@ public static class Scenes
 		GameObject badges = Child(canvas, "UIHeroNoti", typeof(RectTransform)).gameObject;
 		for (int i = 0; i < 5; i++) Child(badges, "UIHeroNotiTag" + i, typeof(UIHeroNotiTag));
 		badges.AddComponent<UIHeroNotiManager>();
-	}
-
-	// The setting layer's contexts, in UISettingLayer.ContextType order (Setting, Guide, Language, Statistics, Facebook);
-	// the setting context holds its sound, music and push switches.
-	static void SettingContexts(GameObject setting)
-	{
-		foreach (Type t in new[] { typeof(UISettingContext), typeof(UIGuideContext), typeof(UILanguageContext), typeof(UIAnalyticsContext), typeof(UIFacebookContext) })
-		{
-			GameObject context = Child(setting, t.Name, typeof(RectTransform)).gameObject;
-			if (t == typeof(UISettingContext))
-				foreach (string name in new[] { "Sound", "Music", "Push" }) Child(context, name, typeof(UICheckBoxWithSubImage));
-			Component c = context.AddComponent(t);
-			if (t == typeof(UISettingContext)) Hold(c, "m_settingButtons", 7);
-		}
-		Hold(setting.GetComponent<UISettingLayer>().m_titleImage, "Images", 6);
 	}
 
 	// The extra button's fold-out: a mask over the icons it moves (setting, trophy, leaderboard).

@@ -67,7 +67,10 @@ namespace UnityEngine
 			World.pendingDestroys.RemoveAll(d => d.Key.destroyed);
 			loadedLevelName = name;
 			Time.timeSinceLevelLoad = 0;
-			if (EngineHost.SceneLoader != null) EngineHost.SceneLoader(name);
+			bool loading = EngineHost.loadingScene;
+			EngineHost.loadingScene = true;
+			try { if (EngineHost.SceneLoader != null) EngineHost.SceneLoader(name); }
+			finally { EngineHost.loadingScene = loading; }
 			World.Broadcast("OnLevelWasLoaded", loadedLevel);
 		}
 		public static void LoadLevel(int index) { LoadLevel(EngineHost.Scenes[index]); }

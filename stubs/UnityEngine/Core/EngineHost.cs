@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public static class EngineHost
 	{
-		internal static bool inFrame;
+		internal static bool inFrame, loadingScene;
 
 		/// <summary>Loads a scene's content by name; called by Application.LoadLevel(Async) after the old scene is destroyed.</summary>
 		public static Action<string> SceneLoader;

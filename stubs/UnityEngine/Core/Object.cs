@@ -80,6 +80,7 @@ namespace UnityEngine
 		internal Transform transformComponent;
 		internal bool activeSelfValue = true;
 		internal bool dontDestroyOnLoad;
+		internal bool scriptMade; // made by a script's new GameObject while the game runs (not a scene's loading)
 		internal bool isAsset;   // a prefab/asset placeholder: not in the scene, gets no messages
 		internal int placeholderDepth;
 		internal bool blank;     // a blank placeholder for what a scene or prefab would have held: asked for a component it lacks, it gets one
@@ -94,6 +95,7 @@ namespace UnityEngine
 		{
 			this.name = name;
 			isAsset = asset;
+			scriptMade = !asset && EngineHost.inFrame && !EngineHost.loadingScene;
 			if (withTransform) { transformComponent = new Transform(); Attach(transformComponent); }
 			if (!asset) World.objects.Add(this);
 		}

@@ -296,7 +296,7 @@ namespace UnityEngine
 		{
 			if (t.IsAbstract && t != typeof(Object)) return null;
 			// A script's own new GameObject has no serialized references (as in Unity): only scene content and prefabs get placeholders.
-			if (owner != null && owner.gameObject != null && !owner.gameObject.blank && !owner.gameObject.isAsset) return null;
+			if (owner != null && owner.gameObject != null && owner.gameObject.scriptMade && !owner.gameObject.blank) return null;
 			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
 			{
 				if (depth >= MaxDepth || owner == null || owner.gameObject == null) return null;
