@@ -40,14 +40,18 @@ public class PersistJobTests
 		Login();
 		Save.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InPlay, 12);
 		double playTime = BlSingleton<StatisticsDataManager>.Instance.userInfoStatistics.totalPlayTime;
-		Game.Run("pause", "quit");
+		Game.Run("pause");
 		Assert.Equal(42, ReadFile(Save.FilePath()).resource.crystal.Get());
+		Game.Run("resume");
+		Save.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InPlay, 1);
+		Game.Run("quit");
+		Assert.Equal(43, ReadFile(Save.FilePath()).resource.crystal.Get());
 
 		Restart(data);
 		Assert.Equal("ScenePlay", Application.loadedLevelName);
-		Assert.Equal(42, Save.resource.crystal.Get());
-		Assert.True(BlSingleton<StatisticsDataManager>.Instance.userInfoStatistics.totalPlayTime >= playTime);
-		Assert.Equal(42, ReadFile(Path.Combine(data, "GameSaveFileNameBackUp.dat")).resource.crystal.Get());
+		Assert.Equal(43, Save.resource.crystal.Get());
+		Assert.True(playTime > 0 && BlSingleton<StatisticsDataManager>.Instance.userInfoStatistics.totalPlayTime >= playTime);
+		Assert.Equal(43, ReadFile(Path.Combine(data, "GameSaveFileNameBackUp.dat")).resource.crystal.Get());
 	}
 
 	static ParseObject[] Rows(string className)
@@ -137,7 +141,7 @@ public class PersistJobTests
 	}
 
 	// A returning player's start whose saved last play time is the given seconds later than the server's clock.
-	static void StartWithTheClockRolledBack(double seconds, int earlierAbuses)
+	static void StartWithTheClockRolledBack(double seconds, int earlierAbuses, int step = 0)
 	{
 		Game.Boot();
 		Game.Run("wait 4");
@@ -145,6 +149,7 @@ public class PersistJobTests
 		Save.awaken.introSceneWatch = true;
 		Save.systemInfo.lastPlayTime = System.DateTime.UtcNow.AddSeconds(seconds);
 		Save.systemInfo.abuseCount = earlierAbuses;
+		Save.systemInfo.abuseStep = step;
 		Login();
 	}
 
@@ -162,7 +167,7 @@ public class PersistJobTests
 	}
 
 	[Fact]
-	public void TheThirdRollBackTurnsOnThePunishmentAndLessThanAMinuteIsNoAbuse()
+	public void TheThirdRollBackTurnsOnThePunishmentThenEachOneDoesAndLessThanAMinuteIsNoAbuse()
 	{
 		StartWithTheClockRolledBack(600, 2);
 		Assert.True(Save.systemInfo.abusePunish);
@@ -177,6 +182,10 @@ public class PersistJobTests
 		StartWithTheClockRolledBack(30, 2);
 		Assert.Equal(2, Save.systemInfo.abuseCount);
 		Assert.False(Save.systemInfo.abusePunish);
+
+		StartWithTheClockRolledBack(600, 0, 1);
+		Assert.True(Save.systemInfo.abusePunish);
+		Assert.Equal(1, Save.systemInfo.abuseStep);
 	}
 
 	static ParseObject Row(string className, params object[] fields)
@@ -187,7 +196,7 @@ public class PersistJobTests
 		return row;
 	}
 
-	static ParseFile File_(string name, byte[] bytes)
+	static ParseFile BackendFile(string name, byte[] bytes)
 	{
 		var file = new ParseFile(name, bytes);
 		file.SaveAsync().Wait();
@@ -225,8 +234,8 @@ public class PersistJobTests
 		string ads = File.ReadAllText(Path.Combine(tables, "AdControl.csv")).Replace("1,4", "1,9");
 		string drones = File.ReadAllText(Path.Combine(Program.ShippedData(), "ScriptData", "TapZombie_NpcReward", "NpcReward.csv")).Replace("1,0.3,1", "1,0.3,8");
 		Row("RemoteData", "Key", "zz_switch", "DataSwitch", -1);
-		Row("RemoteData", "Key", "zz_data2", "NewFrontier", File_("System.csv", System.Text.Encoding.UTF8.GetBytes(system)),
-			"NpcReward", File_("NpcReward.csv", System.Text.Encoding.UTF8.GetBytes(drones)), "AdControl", File_("AdControl.csv", System.Text.Encoding.UTF8.GetBytes(ads)));
+		Row("RemoteData", "Key", "zz_data2", "NewFrontier", BackendFile("System.csv", System.Text.Encoding.UTF8.GetBytes(system)),
+			"NpcReward", BackendFile("NpcReward.csv", System.Text.Encoding.UTF8.GetBytes(drones)), "AdControl", BackendFile("AdControl.csv", System.Text.Encoding.UTF8.GetBytes(ads)));
 		Game.Run("wait 4");
 		Assert.Equal(90, BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.SynchronizeSaveTimeTerm).value);
 		Assert.Equal(8f, BlSingleton<DroneDataTable>.Instance.Get(1).minimumStage);
@@ -240,7 +249,7 @@ public class PersistJobTests
 		byte[] png = new Texture2D(4, 2).EncodeToPNG();
 		Row("NoticeData", "NoticeName", "NoticeList", "NoticeList", new[] { "sale", "old" });
 		Row("NoticeData", "NoticeName", "sale", "StartDate", System.DateTime.UtcNow.AddDays(-1), "EndDate", System.DateTime.UtcNow.AddDays(1),
-			"PopupType", 0, "ButtonType", 0, "Context", "Half price", "BannerImage", File_("sale.png", png));
+			"PopupType", 0, "ButtonType", 0, "Context", "Half price", "BannerImage", BackendFile("sale.png", png));
 		Row("NoticeData", "NoticeName", "old", "StartDate", System.DateTime.UtcNow.AddDays(-9), "EndDate", System.DateTime.UtcNow.AddDays(-8),
 			"PopupType", 0, "ButtonType", 0, "Context", "Over");
 		Game.Run("wait 4", "press TZLoginProcess.OnGuestButtonDown", "wait 1", "press Canvas/UITwoButtonPopup(Clone)/m_leftButton", "wait 2");
@@ -309,7 +318,7 @@ public class PersistJobTests
 		string data = Game.Boot();
 		byte[] system = System.Text.Encoding.UTF8.GetBytes("type,value\nSynchronizeSaveTimeTerm,90\n");
 		Row("RemoteData", "Key", "zz_switch", "DataSwitch", 0);
-		Row("RemoteData", "Key", "zz_data", "NewFrontier", File_("System.csv", system), "NpcReward", File_("NpcReward.csv", system), "AdControl", File_("AdControl.csv", system));
+		Row("RemoteData", "Key", "zz_data", "NewFrontier", BackendFile("System.csv", system), "NpcReward", BackendFile("NpcReward.csv", system), "AdControl", BackendFile("AdControl.csv", system));
 		Row("CS_Data", "userObjectID", "someoneElse", "freeCrystal", new[] { 20 });
 		Login();
 		Game.Run("quit");
