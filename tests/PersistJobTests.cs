@@ -254,9 +254,12 @@ public class PersistJobTests
 			"PopupType", 0, "ButtonType", 0, "Context", "Over");
 		Game.Run("wait 4", "press TZLoginProcess.OnGuestButtonDown", "wait 1", "press Canvas/UITwoButtonPopup(Clone)/m_leftButton", "wait 2");
 		Assert.Equal(png, File.ReadAllBytes(Path.Combine(data, "sale.image")));
-		string screen = Program.Show();
-		Assert.Contains("UIOneButtonBigPopup(Clone)", screen);
 		Assert.Equal("SceneLoading", Application.loadedLevelName);
+		var banner = GameObject.Find("Canvas/UIOneButtonBigPopup(Clone)/m_contextImage").GetComponent<UnityEngine.UI.Image>();
+		Assert.Equal(new Vector2(4, 2), banner.sprite.rect.size);
+		Game.Run("press Canvas/UIOneButtonBigPopup(Clone)/m_button");
+		ToScenePlay();
+		Assert.Equal("ScenePlay", Application.loadedLevelName);
 	}
 
 	static void Corrupt(string path)
