@@ -180,4 +180,56 @@ public class MenuJobTests
 		Assert.Equal(1, (int)Save.bririrel_factory.bririrel_factory_goldLevel);
 		Assert.Equal(64, (double)Save.resource.enzyme);
 	}
+
+	// The old hero panel (UIHeroesLayer's UIHeroesEnforce) is in no scene of the build: built here as its prefab holds it,
+	// in the running battle scene: the name and portrait image lists, then the weapon and skill cells (three texts, the
+	// level-up images, the glow, the two-text button).
+	static UIHeroesEnforce OldHeroPanel()
+	{
+		GameObject panel = EngineHost.Blank("UIHeroesEnforce");
+		panel.SetActive(false);
+		panel.transform.SetParent(GameObject.Find("Canvas").transform, false);
+		GameObject Part(GameObject parent, string name) { var go = EngineHost.Blank(name); go.transform.SetParent(parent.transform, false); return go; }
+		Part(panel, "Name").AddComponent<UIImageList>();
+		Part(panel, "Portrait").AddComponent<UIImageList>();
+		foreach (System.Type cell in new[] { typeof(UIHeroesWeaponCell), typeof(UIHeroesSkillCell) })
+		{
+			GameObject go = Part(panel, cell.Name);
+			for (int i = 0; i < 3; i++) Part(go, "Text" + i).AddComponent<UnityEngine.UI.Text>();
+			Part(go, "LevelUpImages").AddComponent<UIImageList>();
+			Part(go, "Glow").AddComponent<UIGlowEffectOnce>();
+			GameObject button = Part(go, "Button");
+			for (int i = 0; i < 2; i++) Part(button, "Text" + i).AddComponent<UnityEngine.UI.Text>();
+			button.AddComponent<UIDoubleTextButton>();
+			go.AddComponent(cell);
+		}
+		var enforce = panel.AddComponent<UIHeroesEnforce>();
+		panel.SetActive(true);
+		enforce.SetHeroType(HeroScriptData.Identifier.Jason);
+		return enforce;
+	}
+
+	[Fact]
+	public void TheOldHeroPanelLevelsAWeaponForItsGoldAndEnzymeAndRefusesWithTooLittle()
+	{
+		Game.Play();
+		var panel = OldHeroPanel();
+		var weapon = panel.GetComponentInChildren<UIHeroesWeaponCell>();
+		var record = BlSingleton<HeroDataTableCharacters>.Instance.Get(HeroScriptData.Identifier.Jason, 2);
+		Save.resource.enzyme = record.requiredEnzymeAmount - 1;
+		weapon.OnLevelUpButtonClicked();
+		Assert.Equal(1, (int)Save.bririrel_heroes.bririrel_heroes_weaponLevel[1]);
+
+		Save.resource.enzyme = 100;
+		Save.resource.gold = 100;
+		weapon.OnLevelUpButtonClicked();
+		Assert.Equal(2, (int)Save.bririrel_heroes.bririrel_heroes_weaponLevel[1]);
+		Assert.Equal(100 - record.requiredEnzymeAmount, (double)Save.resource.enzyme, 3);
+		Assert.Equal(100 - record.requiredGoldAmount, (double)Save.resource.gold, 3);
+		double enzyme = Save.resource.enzyme;
+		panel.GetComponentInChildren<UIHeroesSkillCell>().OnLevelUpButtonClicked();
+		Assert.Equal(2, (int)Save.bririrel_heroes.bririrel_heroes_skillLevel[1]);
+		var skill = BlSingleton<HeroDataTableSkill>.Instance.Get(HeroScriptData.Identifier.Jason, 2);
+		Assert.Equal(enzyme - skill.requiredEnzymeAmount * System.Math.Pow(10, skill.requiredEnzymeExponent), (double)Save.resource.enzyme, 3);
+	}
 }
