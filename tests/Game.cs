@@ -10,6 +10,8 @@ public static class Game
 	{
 		string data = Path.Combine(Path.GetTempPath(), "zz-" + Path.GetRandomFileName());
 		Program.Boot(data, Program.ShippedData());
+		// A new process: the object manager's "destroyed" flag (set when the last start's objects were cleared) starts true again.
+		typeof(BlMonoBehaviourObjectManager).GetField("valid", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
 		return data;
 	}
 

@@ -1,0 +1,170 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs 5–7: waves, tap to shoot, coins; played from the start through the player's commands.
+public class BattleJobTests
+{
+	static GameSaveDataManager Save { get { return BlSingleton<GameSaveDataManager>.Instance; } }
+
+	// Taps (or only waits) until the condition holds; false when it never did.
+	static bool Until(Func<bool> condition, int steps, bool tap = true)
+	{
+		for (int i = 0; i < steps && !condition(); i++) Game.Run(tap ? "tap 320 480" : "#", "wait 0.25");
+		return condition();
+	}
+
+	// A veteran Jason: his weapon level raised as the hero layer's level-up does.
+	static void StrongJason(int level)
+	{
+		Save.bririrel_heroes.bririrel_heroes_weaponLevel[1] = level;
+		BlSingleton<BRIRIRELDataManager>.Instance.ReLoadAllData();
+	}
+
+	// Job 5: the first wave's zombies come from the tier-1 row of the stage table; clearing it advances the wave, which the autosave writes.
+	[Fact]
+	public void ClearingAWaveOfTableZombiesAdvancesTheWaveAndTheAutosaveKeepsIt()
+	{
+		Game.Play();
+		var zombie = UnityEngine.Object.FindObjectsOfType<ZombieController>()[0];
+		Assert.Contains(zombie.attribute.zombieGraphicIdentifier, new[] { 2, 3, 4 });
+		Assert.Contains(Math.Round(zombie.attribute.TotalHealth()), Enumerable.Range(8, 5).Select(n => Math.Ceiling(300.0 / n)));
+		Assert.True(Until(() => Save.stage.currentWave == 2, 200));
+		Assert.Contains("textWaveInfo: 2 / 10", Program.Show());
+
+		var saved = new GameSaveDataBlock();
+		Assert.True(Until(() => saved.InitializeWithMemoryStream(BlFileManager.LoadAsMemoryStream(Save.FilePath())) && saved.stage.currentWave >= 2, 250, false));
+	}
+
+	// Job 5: the boss wave warns; a boss not killed in 30 s flees to the tier's normal waves; the retry button brings it
+	// back; killing it plays the new-level transition into the next tier.
+	[Fact]
+	public void TheBossWarnsFleesAfterItsTimeComesBackOnRetryAndItsDeathOpensTheNextTier()
+	{
+		Game.Play();
+		Save.stage.currentWave = 9;
+		Game.Run("press ScenePlayManager.PrepareNextWave true");
+		Assert.Equal(10, (int)Save.stage.currentWave);
+		Assert.True(BlSingleton<BossWarningAnimationManager>.Instance.Animation().activeSelf);
+		Assert.True(Until(() => UnityEngine.Object.FindObjectsOfType<ZombieController>().Any(z => z.attribute.zombieType == ZombieAttribute.ZombieType.Boss), 20, false));
+
+		Game.Run("wait 31");
+		Assert.Equal(GameSaveDataStage.BossState.Flee, Save.stage.bossState);
+		Assert.Equal(10, Save.stage.bossFleeWave);
+		Assert.NotEqual(10, (int)Save.stage.currentWave);
+		// (the battle tutorial shows the retry button from the second wave after the flee)
+		StrongJason(60);
+		var retry = GameObject.Find("Canvas/ZombieWaveInfo").transform.Find("BossRetryButton").gameObject;
+		Assert.True(Until(() => retry.activeInHierarchy, 120));
+		Assert.Contains("ZombieWaveInfo/BossRetryButton", Program.Show());
+
+		Game.Run("press Canvas/ZombieWaveInfo/BossRetryButton");
+		Assert.Equal(GameSaveDataStage.BossState.Normal, Save.stage.bossState);
+		Assert.Equal(10, (int)Save.stage.currentWave);
+		Assert.DoesNotContain("BossRetryButton", Program.Show());
+
+		var background = UnityEngine.Object.FindObjectOfType<BackgroundManager>();
+		Assert.True(Until(() => background.state != BackgroundManager.State.Nornaml, 120));
+		Assert.True(Until(() => Save.stage.currentTier == 2, 40, false));
+		Assert.Equal(1, (int)Save.stage.currentWave);
+	}
+
+	// A fled boss keeps the player on the tier's normal waves, counting them, until the retry; no retry button shows before a flee.
+	[Fact]
+	public void AfterTheFleeOnlyNormalWavesOfTheTierComeAndNoRetryButtonShowsBefore()
+	{
+		Game.Play();
+		Assert.DoesNotContain("BossRetryButton", Program.Show());
+
+		Save.stage.bossState = GameSaveDataStage.BossState.Flee;
+		Save.stage.bossFleeWave = 10;
+		StrongJason(60);
+		for (int count = 1; count <= 3; count++)
+		{
+			Assert.True(Until(() => Save.stage.fleeStateContinuousWaveCount == count, 120));
+			Assert.Equal(ZombieDataTableStageRecordWaveInfo.WaveType.Normal, ZombieDataTableStageRecordWaveInfo.GetWaveType((int)Save.stage.currentWave));
+			Assert.Equal(1, (int)Save.stage.currentTier);
+		}
+	}
+
+	// Every boss pattern the wave generator may draw (1..Count) is in the table.
+	[Fact]
+	public void EveryBossPatternTheGeneratorDrawsIsInTheTable()
+	{
+		Game.Boot();
+		Game.Run("wait 4");
+		var patterns = BlSingleton<ZombieDataTablePatternBoss>.Instance;
+		Assert.True(patterns.Count() > 0);
+		for (int id = 1; id <= patterns.Count(); id++) Assert.NotNull(patterns.Get(id));
+	}
+
+	// Job 6: a tap makes Jason's machine gun fire: zombies lose health in steps of the damage computed from his table row, and damage numbers show it.
+	[Fact]
+	public void ATapFiresJasonsMachineGunForTheComputedDamageWithDamageNumbers()
+	{
+		Game.Play();
+		double damage = WeaponNewController.GetDamageNormal(HeroScriptData.Identifier.Jason);
+		Assert.True(damage > 0);
+		var zombies = UnityEngine.Object.FindObjectsOfType<ZombieController>();
+		Assert.True(Until(() => zombies.Any(z => z.health < z.attribute.TotalHealth()), 8));
+		var hit = zombies.Where(z => z.health < z.attribute.TotalHealth()).ToArray();
+		foreach (var z in hit)
+		{
+			double lost = z.attribute.TotalHealth() - z.health;
+			Assert.True(Math.Abs(lost / damage - Math.Round(lost / damage)) < 1e-6 || lost >= damage * 1.5, "lost " + lost);
+		}
+		Assert.Contains("SpriteStringPanel(Clone)(Clone): " + BlSingleton<ExpMarkDataTable>.Instance.ValueToStringWithExponent(damage), Program.Show());
+	}
+
+	// Job 6: the other heroes fire on their own, each with the weapon the hero holds; Jason fires only on taps.
+	[Fact]
+	public void HeroesOtherThanJasonAutoFireTheirOwnWeapons()
+	{
+		Game.Play();
+		for (int i = 2; i <= 5; i++) Save.bririrel_heroes.bririrel_heroes_opened[i] = true;
+		var heroes = TZSceneHelper.Scene().HeroManager_Get();
+		heroes.AddNewOpenedHero();
+		Game.Run("press ScenePlayManager.PopupDisabled", "wait 0.5");
+		var full = Enumerable.Range(0, 5).Select(i => heroes.Hero(i).weaponNew.remainingBulletCount).ToArray();
+		Game.Run("wait 10");
+
+		Type[] weapons = { typeof(WeaponNewMachinegunController), typeof(WeaponNewSniperRifle), typeof(WeaponNewCrossbowController), typeof(WeaponNewFlameThrowerControllerNew), typeof(WeaponNewGatlingController) };
+		for (int i = 0; i < 5; i++) Assert.IsType(weapons[i], heroes.Hero(i).weaponNew);
+		Assert.Equal(full[0], heroes.Hero(0).weaponNew.remainingBulletCount);
+		for (int i = 1; i < 5; i++) Assert.True(heroes.Hero(i).weaponNew.remainingBulletCount < full[i], heroes.Hero(i).scriptData.identifier + " did not fire");
+	}
+
+	// The damage rules: the lab's first upgrade raises every shot by its percentage; a critical hit is at least the normal damage.
+	[Fact]
+	public void LabUpgradeRaisesTheDamageAndACriticalHitsHarder()
+	{
+		Game.Play();
+		double normal = WeaponNewController.GetDamageNormal(HeroScriptData.Identifier.Jason);
+		var jason = TZSceneHelper.Scene().HeroManager_Get().Hero(0).weaponNew;
+		for (int i = 0; i < 20; i++) Assert.True(jason.GetDamageCritical() >= normal + 1 - 1e-9);
+
+		Save.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[0] = 3;
+		BlSingleton<BRIRIRELDataManager>.Instance.ReLoadAllData();
+		double percent = BlSingleton<BRIRIRELDataManager>.Instance.labData[0].data.ValueFinal();
+		Assert.True(percent > 0);
+		Assert.Equal(normal * (1 + percent / 100.0), WeaponNewController.GetDamageNormal(HeroScriptData.Identifier.Jason), 6);
+	}
+
+	// Job 7: killed zombies drop enzyme coins that fly to the HUD; when the first wave is cleared the saved enzyme and the
+	// HUD counter hold the wave table's reward (60, split evenly over the wave's 8–12 zombies, rounded up).
+	[Fact]
+	public void KilledZombiesDropCoinsThatFlyToTheHudAndAddTheWaveReward()
+	{
+		Game.Play();
+		bool flying = false;
+		Until(() => (flying = UnityEngine.Object.FindObjectsOfType<DynamicCoinController>().Any(c => c.coinType == DynamicCoinController.CoinType.Enzyme)), 100);
+		Assert.True(flying);
+		Assert.True(Until(() => Save.stage.currentWave == 2, 200));
+		Assert.True(Until(() => UnityEngine.Object.FindObjectsOfType<DynamicCoinController>().Length == 0, 40, false));
+
+		double enzyme = Save.resource.enzyme;
+		Assert.True(Enumerable.Range(8, 5).Select(n => n * Math.Ceiling(60.0 / n)).Contains(enzyme), "enzyme " + enzyme);
+		Assert.Contains("text Canvas/UI_Coin/Amount: " + BlSingleton<ExpMarkDataTable>.Instance.ValueToStringWithExponent(enzyme), Program.Show());
+	}
+}
