@@ -65,7 +65,9 @@ public class BattleJobTests
 		Assert.DoesNotContain("BossRetryButton", Program.Show());
 
 		var background = UnityEngine.Object.FindObjectOfType<BackgroundManager>();
-		Assert.True(Until(() => background.state != BackgroundManager.State.Nornaml, 120));
+		int coins = 0;
+		Assert.True(Until(() => (coins = Math.Max(coins, UnityEngine.Object.FindObjectsOfType<DynamicCoinController>().Length)) > 0 && background.state != BackgroundManager.State.Nornaml, 120));
+		Assert.True(coins >= 10, "a boss drops 10-15 coins: " + coins);
 		Assert.True(Until(() => Save.stage.currentTier == 2, 40, false));
 		Assert.Equal(1, (int)Save.stage.currentWave);
 	}
