@@ -35,6 +35,20 @@ public class MenuJobTests
 	}
 
 	[Fact]
+	public void AnotherMenuButtonSwapsTheOpenLayerItsOwnButtonClosesItAndNoneOpensMidAnimation()
+	{
+		Game.Play();
+		Game.Run("press GMBController.OnHeroClicked", "press GMBController.OnMarketClicked");
+		Assert.Equal(0, Layers.LayerIndex);
+		Game.Run("wait 1", "press GMBController.OnMarketClicked", "wait 1");
+		Assert.Equal(4, Layers.LayerIndex);
+		Assert.False(Layers.LayerArray[0].gameObject.activeSelf);
+		Game.Run("press GMBController.OnMarketClicked", "wait 1");
+		Assert.Equal(-1, Layers.LayerIndex);
+		Assert.False(Layers.LayerArray[4].gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void WithEnoughEnzymeAHeroIsUnlockedAndLevelledForTheTablesPriceAndItIsSaved()
 	{
 		string data = Game.Play();
