@@ -22,6 +22,7 @@ public static class Scenes
 			case "SceneLoading":
 				Root("Canvas", typeof(RectTransform), typeof(Canvas));
 				OfflineEnzymePrefab();
+				TwoButtonPopup();
 				// The zombie prefab the memory pool clones is tagged as the pool looks it up.
 				Root("SceneLoadingManager", typeof(SceneLoadingManager)).GetComponent<SceneLoadingManager>().zombieMemoryInfo.basePrefab.tag = "Zombie";
 				break;
@@ -83,6 +84,21 @@ public static class Scenes
 		scene.tag = "Scene";
 		foreach (Component manager in managers) manager.transform.SetParent(scene.transform, false);
 		scene.AddComponent<ScenePlayManager>();
+	}
+
+	// The two-button popup (login, quit): its title and context texts first (UIPopupTwoButton takes the second text as
+	// its context), then its left and right buttons with their labels.
+	static void TwoButtonPopup()
+	{
+		GameObject popup = Prefab("Prefab/UITwoButtonPopup", typeof(RectTransform));
+		foreach (string name in new[] { "m_popupTitleText", "m_contextText" }) Part(popup, name, typeof(Text));
+		foreach (string name in new[] { "m_leftButton", "m_rightButton" })
+		{
+			GameObject button = Part(popup, name, typeof(RectTransform)).gameObject;
+			Part(button, "Text", typeof(Text));
+			button.AddComponent<Button>();
+			button.AddComponent<UILayerButton>();
+		}
 	}
 
 	// A prefab the scripts load by its Resources path, holding the given components.

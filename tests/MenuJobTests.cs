@@ -29,7 +29,7 @@ public class MenuJobTests
 		Assert.Contains("Leaderboard", UnityEngine.SocialPlatforms.Local.ShownUIs);
 
 		Game.Run("key Escape");
-		Assert.Contains("Do you want to quit the game?", Program.Show());
+		Assert.Contains("UITwoButtonPopup(Clone)/m_contextText: Do you want to quit the game?", Program.Show());
 		Game.Run("press Canvas/UITwoButtonPopup(Clone)/m_rightButton");
 		Assert.True(EngineHost.QuitRequested);
 	}
