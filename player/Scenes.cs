@@ -251,7 +251,7 @@ public static class Scenes
 		}
 		Child(layers[3].gameObject, "UIAwaken", typeof(UIAwakenLayer));
 		var mine = Child(layers[2].gameObject, "GoldCell", typeof(UIMineGoldCell)).gameObject;
-		foreach (Type t in new[] { typeof(UIDoubleTextButton), typeof(UIMineTapCursor), typeof(UIMineTapEffectManager) }) Child(mine, t.Name, t);
+		foreach (Type t in new[] { typeof(UIMineTapCursor), typeof(UIMineTapEffectManager) }) Child(mine, t.Name, t);
 		Settings(layers[5].gameObject);
 		Hold(((UISettingLayer)layers[5]).m_titleImage, "Images", 6);
 		Trophies(layers[6].gameObject);
