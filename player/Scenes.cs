@@ -54,6 +54,9 @@ public static class Scenes
 		Counter(Child(canvas, "UI_Crystal", typeof(UI_CrystalController)));
 		Child(canvas, "ZombieWaveInfo", typeof(ZombieHealthBarController));
 		Menu(canvas);
+		Toasts(canvas);
+		Root("ChristmasSnow", typeof(ParticleSystem), typeof(ChristmasSnowEffect));
+		ChristmasDrone();
 		foreach (string name in new[] { "InfoBottomBackground", "InfoBottomTapDamage", "InfoBottomCDPS", "InfoBottomSkillCoolTime", "IconBackground" })
 			Child(canvas, name, typeof(RectTransform));
 
@@ -113,6 +116,26 @@ public static class Scenes
 		script.layerBackground = background;
 		script.buttonObjectArray = buttons;
 		gmb.AddComponent<GMBController>();
+	}
+
+	// The toast messages' manager, and its message prefab: a panel with its image, text and animator.
+	static void Toasts(GameObject canvas)
+	{
+		var manager = (DynamicMessageManager)Child(canvas, "DynamicMessage", typeof(DynamicMessageManager));
+		var toast = (DynamicMessageController)EngineHost.Placeholder(typeof(DynamicMessageController), "DynamicMessage");
+		toast.gameObject.AddComponent<RectTransform>();
+		toast.m_messageImage = toast.gameObject.AddComponent<UIImageText>();
+		toast.m_animator = toast.gameObject.AddComponent<UISpriteAnimator>();
+		manager.m_controllerPrefab = toast.gameObject;
+	}
+
+	// The Christmas drone prefab: its body sprites and its box sprites, the last two the Christmas boxes.
+	static void ChristmasDrone()
+	{
+		var drone = (DroneController)EngineHost.Placeholder(typeof(DroneController), "DroneChristmas");
+		Hold(drone, "spriteBody", 2);
+		Hold(drone, "spriteBox", 4);
+		EngineHost.Prefabs["Object/Drone/_Prefab/DroneChristmas"] = drone.gameObject;
 	}
 
 	// A HUD counter: its amount is drawn by a sprite-string panel whose font holds the characters of the game's numbers.

@@ -9,8 +9,16 @@ public static class Game
 	public static string Boot()
 	{
 		string data = Path.Combine(Path.GetTempPath(), "zz-" + Path.GetRandomFileName());
-		Program.Boot(data, Program.ShippedData());
+		Restart(data);
 		return data;
+	}
+
+	// A start on the given data folder. Each start stands for a new process: the static flag the game's object manager
+	// clears when it is destroyed (by the previous run's end) is set again, as a fresh process has it.
+	public static void Restart(string data)
+	{
+		Program.Boot(data, Program.ShippedData());
+		typeof(BlMonoBehaviourObjectManager).GetField("valid", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, true);
 	}
 
 	public static void Run(params string[] commands)

@@ -1,0 +1,104 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Job 10: the battle tutorial of a new save, step by step, and the guides of the battle and the menus.
+public class TutorialJobTests
+{
+	static TutorialManager Tutorials { get { return BlSingleton<TutorialManager>.Instance; } }
+	static GameSaveDataTutorial Saved { get { return BlSingleton<GameSaveDataManager>.Instance.tutorial; } }
+
+	static void ToTheBattleScene()
+	{
+		Game.Run("wait 4", "press TZLoginProcess.OnGuestButtonDown", "wait 1", "press Canvas/UITwoButtonPopup(Clone)/m_leftButton");
+		for (int i = 0; i < 300 && Application.loadedLevelName != "ScenePlay"; i++) Game.Run("wait 0.1");
+	}
+
+	static TutorialIdentifier Step() { return Tutorials.GetTutorialItem(TutorialIdentifier.GuideBattle).CurrentProcessingSubItemIdentifier(); }
+
+	[Fact]
+	public void ANewSavePlaysTheBattleTutorialStepByStepThenTheFirstWaveAndKeepsItDone()
+	{
+		string data = Game.Boot();
+		ToTheBattleScene();
+		// The fade-in, then the pages rise one after another (taps speed them up), then the next wave's level animation.
+		var steps = new List<TutorialIdentifier>();
+		for (int i = 0; i < 60 && Tutorials.GetState(TutorialIdentifier.GuideBattle) != TutorialItem.State.Finished; i++)
+		{
+			Game.Run(i < 15 ? "wait 0.1" : "tap 320 480", i < 15 ? "wait 0" : "wait 0.2");
+			if (steps.LastOrDefault() != Step()) steps.Add(Step());
+			if (i == 15) Assert.Contains("Zombies are coming! Tap the screen to shoot them.", Program.Show());
+		}
+		Assert.Equal(new[] { TutorialIdentifier.GuideBattle_FadeIn, TutorialIdentifier.GuideBattle_WaitingTap, TutorialIdentifier.GuideBattle_NextWave }, steps);
+		Assert.True(Saved.Complete(TutorialIdentifier.GuideBattle));
+		Assert.True(Saved.Complete(TutorialIdentifier.GuideBattle_NextWave));
+		for (int i = 0; i < 10 && Object.FindObjectsOfType<ZombieController>().Length == 0; i++) Game.Run("wait 1");
+		Assert.NotEmpty(Object.FindObjectsOfType<ZombieController>());
+
+		// The next start reads the steps done from the save file: no tutorial, the wave comes at once.
+		Game.Run("pause");
+		Game.Restart(data);
+		ToTheBattleScene();
+		Assert.Equal("ScenePlay", Application.loadedLevelName);
+		Assert.True(Saved.Complete(TutorialIdentifier.GuideBattle));
+		Assert.Null(Tutorials.GetTutorialItem(TutorialIdentifier.GuideBattle));
+		for (int i = 0; i < 6 && Object.FindObjectsOfType<ZombieController>().Length == 0; i++) Game.Run("wait 1");
+		Assert.NotEmpty(Object.FindObjectsOfType<ZombieController>());
+	}
+
+	[Fact]
+	public void TheSkillGuideOnWaveTwoBlocksTheMenusUntilJasonsSkillIsUsedThenIsSaved()
+	{
+		Game.Play();
+		for (int i = 0; i < 200 && Tutorials.GetState(TutorialIdentifier.GuideBattle_AmySkill) != TutorialItem.State.Processing; i++) Game.Run("tap 320 480", "wait 0.5");
+		Assert.Equal(2, (int)BlSingleton<GameSaveDataManager>.Instance.stage.currentWave);
+		Assert.Contains("Tap Jason's skill button to use his skill.", Program.Show());
+
+		Game.Run("press GMBController.OnHeroClicked", "press GMBController.OnMarketClicked");
+		Assert.Equal(-1, BlSingleton<UILayerController>.Instance.LayerIndex);
+		Assert.False(Saved.Complete(TutorialIdentifier.GuideBattle_AmySkill));
+
+		HeroController jason = TZSceneHelper.Scene().HeroManager_Get().Hero(HeroScriptData.Identifier.Jason);
+		Vector2 at = jason.PositionInMainCamera().ToVector2().MoveY(0.25f).ToScreenCoordinatePosition();
+		Game.Run("tap " + (int)at.x + " " + (int)at.y);
+		Assert.Equal(HeroSkill.State.UsingSkill, jason.skill.state);
+		for (int i = 0; i < 20 && !Saved.Complete(TutorialIdentifier.GuideBattle_AmySkill); i++) Game.Run("wait 0.5");
+		Assert.NotEqual(HeroSkill.State.UsingSkill, jason.skill.state);
+		Assert.True(Saved.Complete(TutorialIdentifier.GuideBattle_AmySkill));
+		Assert.Contains("Well done! A skill must cool down before you can use it again.", Program.Show());
+	}
+
+	[Fact]
+	public void ASaveAlreadyPastTheFirstWaveSkipsTheBattleTutorialAndMarksItDone()
+	{
+		Game.Boot();
+		Game.Run("wait 4", "press TZLoginProcess.OnGuestButtonDown", "wait 1", "press Canvas/UITwoButtonPopup(Clone)/m_leftButton", "wait 1");
+		BlSingleton<GameSaveDataManager>.Instance.stage.currentWave = 3;
+		for (int i = 0; i < 30 && Application.loadedLevelName != "ScenePlay"; i++) Game.Run("wait 1");
+		Game.Run("wait 3");
+		Assert.True(Saved.Complete(TutorialIdentifier.GuideBattle));
+		Assert.Empty(Object.FindObjectsOfType<TutorialExtensionGuideBattleTextObjectController>());
+		Assert.NotEmpty(Object.FindObjectsOfType<ZombieController>());
+	}
+
+	[Fact]
+	public void TheHeroGuideWaitsForEnoughEnzymeThenLetsOnlyTheHeroMenuOpen()
+	{
+		Game.Play();
+		HeroDataTableCharactersRecord level2 = BlSingleton<HeroDataTableCharacters>.Instance.Get(1, 2);
+		double required = BlSingleton<ExpMarkDataTable>.Instance.GetValue(level2.requiredEnzymeAmount, level2.requiredEnzymeExponent);
+		BlSingleton<GameSaveDataManager>.Instance.resource.enzyme = required * 0.99;
+		Game.Run("wait 0.5");
+		Assert.Equal(TutorialItem.State.Waiting, Tutorials.GetState(TutorialIdentifier.GuideBRIRIREL_SURVIVORS));
+
+		BlSingleton<GameSaveDataManager>.Instance.resource.enzyme = required;
+		Game.Run("wait 0.5");
+		Assert.Equal(TutorialItem.State.Processing, Tutorials.GetState(TutorialIdentifier.GuideBRIRIREL_SURVIVORS));
+		Assert.Contains("Open the hero menu and level up Jason.", Program.Show());
+		Game.Run("press GMBController.OnResearchClicked", "press GMBController.OnMarketClicked");
+		Assert.Equal(-1, BlSingleton<UILayerController>.Instance.LayerIndex);
+		Game.Run("press GMBController.OnHeroClicked");
+		Assert.Equal((int)UILayerController.BRIRIRELLayer.Heroes, BlSingleton<UILayerController>.Instance.LayerIndex);
+	}
+}
