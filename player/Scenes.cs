@@ -35,6 +35,7 @@ public static class Scenes
 			case "ScenePlay":
 				Camera("Hero Camera", "HeroCamera");
 				ScenePlay();
+				Barricade();
 				break;
 			case "ReloadDataAsync":
 				Root("SceneDataAsync", typeof(SceneDataAsync));
@@ -127,6 +128,22 @@ public static class Scenes
 		toast.m_messageImage = toast.gameObject.AddComponent<UIImageText>();
 		toast.m_animator = toast.gameObject.AddComponent<UISpriteAnimator>();
 		manager.m_controllerPrefab = toast.gameObject;
+	}
+
+	// The background prefabs: the zombies' limit line at the barricade, the barricade's parts; the invisible wall's box.
+	static void Barricade()
+	{
+		for (int tier = 1; tier <= BlSingleton<StageDataTable>.Instance.PrefabCount(); tier++)
+		{
+			var background = (BackgroundController)EngineHost.Placeholder(typeof(BackgroundController), "Background");
+			background.gameObject.AddComponent<BackgroundScriptData>().zombieLimitPositionFromBottom = 7f;
+			var barricade = background.gameObject.AddComponent<BackgroundBarricadeController>();
+			Hold(barricade, "spriteArray", 3);
+			EngineHost.Prefabs["Object/Background/Prefab/" + BlSingleton<StageDataTable>.Instance.Get(tier).fileName] = background.gameObject;
+		}
+		GameObject wall = (GameObject)EngineHost.Placeholder(typeof(GameObject), "invisibleWallPrefab");
+		wall.AddComponent<BoxCollider2D>();
+		UnityEngine.Object.FindObjectOfType<BackgroundManager>().invisibleWallPrefab = wall;
 	}
 
 	// The Christmas drone prefab: its body sprites and its box sprites, the last two the Christmas boxes.

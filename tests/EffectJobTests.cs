@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 11: toast messages, the boss warning, the Christmas skin.
+// Job 11: toast messages, the boss warning, the barricade's shake, the Christmas skin.
 public class EffectJobTests
 {
 	static DynamicMessageController[] Toasts() { return UnityEngine.Object.FindObjectsOfType<DynamicMessageController>(); }
@@ -30,6 +30,22 @@ public class EffectJobTests
 		Assert.False(ChristmasEventManager.IsEventActivated);
 		Assert.Null(GameObject.Find("ChristmasSnow"));
 		Assert.Equal("Drone", BlSingletonMonoBehaviourObject<DroneManager>.Instance.dronePrefab.name);
+	}
+
+	[Fact]
+	public void TheBarricadeShakesWithDustOnceZombiesReachIt()
+	{
+		Game.Play();
+		BackgroundBarricadeSubPartController[] parts = UnityEngine.Object.FindObjectsOfType<BackgroundBarricadeSubPartController>();
+		Assert.NotEmpty(parts);
+		Assert.All(parts, p => Assert.Equal(BackgroundBarricadeSubPartController._State.Normal, p.State));
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == "Barricade Dust");
+
+		float limit = UnityEngine.Object.FindObjectOfType<BackgroundScriptData>().zombieLimitPositionFromBottom + BlScreenCoordinate2D.RectWorldCoordinate().Bottom();
+		for (int i = 0; i < 100 && !UnityEngine.Object.FindObjectsOfType<ZombieController>().Any(z => z.transform.position.y < limit); i++) Game.Run("wait 0.1");
+		Game.Run("wait 0.2");
+		Assert.Contains(parts, p => p.State == BackgroundBarricadeSubPartController._State.Vibrating);
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == "Barricade Dust");
 	}
 
 	[Fact]

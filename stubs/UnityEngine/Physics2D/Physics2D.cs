@@ -1,5 +1,7 @@
-// Stand-in for UnityEngine's 2D physics pieces the scripts use (Rigidbody2D, Collider2D, CircleCollider2D, Collision2D): bodies move by their velocity each frame; colliders touch when their bounds overlap.
+// Stand-in for UnityEngine's 2D physics pieces the scripts use (Rigidbody2D, Collider2D, BoxCollider2D, CircleCollider2D, Collision2D): bodies move by their velocity each frame; colliders touch when their bounds overlap, and a body's object gets OnCollisionEnter2D/Stay2D/Exit2D for the colliders its own colliders touch (none unless one of the two is a dynamic body).
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -7,12 +9,23 @@ namespace UnityEngine
 	{
 		public Vector2 velocity { get; set; }
 		public bool isKinematic { get; set; }
-		// No gravity or contacts are simulated: a body only moves by its velocity.
+		readonly HashSet<Collider2D> touching = new HashSet<Collider2D>();
+		// No gravity or contact forces are simulated: a body only moves by its velocity.
 		internal override void EngineUpdate()
 		{
-			if (transform == null || velocity == Vector2.zero) return;
-			Vector3 p = transform.position;
-			transform.position = new Vector3(p.x + velocity.x * Time.deltaTime, p.y + velocity.y * Time.deltaTime, p.z);
+			if (transform == null) return;
+			if (velocity != Vector2.zero)
+			{
+				Vector3 p = transform.position;
+				transform.position = new Vector3(p.x + velocity.x * Time.deltaTime, p.y + velocity.y * Time.deltaTime, p.z);
+			}
+			Collider2D[] own = gameObject.GetComponents<Collider2D>();
+			var now = new HashSet<Collider2D>(own.Length == 0 ? new Collider2D[0] : Object.FindObjectsOfType<Collider2D>().Where(c => c.gameObject != gameObject
+				&& !(isKinematic && !c.GetComponents<Rigidbody2D>().Any(r => !r.isKinematic)) && own.Any(o => o.IsTouching(c))));
+			foreach (Collider2D c in now) gameObject.SendMessage(touching.Contains(c) ? "OnCollisionStay2D" : "OnCollisionEnter2D", new Collision2D { collider = c }, SendMessageOptions.DontRequireReceiver);
+			foreach (Collider2D c in touching.Where(c => !now.Contains(c)).ToList()) gameObject.SendMessage("OnCollisionExit2D", new Collision2D { collider = c }, SendMessageOptions.DontRequireReceiver);
+			touching.Clear();
+			touching.UnionWith(now);
 		}
 	}
 
@@ -27,6 +40,12 @@ namespace UnityEngine
 			if (collider == null || !enabled || !collider.enabled) return false;
 			return WorldBounds.Intersects(collider.WorldBounds);
 		}
+	}
+
+	public sealed class BoxCollider2D : Collider2D
+	{
+		public Vector2 size { get; set; } = Vector2.one;
+		internal override Bounds WorldBounds { get { Vector3 s = Scale; return new Bounds(WorldCenter, new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), 0f)); } }
 	}
 
 	public sealed class CircleCollider2D : Collider2D
