@@ -101,4 +101,37 @@ public class TutorialJobTests
 		Game.Run("press GMBController.OnHeroClicked");
 		Assert.Equal((int)UILayerController.BRIRIRELLayer.Heroes, BlSingleton<UILayerController>.Instance.LayerIndex);
 	}
+
+	[Fact]
+	public void ABossNotKilledInTimeFleesAndTheRetryGuideExplainsItWithTheRetryButtonHidden()
+	{
+		Game.Boot();
+		Game.Run("wait 4", "press TZLoginProcess.OnGuestButtonDown", "wait 1", "press Canvas/UITwoButtonPopup(Clone)/m_leftButton", "wait 1");
+		GameSaveDataStage stage = BlSingleton<GameSaveDataManager>.Instance.stage;
+		stage.currentWave = 10;
+		Saved.Complete(TutorialIdentifier.GuideBattle_AmySkill, true);
+		for (int i = 0; i < 30 && Application.loadedLevelName != "ScenePlay"; i++) Game.Run("wait 1");
+		for (int i = 0; i < 3 && Program.Show().Contains("UIOneButtonPopup(Clone)/m_button"); i++) Game.Run("press Canvas/UIOneButtonPopup(Clone)/m_button", "wait 0.5");
+		Assert.True(Saved.Complete(TutorialIdentifier.Guide_Battle_Boss));
+		Assert.Equal(GameSaveDataStage.BossState.Normal, stage.bossState);
+
+		Game.Run("wait 30");
+		Assert.Equal(GameSaveDataStage.BossState.Flee, stage.bossState);
+		Assert.Equal(TutorialItem.State.Processing, Tutorials.GetState(TutorialIdentifier.Guide_Battle_Boss_Retry));
+		Assert.Contains("The boss got away. Level up your heroes and fight it again.", Program.Show());
+		Assert.False(TZSceneHelper.Scene().GetZombieHealthBarController().rectTransform.FindChild("BossRetryButton").gameObject.activeSelf);
+		Game.Run("press Canvas/UIOneButtonPopup(Clone)/m_button", "wait 0.5");
+		Assert.Equal(TutorialItem.State.Waiting, Tutorials.GetState(TutorialIdentifier.Guide_Battle_Boss_Retry));
+
+		// Two waves later the guide shows the retry button and holds the battle until it is tapped.
+		stage.fleeStateContinuousWaveCount = 2;
+		Game.Run("wait 0.5", "press Canvas/UIOneButtonPopup(Clone)/m_button", "wait 0.5");
+		Assert.True(TZSceneHelper.Scene().GetZombieHealthBarController().rectTransform.FindChild("BossRetryButton").gameObject.activeSelf);
+		Assert.False(BlSingleton<BlMonoBehaviourObjectManager>.Instance.UpdateValid());
+		Game.Run("press Canvas/ZombieWaveInfo/BossRetryButton", "wait 0.5");
+		Assert.Equal(GameSaveDataStage.BossState.Normal, stage.bossState);
+		Assert.Equal(10, (int)stage.currentWave);
+		Assert.True(BlSingleton<BlMonoBehaviourObjectManager>.Instance.UpdateValid());
+		Assert.True(Saved.Complete(TutorialIdentifier.Guide_Battle_Boss_Retry));
+	}
 }

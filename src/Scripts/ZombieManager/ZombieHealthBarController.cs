@@ -78,6 +78,8 @@ public class ZombieHealthBarController : MonoBehaviour
 	{
 		if (BlSingleton<GameSaveDataManager>.Instance.stage.bossState != GameSaveDataStage.BossState.Flee)
 		{	return;	}
+		if (BlSingleton<TutorialExtensionGuideEtc>.Instance.UserActionValid(TutorialSubStepUserAction.Type.Battle_Select_RetryButton) == false)
+		{	return;	}
 
 		BlSingleton<GameSaveDataManager>.Instance.stage.bossState = GameSaveDataStage.BossState.RetryBossStage;
 		TZSceneHelper.Scene().PrepareNextWave(true);
