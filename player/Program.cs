@@ -36,6 +36,8 @@ public static class Program
 	public static void Boot(string dataFolder, string shippedData)
 	{
 		EngineHost.Reset();
+		// A boot stands for a new process: the flag the object manager's OnDestroy cleared starts over.
+		typeof(BlMonoBehaviourObjectManager).GetField("valid", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
 		EngineHost.SetPaths(dataFolder, shippedData);
 		Parse.ParseClient.StorageFolder = Path.Combine(dataFolder, "Parse");
 		Facebook.Unity.FB.StorageFolder = Path.Combine(dataFolder, "Facebook");

@@ -21,6 +21,8 @@ public static class Scenes
 				break;
 			case "SceneLoading":
 				Root("Canvas", typeof(RectTransform), typeof(Canvas));
+				// The damage number prefab the weapons pool.
+				EngineHost.Prefabs["Prefab/ObbenorUI_SpriteStringPanel"] = Font((BlUISpriteStringPanel)EngineHost.Placeholder(typeof(BlUISpriteStringPanel), "ObbenorUI_SpriteStringPanel")).gameObject;
 				// The zombie prefab the memory pool clones is tagged as the pool looks it up.
 				Root("SceneLoadingManager", typeof(SceneLoadingManager)).GetComponent<SceneLoadingManager>().zombieMemoryInfo.basePrefab.tag = "Zombie";
 				break;
@@ -65,7 +67,12 @@ public static class Scenes
 			Root("SkillIconManager", typeof(SkillIconManager)).GetComponent<SkillIconManager>(),
 		};
 		Hold(managers[0], "heroPrefabList", 5);
-		Hold(managers[3], "iconSpriteArray", 1);
+		((HeroManager)managers[0]).weaponDamageNumberColorList = new[] { Color.white, Color.yellow, Color.red };
+		Hold(managers[3], "iconSpriteArray", 5);
+		Hold(managers[2], "coinSpriteArray", 3);
+		Font(((HeroManager)managers[0]).skillCoolTimePanelPrefab.GetComponent<BlUISpriteStringPanel>());
+		Drones();
+		Root("DynamicMessageManager", typeof(DynamicMessageManager));
 		GameObject scene = EngineHost.Blank("ScenePlayManager");
 		scene.tag = "Scene";
 		foreach (Component manager in managers) manager.transform.SetParent(scene.transform, false);
@@ -122,6 +129,26 @@ public static class Scenes
 		panel.parentIsCanvas = true;
 		panel.spriteCharDataArray = "0123456789.,-+/:%KMBTabcdefghijklmnopqrstuvwxyz".ToCharArray();
 		Hold(panel, "spriteArray", panel.spriteCharDataArray.Length);
+	}
+
+	// The reward drone prefabs DroneManager loads: the body (flying, emptied) and box (closed, open; Christmas closed, open) sprites.
+	static void Drones()
+	{
+		foreach (string name in new[] { "Drone", "DroneChristmas" })
+		{
+			var drone = (DroneController)EngineHost.Placeholder(typeof(DroneController), name);
+			Hold(drone, "spriteBody", 2);
+			Hold(drone, "spriteBox", 4);
+			EngineHost.Prefabs["Object/Drone/_Prefab/" + name] = drone.gameObject;
+		}
+	}
+
+	// A sprite-string panel's font: the characters of the game's numbers.
+	static BlUISpriteStringPanel Font(BlUISpriteStringPanel panel)
+	{
+		panel.spriteCharDataArray = "0123456789.,-+/:%KMBTabcdefghijklmnopqrstuvwxyz".ToCharArray();
+		Hold(panel, "spriteArray", panel.spriteCharDataArray.Length);
+		return panel;
 	}
 
 	// A serialized array of the scene that holds the given number of blank placeholders.
