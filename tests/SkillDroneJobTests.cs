@@ -100,10 +100,13 @@ public class SkillDroneJobTests
 		Assert.True(Board.Exists(HeroSkill.Type.GenerateEnzymesWhenTapping));
 		double perTap = Board.GetValue(HeroSkill.Type.GenerateEnzymesWhenTapping);
 		Assert.True(perTap > 0);
+		double enzyme = Save.resource.enzyme;
 		var coins = (List<DynamicCoinController>)typeof(DynamicCoinManager).GetField("coinList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(TZSceneHelper.Scene().coinManager);
 		int before = coins.Count;
 		Game.Run("tap 360 1100", "tap 200 1100", "tap 500 1100");
 		Assert.True(coins.Count(c => c.Amount == perTap) >= 3, coins.Count + " coins, " + before + " before");
+		Game.Run("wait 14");
+		Assert.True(Save.resource.enzyme >= enzyme + 3 * perTap);
 	}
 
 	[Fact]
@@ -116,12 +119,17 @@ public class SkillDroneJobTests
 		Assert.InRange(Time.time - start, 40f, 60f);
 		Game.Run("wait 3");
 		DroneController drone = PlayDrone();
-		double clicks = BlSingleton<StatisticsDataManager>.Instance.npcInfoStatistics.totalNPCClickedCount;
+		DroneController.Present present = drone.present;
+		double clicks = BlSingleton<StatisticsDataManager>.Instance.npcInfoStatistics.totalNPCClickedCount, gold = Save.resource.gold, enzyme = Save.resource.enzyme;
 		Tap(drone.transform.position);
 		Assert.Equal(DroneController.State.DropBox, drone.state);
-		Game.Run("wait 4");
+		Game.Run("wait 14");
 		Assert.Equal(clicks + 1, BlSingleton<StatisticsDataManager>.Instance.npcInfoStatistics.totalNPCClickedCount);
 		Assert.Equal(0, Drones.DroneCount());
+		if (present == DroneController.Present.Gold) Assert.True(Save.resource.gold > gold);
+		else if (present == DroneController.Present.Enzyme) Assert.True(Save.resource.enzyme > enzyme);
+		else if (present >= DroneController.Present.EnzymeWithAd) Assert.NotNull(Object.FindObjectOfType<UIPopupDrone>());
+		else Assert.True(Board.Exists((HeroSkill.Type)(present - DroneController.Present.IncreaseHeroAttackDamageMultiplier + 1)));
 	}
 
 	static DroneController PlayDrone()
@@ -136,7 +144,7 @@ public class SkillDroneJobTests
 		Drones.RequestPlayDrone(present, amount, exponent);
 		Game.Run("wait 3");
 		Tap(PlayDrone().transform.position);
-		Game.Run("wait 4");
+		Game.Run("wait 1");
 	}
 
 	[Fact]
@@ -152,11 +160,12 @@ public class SkillDroneJobTests
 	public void DronePresentsGiveEnzymeGoldOrABuffWhoseHeroIsLockedElseTheHerosSkill()
 	{
 		Play();
-		var npc = BlSingleton<StatisticsDataManager>.Instance.npcInfoStatistics;
+		double enzyme = Save.resource.enzyme;
 		TapDrone(DroneController.Present.Gold, 3f, 2);
-		Assert.Equal(300, npc.totalDroppedNPCGold, 3);
 		TapDrone(DroneController.Present.Enzyme, 6f, 3);
-		Assert.Equal(6000, npc.totalDroppedNPCEnzyme, 3);
+		Game.Run("wait 14");
+		Assert.Equal(300, Save.resource.gold, 3);
+		Assert.True(Save.resource.enzyme >= enzyme + 6000);
 
 		TapDrone(DroneController.Present.IncreaseHeroCriticalChance, 0, 0);
 		Assert.Equal(5.0, Board.GetValue(HeroSkill.Type.IncreaseHeroCriticalChance));
@@ -172,20 +181,21 @@ public class SkillDroneJobTests
 	{
 		Play();
 		var npc = BlSingleton<StatisticsDataManager>.Instance.npcInfoStatistics;
+		int crystals = Save.resource.crystal.Get();
 		TapDrone(DroneController.Present.CrystalWidthAd, 5f, 0);
 		Assert.NotNull(Object.FindObjectOfType<UIPopupDrone>());
 		Game.Run("press UIPopupDrone.OnConfirmButtonClicked", "wait 2");
 		Assert.Null(Object.FindObjectOfType<UIPopupDrone>());
 		Assert.NotNull(Object.FindObjectOfType<UIPopupDroneReward>());
 		Assert.Equal(1, npc.totalWatchedVideoAds);
-		Game.Run("press UIPopupDroneReward.OnRewardButtonClicked");
-		Assert.True(TZSceneHelper.Scene().coinManager.CheckActive());
-		Game.Run("wait 2");
+		Game.Run("press UIPopupDroneReward.OnRewardButtonClicked", "wait 14");
 		Assert.Null(Object.FindObjectOfType<UIPopupDroneReward>());
+		Assert.Equal(crystals + 5, Save.resource.crystal.Get());
 
 		TapDrone(DroneController.Present.CrystalWidthAd, 5f, 0);
-		Game.Run("press UIPopupDrone.OnCloseButtonClicked", "wait 4");
+		Game.Run("press UIPopupDrone.OnCloseButtonClicked", "wait 14");
 		Assert.Null(Object.FindObjectOfType<UIPopupDroneReward>());
 		Assert.Equal(1, npc.totalWatchedVideoAds);
+		Assert.Equal(crystals + 5, Save.resource.crystal.Get());
 	}
 }
