@@ -38,6 +38,7 @@ public static class Scenes
 			case "ScenePlay":
 				Camera("Hero Camera", "HeroCamera");
 				ScenePlay();
+				Barricade();
 				break;
 			case "ReloadDataAsync":
 				Root("SceneDataAsync", typeof(SceneDataAsync));
@@ -65,6 +66,8 @@ public static class Scenes
 		DronePrefab("Object/Drone/_Prefab/Drone", typeof(DroneController));
 		Root("TZDeeplinkGiftController", typeof(TZDeeplinkGiftController));
 		SocialPopup();
+		Root("ChristmasSnow", typeof(ParticleSystem), typeof(ChristmasSnowEffect));
+		DronePrefab("Object/Drone/_Prefab/DroneChristmas", typeof(DroneController));
 		foreach (string name in new[] { "InfoBottomBackground", "InfoBottomTapDamage", "InfoBottomCDPS", "InfoBottomSkillCoolTime", "IconBackground" })
 			Child(canvas, name, typeof(RectTransform));
 
@@ -82,6 +85,7 @@ public static class Scenes
 		Hold(managers[2], "coinSpriteArray", 3); // enzyme, gold, crystal
 		DamageNumbers();
 		Font(((HeroManager)managers[0]).skillCoolTimePanelPrefab.GetComponent<BlUISpriteStringPanel>());
+		Toasts((DynamicMessageManager)managers[4]);
 		GameObject scene = EngineHost.Blank("ScenePlayManager");
 		scene.tag = "Scene";
 		foreach (Component manager in managers) manager.transform.SetParent(scene.transform, false);
@@ -263,7 +267,6 @@ public static class Scenes
 		LayerContent(layers);
 		ShopContent(layers);
 		// The item shop stays as the scene holds it, closed: its table wakes when it first opens, in the running scene.
-		SettingContexts(layers[5].gameObject);
 		foreach (UILayer layer in layers) { Content(layer.gameObject); layer.gameObject.SetActive(!(layer is UIItemShopLayer)); }
 		GameObject background = Child(canvas, "UILayerBackground", typeof(UILayerBackgroundButton)).gameObject;
 
@@ -292,27 +295,38 @@ public static class Scenes
 		gmb.AddComponent<GMBController>();
 	}
 
+	// The toast messages' prefab: a panel with its image, text and animator.
+	static void Toasts(DynamicMessageManager manager)
+	{
+		var toast = (DynamicMessageController)EngineHost.Placeholder(typeof(DynamicMessageController), "DynamicMessage");
+		toast.gameObject.AddComponent<RectTransform>();
+		toast.m_messageImage = toast.gameObject.AddComponent<UIImageText>();
+		toast.m_animator = toast.gameObject.AddComponent<UISpriteAnimator>();
+		manager.m_controllerPrefab = toast.gameObject;
+	}
+
+	// The background prefabs: the zombies' limit line at the barricade, the barricade's parts; the invisible wall's box.
+	static void Barricade()
+	{
+		for (int tier = 1; tier <= BlSingleton<StageDataTable>.Instance.PrefabCount(); tier++)
+		{
+			var background = (BackgroundController)EngineHost.Placeholder(typeof(BackgroundController), "Background");
+			background.gameObject.AddComponent<BackgroundScriptData>().zombieLimitPositionFromBottom = 7f;
+			var barricade = background.gameObject.AddComponent<BackgroundBarricadeController>();
+			Hold(barricade, "spriteArray", 3);
+			EngineHost.Prefabs["Object/Background/Prefab/" + BlSingleton<StageDataTable>.Instance.Get(tier).fileName] = background.gameObject;
+		}
+		GameObject wall = (GameObject)EngineHost.Placeholder(typeof(GameObject), "invisibleWallPrefab");
+		wall.AddComponent<BoxCollider2D>();
+		UnityEngine.Object.FindObjectOfType<BackgroundManager>().invisibleWallPrefab = wall;
+	}
+
 	// The hero upgrade badges beside the battle: one tag per hero, shown by UIHeroNotiManager when an upgrade is affordable.
 	static void HeroBadges(GameObject canvas)
 	{
 		GameObject badges = Child(canvas, "UIHeroNoti", typeof(RectTransform)).gameObject;
 		for (int i = 0; i < 5; i++) Child(badges, "UIHeroNotiTag" + i, typeof(UIHeroNotiTag));
 		badges.AddComponent<UIHeroNotiManager>();
-	}
-
-	// The setting layer's contexts, in UISettingLayer.ContextType order (Setting, Guide, Language, Statistics, Facebook);
-	// the setting context holds its sound, music and push switches.
-	static void SettingContexts(GameObject setting)
-	{
-		foreach (Type t in new[] { typeof(UISettingContext), typeof(UIGuideContext), typeof(UILanguageContext), typeof(UIAnalyticsContext), typeof(UIFacebookContext) })
-		{
-			GameObject context = Child(setting, t.Name, typeof(RectTransform)).gameObject;
-			if (t == typeof(UISettingContext))
-				foreach (string name in new[] { "Sound", "Music", "Push" }) Child(context, name, typeof(UICheckBoxWithSubImage));
-			Component c = context.AddComponent(t);
-			if (t == typeof(UISettingContext)) Hold(c, "m_settingButtons", 7);
-		}
-		Hold(setting.GetComponent<UISettingLayer>().m_titleImage, "Images", 6);
 	}
 
 	// The extra button's fold-out: a mask over the icons it moves (setting, trophy, leaderboard).
@@ -360,7 +374,15 @@ public static class Scenes
 		guide.AddComponent<UIGuideContext>();
 		Child(layer, "Language", typeof(UILanguageContext));
 		Child(layer, "Statistics", typeof(UIAnalyticsContext));
-		Child(layer, "Facebook", typeof(UIFacebookContext));
+		GameObject facebook = Part(layer, "Facebook");
+		GameObject share = Part(facebook, "ShareImage");
+		GameObject heroes = Part(share, "Heroes"), figures = Part(share, "Figures");
+		for (int i = 0; i < 5; i++) Child(heroes, "Hero" + i, typeof(UIImageText));
+		for (int i = 0; i < 8; i++) Child(figures, "Figure" + i, typeof(UIDoubleText));
+		heroes.AddComponent<UIImageTextList>();
+		figures.AddComponent<UIDoubleTextList>();
+		share.AddComponent<UIShareImage>();
+		facebook.AddComponent<UIFacebookContext>();
 		GameObject cheat = Part(layer, "Cheat");
 		Child(cheat, "Stage", typeof(UICheatStage));
 		Child(cheat, "Wave", typeof(UICheatWave));
