@@ -33,7 +33,7 @@ public class SkillDroneJobTests
 		Game.Run("wait 0.5");
 	}
 
-	// Unlocks the heroes up to the given one as the hero layer's unlock button does.
+	// Unlocks the heroes up to the given one as the hero layer's unlock button does (a new hero waits paused until the layer closes and the battle resumes).
 	static void Unlock(HeroScriptData.Identifier last)
 	{
 		for (var id = HeroScriptData.Identifier.Amy; id <= last; id++) Save.bririrel_heroes.HeroOpened(id, true);
