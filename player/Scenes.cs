@@ -23,6 +23,8 @@ public static class Scenes
 				Root("Canvas", typeof(RectTransform), typeof(Canvas));
 				OfflineEnzymePrefab();
 				TwoButtonPopup();
+				// The loading scene's memory pools clone the damage-number prefab already.
+				DamageNumbers();
 				// The zombie prefab the memory pool clones is tagged as the pool looks it up.
 				Root("SceneLoadingManager", typeof(SceneLoadingManager)).GetComponent<SceneLoadingManager>().zombieMemoryInfo.basePrefab.tag = "Zombie";
 				break;
@@ -80,9 +82,10 @@ public static class Scenes
 		};
 		Hold(managers[0], "heroPrefabList", 5);
 		((HeroManager)managers[0]).weaponDamageNumberColorList = new[] { Color.white, Color.yellow, Color.red }; // auto, tap, critical
-		Hold(managers[3], "iconSpriteArray", 1);
+		Hold(managers[3], "iconSpriteArray", 5);
 		Hold(managers[2], "coinSpriteArray", 3); // enzyme, gold, crystal
 		DamageNumbers();
+		Font(((HeroManager)managers[0]).skillCoolTimePanelPrefab.GetComponent<BlUISpriteStringPanel>());
 		Toasts((DynamicMessageManager)managers[4]);
 		GameObject scene = EngineHost.Blank("ScenePlayManager");
 		scene.tag = "Scene";
@@ -450,6 +453,14 @@ public static class Scenes
 		panel.spriteCharDataArray = "0123456789.,-+/:%KMBTabcdefghijklmnopqrstuvwxyz".ToCharArray();
 		Hold(panel, "spriteArray", panel.spriteCharDataArray.Length);
 		EngineHost.Prefabs["Prefab/ObbenorUI_SpriteStringPanel"] = panel.gameObject;
+	}
+
+	// A sprite-string panel's font: the characters of the game's numbers.
+	static BlUISpriteStringPanel Font(BlUISpriteStringPanel panel)
+	{
+		panel.spriteCharDataArray = "0123456789.,-+/:%KMBTabcdefghijklmnopqrstuvwxyz".ToCharArray();
+		Hold(panel, "spriteArray", panel.spriteCharDataArray.Length);
+		return panel;
 	}
 
 	// A serialized array of the scene that holds the given number of blank placeholders.
