@@ -6,10 +6,10 @@ using UnityEngine;
 public static class Game
 {
 	// A first start on a fresh data folder, from the logo scene; returns the data folder.
-	public static string Boot()
+	public static string Boot(string shippedData = null)
 	{
 		string data = Path.Combine(Path.GetTempPath(), "zz-" + Path.GetRandomFileName());
-		Program.Boot(data, Program.ShippedData());
+		Program.Boot(data, shippedData ?? Program.ShippedData());
 		return data;
 	}
 
@@ -20,9 +20,9 @@ public static class Game
 
 	// Boots, plays as a guest through the awaken intro into the battle scene, and taps through the battle tutorial's
 	// pages until the first zombies come.
-	public static string Play()
+	public static string Play(string shippedData = null)
 	{
-		string data = Boot();
+		string data = Boot(shippedData);
 		Run("wait 4", "press TZLoginProcess.OnGuestButtonDown", "wait 1", "press Canvas/UITwoButtonPopup(Clone)/m_leftButton");
 		for (int i = 0; i < 30 && Application.loadedLevelName != "ScenePlay"; i++) Run("wait 1");
 		Run("wait 3");

@@ -10,8 +10,8 @@ using Object = UnityEngine.Object;
 // Jobs 4 and 31–37: language reload, Facebook, deep links, ads, analytics, achievements, resources, sound.
 public class ServicesJobTests
 {
-	// The shipped data, with the Korean string and guide files translated in their first row.
-	static string KoreanData()
+	// A copy of the shipped data, to be edited by a test.
+	static string DataCopy()
 	{
 		string copy = Path.Combine(Path.GetTempPath(), "zz-data-" + Path.GetRandomFileName());
 		foreach (string file in Directory.GetFiles(Program.ShippedData(), "*", SearchOption.AllDirectories))
@@ -20,17 +20,16 @@ public class ServicesJobTests
 			Directory.CreateDirectory(Path.GetDirectoryName(to));
 			File.Copy(file, to);
 		}
-		File.AppendAllText(Path.Combine(copy, "ScriptData/TapZombie_String/Korean.csv"), "Kor001,안녕하세요\n");
-		File.AppendAllText(Path.Combine(copy, "ScriptData/TapZombie_Guide/GuideKorean.csv"), "Kor001,좀비를 쏘세요\n");
 		return copy;
 	}
 
 	[Fact]
 	public void ChangingTheLanguageReloadsTheStringAndGuideTablesInThatLanguageThenReturnsToBattle()
 	{
-		string data = Game.Play();
-		PlayerPrefs.Save();
-		EngineHost.SetPaths(data, KoreanData());
+		string copy = DataCopy();
+		File.AppendAllText(Path.Combine(copy, "ScriptData/TapZombie_String/Korean.csv"), "Kor001,안녕하세요\n");
+		File.AppendAllText(Path.Combine(copy, "ScriptData/TapZombie_Guide/GuideKorean.csv"), "Kor001,좀비를 쏘세요\n");
+		Game.Play(copy);
 		Game.Run("press GMBController.OnSettingClicked", "wait 1", "press UISettingLayer.OnLangaugeClicked", "wait 1", "press UILanguageContext.OnKoreanButtonClicked", "wait 1");
 		Game.Run("wait 3");
 		Assert.Equal("ScenePlay", Application.loadedLevelName);
@@ -152,5 +151,44 @@ public class ServicesJobTests
 		OpenLink("Coupon+2+50");
 		Assert.Empty(Object.FindObjectsOfType<DroneController>());
 		Assert.False(BlSingleton<GameSaveDataManager>.Instance.eventReward.CheckEventCode("EVT03"));
+	}
+
+	[Fact]
+	public void TheDronesVideoPlaysOnTheFirstNetworkOfAdControlAndGrantsItsCrystals()
+	{
+		Game.Play();
+		var shown = new List<string>();
+		BlSingleton<TZAdvertiseManager>.Instance.RegisterAdsStateCallback(i => shown.Add(i.message + " " + BlSingleton<BlAdvertiseManager>.Instance.GetAdvertiseModuleType(i.sender)));
+		BlSingletonMonoBehaviourObject<DroneManager>.Instance.RequestPlayDrone(DroneController.Present.CrystalWidthAd, 5, 0);
+		Game.Run("wait 3");
+		DroneController drone = Object.FindObjectsOfType<DroneController>().Single();
+		for (int i = 0; i < 6 && Object.FindObjectsOfType<UIPopupDrone>().Length == 0; i++)
+		{
+			Vector3 at = Camera.main.WorldToScreenPoint(drone.transform.position);
+			Game.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.y), "wait 1");
+		}
+		Assert.Contains("Watch a video to get this present?", Program.Show());
+		Game.Run("press UIPopupDrone.OnConfirmButtonClicked", "wait 2", "press UIPopupDroneReward.OnRewardButtonClicked", "wait 2");
+		Assert.Equal(new[] { "FinishAds UnityAds" }, shown);
+		Assert.Equal(5, BlSingleton<GameSaveDataManager>.Instance.resource.crystal.Get());
+	}
+
+	[Fact]
+	public void ClosingAMenuShowsAnInterstitialOnlyWhenTheSystemTableTimesHavePassedAndNoPurchaseBlocksAds()
+	{
+		string copy = DataCopy();
+		string system = Path.Combine(copy, "ScriptData/TapZombie_System/System.csv");
+		File.WriteAllText(system, File.ReadAllText(system).Replace("InterstitialAdsBRIRIRELOpenTimeCondition,60", "InterstitialAdsBRIRIRELOpenTimeCondition,5").Replace("InterstitialAdsPlayTimeCondition,300", "InterstitialAdsPlayTimeCondition,30"));
+		Game.Play(copy);
+		var shown = new List<string>();
+		BlSingleton<TZAdvertiseManager>.Instance.RegisterAdsStateCallback(i => shown.Add(i.message + " " + BlSingleton<BlAdvertiseManager>.Instance.GetAdvertiseModuleType(i.sender)));
+		Game.Run("press GMBController.OnHeroClicked", "wait 2", "press UIHeroLayer.Close", "wait 2");
+		Assert.Empty(shown);
+		BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.adBannerBlocked = true;
+		Game.Run("wait 30", "press GMBController.OnHeroClicked", "wait 6", "press UIHeroLayer.Close", "wait 2");
+		Assert.Empty(shown);
+		BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.adBannerBlocked = false;
+		Game.Run("press GMBController.OnHeroClicked", "wait 6", "press UIHeroLayer.Close", "wait 2");
+		Assert.Equal(new[] { "FinishAds Admob_InterstitialAd" }, shown);
 	}
 }
