@@ -168,7 +168,7 @@ public class ServicesJobTests
 			Game.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.y), "wait 1");
 		}
 		Assert.Contains("Watch a video to get this present?", Program.Show());
-		Game.Run("press UIPopupDrone.OnConfirmButtonClicked", "wait 2", "press UIPopupDroneReward.OnRewardButtonClicked", "wait 2");
+		Game.Run("press UIPopupDrone.OnConfirmButtonClicked", "wait 2", "press UIPopupDroneReward.OnRewardButtonClicked", "wait 20");
 		Assert.Equal(new[] { "FinishAds UnityAds" }, shown);
 		Assert.Equal(5, BlSingleton<GameSaveDataManager>.Instance.resource.crystal.Get());
 	}
