@@ -191,4 +191,22 @@ public class ServicesJobTests
 		Game.Run("press GMBController.OnHeroClicked", "wait 6", "press UIHeroLayer.Close", "wait 2");
 		Assert.Equal(new[] { "FinishAds Admob_InterstitialAd" }, shown);
 	}
+
+	[Fact]
+	public void AnalyticsEventsReachGameAnalyticsFacebookAndMatWithTheirFieldsWhenTheCodeSendsThem()
+	{
+		GameAnalyticsSDK.GameAnalytics.Events.Clear();
+		MATSDK.MATBinding.Events.Clear();
+		FB.LoggedAppEvents.Clear();
+		Game.Play();
+		Assert.Equal(new[] { "session", "Registration" }, MATSDK.MATBinding.Events.Select(e => e.name));
+		Assert.Equal(BlSingleton<GameSaveDataManager>.Instance.systemInfo.cloudUserID, MATSDK.MATBinding.UserId);
+		Assert.Equal(new[] { "fb_mobile_activate_app", "fb_mobile_complete_registration", "FunnelStageReady" }, FB.LoggedAppEvents.Select(e => e.Key));
+		Assert.Empty(GameAnalyticsSDK.GameAnalytics.Events);
+
+		OpenLink("Coupon+2+50+EVT01");
+		Assert.Equal(new[] { "Design|deeplink:useDeeplink:alreadyInstallUser", "Design|deeplink:getReward:rewardID2", "Resource|GAResourceFlowTypeSource|crystal|50|reward|connectReward" }, GameAnalyticsSDK.GameAnalytics.Events);
+		Game.Run("pause", "resume");
+		Assert.Equal(new[] { "session", "Registration", "session" }, MATSDK.MATBinding.Events.Select(e => e.name).Take(3));
+	}
 }
