@@ -209,4 +209,21 @@ public class ServicesJobTests
 		Game.Run("pause", "resume");
 		Assert.Equal(new[] { "session", "Registration", "session" }, MATSDK.MATBinding.Events.Select(e => e.name).Take(3));
 	}
+
+	[Fact]
+	public void TheLeaderboardButtonAsksForItsScreenAndReachingANewTierReportsItToTheLeaderboard()
+	{
+		Game.Play();
+		UnityEngine.SocialPlatforms.Local.Scores.Clear();
+		UnityEngine.SocialPlatforms.Local.ShownUIs.Clear();
+		Game.Run("press GMBController.OnExtraClicked", "wait 1", "press GMBController.OnLeaderboardClicked");
+		Assert.Equal(new[] { "Leaderboard" }, UnityEngine.SocialPlatforms.Local.ShownUIs);
+		var stage = BlSingleton<GameSaveDataManager>.Instance.stage;
+		// The settings' cheat page moves the battle to the tier's last wave; the next wave starts the next tier.
+		Game.Run("press GMBController.OnSettingClicked", "wait 1", "press UISettingLayer.OnCheatClicked", "wait 1");
+		for (int i = 0; i < 9; i++) Game.Run("press UICheatWave.OnIncreaseWave");
+		Game.Run("press UICheatWave.OnMoveWave", "wait 1");
+		Assert.Equal(2, (int)stage.currentTier);
+		Assert.Equal(new[] { new KeyValuePair<string, long>("LEADERBOARD_ID_PLACEHOLDER", 2) }, UnityEngine.SocialPlatforms.Local.Scores);
+	}
 }
