@@ -226,4 +226,27 @@ public class ServicesJobTests
 		Assert.Equal(2, (int)stage.currentTier);
 		Assert.Equal(new[] { new KeyValuePair<string, long>("LEADERBOARD_ID_PLACEHOLDER", 2) }, UnityEngine.SocialPlatforms.Local.Scores);
 	}
+
+	[Fact]
+	public void LoadersFindAssetsByNameThroughTheirTablesAndTheListMakersFileIsReadBackByTheParser()
+	{
+		string copy = DataCopy();
+		Game.Play(copy);
+		Assert.Same(EngineHost.Prefabs["Prefab/UISocialButton"], BlResourcesLoader.Instance.Load("UISocialButton.prefab"));
+		Assert.Equal("Prefab/UISocialButton", BlAssetsLoader.Instance.AbsolutePath("UISocialButton.prefab"));
+		Assert.EndsWith("/Sound/BGM_ingame.wav", BlAssetsLoader.Instance.AbsolutePath("BGM_ingame.wav"));
+		Assert.False(BlAssetsLoader.Instance.IsExist("NoSuchAsset.prefab"));
+
+		string folder = Path.Combine(copy, "Made", "Assets", "Resources");
+		Directory.CreateDirectory(Path.Combine(folder, "Prefab", "Drone"));
+		File.WriteAllText(Path.Combine(folder, "Prefab", "Drone", "GiftDrone.prefab"), "");
+		File.WriteAllText(Path.Combine(folder, "Prefab", "Drone", "GiftDrone.prefab.meta"), "");
+		new BlCsvFileListMaker().MakeFile(folder, Path.Combine(copy, "Resources", "MadeTable"), BlCsvFileListMaker.BlOption.Optimize_ResourcesFolder);
+		var parser = new BlCsvFileListParser("MadeTable");
+		parser.Parsing();
+		string directory;
+		Assert.True(parser.GetData("GiftDrone.prefab", out directory));
+		Assert.Equal("Prefab/Drone/GiftDrone", directory);
+		Assert.False(parser.IsExist("GiftDrone.prefab.meta"));
+	}
 }
