@@ -249,4 +249,29 @@ public class ServicesJobTests
 		Assert.Equal("Prefab/Drone/GiftDrone", directory);
 		Assert.False(parser.IsExist("GiftDrone.prefab.meta"));
 	}
+
+	// The clips playing, with their channel and volume.
+	static string[] Playing() { return BlSoundManager.Instance.AudioSources.Where(a => a.isPlaying).Select(a => a.SoundType + " " + a.clip.name + " " + a.volume.ToString(System.Globalization.CultureInfo.InvariantCulture)).ToArray(); }
+
+	[Fact]
+	public void BattleMusicPlaysOnTheBgmChannelDucksWhileAMenuIsOpenAndTheSettingsSwitchMusicAndEffectsOff()
+	{
+		Game.Play();
+		Assert.Contains("BGM BGM_ingame.wav 1", Playing());
+		Assert.Contains("BGM ambience_battle01.wav 1", Playing());
+		Game.Run("press GMBController.OnHeroClicked", "wait 2");
+		Assert.Equal(new[] { "BGM BGM_ingame.wav 0.3", "BGM ambience_battle01.wav 0.3" }, Playing());
+		Game.Run("press UIHeroLayer.Close", "wait 2");
+		Assert.Equal(new[] { "BGM BGM_ingame.wav 1", "BGM ambience_battle01.wav 1" }, Playing().Where(p => p.StartsWith("BGM")));
+
+		Game.Run("press GMBController.OnSettingClicked", "wait 1", "press UISettingContext.OnMusicOnOffButtonClicked", "press UISettingContext.OnSoundOnOffButtonClicked", "wait 1");
+		Assert.Empty(Playing());
+		var setting = BlSingleton<GameSaveDataManager>.Instance.bririrel_setting;
+		Assert.False(setting.musicPlay);
+		Assert.False(setting.soundPlay);
+		BlSingleton<TZSoundManager>.Instance.Play(BlAudioSource.Type.Effect, 5, "item_drone(-8d).wav");
+		Assert.Empty(Playing());
+		Game.Run("press UISettingContext.OnMusicOnOffButtonClicked", "wait 1");
+		Assert.Contains("BGM BGM_ingame.wav 0.3", Playing());
+	}
 }

@@ -42,7 +42,7 @@ public class UINotificationTag : UISpriteAnimator
     {
         m_disappearAnimation = true;
 
-        StopCoroutine("PlayImageAlphaAnimation");
+        StopAllCoroutines();
         PlayImageAlphaAnimation(1.0f, 1.0f, 0.0f);
 
         m_bAttached = false;
