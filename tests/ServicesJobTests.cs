@@ -130,12 +130,7 @@ public class ServicesJobTests
 		DroneController drone = Object.FindObjectsOfType<DroneController>().Single();
 		Game.Run("wait 3");
 		var resource = BlSingleton<GameSaveDataManager>.Instance.resource;
-		for (int i = 0; i < 6 && resource.crystal.Get() == 0; i++)
-		{
-			Vector3 at = Camera.main.WorldToScreenPoint(drone.transform.position);
-			Game.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.y), "wait 1");
-		}
-		Game.Run("wait 5");
+		TapDrone(drone, () => resource.crystal.Get());
 		Assert.Equal(50, resource.crystal.Get());
 		Assert.Empty(Object.FindObjectsOfType<DroneController>());
 		OpenLink("Coupon+2+50+EVT01");
@@ -171,6 +166,56 @@ public class ServicesJobTests
 		Game.Run("press UIPopupDrone.OnConfirmButtonClicked", "wait 2", "press UIPopupDroneReward.OnRewardButtonClicked", "wait 20");
 		Assert.Equal(new[] { "FinishAds UnityAds" }, shown);
 		Assert.Equal(5, BlSingleton<GameSaveDataManager>.Instance.resource.crystal.Get());
+
+		// The item shop's enzyme buff plays its video the same way, then the buff runs.
+		ShopCell(ItemShopType.EnzymeBuffWithAd).OnUseButtonClick();
+		Game.Run("wait 1");
+		Assert.Equal(new[] { "FinishAds UnityAds", "FinishAds UnityAds" }, shown);
+		Assert.True(BlSingletonMonoBehaviourObject<HeroSkillEffectBoard>.Instance.Exists(HeroSkill.Type.Item_EnzymeBuff));
+	}
+
+	// An item shop cell, the shop opened and scrolled to the last items.
+	static UIItemCellData ShopCell(ItemShopType type)
+	{
+		if (!Object.FindObjectsOfType<UIItemCellData>().Any(c => c.ItemData.itemType == type))
+		{
+			Game.Run("press GMBController.OnMarketClicked", "wait 1");
+			Object.FindObjectOfType<UIItemShopLayer>().SetForceOffsetPosition(10);
+			Game.Run("wait 1");
+		}
+		return Object.FindObjectsOfType<UIItemCellData>().First(c => c.ItemData.itemType == type);
+	}
+
+	// Taps a drone where it flies until the counter grows.
+	static void TapDrone(DroneController drone, Func<int> counter)
+	{
+		int before = counter();
+		for (int i = 0; i < 6 && counter() == before; i++)
+		{
+			Vector3 at = Camera.main.WorldToScreenPoint(drone.transform.position);
+			Game.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.y), "wait 1");
+		}
+		Game.Run("wait 5");
+	}
+
+	[Fact]
+	public void TheFacebookLikeRewardLogsInThenGivesItsCrystalsByDroneOnce()
+	{
+		Game.Play();
+		ShopCell(ItemShopType.LikeReward).OnUseButtonClick();
+		Game.Run("wait 2", "press Canvas/UIOneButtonPopup(Clone)/m_button", "wait 1");
+		Assert.True(FB.IsLoggedIn);
+		ShopCell(ItemShopType.LikeReward).OnUseButtonClick();
+		Game.Run("pause", "resume", "wait 1");
+		Assert.Contains("Thanks for the like! Tap OK to get your reward.", Program.Show());
+		Game.Run("press Canvas/UIOneButtonPopup(Clone)/m_button", "wait 5");
+		var crystal = BlSingleton<GameSaveDataManager>.Instance.resource.crystal;
+		TapDrone(Object.FindObjectsOfType<DroneController>().Single(), () => crystal.Get());
+		Assert.Equal(20, crystal.Get());
+		Assert.True(BlSingleton<GameSaveDataManager>.Instance.estimate.bFacebookLike);
+		// Once given, the like reward leaves the shop's list.
+		Assert.Throws<InvalidOperationException>(() => ShopCell(ItemShopType.LikeReward));
+		Assert.Contains(ItemShopType.EnzymeBuffWithAd, Object.FindObjectsOfType<UIItemCellData>().Select(c => c.ItemData.itemType));
 	}
 
 	[Fact]
