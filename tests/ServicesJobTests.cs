@@ -49,6 +49,19 @@ public class ServicesJobTests
 	}
 
 	[Fact]
+	public void ALanguageWithoutTablesFallsBackToEnglishAndOnlyKoreanSetsTheKoreanFlag()
+	{
+		var setting = new GameSaveDataBRIRIRELSetting();
+		setting.SetLanguage("Klingon");
+		Assert.Equal("English", setting.language);
+		setting.SetLanguage("Korean");
+		Assert.True(setting.isCurrenLanguageKorean);
+		setting.SetLanguage("Japanese");
+		Assert.Equal("Japanese", setting.language);
+		Assert.False(setting.isCurrenLanguageKorean);
+	}
+
+	[Fact]
 	public void FacebookLoginReceivesAFriendsGiftSharesAPngReturnsTheGiftThenSendsGiftsAndInvites()
 	{
 		string data = Game.Play();
