@@ -36,6 +36,7 @@ public static class Scenes
 			case "ScenePlay":
 				Camera("Hero Camera", "HeroCamera");
 				ScenePlay();
+				Barricade();
 				break;
 			case "ReloadDataAsync":
 				Root("SceneDataAsync", typeof(SceneDataAsync));
@@ -63,6 +64,8 @@ public static class Scenes
 		DronePrefab("Object/Drone/_Prefab/Drone", typeof(DroneController));
 		Root("TZDeeplinkGiftController", typeof(TZDeeplinkGiftController));
 		SocialPopup();
+		Root("ChristmasSnow", typeof(ParticleSystem), typeof(ChristmasSnowEffect));
+		DronePrefab("Object/Drone/_Prefab/DroneChristmas", typeof(DroneController));
 		foreach (string name in new[] { "InfoBottomBackground", "InfoBottomTapDamage", "InfoBottomCDPS", "InfoBottomSkillCoolTime", "IconBackground" })
 			Child(canvas, name, typeof(RectTransform));
 
@@ -79,6 +82,7 @@ public static class Scenes
 		Hold(managers[3], "iconSpriteArray", 15);
 		Hold(managers[2], "coinSpriteArray", 3); // enzyme, gold, crystal
 		DamageNumbers();
+		Toasts((DynamicMessageManager)managers[4]);
 		GameObject scene = EngineHost.Blank("ScenePlayManager");
 		scene.tag = "Scene";
 		foreach (Component manager in managers) manager.transform.SetParent(scene.transform, false);
@@ -286,6 +290,32 @@ public static class Scenes
 		script.layerBackground = background;
 		script.buttonObjectArray = buttons;
 		gmb.AddComponent<GMBController>();
+	}
+
+	// The toast messages' prefab: a panel with its image, text and animator.
+	static void Toasts(DynamicMessageManager manager)
+	{
+		var toast = (DynamicMessageController)EngineHost.Placeholder(typeof(DynamicMessageController), "DynamicMessage");
+		toast.gameObject.AddComponent<RectTransform>();
+		toast.m_messageImage = toast.gameObject.AddComponent<UIImageText>();
+		toast.m_animator = toast.gameObject.AddComponent<UISpriteAnimator>();
+		manager.m_controllerPrefab = toast.gameObject;
+	}
+
+	// The background prefabs: the zombies' limit line at the barricade, the barricade's parts; the invisible wall's box.
+	static void Barricade()
+	{
+		for (int tier = 1; tier <= BlSingleton<StageDataTable>.Instance.PrefabCount(); tier++)
+		{
+			var background = (BackgroundController)EngineHost.Placeholder(typeof(BackgroundController), "Background");
+			background.gameObject.AddComponent<BackgroundScriptData>().zombieLimitPositionFromBottom = 7f;
+			var barricade = background.gameObject.AddComponent<BackgroundBarricadeController>();
+			Hold(barricade, "spriteArray", 3);
+			EngineHost.Prefabs["Object/Background/Prefab/" + BlSingleton<StageDataTable>.Instance.Get(tier).fileName] = background.gameObject;
+		}
+		GameObject wall = (GameObject)EngineHost.Placeholder(typeof(GameObject), "invisibleWallPrefab");
+		wall.AddComponent<BoxCollider2D>();
+		UnityEngine.Object.FindObjectOfType<BackgroundManager>().invisibleWallPrefab = wall;
 	}
 
 	// The hero upgrade badges beside the battle: one tag per hero, shown by UIHeroNotiManager when an upgrade is affordable.

@@ -79,7 +79,7 @@ public class ServicesJobTests
 
 		// The next start opens the return popup for the unreturned gift; the gift waits as a drone behind the social button.
 		Game.Run("quit");
-		Program.Boot(data, Program.ShippedData());
+		Game.Restart(data);
 		Game.Run("wait 10");
 		Assert.Equal(UISocialContextType.Return, UIPopupManager.socialLayerPopup.currentContext.type);
 		Game.Run("press UIPopupSocialLayer.OnSendButtonClicked", "wait 1", "press Canvas/UIOneButtonPopup(Clone)/m_button", "wait 2");
