@@ -6,18 +6,18 @@ using UnityEngine;
 public static class Game
 {
 	// A first start on a fresh data folder, from the logo scene; returns the data folder.
-	public static string Boot()
+	public static string Boot(string shippedData = null)
 	{
 		string data = Path.Combine(Path.GetTempPath(), "zz-" + Path.GetRandomFileName());
-		Restart(data);
+		Restart(data, shippedData);
 		return data;
 	}
 
 	// A start on the given data folder. Each start stands for a new process: the static flag the game's object manager
 	// clears when it is destroyed (by the previous run's end) is set again, as a fresh process has it.
-	public static void Restart(string data)
+	public static void Restart(string data, string shippedData = null)
 	{
-		Program.Boot(data, Program.ShippedData());
+		Program.Boot(data, shippedData ?? Program.ShippedData());
 		typeof(BlMonoBehaviourObjectManager).GetField("valid", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, true);
 	}
 
@@ -28,9 +28,9 @@ public static class Game
 
 	// Boots, plays as a guest through the awaken intro into the battle scene, and taps through the battle tutorial's
 	// pages until the first zombies come.
-	public static string Play()
+	public static string Play(string shippedData = null)
 	{
-		string data = Boot();
+		string data = Boot(shippedData);
 		Run("wait 4", "press TZLoginProcess.OnGuestButtonDown", "wait 1", "press Canvas/UITwoButtonPopup(Clone)/m_leftButton");
 		for (int i = 0; i < 30 && Application.loadedLevelName != "ScenePlay"; i++) Run("wait 1");
 		Run("wait 3");

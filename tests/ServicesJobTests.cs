@@ -10,8 +10,8 @@ using Object = UnityEngine.Object;
 // Jobs 4 and 31–37: language reload, Facebook, deep links, ads, analytics, achievements, resources, sound.
 public class ServicesJobTests
 {
-	// The shipped data, with the Korean string and guide files translated in their first row.
-	static string KoreanData()
+	// A copy of the shipped data, to be edited by a test.
+	static string DataCopy()
 	{
 		string copy = Path.Combine(Path.GetTempPath(), "zz-data-" + Path.GetRandomFileName());
 		foreach (string file in Directory.GetFiles(Program.ShippedData(), "*", SearchOption.AllDirectories))
@@ -20,17 +20,16 @@ public class ServicesJobTests
 			Directory.CreateDirectory(Path.GetDirectoryName(to));
 			File.Copy(file, to);
 		}
-		File.AppendAllText(Path.Combine(copy, "ScriptData/TapZombie_String/Korean.csv"), "Kor001,안녕하세요\n");
-		File.AppendAllText(Path.Combine(copy, "ScriptData/TapZombie_Guide/GuideKorean.csv"), "Kor001,좀비를 쏘세요\n");
 		return copy;
 	}
 
 	[Fact]
 	public void ChangingTheLanguageReloadsTheStringAndGuideTablesInThatLanguageThenReturnsToBattle()
 	{
-		string data = Game.Play();
-		PlayerPrefs.Save();
-		EngineHost.SetPaths(data, KoreanData());
+		string copy = DataCopy();
+		File.AppendAllText(Path.Combine(copy, "ScriptData/TapZombie_String/Korean.csv"), "Kor001,안녕하세요\n");
+		File.AppendAllText(Path.Combine(copy, "ScriptData/TapZombie_Guide/GuideKorean.csv"), "Kor001,좀비를 쏘세요\n");
+		Game.Play(copy);
 		Game.Run("press GMBController.OnSettingClicked", "wait 1", "press UISettingLayer.OnLangaugeClicked", "wait 1", "press UILanguageContext.OnKoreanButtonClicked", "wait 1");
 		Game.Run("wait 3");
 		Assert.Equal("ScenePlay", Application.loadedLevelName);
@@ -47,6 +46,19 @@ public class ServicesJobTests
 		FB.API(user + "/apprequests", HttpMethod.GET, r => found = ((List<object>)r.ResultDictionary["data"]).Cast<Dictionary<string, object>>().ToList());
 		EngineHost.Frame();
 		return found;
+	}
+
+	[Fact]
+	public void ALanguageWithoutTablesFallsBackToEnglishAndOnlyKoreanSetsTheKoreanFlag()
+	{
+		var setting = new GameSaveDataBRIRIRELSetting();
+		setting.SetLanguage("Klingon");
+		Assert.Equal("English", setting.language);
+		setting.SetLanguage("Korean");
+		Assert.True(setting.isCurrenLanguageKorean);
+		setting.SetLanguage("Japanese");
+		Assert.Equal("Japanese", setting.language);
+		Assert.False(setting.isCurrenLanguageKorean);
 	}
 
 	[Fact]
@@ -67,7 +79,7 @@ public class ServicesJobTests
 
 		// The next start opens the return popup for the unreturned gift; the gift waits as a drone behind the social button.
 		Game.Run("quit");
-		Program.Boot(data, Program.ShippedData());
+		Game.Restart(data);
 		Game.Run("wait 10");
 		Assert.Equal(UISocialContextType.Return, UIPopupManager.socialLayerPopup.currentContext.type);
 		Game.Run("press UIPopupSocialLayer.OnSendButtonClicked", "wait 1", "press Canvas/UIOneButtonPopup(Clone)/m_button", "wait 2");
@@ -131,12 +143,7 @@ public class ServicesJobTests
 		DroneController drone = Object.FindObjectsOfType<DroneController>().Single();
 		Game.Run("wait 3");
 		var resource = BlSingleton<GameSaveDataManager>.Instance.resource;
-		for (int i = 0; i < 6 && resource.crystal.Get() == 0; i++)
-		{
-			Vector3 at = Camera.main.WorldToScreenPoint(drone.transform.position);
-			Game.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.y), "wait 1");
-		}
-		Game.Run("wait 5");
+		TapDrone(drone, () => resource.crystal.Get());
 		Assert.Equal(50, resource.crystal.Get());
 		Assert.Empty(Object.FindObjectsOfType<DroneController>());
 		OpenLink("Coupon+2+50+EVT01");
@@ -152,5 +159,177 @@ public class ServicesJobTests
 		OpenLink("Coupon+2+50");
 		Assert.Empty(Object.FindObjectsOfType<DroneController>());
 		Assert.False(BlSingleton<GameSaveDataManager>.Instance.eventReward.CheckEventCode("EVT03"));
+	}
+
+	[Fact]
+	public void TheDronesVideoPlaysOnTheFirstNetworkOfAdControlAndGrantsItsCrystals()
+	{
+		Game.Play();
+		var shown = new List<string>();
+		BlSingleton<TZAdvertiseManager>.Instance.RegisterAdsStateCallback(i => shown.Add(i.message + " " + BlSingleton<BlAdvertiseManager>.Instance.GetAdvertiseModuleType(i.sender)));
+		BlSingletonMonoBehaviourObject<DroneManager>.Instance.RequestPlayDrone(DroneController.Present.CrystalWidthAd, 5, 0);
+		Game.Run("wait 3");
+		DroneController drone = Object.FindObjectsOfType<DroneController>().Single();
+		for (int i = 0; i < 6 && Object.FindObjectsOfType<UIPopupDrone>().Length == 0; i++)
+		{
+			Vector3 at = Camera.main.WorldToScreenPoint(drone.transform.position);
+			Game.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.y), "wait 1");
+		}
+		Assert.Contains("Watch a video to get this present?", Program.Show());
+		Game.Run("press UIPopupDrone.OnConfirmButtonClicked", "wait 2", "press UIPopupDroneReward.OnRewardButtonClicked", "wait 20");
+		Assert.Equal(new[] { "FinishAds UnityAds" }, shown);
+		Assert.Equal(5, BlSingleton<GameSaveDataManager>.Instance.resource.crystal.Get());
+
+		// The item shop's enzyme buff plays its video the same way, then the buff runs.
+		ShopCell(ItemShopType.EnzymeBuffWithAd).OnUseButtonClick();
+		Game.Run("wait 1");
+		Assert.Equal(new[] { "FinishAds UnityAds", "FinishAds UnityAds" }, shown);
+		Assert.True(BlSingletonMonoBehaviourObject<HeroSkillEffectBoard>.Instance.Exists(HeroSkill.Type.Item_EnzymeBuff));
+	}
+
+	// An item shop cell, the shop opened and scrolled to the last items.
+	static UIItemCellData ShopCell(ItemShopType type)
+	{
+		if (!Object.FindObjectsOfType<UIItemCellData>().Any(c => c.ItemData.itemType == type))
+		{
+			Game.Run("press GMBController.OnMarketClicked", "wait 1");
+			Object.FindObjectOfType<UIItemShopLayer>().SetForceOffsetPosition(10);
+			Game.Run("wait 1");
+		}
+		return Object.FindObjectsOfType<UIItemCellData>().First(c => c.ItemData.itemType == type);
+	}
+
+	// Taps a drone where it flies until the counter grows.
+	static void TapDrone(DroneController drone, Func<int> counter)
+	{
+		int before = counter();
+		for (int i = 0; i < 6 && counter() == before; i++)
+		{
+			Vector3 at = Camera.main.WorldToScreenPoint(drone.transform.position);
+			Game.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.y), "wait 1");
+		}
+		Game.Run("wait 5");
+	}
+
+	[Fact]
+	public void TheFacebookLikeRewardLogsInThenGivesItsCrystalsByDroneOnce()
+	{
+		Game.Play();
+		ShopCell(ItemShopType.LikeReward).OnUseButtonClick();
+		Game.Run("wait 2", "press Canvas/UIOneButtonPopup(Clone)/m_button", "wait 1");
+		Assert.True(FB.IsLoggedIn);
+		ShopCell(ItemShopType.LikeReward).OnUseButtonClick();
+		Game.Run("pause", "resume", "wait 1");
+		Assert.Contains("Thanks for the like! Tap OK to get your reward.", Program.Show());
+		Game.Run("press Canvas/UIOneButtonPopup(Clone)/m_button", "wait 5");
+		var crystal = BlSingleton<GameSaveDataManager>.Instance.resource.crystal;
+		TapDrone(Object.FindObjectsOfType<DroneController>().Single(), () => crystal.Get());
+		Assert.Equal(20, crystal.Get());
+		Assert.True(BlSingleton<GameSaveDataManager>.Instance.estimate.bFacebookLike);
+		// Once given, the like reward leaves the shop's list.
+		Assert.Throws<InvalidOperationException>(() => ShopCell(ItemShopType.LikeReward));
+		Assert.Contains(ItemShopType.EnzymeBuffWithAd, Object.FindObjectsOfType<UIItemCellData>().Select(c => c.ItemData.itemType));
+	}
+
+	[Fact]
+	public void ClosingAMenuShowsAnInterstitialOnlyWhenTheSystemTableTimesHavePassedAndNoPurchaseBlocksAds()
+	{
+		string copy = DataCopy();
+		string system = Path.Combine(copy, "ScriptData/TapZombie_System/System.csv");
+		File.WriteAllText(system, File.ReadAllText(system).Replace("InterstitialAdsBRIRIRELOpenTimeCondition,60", "InterstitialAdsBRIRIRELOpenTimeCondition,5").Replace("InterstitialAdsPlayTimeCondition,300", "InterstitialAdsPlayTimeCondition,30"));
+		Game.Play(copy);
+		var shown = new List<string>();
+		BlSingleton<TZAdvertiseManager>.Instance.RegisterAdsStateCallback(i => shown.Add(i.message + " " + BlSingleton<BlAdvertiseManager>.Instance.GetAdvertiseModuleType(i.sender)));
+		Game.Run("press GMBController.OnHeroClicked", "wait 2", "press UIHeroLayer.Close", "wait 2");
+		Assert.Empty(shown);
+		BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.adBannerBlocked = true;
+		Game.Run("wait 30", "press GMBController.OnHeroClicked", "wait 6", "press UIHeroLayer.Close", "wait 2");
+		Assert.Empty(shown);
+		BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.adBannerBlocked = false;
+		Game.Run("press GMBController.OnHeroClicked", "wait 6", "press UIHeroLayer.Close", "wait 2");
+		Assert.Equal(new[] { "FinishAds Admob_InterstitialAd" }, shown);
+	}
+
+	[Fact]
+	public void AnalyticsEventsReachGameAnalyticsFacebookAndMatWithTheirFieldsWhenTheCodeSendsThem()
+	{
+		GameAnalyticsSDK.GameAnalytics.Events.Clear();
+		MATSDK.MATBinding.Events.Clear();
+		FB.LoggedAppEvents.Clear();
+		Game.Play();
+		Assert.Equal(new[] { "session", "Registration" }, MATSDK.MATBinding.Events.Select(e => e.name));
+		Assert.Equal(BlSingleton<GameSaveDataManager>.Instance.systemInfo.cloudUserID, MATSDK.MATBinding.UserId);
+		Assert.Equal(new[] { "fb_mobile_activate_app", "fb_mobile_complete_registration", "FunnelStageReady" }, FB.LoggedAppEvents.Select(e => e.Key));
+		Assert.Empty(GameAnalyticsSDK.GameAnalytics.Events);
+
+		OpenLink("Coupon+2+50+EVT01");
+		Assert.Equal(new[] { "Design|deeplink:useDeeplink:alreadyInstallUser", "Design|deeplink:getReward:rewardID2", "Resource|GAResourceFlowTypeSource|crystal|50|reward|connectReward" }, GameAnalyticsSDK.GameAnalytics.Events);
+		Game.Run("pause", "resume");
+		Assert.Equal(new[] { "session", "Registration", "session" }, MATSDK.MATBinding.Events.Select(e => e.name).Take(3));
+	}
+
+	[Fact]
+	public void TheLeaderboardButtonAsksForItsScreenAndReachingANewTierReportsItToTheLeaderboard()
+	{
+		Game.Play();
+		UnityEngine.SocialPlatforms.Local.Scores.Clear();
+		UnityEngine.SocialPlatforms.Local.ShownUIs.Clear();
+		Game.Run("press GMBController.OnExtraClicked", "wait 1", "press GMBController.OnLeaderboardClicked");
+		Assert.Equal(new[] { "Leaderboard" }, UnityEngine.SocialPlatforms.Local.ShownUIs);
+		var stage = BlSingleton<GameSaveDataManager>.Instance.stage;
+		// The settings' cheat page moves the battle to the tier's last wave; the next wave starts the next tier.
+		Game.Run("press GMBController.OnSettingClicked", "wait 1", "press UISettingLayer.OnCheatClicked", "wait 1");
+		for (int i = 0; i < 9; i++) Game.Run("press UICheatWave.OnIncreaseWave");
+		Game.Run("press UICheatWave.OnMoveWave", "wait 1");
+		Assert.Equal(2, (int)stage.currentTier);
+		Assert.Equal(new[] { new KeyValuePair<string, long>("LEADERBOARD_ID_PLACEHOLDER", 2) }, UnityEngine.SocialPlatforms.Local.Scores);
+	}
+
+	[Fact]
+	public void LoadersFindAssetsByNameThroughTheirTablesAndTheListMakersFileIsReadBackByTheParser()
+	{
+		string copy = DataCopy();
+		Game.Play(copy);
+		Assert.Same(EngineHost.Prefabs["Prefab/UISocialButton"], BlResourcesLoader.Instance.Load("UISocialButton.prefab"));
+		Assert.Equal("Prefab/UISocialButton", BlAssetsLoader.Instance.AbsolutePath("UISocialButton.prefab"));
+		Assert.EndsWith("/Sound/BGM_ingame.wav", BlAssetsLoader.Instance.AbsolutePath("BGM_ingame.wav"));
+		Assert.False(BlAssetsLoader.Instance.IsExist("NoSuchAsset.prefab"));
+
+		string folder = Path.Combine(copy, "Made", "Assets", "Resources");
+		Directory.CreateDirectory(Path.Combine(folder, "Prefab", "Drone"));
+		File.WriteAllText(Path.Combine(folder, "Prefab", "Drone", "GiftDrone.prefab"), "");
+		File.WriteAllText(Path.Combine(folder, "Prefab", "Drone", "GiftDrone.prefab.meta"), "");
+		new BlCsvFileListMaker().MakeFile(folder, Path.Combine(copy, "Resources", "MadeTable"), BlCsvFileListMaker.BlOption.Optimize_ResourcesFolder);
+		var parser = new BlCsvFileListParser("MadeTable");
+		parser.Parsing();
+		string directory;
+		Assert.True(parser.GetData("GiftDrone.prefab", out directory));
+		Assert.Equal("Prefab/Drone/GiftDrone", directory);
+		Assert.False(parser.IsExist("GiftDrone.prefab.meta"));
+	}
+
+	// The clips playing, with their channel and volume.
+	static string[] Playing() { return BlSoundManager.Instance.AudioSources.Where(a => a.isPlaying).Select(a => a.SoundType + " " + a.clip.name + " " + a.volume.ToString(System.Globalization.CultureInfo.InvariantCulture)).ToArray(); }
+
+	[Fact]
+	public void BattleMusicPlaysOnTheBgmChannelDucksWhileAMenuIsOpenAndTheSettingsSwitchMusicAndEffectsOff()
+	{
+		Game.Play();
+		Assert.Contains("BGM BGM_ingame.wav 1", Playing());
+		Assert.Contains("BGM ambience_battle01.wav 1", Playing());
+		Game.Run("press GMBController.OnHeroClicked", "wait 2");
+		Assert.Equal(new[] { "BGM BGM_ingame.wav 0.3", "BGM ambience_battle01.wav 0.3" }, Playing());
+		Game.Run("press UIHeroLayer.Close", "wait 2");
+		Assert.Equal(new[] { "BGM BGM_ingame.wav 1", "BGM ambience_battle01.wav 1" }, Playing().Where(p => p.StartsWith("BGM")));
+
+		Game.Run("press GMBController.OnSettingClicked", "wait 1", "press UISettingContext.OnMusicOnOffButtonClicked", "press UISettingContext.OnSoundOnOffButtonClicked", "wait 1");
+		Assert.Empty(Playing());
+		var setting = BlSingleton<GameSaveDataManager>.Instance.bririrel_setting;
+		Assert.False(setting.musicPlay);
+		Assert.False(setting.soundPlay);
+		BlSingleton<TZSoundManager>.Instance.Play(BlAudioSource.Type.Effect, 5, "item_drone(-8d).wav");
+		Assert.Empty(Playing());
+		Game.Run("press UISettingContext.OnMusicOnOffButtonClicked", "wait 1");
+		Assert.Contains("BGM BGM_ingame.wav 0.3", Playing());
 	}
 }
