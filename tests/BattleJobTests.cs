@@ -43,6 +43,9 @@ public class BattleJobTests
 	public void TheBossWarnsFleesAfterItsTimeComesBackOnRetryAndItsDeathOpensTheNextTier()
 	{
 		Game.Play();
+		// (the survivors and skill guides are done: while open, each holds every other action, the retry button's too)
+		BlSingleton<TutorialManager>.Instance.SetState(TutorialIdentifier.GuideBRIRIREL_SURVIVORS, TutorialItem.State.Finished);
+		BlSingleton<TutorialManager>.Instance.SetState(TutorialIdentifier.GuideBattle_AmySkill, TutorialItem.State.Finished);
 		Save.stage.currentWave = 9;
 		Game.Run("press ScenePlayManager.PrepareNextWave true");
 		Assert.Equal(10, (int)Save.stage.currentWave);
@@ -59,6 +62,8 @@ public class BattleJobTests
 		Assert.True(Until(() => retry.activeInHierarchy, 120));
 		Assert.Contains("ZombieWaveInfo/BossRetryButton", Program.Show());
 
+		// (the boss guides' popups, read as a player would)
+		for (int i = 0; i < 3 && Program.Show().Contains("UIOneButtonPopup(Clone)/m_button"); i++) Game.Run("press Canvas/UIOneButtonPopup(Clone)/m_button", "wait 0.5");
 		Game.Run("press Canvas/ZombieWaveInfo/BossRetryButton");
 		Assert.Equal(GameSaveDataStage.BossState.Normal, Save.stage.bossState);
 		Assert.Equal(10, (int)Save.stage.currentWave);
