@@ -226,7 +226,7 @@ public abstract class UILaboratoryCell : MonoBehaviour
 		string value;
 		if(CheckMaxLevel() == false)
 		{
-			value = BlSingleton<ExpMarkDataTable>.Instance.ValueToStringWithExponent(BlSingleton<BRIRIRELDataManager>.Instance.labData[(int)LaboratoryType()].totalRequiredCurrencyNext);
+			value = BlSingleton<ExpMarkDataTable>.Instance.ValueToStringWithExponent(BlSingleton<BRIRIRELDataManager>.Instance.labData[(int)LaboratoryType()].nextData.requiredGoldAmount, (int)BlSingleton<BRIRIRELDataManager>.Instance.labData[(int)LaboratoryType()].nextData.requiredGoldAmountExponent);
 		}
 		else
 		{

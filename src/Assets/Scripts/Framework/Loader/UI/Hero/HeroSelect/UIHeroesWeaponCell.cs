@@ -19,7 +19,6 @@ public class UIHeroesWeaponCell : UIHeroesEnforceCell
         this.m_abilityPowerAmount = recordData.attackRelativeDamage;
         this.m_abilityPowerExponent = recordData.attackExponent;
         CurrencyHelper.GetExponentialCurrencyToTotal(out this.m_abilityPowerTotal, this.m_abilityPowerAmount, this.m_abilityPowerExponent);
-        CurrencyHelper.GetTotalCurrencyToExponential(this.m_abilityPowerTotal, out this.m_abilityPowerAmount, out this.m_abilityPowerExponent);
 
         if (level < m_abilityMaxLevel)
         {
