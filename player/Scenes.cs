@@ -67,7 +67,7 @@ public static class Scenes
 		};
 		Hold(managers[0], "heroPrefabList", 5);
 		((HeroManager)managers[0]).weaponDamageNumberColorList = new[] { Color.white, Color.yellow, Color.red }; // auto, tap, critical
-		Hold(managers[3], "iconSpriteArray", 1);
+		Hold(managers[3], "iconSpriteArray", 15); // the heroes' skills and the items (ItemManager icon ids up to 14)
 		Hold(managers[2], "coinSpriteArray", 3); // enzyme, gold, crystal
 		DamageNumbers();
 		GameObject scene = EngineHost.Blank("ScenePlayManager");

@@ -11,12 +11,17 @@ public class ShopJobTests
 
 	static void Crystals(int amount) { Save.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InPlay, amount); }
 
-	static UIItemCellData Cell(ItemShopType type)
+	// Uses an item from the shop as its button does (the shop closes on some items: it is opened first).
+	static void Use(ItemShopType type)
 	{
-		return Object.FindObjectsOfType<UIItemCellData>().First(c => c.ItemData.itemType == type);
+		if (Object.FindObjectsOfType<UIItemCellData>().Length == 0) Game.Run("press GMBController.OnMarketClicked", "wait 1");
+		Object.FindObjectOfType<UIItemShopLayer>().SetForceOffsetPosition(Object.FindObjectOfType<UIItemShopTableUser>().GetItemListIndex(type));
+		Game.Run("wait 1");
+		Object.FindObjectsOfType<UIItemCellData>().First(c => c.ItemData.itemType == type).OnUseButtonClick();
+		Game.Run("wait 1");
 	}
 
-	static string Shown(string path) { return Program.Show().Split('\n').First(l => l.Contains(path)); }
+	static GameSaveDataBRIRIRELItemShopUsingItemRecord Active(HeroSkill.Type item) { return Save.bririrel_itemShop.usingItem.Get((int)item); }
 
 	[Fact]
 	public void TheItemShopListsItemsAndUsingOneSpendsCrystalsOrATicketAndAppliesIt()
@@ -30,21 +35,35 @@ public class ShopJobTests
 		Assert.Contains("ItemCell(Clone)/m_cellButton/Text0: Free x 1", screen);
 
 		// The pack's enzyme comes in drones that carry it.
-		Cell(ItemShopType.EnzymePack).OnUseButtonClick();
-		Game.Run("wait 1");
+		Use(ItemShopType.EnzymePack);
 		Assert.Equal(50, Save.resource.crystal.Get());
 		Assert.NotEmpty(Object.FindObjectsOfType<DroneController>());
 
-		if (Object.FindObjectsOfType<UIItemCellData>().Length == 0) Game.Run("press GMBController.OnMarketClicked", "wait 1");
-		Cell(ItemShopType.Eraser).OnUseButtonClick();
-		Game.Run("wait 1");
+		int zombies = Object.FindObjectsOfType<ZombieController>().Length;
+		Use(ItemShopType.Eraser);
 		Assert.Equal(0, Save.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.Eraser));
 		Assert.Equal(50, Save.resource.crystal.Get());
+		Game.Run("wait 2");
+		Assert.True(Object.FindObjectsOfType<ZombieController>().Length < zombies);
 	}
-}
-public class ShopJobTests2
-{
-	static GameSaveDataManager Save { get { return BlSingleton<GameSaveDataManager>.Instance; } }
+
+	[Fact]
+	public void WithoutCrystalsOrGoldNothingIsSpentAndATimedItemCountsDownAcrossAPause()
+	{
+		Game.Play();
+		Use(ItemShopType.EnzymePack);
+		Use(ItemShopType.IncreaseMagazineLv1);
+		Use(ItemShopType.SpecialAmmo);
+		Assert.Empty(Object.FindObjectsOfType<DroneController>());
+		Assert.Empty(Save.bririrel_itemShop.usingItem.GetList());
+
+		Save.resource.gold = 1e6;
+		Use(ItemShopType.SpecialAmmo);
+		Assert.True(Save.resource.gold < 1e6);
+		double left = Active(HeroSkill.Type.Item_IncreaseAttackDamage).remainingTime;
+		Game.Run("wait 2", "pause", "resume", "wait 1");
+		Assert.Equal(left - 3, Active(HeroSkill.Type.Item_IncreaseAttackDamage).remainingTime, 0);
+	}
 
 	[Fact]
 	public void CrystalPacksListTheirPricesAndABuyIsAnsweredUnpaidUntilThePurchaseEventComes()
@@ -54,20 +73,25 @@ public class ShopJobTests2
 		Object.FindObjectOfType<UIItemShopLayer>().SetForceOffsetPosition(13);
 		Game.Run("wait 1");
 		string screen = Program.Show();
-		Assert.Contains("GemCell(Clone)/Name: ", screen);
-		var cell = Object.FindObjectsOfType<UIGemsCellData>().First();
-		cell.OnBuyButtonClick();
+		Assert.Contains("GemCell(Clone)/Name: 60 Crystals", screen);
+		Assert.Contains("GemCell(Clone)/m_cellButton/Text0: 1.99", screen);
+		Object.FindObjectsOfType<UIGemsCellData>().First().OnBuyButtonClick();
 		Game.Run("wait 1");
 		Assert.Equal(0, Save.resource.crystal.Get());
+		Assert.False(Save.bririrel_itemShop.adBannerBlocked);
+
 		var pack = StoreInfo.GetPurchasableItemWithProductId(TZStoreAsset.TIER02_PRODUCT_ID);
 		StoreEvents.OnMarketPurchase(pack, "token", new Dictionary<string, string>());
-		Assert.Equal(((VirtualCurrencyPack)pack).CurrencyAmount, Save.resource.crystal.Get());
+		Assert.Equal(60, Save.resource.crystal.Get());
 		Assert.True(Save.bririrel_itemShop.adBannerBlocked);
 	}
 }
+
 public class ImplantJobTests
 {
 	static GameSaveDataManager Save { get { return BlSingleton<GameSaveDataManager>.Instance; } }
+
+	static bool Interactable(Component button) { return button.GetComponent<UnityEngine.UI.Button>().interactable; }
 
 	[Fact]
 	public void PullingUpOpensAnImplantForItsChipsAndLevellingTakesTheNextLevelsPrice()
@@ -82,8 +106,7 @@ public class ImplantJobTests
 		Game.Run("press UIImplantLayer.OnPullUpImplantClick", "wait 1");
 		int id = Assert.Single(Save.bririrel_implant.openImplant);
 		Assert.Equal(95, (int)Save.bririrel_implant.bioChip);
-		var category = (BRIRIRELDataTableImplant.Category)id;
-		int price = BlSingleton<BRIRIRELDataTableImplant>.Instance.Get(category, 2).requiredBioChips;
+		int price = BlSingleton<BRIRIRELDataTableImplant>.Instance.Get((BRIRIRELDataTableImplant.Category)id, 2).requiredBioChips;
 		Game.Run("press UIImplantCellData.OnLevelUpButtonClick");
 		Assert.Equal(2, (int)Save.bririrel_implant.levelList[id]);
 		Assert.Equal(95 - price, (int)Save.bririrel_implant.bioChip);
@@ -95,14 +118,14 @@ public class ImplantJobTests
 		Game.Play();
 		Game.Run("press GMBController.OnImplantClicked", "wait 1");
 		var implant = Object.FindObjectOfType<UIImplantLayer>();
-		Assert.False(implant.m_awakenButton.GetComponent<UnityEngine.UI.Button>().interactable);
+		Assert.False(Interactable(implant.m_awakenButton));
 
 		int minimum = Save.bririrel_implant.BRIRIREL_Awaken_MinimumTierIdentifierToOpen();
 		Save.stage.currentTier = minimum;
 		Save.resource.gold = 1000;
 		var record = BlSingleton<HeroDataTableImplantChip>.Instance.Get(minimum);
 		Game.Run("wait 1");
-		Assert.True(implant.m_awakenButton.GetComponent<UnityEngine.UI.Button>().interactable);
+		Assert.True(Interactable(implant.m_awakenButton));
 		Game.Run("press UIImplantLayer.OnAwakenClick", "wait 1", "press UIAwakenLayer.OnAwakenClicked", "wait 3");
 		Assert.Equal(1, (int)Save.stage.currentTier);
 		Assert.Equal(0, (double)Save.resource.gold, 0);
