@@ -21,6 +21,7 @@ public static class Scenes
 				break;
 			case "SceneLoading":
 				Root("Canvas", typeof(RectTransform), typeof(Canvas));
+				OfflineEnzymePrefab();
 				// The zombie prefab the memory pool clones is tagged as the pool looks it up.
 				Root("SceneLoadingManager", typeof(SceneLoadingManager)).GetComponent<SceneLoadingManager>().zombieMemoryInfo.basePrefab.tag = "Zombie";
 				break;
@@ -54,7 +55,14 @@ public static class Scenes
 		Counter(Child(canvas, "UI_Crystal", typeof(UI_CrystalController)));
 		BossRetryButton((ZombieHealthBarController)Child(canvas, "ZombieWaveInfo", typeof(ZombieHealthBarController)));
 		Menu(canvas);
+		HeroBadges(canvas);
 		Root("TZSoomla", typeof(TZSoomla));
+		Root("TZReviewLeadController", typeof(TZReviewLeadController));
+		Prefab("Prefab/UISocialButton", typeof(RectTransform), typeof(UISocialButton));
+		DronePrefab("Prefab/PictureDrone", typeof(PictureDroneController));
+		DronePrefab("Object/Drone/_Prefab/Drone", typeof(DroneController));
+		Root("TZDeeplinkGiftController", typeof(TZDeeplinkGiftController));
+		SocialPopup();
 		foreach (string name in new[] { "InfoBottomBackground", "InfoBottomTapDamage", "InfoBottomCDPS", "InfoBottomSkillCoolTime", "IconBackground" })
 			Child(canvas, name, typeof(RectTransform));
 
@@ -64,6 +72,7 @@ public static class Scenes
 			Root("ZombieManager", typeof(ZombieManager)).GetComponent<ZombieManager>(),
 			Root("DynamicCoinManager", typeof(DynamicCoinManager)).GetComponent<DynamicCoinManager>(),
 			Root("SkillIconManager", typeof(SkillIconManager)).GetComponent<SkillIconManager>(),
+			Root("DynamicMessageManager", typeof(DynamicMessageManager)).GetComponent<DynamicMessageManager>(),
 		};
 		Hold(managers[0], "heroPrefabList", 5);
 		((HeroManager)managers[0]).weaponDamageNumberColorList = new[] { Color.white, Color.yellow, Color.red }; // auto, tap, critical
@@ -74,6 +83,48 @@ public static class Scenes
 		scene.tag = "Scene";
 		foreach (Component manager in managers) manager.transform.SetParent(scene.transform, false);
 		scene.AddComponent<ScenePlayManager>();
+	}
+
+	// A prefab the scripts load by its Resources path, holding the given components.
+	static GameObject Prefab(string path, params Type[] components)
+	{
+		var prefab = (GameObject)EngineHost.Placeholder(typeof(GameObject), path.Substring(path.LastIndexOf('/') + 1));
+		foreach (Type t in components) prefab.AddComponent(t);
+		EngineHost.Prefabs[path] = prefab;
+		return prefab;
+	}
+
+	// A drone prefab with its body and box sprites (closed, open; and the Christmas pair).
+	static void DronePrefab(string path, Type type)
+	{
+		Component drone = Prefab(path, type).GetComponent(type);
+		Hold(drone, "spriteBody", 2);
+		Hold(drone, "spriteBox", 4);
+	}
+
+	// The Facebook friends popup: its friend table (the table user beside its table) and its two buttons with their labels.
+	static void SocialPopup()
+	{
+		GameObject popup = Prefab("Prefab/UISocialFriend", typeof(RectTransform));
+		var user = (UIPopupSocialTableUser)Part(popup, "Table", typeof(UIPopupSocialTableUser));
+		user.m_table = user.gameObject.AddComponent<BlTable>();
+		var layer = popup.AddComponent<UIPopupSocialLayer>();
+		user.m_layer = layer;
+		foreach (string name in new[] { "m_tableUser", "m_button", "m_invitePopupButton" })
+		{
+			var f = typeof(UIPopupSocialLayer).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			if (name != "m_tableUser") Part(Part(popup, name, typeof(RectTransform)).gameObject, "Text", typeof(Text));
+			f.SetValue(layer, name == "m_tableUser" ? user : popup.transform.Find(name).gameObject.AddComponent<UILayerButton>());
+		}
+	}
+
+	// A child of a prefab, holding the given component.
+	static Component Part(GameObject parent, string name, Type component)
+	{
+		var go = (GameObject)EngineHost.Placeholder(typeof(GameObject), name);
+		go.AddComponent<RectTransform>();
+		go.transform.SetParent(parent.transform, false);
+		return component == typeof(RectTransform) ? go.GetComponent<RectTransform>() : go.AddComponent(component);
 	}
 
 	// The cloud save's synchronize popup (a prefab): each save summary is a text of two lines.
@@ -97,10 +148,15 @@ public static class Scenes
 
 	static Component Child(GameObject parent, string name, Type component)
 	{
+		return Part(parent, name).AddComponent(component);
+	}
+
+	static GameObject Part(GameObject parent, string name)
+	{
 		GameObject go = EngineHost.Blank(name);
 		if (parent.transform is RectTransform) go.AddComponent<RectTransform>();
 		go.transform.SetParent(parent.transform, false);
-		return go.AddComponent(component);
+		return go;
 	}
 
 	// What a prefab's widgets find among their children: the two texts of a double text or a double-text button.
@@ -180,6 +236,10 @@ public static class Scenes
 		Child(layers[3].gameObject, "UIAwaken", typeof(UIAwakenLayer));
 		var mine = Child(layers[2].gameObject, "GoldCell", typeof(UIMineGoldCell)).gameObject;
 		foreach (Type t in new[] { typeof(UIDoubleTextButton), typeof(UIMineTapCursor), typeof(UIMineTapEffectManager) }) Child(mine, t.Name, t);
+		Settings(layers[5].gameObject);
+		Hold(((UISettingLayer)layers[5]).m_titleImage, "Images", 6);
+		Trophies(layers[6].gameObject);
+		layers[6].gameObject.AddComponent<UIDynamicCurrencyController>().m_crystalPoolManager = CrystalPool(layers[6].gameObject);
 	}
 
 	// The menu layers (in UILayerController.BRIRIRELLayer order), their background, and the bottom button bar (GMB).
@@ -200,6 +260,7 @@ public static class Scenes
 		LayerContent(layers);
 		ShopContent(layers);
 		// The item shop stays as the scene holds it, closed: its table wakes when it first opens, in the running scene.
+		SettingContexts(layers[5].gameObject);
 		foreach (UILayer layer in layers) { Content(layer.gameObject); layer.gameObject.SetActive(!(layer is UIItemShopLayer)); }
 		GameObject background = Child(canvas, "UILayerBackground", typeof(UILayerBackgroundButton)).gameObject;
 
@@ -228,12 +289,103 @@ public static class Scenes
 		gmb.AddComponent<GMBController>();
 	}
 
+	// The hero upgrade badges beside the battle: one tag per hero, shown by UIHeroNotiManager when an upgrade is affordable.
+	static void HeroBadges(GameObject canvas)
+	{
+		GameObject badges = Child(canvas, "UIHeroNoti", typeof(RectTransform)).gameObject;
+		for (int i = 0; i < 5; i++) Child(badges, "UIHeroNotiTag" + i, typeof(UIHeroNotiTag));
+		badges.AddComponent<UIHeroNotiManager>();
+	}
+
+	// The setting layer's contexts, in UISettingLayer.ContextType order (Setting, Guide, Language, Statistics, Facebook);
+	// the setting context holds its sound, music and push switches.
+	static void SettingContexts(GameObject setting)
+	{
+		foreach (Type t in new[] { typeof(UISettingContext), typeof(UIGuideContext), typeof(UILanguageContext), typeof(UIAnalyticsContext), typeof(UIFacebookContext) })
+		{
+			GameObject context = Child(setting, t.Name, typeof(RectTransform)).gameObject;
+			if (t == typeof(UISettingContext))
+				foreach (string name in new[] { "Sound", "Music", "Push" }) Child(context, name, typeof(UICheckBoxWithSubImage));
+			Component c = context.AddComponent(t);
+			if (t == typeof(UISettingContext)) Hold(c, "m_settingButtons", 7);
+		}
+		Hold(setting.GetComponent<UISettingLayer>().m_titleImage, "Images", 6);
+	}
+
 	// The extra button's fold-out: a mask over the icons it moves (setting, trophy, leaderboard).
 	static GameObject ExtraIcon(GameObject extra)
 	{
 		GameObject mask = Child(extra, "Mask", typeof(Mask)).gameObject;
 		for (int i = 0; i < 3; i++) Child(mask, "Icon" + i, typeof(BRIRIRELIconAnimation));
 		return extra;
+	}
+
+	// The pool of flying crystals, cloned from a crystal prefab.
+	static UIDynamicCurrencyPoolManager CrystalPool(GameObject layer)
+	{
+		var pool = (UIDynamicCurrencyPoolManager)Child(layer, "CrystalPool", typeof(UIDynamicCurrencyPoolManager));
+		pool.m_crystalPrefab = ((Component)EngineHost.Placeholder(typeof(UIDynamicCrystal), "UIDynamicCrystal")).gameObject;
+		return pool;
+	}
+
+	// The offline-enzyme widget (Resources Prefab/UIOfflineEnzyme): its button image and the glow image it fades.
+	static void OfflineEnzymePrefab()
+	{
+		var prefab = (GameObject)EngineHost.Placeholder(typeof(GameObject), "UIOfflineEnzyme");
+		prefab.AddComponent<RectTransform>();
+		prefab.AddComponent<Image>();
+		((Component)EngineHost.Placeholder(typeof(Image), "Glow")).transform.SetParent(prefab.transform, false);
+		EngineHost.Prefabs["Prefab/UIOfflineEnzyme"] = prefab;
+	}
+
+	// The setting layer's pages in UISettingLayer.ContextType order: options (sound, music, push checkboxes and the
+	// buttons whose texts it sets), the guide (help pages and the support button), language, statistics, Facebook, cheat.
+	static void Settings(GameObject layer)
+	{
+		GameObject options = Part(layer, "Setting");
+		var buttons = new UILayerButton[7];
+		for (int i = 0; i < 7; i++) buttons[i] = (UILayerButton)Awoken(options, "Button" + i, i < 3 ? typeof(UICheckBoxWithSubImage) : typeof(UILayerButton));
+		typeof(UISettingContext).GetField("m_settingButtons", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(options.AddComponent<UISettingContext>(), buttons);
+		GameObject guide = Part(layer, "Guide");
+		GameObject scroll = Part(guide, "Scroll");
+		scroll.AddComponent<Mask>();
+		GameObject pages = Part(scroll, "GuideObject");
+		for (int i = 0; i < 20; i++) Child(pages, "Text" + i, typeof(Text));
+		Awoken(pages, "SupportButton", typeof(UILayerButton));
+		pages.AddComponent<UIGuideObject>();
+		scroll.AddComponent<UIScrollLayer>();
+		guide.AddComponent<UIGuideContext>();
+		Child(layer, "Language", typeof(UILanguageContext));
+		Child(layer, "Statistics", typeof(UIAnalyticsContext));
+		Child(layer, "Facebook", typeof(UIFacebookContext));
+		GameObject cheat = Part(layer, "Cheat");
+		Child(cheat, "Stage", typeof(UICheatStage));
+		Child(cheat, "Wave", typeof(UICheatWave));
+		GameObject list = Part(cheat, "List");
+		Child(list, "Statistics", typeof(UICheatStatistics));
+		list.AddComponent<UIScrollLayer>();
+		cheat.AddComponent<UISettingInterface>();
+	}
+
+	// A button already awake (its text found) when the page that reads it wakes.
+	static Component Awoken(GameObject parent, string name, Type component)
+	{
+		Component c = Root(name, typeof(RectTransform), component).GetComponent(component);
+		c.transform.SetParent(parent.transform, false);
+		return c;
+	}
+
+	// The trophy list: a table whose cells (cloned from the cell prefab) hold the stars, the progress slider and the reward button.
+	static void Trophies(GameObject layer)
+	{
+		var user = (UITrophyTableUser)Child(layer, "Table", typeof(UITrophyTableUser));
+		var cell = (GameObject)EngineHost.Placeholder(typeof(GameObject), "UITrophyCell");
+		cell.AddComponent<RectTransform>();
+		foreach (Type part in new[] { typeof(UITrophyAchievementImage), typeof(BlImageSlider), typeof(UILayerButton) })
+			((Component)EngineHost.Placeholder(part, part.Name)).transform.SetParent(cell.transform, false);
+		cell.AddComponent<UITrophyCellData>();
+		user.m_cellTrophyDataPrefab = cell;
+		user.gameObject.AddComponent<BlTable>();
 	}
 
 	// A HUD counter: its amount is drawn by a sprite-string panel whose font holds the characters of the game's numbers.
