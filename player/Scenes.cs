@@ -22,6 +22,7 @@ public static class Scenes
 			case "SceneLoading":
 				Root("Canvas", typeof(RectTransform), typeof(Canvas));
 				OfflineEnzymePrefab();
+				DamageNumbers(); // the loading scene fills the weapons' damage-number pool from this prefab
 				// The zombie prefab the memory pool clones is tagged as the pool looks it up.
 				Root("SceneLoadingManager", typeof(SceneLoadingManager)).GetComponent<SceneLoadingManager>().zombieMemoryInfo.basePrefab.tag = "Zombie";
 				break;
@@ -196,7 +197,11 @@ public static class Scenes
 		prefab.AddComponent<Image>();
 		for (int i = 1; i < images; i++) prefab.transform.Find("Image" + i).gameObject.AddComponent<Image>();
 		foreach (string text in new[] { "Name", "Explain" }) prefab.transform.Find(text).gameObject.AddComponent<Text>();
-		prefab.AddComponent(script);
+		Component cell = prefab.AddComponent(script);
+		// Its serialized parts (buttons, tags, texts, effects) as children of the prefab.
+		foreach (var f in script.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+			if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && typeof(Component).IsAssignableFrom(f.FieldType) && f.GetValue(cell) == null)
+				f.SetValue(cell, Child(prefab, f.Name, f.FieldType));
 		Content(prefab);
 		return prefab;
 	}

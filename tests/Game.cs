@@ -9,6 +9,8 @@ public static class Game
 	public static string Boot()
 	{
 		string data = Path.Combine(Path.GetTempPath(), "zz-" + Path.GetRandomFileName());
+		// A start is a new process: the object manager's flag, cleared when the last start's scene was torn down, is set again.
+		typeof(BlMonoBehaviourObjectManager).GetField("valid", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
 		Program.Boot(data, Program.ShippedData());
 		return data;
 	}

@@ -39,12 +39,11 @@ public class ShopJobTests
 		Assert.Equal(50, Save.resource.crystal.Get());
 		Assert.NotEmpty(Object.FindObjectsOfType<DroneController>());
 
-		int zombies = Object.FindObjectsOfType<ZombieController>().Length;
 		Use(ItemShopType.Eraser);
 		Assert.Equal(0, Save.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.Eraser));
 		Assert.Equal(50, Save.resource.crystal.Get());
 		Game.Run("wait 2");
-		Assert.True(Object.FindObjectsOfType<ZombieController>().Length < zombies);
+		Assert.Equal(2, (int)Save.stage.currentWave);
 	}
 
 	[Fact]
