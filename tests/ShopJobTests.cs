@@ -14,7 +14,7 @@ public class ShopJobTests
 	// Uses an item from the shop as its button does (the shop closes on some items: it is opened first).
 	static void Use(ItemShopType type)
 	{
-		if (Object.FindObjectsOfType<UIItemCellData>().Length == 0) Game.Run("press GMBController.OnMarketClicked", "wait 1");
+		for (int i = 0; i < 5 && Object.FindObjectsOfType<UIItemCellData>().Length == 0; i++) Game.Run("press GMBController.OnMarketClicked", "wait 1");
 		Object.FindObjectOfType<UIItemShopLayer>().SetForceOffsetPosition(Object.FindObjectOfType<UIItemShopTableUser>().GetItemListIndex(type));
 		Game.Run("wait 1");
 		Object.FindObjectsOfType<UIItemCellData>().First(c => c.ItemData.itemType == type).OnUseButtonClick();
@@ -62,6 +62,20 @@ public class ShopJobTests
 		double left = Active(HeroSkill.Type.Item_IncreaseAttackDamage).remainingTime;
 		Game.Run("wait 2", "pause", "resume", "wait 1");
 		Assert.Equal(left - 3, Active(HeroSkill.Type.Item_IncreaseAttackDamage).remainingTime, 0);
+	}
+
+	[Fact]
+	public void TheLastingItemsTakeEffectAndTheEnzymeBuffComesAfterTheAd()
+	{
+		Game.Play();
+		Crystals(5000);
+		foreach (var type in new[] { ItemShopType.EnzymeBuffWithAd, ItemShopType.AwakenWarp, ItemShopType.AutoTap, ItemShopType.IncreaseMagazineLv1, ItemShopType.DecreaseReloadTime, ItemShopType.IncreaseOfflineEnzyme, ItemShopType.IncreaseGoldProduct })
+			Use(type);
+		Game.Run("wait 2");
+		var active = Save.bririrel_itemShop.usingItem.GetList().Select(r => ((HeroSkill.Type)r.identifier).ToString()).OrderBy(n => n);
+		Assert.Equal("Item_AutoTapping Item_AwakenWarp Item_DecreaseReloadTime Item_EnzymeBuff Item_IncreaseGoldMining Item_IncreaseMaxBullet_Level1 Item_IncreaseOfflineEnzyme", string.Join(" ", active));
+		Assert.Equal(0, Save.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.AutoTap));
+		Assert.True(Save.resource.crystal.Get() < 5000);
 	}
 
 	[Fact]
@@ -129,5 +143,38 @@ public class ImplantJobTests
 		Assert.Equal(1, (int)Save.stage.currentTier);
 		Assert.Equal(0, (double)Save.resource.gold, 0);
 		Assert.True((int)Save.bririrel_implant.bioChip >= record.basicChipAmount);
+	}
+
+	[Fact]
+	public void SuperAwakenNeedsItsCrystalsAndMultipliesTheChips()
+	{
+		Game.Play();
+		Save.stage.currentTier = Save.bririrel_implant.BRIRIREL_Awaken_MinimumTierIdentifierToOpen();
+		Game.Run("press GMBController.OnImplantClicked", "wait 1", "press UIImplantLayer.OnAwakenClick", "wait 1", "press UIAwakenLayer.OnSuperAwakenClicked", "wait 1");
+		Assert.NotEqual(1, (int)Save.stage.currentTier);
+		Assert.Equal(0, (int)Save.bririrel_implant.bioChip);
+
+		var system = BlSingleton<SystemDataTable>.Instance;
+		int price = (int)system.Get(SystemDataTableRecord.Type.SuperAwakenRequireCrystal).value;
+		Save.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InPlay, price);
+		Game.Run("wait 1");
+		string chips = Program.Show().Split('\n').First(l => l.Contains("m_superAwakenButton/Text0")).Split(": ")[1];
+		Game.Run("press UIAwakenLayer.OnSuperAwakenClicked", "wait 3");
+		Assert.Equal(1, (int)Save.stage.currentTier);
+		Assert.Equal(0, Save.resource.crystal.Get());
+		Assert.Equal(int.Parse(chips), (int)Save.bririrel_implant.bioChip);
+		Assert.True((int)Save.bririrel_implant.bioChip > 0);
+	}
+
+	[Fact]
+	public void WithEveryImplantOpenThePullUpButtonIsClosed()
+	{
+		Game.Play();
+		for (int i = 0; i < 22; i++) { Save.bririrel_implant.openImplant.Add(i); Save.bririrel_implant.levelList[i] = 1; }
+		Save.bririrel_implant.bioChip = 5000;
+		Game.Run("press GMBController.OnImplantClicked", "wait 1");
+		Assert.False(Interactable(Object.FindObjectOfType<UIImplantLayer>().m_pullUpButton));
+		Assert.Contains("m_pullUpButton/Text0: 0", Program.Show());
+		Assert.Equal(5000, (int)Save.bririrel_implant.bioChip);
 	}
 }
