@@ -22,6 +22,7 @@ public static class Scenes
 			case "SceneLoading":
 				Root("Canvas", typeof(RectTransform), typeof(Canvas));
 				OfflineEnzymePrefab();
+				TwoButtonPopup();
 				// The loading scene's memory pools clone the damage-number prefab already.
 				DamageNumbers();
 				// The zombie prefab the memory pool clones is tagged as the pool looks it up.
@@ -90,6 +91,21 @@ public static class Scenes
 		scene.tag = "Scene";
 		foreach (Component manager in managers) manager.transform.SetParent(scene.transform, false);
 		scene.AddComponent<ScenePlayManager>();
+	}
+
+	// The two-button popup (login, quit): its title and context texts first (UIPopupTwoButton takes the second text as
+	// its context), then its left and right buttons with their labels.
+	static void TwoButtonPopup()
+	{
+		GameObject popup = Prefab("Prefab/UITwoButtonPopup", typeof(RectTransform));
+		foreach (string name in new[] { "m_popupTitleText", "m_contextText" }) Part(popup, name, typeof(Text));
+		foreach (string name in new[] { "m_leftButton", "m_rightButton" })
+		{
+			GameObject button = Part(popup, name, typeof(RectTransform)).gameObject;
+			Part(button, "Text", typeof(Text));
+			button.AddComponent<Button>();
+			button.AddComponent<UILayerButton>();
+		}
 	}
 
 	// A prefab the scripts load by its Resources path, holding the given components.
@@ -238,7 +254,7 @@ public static class Scenes
 		var hero = (UIHeroLayer)layers[0];
 		Parts(Parts(hero, "m_heroSelectController", typeof(UIHeroSelectController))[0], "m_heroSelectTaps", Enumerable.Repeat(typeof(UIHeroSelectTap), 5).ToArray());
 		Parts(hero.m_heroDataView, "m_heroTextData", typeof(UIHeroDataJason), typeof(UIHeroDataAmy), typeof(UIHeroDataKurt), typeof(UIHeroDataEd), typeof(UIHeroDataLarry));
-		var lab = Child(layers[1].gameObject, "Cells", typeof(UILaboratoryCellController));
+		var lab = layers[1].gameObject.AddComponent<UILaboratoryCellController>();
 		foreach (Component cell in Parts(lab, "m_cellList", typeof(UILaboratoryZombiesCell), typeof(UILaboratoryMarkmanshipCell), typeof(UILaboratoryWeaponsCell), typeof(UILaboratoryEnzymesCell)))
 		{
 			Child(cell.gameObject, "Button", typeof(UIDoubleTextButton));
@@ -246,7 +262,7 @@ public static class Scenes
 		}
 		Child(layers[3].gameObject, "UIAwaken", typeof(UIAwakenLayer));
 		var mine = Child(layers[2].gameObject, "GoldCell", typeof(UIMineGoldCell)).gameObject;
-		foreach (Type t in new[] { typeof(UIDoubleTextButton), typeof(UIMineTapCursor), typeof(UIMineTapEffectManager) }) Child(mine, t.Name, t);
+		foreach (Type t in new[] { typeof(UIMineTapCursor), typeof(UIMineTapEffectManager) }) Child(mine, t.Name, t);
 		Settings(layers[5].gameObject);
 		Hold(((UISettingLayer)layers[5]).m_titleImage, "Images", 6);
 		Trophies(layers[6].gameObject);

@@ -29,9 +29,23 @@ public class MenuJobTests
 		Assert.Contains("Leaderboard", UnityEngine.SocialPlatforms.Local.ShownUIs);
 
 		Game.Run("key Escape");
-		Assert.Contains("Do you want to quit the game?", Program.Show());
+		Assert.Contains("UITwoButtonPopup(Clone)/m_contextText: Do you want to quit the game?", Program.Show());
 		Game.Run("press Canvas/UITwoButtonPopup(Clone)/m_rightButton");
 		Assert.True(EngineHost.QuitRequested);
+	}
+
+	[Fact]
+	public void AnotherMenuButtonSwapsTheOpenLayerItsOwnButtonClosesItAndNoneOpensMidAnimation()
+	{
+		Game.Play();
+		Game.Run("press GMBController.OnHeroClicked", "press GMBController.OnMarketClicked");
+		Assert.Equal(0, Layers.LayerIndex);
+		Game.Run("wait 1", "press GMBController.OnMarketClicked", "wait 1");
+		Assert.Equal(4, Layers.LayerIndex);
+		Assert.False(Layers.LayerArray[0].gameObject.activeSelf);
+		Game.Run("press GMBController.OnMarketClicked", "wait 1");
+		Assert.Equal(-1, Layers.LayerIndex);
+		Assert.False(Layers.LayerArray[4].gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -93,5 +107,143 @@ public class MenuJobTests
 		Game.Run("press UIHeroLayer.OnSelectKurtButton", "press UIHeroLayer.OnButtonClicked");
 		Assert.False(heroes.bririrel_heroes_opened[3]);
 		Assert.Equal(1e6, (double)Save.resource.enzyme);
+	}
+
+	[Fact]
+	public void ALabResearchTakesItsGoldPriceAndRaisesTheDamageTheWeaponsDeal()
+	{
+		Game.Play();
+		Save.bririrel_lab.BRIRIREL_Lab_Opened(Save.bririrel_lab.BRIRIREL_Lab_MinimumTierIdentifierToOpen());
+		Save.resource.gold = 1000;
+		double damage = WeaponNewController.GetDamageNormal(HeroScriptData.Identifier.Jason);
+		Game.Run("press GMBController.OnResearchClicked", "wait 1", "press UILaboratoryCellController.OnZombiesClicked");
+		Assert.Equal(1, (int)Save.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[0]);
+		Assert.Equal(900, (double)Save.resource.gold, 6);
+		Assert.Equal(damage * 1.1, WeaponNewController.GetDamageNormal(HeroScriptData.Identifier.Jason), 6);
+		Game.Run("press UILaboratoryCellController.OnZombiesClicked");
+		Assert.Equal(760, (double)Save.resource.gold, 3);
+		Assert.Equal(damage * 1.2, WeaponNewController.GetDamageNormal(HeroScriptData.Identifier.Jason), 6);
+	}
+
+	[Fact]
+	public void BeforeItsTierTheLabStaysClosedAndWithTooLittleGoldNoResearchIsDone()
+	{
+		Game.Play();
+		Game.Run("press GMBController.OnResearchClicked", "wait 1");
+		Assert.Equal(-1, Layers.LayerIndex);
+		Assert.NotNull(Object.FindObjectOfType<BRIRIRELLaboratoryRequireMessage>());
+
+		Save.bririrel_lab.BRIRIREL_Lab_Opened(Save.bririrel_lab.BRIRIREL_Lab_MinimumTierIdentifierToOpen());
+		Save.resource.gold = 99;
+		Game.Run("press GMBController.OnResearchClicked", "wait 1", "press UILaboratoryCellController.OnZombiesClicked");
+		Assert.Equal(1, Layers.LayerIndex);
+		Assert.Equal(0, (int)Save.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[0]);
+		Assert.Equal(99, (double)Save.resource.gold);
+	}
+
+	// A tap on the mine: the touch begins, and in that frame the mine's event trigger calls its handler with the mine's rect.
+	static void TapMine()
+	{
+		var mine = Object.FindObjectOfType<UIMineGoldCell>();
+		var rect = mine.GetComponent<RectTransform>();
+		EngineHost.Tap(new Vector2(rect.position.x, rect.position.y));
+		EngineHost.Frame();
+		mine.OnMineTapButtonClicked(rect);
+		EngineHost.Frame();
+	}
+
+	[Fact]
+	public void TheMineGivesTheTablesGoldPerTapAndPerSecondAndLevelsUpForEnzyme()
+	{
+		Game.Play();
+		Save.bririrel_factory.BRIRIREL_Factory_Opened(Save.bririrel_factory.BRIRIREL_Factory_MinimumTierIdentifierToOpen());
+		var record = BlSingleton<BRIRIRELDataTableFactoryGold>.Instance;
+		Game.Run("press GMBController.OnMineClicked", "wait 1");
+		Assert.Equal(2, Layers.LayerIndex);
+		double gold = Save.resource.gold;
+		TapMine();
+		Assert.Equal(gold + record.Get(1).outputPerTapping, (double)Save.resource.gold, 3);
+
+		Save.resource.enzyme = 100;
+		Game.Run("press UIMineGoldCell.OnLevelUpButtonClicked");
+		Assert.Equal(2, (int)Save.bririrel_factory.bririrel_factory_goldLevel);
+		Assert.Equal(100 - 65, (double)Save.resource.enzyme, 3);
+		gold = Save.resource.gold;
+		TapMine();
+		Assert.Equal(gold + record.Get(2).outputPerTapping, (double)Save.resource.gold, 3);
+
+		Game.Run("press UILayerBackgroundButton.CloseOpenedBRIRIRELLayer", "wait 1");
+		gold = Save.resource.gold;
+		Game.Run("wait 10");
+		Assert.InRange(Save.resource.gold - gold, 9 * 1.2, 11 * 1.2);
+	}
+
+	[Fact]
+	public void BeforeItsTierTheMineIsClosedAndGivesNothingAndALevelUpNeedsItsEnzyme()
+	{
+		Game.Play();
+		Game.Run("press GMBController.OnMineClicked");
+		Assert.Equal(-1, Layers.LayerIndex);
+		Assert.NotNull(Object.FindObjectOfType<BRIRIRELMineFactoryRequireMessage>());
+		Game.Run("wait 5");
+		Assert.Equal(0, (double)Save.resource.gold);
+
+		Save.bririrel_factory.BRIRIREL_Factory_Opened(Save.bririrel_factory.BRIRIREL_Factory_MinimumTierIdentifierToOpen());
+		Save.resource.enzyme = 64;
+		Game.Run("press GMBController.OnMineClicked", "wait 1", "press UIMineGoldCell.OnLevelUpButtonClicked");
+		Assert.Equal(1, (int)Save.bririrel_factory.bririrel_factory_goldLevel);
+		Assert.Equal(64, (double)Save.resource.enzyme);
+	}
+
+	// The old hero panel (UIHeroesLayer's UIHeroesEnforce) is in no scene of the build: built here as its prefab holds it,
+	// in the running battle scene: the name and portrait image lists, then the weapon and skill cells (three texts, the
+	// level-up images, the glow, the two-text button).
+	static UIHeroesEnforce OldHeroPanel()
+	{
+		GameObject panel = EngineHost.Blank("UIHeroesEnforce");
+		panel.SetActive(false);
+		panel.transform.SetParent(GameObject.Find("Canvas").transform, false);
+		GameObject Part(GameObject parent, string name) { var go = EngineHost.Blank(name); go.transform.SetParent(parent.transform, false); return go; }
+		Part(panel, "Name").AddComponent<UIImageList>();
+		Part(panel, "Portrait").AddComponent<UIImageList>();
+		foreach (System.Type cell in new[] { typeof(UIHeroesWeaponCell), typeof(UIHeroesSkillCell) })
+		{
+			GameObject go = Part(panel, cell.Name);
+			for (int i = 0; i < 3; i++) Part(go, "Text" + i).AddComponent<UnityEngine.UI.Text>();
+			Part(go, "LevelUpImages").AddComponent<UIImageList>();
+			Part(go, "Glow").AddComponent<UIGlowEffectOnce>();
+			GameObject button = Part(go, "Button");
+			for (int i = 0; i < 2; i++) Part(button, "Text" + i).AddComponent<UnityEngine.UI.Text>();
+			button.AddComponent<UIDoubleTextButton>();
+			go.AddComponent(cell);
+		}
+		var enforce = panel.AddComponent<UIHeroesEnforce>();
+		panel.SetActive(true);
+		enforce.SetHeroType(HeroScriptData.Identifier.Jason);
+		return enforce;
+	}
+
+	[Fact]
+	public void TheOldHeroPanelLevelsAWeaponForItsGoldAndEnzymeAndRefusesWithTooLittle()
+	{
+		Game.Play();
+		var panel = OldHeroPanel();
+		var weapon = panel.GetComponentInChildren<UIHeroesWeaponCell>();
+		var record = BlSingleton<HeroDataTableCharacters>.Instance.Get(HeroScriptData.Identifier.Jason, 2);
+		Save.resource.enzyme = record.requiredEnzymeAmount - 1;
+		weapon.OnLevelUpButtonClicked();
+		Assert.Equal(1, (int)Save.bririrel_heroes.bririrel_heroes_weaponLevel[1]);
+
+		Save.resource.enzyme = 100;
+		Save.resource.gold = 100;
+		weapon.OnLevelUpButtonClicked();
+		Assert.Equal(2, (int)Save.bririrel_heroes.bririrel_heroes_weaponLevel[1]);
+		Assert.Equal(100 - record.requiredEnzymeAmount, (double)Save.resource.enzyme, 3);
+		Assert.Equal(100 - record.requiredGoldAmount, (double)Save.resource.gold, 3);
+		double enzyme = Save.resource.enzyme;
+		panel.GetComponentInChildren<UIHeroesSkillCell>().OnLevelUpButtonClicked();
+		Assert.Equal(2, (int)Save.bririrel_heroes.bririrel_heroes_skillLevel[1]);
+		var skill = BlSingleton<HeroDataTableSkill>.Instance.Get(HeroScriptData.Identifier.Jason, 2);
+		Assert.Equal(enzyme - skill.requiredEnzymeAmount * System.Math.Pow(10, skill.requiredEnzymeExponent), (double)Save.resource.enzyme, 3);
 	}
 }
