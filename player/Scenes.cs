@@ -436,10 +436,7 @@ public static class Scenes
 	// A HUD counter: its amount is drawn by a sprite-string panel whose font holds the characters of the game's numbers.
 	static void Counter(Component counter)
 	{
-		var panel = (BlUISpriteStringPanel)Child(counter.gameObject, "Amount", typeof(BlUISpriteStringPanel));
-		panel.parentIsCanvas = true;
-		panel.spriteCharDataArray = "0123456789.,-+/:%KMBTabcdefghijklmnopqrstuvwxyz".ToCharArray();
-		Hold(panel, "spriteArray", panel.spriteCharDataArray.Length);
+		Font((BlUISpriteStringPanel)Child(counter.gameObject, "Amount", typeof(BlUISpriteStringPanel))).parentIsCanvas = true;
 	}
 
 	// The wave info's retry button, shown while the boss has fled; a click calls the boss back.
@@ -453,9 +450,7 @@ public static class Scenes
 	// The damage-number prefab the weapons pool (loaded by path): a sprite-string panel with the digits' font.
 	static void DamageNumbers()
 	{
-		var panel = (BlUISpriteStringPanel)EngineHost.Placeholder(typeof(BlUISpriteStringPanel), "ObbenorUI_SpriteStringPanel");
-		panel.spriteCharDataArray = "0123456789.,-+/:%KMBTabcdefghijklmnopqrstuvwxyz".ToCharArray();
-		Hold(panel, "spriteArray", panel.spriteCharDataArray.Length);
+		var panel = Font((BlUISpriteStringPanel)EngineHost.Placeholder(typeof(BlUISpriteStringPanel), "ObbenorUI_SpriteStringPanel"));
 		EngineHost.Prefabs["Prefab/ObbenorUI_SpriteStringPanel"] = panel.gameObject;
 	}
 
