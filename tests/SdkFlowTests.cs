@@ -6,7 +6,7 @@ using Facebook.Unity;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
 
-public class SdkPendingTests
+public class SdkFlowTests
 {
 	[Fact]
 	public void ObscuredArraysRoundTripThroughBlMemoryStream()
