@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 // Runs the game as the player program does: its boot, its scenes, its typed commands.
@@ -17,8 +18,24 @@ public static class Game
 	// clears when it is destroyed (by the previous run's end) is set again, as a fresh process has it.
 	public static void Restart(string data, string shippedData = null)
 	{
+		ResetStaticCallbacks();
 		Program.Boot(data, shippedData ?? Program.ShippedData());
 		typeof(BlMonoBehaviourObjectManager).GetField("valid", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, true);
+	}
+
+	// The static callbacks of the game and the SDK stand-ins (ad networks' events, BlAdvertiseInterface.systemMessageCallback)
+	// go back to what a fresh process has, so that the previous run's subscribers don't answer twice.
+	static System.Collections.Generic.List<Tuple<System.Reflection.FieldInfo, object>> initialCallbacks;
+	static void ResetStaticCallbacks()
+	{
+		if (initialCallbacks == null)
+		{
+			initialCallbacks = new System.Collections.Generic.List<Tuple<System.Reflection.FieldInfo, object>>();
+			foreach (Type type in new[] { typeof(BlAdvertiseInterface), typeof(UnityEngine.Object) }.SelectMany(t => t.Assembly.GetTypes()).Where(t => !t.IsGenericTypeDefinition))
+				foreach (var field in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+					if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly) initialCallbacks.Add(Tuple.Create(field, field.GetValue(null)));
+		}
+		foreach (var callback in initialCallbacks) callback.Item1.SetValue(null, callback.Item2);
 	}
 
 	public static void Run(params string[] commands)
