@@ -37,7 +37,8 @@ public static class Scenes
 				GameObject.Find("UIAwakenScene").AddComponent<UIAwakenScene>();
 				break;
 			case "ScenePlay":
-				Camera("Hero Camera", "HeroCamera");
+				// The heroes' 3D models stand a few tenths of a unit before a perspective camera, at the bottom of the view.
+				Camera("Hero Camera", "HeroCamera").orthographic = false;
 				ScenePlay();
 				Barricade();
 				break;
@@ -471,13 +472,14 @@ public static class Scenes
 		f.SetValue(owner, array);
 	}
 
-	static void Camera(string name, string tag)
+	static Camera Camera(string name, string tag)
 	{
 		var go = new GameObject(name);
 		go.tag = tag;
 		var camera = go.AddComponent<Camera>();
 		camera.orthographic = true;
 		go.transform.position = new Vector3(0, 0, -10);
+		return camera;
 	}
 
 	// A type of the game or of the engine stand-in, by its name.

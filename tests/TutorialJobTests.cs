@@ -15,6 +15,12 @@ public class TutorialJobTests
 		for (int i = 0; i < 300 && Application.loadedLevelName != "ScenePlay"; i++) Game.Run("wait 0.1");
 	}
 
+	// The battle tutorial's pages on screen, the highest (oldest) first.
+	static string[] Pages()
+	{
+		return Object.FindObjectsOfType<TutorialExtensionGuideBattleTextObjectController>().OrderByDescending(p => p.textController.GetPosition().y).Select(p => p.textController.text.text).ToArray();
+	}
+
 	static TutorialIdentifier Step() { return Tutorials.GetTutorialItem(TutorialIdentifier.GuideBattle).CurrentProcessingSubItemIdentifier(); }
 
 	[Fact]
@@ -22,13 +28,25 @@ public class TutorialJobTests
 	{
 		string data = Game.Boot();
 		ToTheBattleScene();
-		// The fade-in, then the pages rise one after another (taps speed them up), then the next wave's level animation.
-		var steps = new List<TutorialIdentifier>();
-		for (int i = 0; i < 60 && Tutorials.GetState(TutorialIdentifier.GuideBattle) != TutorialItem.State.Finished; i++)
+		// The fade-in, then the first page rises alone; the next comes only when it has risen (taps speed them up): one at a time.
+		Game.Run("wait 0.5");
+		var steps = new List<TutorialIdentifier> { Step() };
+		Game.Run("wait 2");
+		var pages = Pages().ToList();
+		Assert.Equal(new[] { "Zombies are coming! Tap the screen to shoot them." }, pages);
+		for (int i = 0; i < 12 && pages.Count < 8; i++)
 		{
-			Game.Run(i < 15 ? "wait 0.1" : "tap 320 480", i < 15 ? "wait 0" : "wait 0.2");
-			if (steps.LastOrDefault() != Step()) steps.Add(Step());
-			if (i == 15) Assert.Contains("Zombies are coming! Tap the screen to shoot them.", Program.Show());
+			Game.Run("tap 320 480", "wait 1");
+			if (steps.Last() != Step()) steps.Add(Step());
+			Assert.InRange(Pages().Except(pages).Count(), 0, 1);
+			pages.AddRange(Pages().Except(pages));
+		}
+		Assert.Equal(Enumerable.Range(2, 8).Select(n => BlSingleton<GuideDataTable>.Instance.Get("tut00" + n)), pages);
+		// Then the next wave's level animation.
+		for (int i = 0; i < 20 && Tutorials.GetState(TutorialIdentifier.GuideBattle) != TutorialItem.State.Finished; i++)
+		{
+			if (steps.Last() != Step()) steps.Add(Step());
+			Game.Run("tap 320 480", "wait 0.5");
 		}
 		Assert.Equal(new[] { TutorialIdentifier.GuideBattle_FadeIn, TutorialIdentifier.GuideBattle_WaitingTap, TutorialIdentifier.GuideBattle_NextWave }, steps);
 		Assert.True(Saved.Complete(TutorialIdentifier.GuideBattle));

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Camera: orthographic conversions between world, viewport and screen from its transform and the Screen size (perspective is not modelled).
+// Stand-in for UnityEngine.Camera: conversions between world, viewport and screen from its transform, projection (orthographic or perspective) and the Screen size.
 using System.Linq;
 
 namespace UnityEngine
@@ -34,14 +34,18 @@ namespace UnityEngine
 		Vector3 ToLocal(Vector3 world) { return Q.Rotate(Q.Inverse(transform.rotation), Transform.Sub(world, transform.position)); }
 		Vector3 ToWorld(Vector3 local) { return Transform.Add(transform.position, Q.Rotate(transform.rotation, local)); }
 
+		// Half the view's height at the given distance in front of the camera.
+		float HalfHeight(float depth) { return orthographic ? orthographicSize : depth * (float)System.Math.Tan(fieldOfView * System.Math.PI / 360.0); }
 		public Vector3 WorldToViewportPoint(Vector3 position)
 		{
 			Vector3 l = ToLocal(position);
-			return new Vector3(l.x / (2f * orthographicSize * aspect) + 0.5f, l.y / (2f * orthographicSize) + 0.5f, l.z);
+			float h = HalfHeight(l.z);
+			return new Vector3(l.x / (2f * h * aspect) + 0.5f, l.y / (2f * h) + 0.5f, l.z);
 		}
 		public Vector3 ViewportToWorldPoint(Vector3 position)
 		{
-			return ToWorld(new Vector3((position.x - 0.5f) * 2f * orthographicSize * aspect, (position.y - 0.5f) * 2f * orthographicSize, position.z));
+			float h = HalfHeight(position.z);
+			return ToWorld(new Vector3((position.x - 0.5f) * 2f * h * aspect, (position.y - 0.5f) * 2f * h, position.z));
 		}
 		public Vector3 ViewportToScreenPoint(Vector3 position) { return new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z); }
 		public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z); }
