@@ -85,6 +85,70 @@ public class TutorialJobTests
 		Assert.NotEqual(HeroSkill.State.UsingSkill, jason.skill.state);
 		Assert.True(Saved.Complete(TutorialIdentifier.GuideBattle_AmySkill));
 		Assert.Contains("Well done! A skill must cool down before you can use it again.", Program.Show());
+
+		// Once the skill cools, the item shop guide gives a free Reset skills and lets only the shop open; using it readies the skill.
+		Game.Run("wait 0.5", "press Canvas/UIOneButtonPopup(Clone)/m_button");
+		for (int i = 0; i < 30 && Tutorials.GetState(TutorialIdentifier.GuideBRIRIREL_ItemShop) != TutorialItem.State.Processing; i++) Game.Run("wait 0.5");
+		Assert.Contains("Open the item shop and use your free Reset skills.", Program.Show());
+		Game.Run("press GMBController.OnHeroClicked", "press GMBController.OnMarketClicked", "wait 1");
+		Assert.Equal((int)UILayerController.BRIRIRELLayer.ItemShop, BlSingleton<UILayerController>.Instance.LayerIndex);
+		Object.FindObjectsOfType<UIItemCellData>().First(c => c.ItemData.itemType == ItemShopType.ResetSkills).OnUseButtonClick();
+		Game.Run("wait 0.5", "press Canvas/UIOneButtonPopup(Clone)/m_button", "wait 0.5");
+		Assert.Equal(HeroSkill.State.Ready, jason.skill.state);
+		Assert.Equal(TutorialItem.State.Finished, Tutorials.GetState(TutorialIdentifier.GuideBRIRIREL_ItemShop));
+		Assert.True(Saved.Complete(TutorialIdentifier.GuideBRIRIREL_ItemShop));
+		Assert.True(BlSingleton<GameSaveDataManager>.Instance.hero.enableCountSkillCooldown);
+	}
+
+	// A start that reaches tier 10 (a new save set there, its earlier guides done) and waits for the gold mine guide.
+	static GameSaveDataManager ToTheGoldMineGuide(string data, bool newSave)
+	{
+		if (!newSave) Game.Restart(data);
+		Game.Run("wait 4", "press TZLoginProcess.OnGuestButtonDown", "wait 1", "press Canvas/UITwoButtonPopup(Clone)/m_leftButton", "wait 1");
+		GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
+		save.stage.currentTier = 10;
+		foreach (var done in new[] { TutorialIdentifier.GuideBRIRIREL_SURVIVORS, TutorialIdentifier.GuideBattle_AmySkill, TutorialIdentifier.GuideBRIRIREL_ItemShop, TutorialIdentifier.Guide_Battle_Boss, TutorialIdentifier.Guide_Battle_Boss_Success })
+			Saved.Complete(done, true);
+		for (int i = 0; i < 30 && Tutorials.GetState(TutorialIdentifier.GuideBRIRIREL_GoldMine) != TutorialItem.State.Processing; i++) Game.Run("wait 1");
+		return save;
+	}
+
+	[Fact]
+	public void AGuideLeftMidwayComesBackAfterARestartWithoutPayingItsRewardTwice()
+	{
+		string data = Game.Boot();
+		GameSaveDataManager save = ToTheGoldMineGuide(data, true);
+		Game.Run("press GMBController.OnMineClicked", "wait 0.5");
+		double enzyme = save.resource.enzyme;
+		Assert.True(enzyme > 0);
+
+		Game.Run("pause");
+		save = ToTheGoldMineGuide(data, false);
+		Assert.Equal(TutorialItem.State.Processing, Tutorials.GetState(TutorialIdentifier.GuideBRIRIREL_GoldMine));
+		Game.Run("press GMBController.OnMineClicked", "wait 0.5");
+		Assert.Equal((int)UILayerController.BRIRIRELLayer.MineFactory, BlSingleton<UILayerController>.Instance.LayerIndex);
+		Assert.Equal(enzyme, (double)save.resource.enzyme);
+	}
+
+	[Fact]
+	public void AtTierTenTheGoldMineGuideThenTheLabGuideEachPayTheFirstUpgradeAndAreSaved()
+	{
+		GameSaveDataManager save = ToTheGoldMineGuide(Game.Boot(), true);
+		Assert.Contains("Open the gold mine and level it up to make more gold.", Program.Show());
+		Game.Run("press GMBController.OnHeroClicked", "press GMBController.OnMineClicked", "wait 0.5");
+		Assert.Equal((int)UILayerController.BRIRIRELLayer.MineFactory, BlSingleton<UILayerController>.Instance.LayerIndex);
+		Game.Run("press UIMineGoldCell.OnLevelUpButtonClicked", "wait 0.5", "press Canvas/UIOneButtonPopup(Clone)/m_button", "wait 0.5");
+		Assert.Equal(2, (int)save.bririrel_factory.bririrel_factory_goldLevel);
+		Assert.True(Saved.Complete(TutorialIdentifier.GuideBRIRIREL_GoldMine));
+
+		// The mine closed, the lab guide follows and gives the gold of the first zombie research.
+		Assert.Contains("Open the laboratory and start zombie research.", Program.Show());
+		Game.Run("press GMBController.OnResearchClicked", "wait 0.5", "press UILaboratoryCellController.OnZombiesClicked", "wait 0.5");
+		Assert.Equal(1, (int)save.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[0]);
+		Game.Run("press Canvas/UIOneButtonPopup(Clone)/m_button", "wait 0.5");
+		Assert.Equal(TutorialItem.State.Finished, Tutorials.GetState(TutorialIdentifier.GuideBRIRIREL_Lab));
+		Assert.True(Saved.Complete(TutorialIdentifier.GuideBRIRIREL_Lab));
+		Assert.Equal(-1, BlSingleton<UILayerController>.Instance.LayerIndex);
 	}
 
 	[Fact]
