@@ -269,7 +269,7 @@ public class ServicesJobTests
 	}
 
 	[Fact]
-	public void TheLeaderboardButtonAsksForItsScreenAndReachingANewTierReportsItToTheLeaderboard()
+	public void TheLeaderboardButtonAsksForItsScreenAndReachingANewTierReportsItToTheLeaderboardAndAchievementsReachTheSignedInPlayer()
 	{
 		Game.Play();
 		UnityEngine.SocialPlatforms.Local.Scores.Clear();
@@ -283,6 +283,16 @@ public class ServicesJobTests
 		Game.Run("press UICheatWave.OnMoveWave", "wait 1");
 		Assert.Equal(2, (int)stage.currentTier);
 		Assert.Equal(new[] { new KeyValuePair<string, long>("LEADERBOARD_ID_PLACEHOLDER", 2) }, UnityEngine.SocialPlatforms.Local.Scores);
+
+		// No screen of the game reports achievements; the library's calls reach the signed-in player's achievements.
+		UnityEngine.SocialPlatforms.Local.Achievements.Clear();
+		GooglePlayGames.PlayGamesPlatform.AchievementSteps.Clear();
+		BlGameCenterManager.SetAchievementData("first", 100, null);
+		BlGameCenterManager.SetIncreasementAchievementData("steps", 3, null);
+		BlGameCenterManager.ShowAchievementUI();
+		Assert.Equal(100, UnityEngine.SocialPlatforms.Local.Achievements["first"]);
+		Assert.Equal(3, GooglePlayGames.PlayGamesPlatform.AchievementSteps["steps"]);
+		Assert.Equal("Achievements", UnityEngine.SocialPlatforms.Local.ShownUIs.Last());
 	}
 
 	[Fact]
