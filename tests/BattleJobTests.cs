@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -122,6 +123,46 @@ public class BattleJobTests
 			Assert.True(Math.Abs(lost / damage - Math.Round(lost / damage)) < 1e-6 || lost >= damage * 1.5, "lost " + lost);
 		}
 		Assert.Contains("SpriteStringPanel(Clone)(Clone): " + BlSingleton<ExpMarkDataTable>.Instance.ValueToStringWithExponent(damage), Program.Show());
+		// (a number rises and fades for 0.3 s, then goes back to its pool)
+		Game.Run("wait 1");
+		Assert.DoesNotContain("SpriteStringPanel", Program.Show());
+	}
+
+	// Job 6: a penetrating bullet goes on to the zombie behind in its line. Jason's table chances (critical, penetration) set to 0,
+	// a shot hits only the first; with the penetration buff of Ed's top skill level (100 %), the one behind loses the same damage.
+	[Fact]
+	public void WithThePenetrationBuffAShotAlsoHitsTheZombieBehind()
+	{
+		string shipped = Path.Combine(Path.GetTempPath(), "zz-shipped-" + Path.GetRandomFileName());
+		foreach (string file in Directory.GetFiles(Program.ShippedData(), "*", SearchOption.AllDirectories))
+		{
+			string copy = Path.Combine(shipped, Path.GetRelativePath(Program.ShippedData(), file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		string define = Path.Combine(shipped, "ScriptData/TapZombie_Heroes/HeroDefine.csv");
+		File.WriteAllText(define, File.ReadAllText(define).Replace("1,1,0.1,1.5,30,300,10,5,5,", "1,1,0.1,1.5,30,300,10,0,0,"));
+		Game.Play(shipped);
+		Func<ZombieController[]> onScreen = () => UnityEngine.Object.FindObjectsOfType<ZombieController>().Where(z => z.AttackPossible()).ToArray();
+		Assert.True(Until(() => onScreen().Length >= 2, 40, false));
+		ZombieController first = onScreen()[0], behind = onScreen()[1];
+
+		// (the two in a line above Jason, or the second aside; the others away; a shot's loss for each)
+		Vector3 jason = TZSceneHelper.Scene().HeroManager_Get().Hero(0).PositionInMainCamera();
+		Func<float, double[]> shot = aside =>
+		{
+			foreach (var z in onScreen()) z.zombieTransform.position = new Vector3(jason.x + 3, jason.y + 2.5f, 0);
+			first.zombieTransform.position = new Vector3(jason.x, jason.y + 1, 0);
+			behind.zombieTransform.position = new Vector3(jason.x + aside, jason.y + 2.5f, 0);
+			double[] before = { first.health, behind.health };
+			Game.Run("tap 320 480", "wait 0.5");
+			return new[] { Math.Round(before[0] - first.health, 6), Math.Round(before[1] - behind.health, 6) };
+		};
+		double damage = Math.Round(WeaponNewController.GetDamageNormal(HeroScriptData.Identifier.Jason), 6);
+		Assert.Equal(new[] { damage, 0 }, shot(0));
+		BlSingletonMonoBehaviourObject<HeroSkillEffectBoard>.Instance.Add(HeroSkill.Type.IncreaseHeroPenetrationChance, 30, BlSingleton<HeroDataTableSkill>.Instance.Get(HeroScriptData.Identifier.Ed, 20).value);
+		Assert.Equal(new[] { damage, damage }, shot(0));
+		Assert.Equal(0, shot(1.5f)[1]); // (out of the bullet's line, ~45° off)
 	}
 
 	// Job 6: the other heroes fire on their own, each with the weapon the hero holds; Jason fires only on taps.
