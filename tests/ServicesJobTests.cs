@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 public class ServicesJobTests
 {
 	// A copy of the shipped data, to be edited by a test.
-	static string DataCopy()
+	internal static string DataCopy()
 	{
 		string copy = Path.Combine(Path.GetTempPath(), "zz-data-" + Path.GetRandomFileName());
 		foreach (string file in Directory.GetFiles(Program.ShippedData(), "*", SearchOption.AllDirectories))

@@ -21,6 +21,13 @@ public class ShopJobTests
 		Game.Run("wait 1");
 	}
 
+	static void Tap(Vector2 world, params string[] then)
+	{
+		Vector2 at = BlScreenCoordinate2D.WorldToScreenCoordinatePosition(world);
+		Game.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.y));
+		Game.Run(then);
+	}
+
 	static GameSaveDataBRIRIRELItemShopUsingItemRecord Active(HeroSkill.Type item) { return Save.bririrel_itemShop.usingItem.Get((int)item); }
 
 	[Fact]
@@ -76,6 +83,54 @@ public class ShopJobTests
 		Assert.Equal("Item_AutoTapping Item_AwakenWarp Item_DecreaseReloadTime Item_EnzymeBuff Item_IncreaseGoldMining Item_IncreaseMaxBullet_Level1 Item_IncreaseOfflineEnzyme", string.Join(" ", active));
 		Assert.Equal(0, Save.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.AutoTap));
 		Assert.True(Save.resource.crystal.Get() < 5000);
+	}
+
+	[Fact]
+	public void TheGoldPackGivesItsTiersGoldByDroneAndResetSkillsMakesJasonsCoolingSkillReady()
+	{
+		Game.Play();
+		BlSingleton<TutorialManager>.Instance.SetState(TutorialIdentifier.GuideBRIRIREL_SURVIVORS, TutorialItem.State.Finished);
+		Crystals(100);
+		var pack = BlSingleton<BRIRIRELDataTableItemGoldPack>.Instance.Get(1);
+		Use(ItemShopType.GoldPack);
+		Assert.Equal(0, Save.resource.crystal.Get());
+
+		// While the drones bring the gold: Jason's skill, used through its guide at wave 2, cools down; the starter ticket resets it.
+		var jason = TZSceneHelper.Scene().HeroManager_Get().Hero(HeroScriptData.Identifier.Jason);
+		for (int i = 0; i < 100 && !Program.Show().Contains("Jason's skill"); i++)
+			foreach (var zombie in TZSceneHelper.Scene().ZombieManager_Get().ZombieList().Where(z => z.AttackPossible()).OrderBy(z => z.zombieTransform.position.y).Take(1).DefaultIfEmpty()) Tap(zombie == null ? Vector2.zero : (Vector2)zombie.zombieTransform.position, "wait 0.5");
+		// (his skill reads the touch in FixedUpdate, which a frame may skip, as on a device: the player taps again)
+		for (int i = 0; i < 3 && jason.skill.state == HeroSkill.State.Ready; i++) Tap(jason.PositionInMainCamera().ToVector2().MoveY(0.25f));
+		Game.Run("wait 3", "press Canvas/UIOneButtonPopup(Clone)/m_button");
+		Assert.Equal(HeroSkill.State.WaitingCoolTime, jason.skill.state);
+		Assert.Equal(pack.value * System.Math.Pow(10, pack.exponent), (double)Save.resource.gold, 3);
+		Use(ItemShopType.ResetSkills);
+		Game.Run("wait 2");
+		Assert.Equal(HeroSkill.State.Ready, jason.skill.state);
+		Assert.Equal(0, Save.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.ResetSkills));
+		Assert.Equal(0, Save.resource.crystal.Get());
+	}
+
+	// The auto-tap item (its duration cut to 8 s) fires Jason without a tap while it lasts, then stops.
+	[Fact]
+	public void AutoTapFiresJasonByItselfWhileItLastsThenStops()
+	{
+		string data = ServicesJobTests.DataCopy(), system = System.IO.Path.Combine(data, "ScriptData/TapZombie_System/System.csv");
+		System.IO.File.WriteAllText(system, System.IO.File.ReadAllText(system).Replace("Item_AutoTapping_Duration,30", "Item_AutoTapping_Duration,8"));
+		Game.Play(data);
+		var battle = BlSingleton<StatisticsDataManager>.Instance.battleSceneStatistics;
+		double kills = battle.totalKillZombies, taps = battle.totalTappingCount;
+		Use(ItemShopType.AutoTap);
+		Game.Run("wait 6");
+		Assert.NotNull(Active(HeroSkill.Type.Item_AutoTapping));
+		Assert.True(battle.totalKillZombies > kills);
+		Assert.Equal(taps, battle.totalTappingCount);
+		Game.Run("wait 3");
+		Assert.Empty(Save.bririrel_itemShop.usingItem.GetList());
+		kills = battle.totalKillZombies;
+		Game.Run("wait 4");
+		Assert.Equal(kills, battle.totalKillZombies);
+		Assert.NotEmpty(TZSceneHelper.Scene().ZombieManager_Get().ZombieList());
 	}
 
 	[Fact]
