@@ -109,6 +109,11 @@ public class ShopJobTests
 		Assert.Equal(HeroSkill.State.Ready, jason.skill.state);
 		Assert.Equal(0, Save.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.ResetSkills));
 		Assert.Equal(0, Save.resource.crystal.Get());
+
+		// With no skill cooling down there is nothing to reset: no crystal is taken.
+		Crystals(1000);
+		Use(ItemShopType.ResetSkills);
+		Assert.Equal(1000, Save.resource.crystal.Get());
 	}
 
 	// The auto-tap item (its duration cut to 8 s) fires Jason without a tap while it lasts, then stops.
