@@ -147,13 +147,13 @@ public class BattleJobTests
 		Assert.True(Until(() => onScreen().Length >= 2, 40, false));
 		ZombieController first = onScreen()[0], behind = onScreen()[1];
 
-		// (the two in a line above Jason, or the second aside; the others away; a shot's loss for each)
-		Vector3 jason = TZSceneHelper.Scene().HeroManager_Get().Hero(0).PositionInMainCamera();
+		// (the two in a line above Jason's gun, or the second aside; the others away; a shot's loss for each)
+		Vector3 jason = TZSceneHelper.Scene().HeroManager_Get().Hero(0).WeaponPosition();
 		Func<float, double[]> shot = aside =>
 		{
-			foreach (var z in onScreen()) z.zombieTransform.position = new Vector3(jason.x + 3, jason.y + 2.5f, 0);
-			first.zombieTransform.position = new Vector3(jason.x, jason.y + 1, 0);
-			behind.zombieTransform.position = new Vector3(jason.x + aside, jason.y + 2.5f, 0);
+			foreach (var z in onScreen()) z.zombieTransform.position = new Vector3(jason.x + 3, jason.y + 7, 0);
+			first.zombieTransform.position = new Vector3(jason.x, jason.y + 4, 0);
+			behind.zombieTransform.position = new Vector3(jason.x + aside, jason.y + 5.5f, 0);
 			double[] before = { first.health, behind.health };
 			Game.Run("tap 320 480", "wait 0.5");
 			return new[] { Math.Round(before[0] - first.health, 6), Math.Round(before[1] - behind.health, 6) };

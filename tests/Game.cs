@@ -14,11 +14,12 @@ public static class Game
 		return data;
 	}
 
-	// A start on the given data folder. Each start stands for a new process: the static flag the game's object manager
+	// A start on the given data folder, its random draws the same each run. Each start stands for a new process: the static flag the game's object manager
 	// clears when it is destroyed (by the previous run's end) is set again, as a fresh process has it.
 	public static void Restart(string data, string shippedData = null)
 	{
 		ResetStaticCallbacks();
+		UnityEngine.Random.InitState(1);
 		Program.Boot(data, shippedData ?? Program.ShippedData());
 		typeof(BlMonoBehaviourObjectManager).GetField("valid", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, true);
 	}
