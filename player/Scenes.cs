@@ -326,13 +326,15 @@ public static class Scenes
 		manager.m_controllerPrefab = toast.gameObject;
 	}
 
-	// The background prefabs: the zombies' limit line at the barricade, the barricade's parts; the invisible wall's box.
+	// The background prefabs: the zombies' limit line at the barricade and their lane's sides, the barricade's parts; the invisible wall's box.
 	static void Barricade()
 	{
 		for (int tier = 1; tier <= BlSingleton<StageDataTable>.Instance.PrefabCount(); tier++)
 		{
 			var background = (BackgroundController)EngineHost.Placeholder(typeof(BackgroundController), "Background");
-			background.gameObject.AddComponent<BackgroundScriptData>().zombieLimitPositionFromBottom = 7f;
+			var limits = background.gameObject.AddComponent<BackgroundScriptData>();
+			limits.zombieLimitPositionFromBottom = 7f;
+			limits.zombieLimitPositionLeftFromCenter = limits.zombieLimitPositionRightFromCenter = 3f;
 			var barricade = background.gameObject.AddComponent<BackgroundBarricadeController>();
 			Hold(barricade, "spriteArray", 3);
 			EngineHost.Prefabs["Object/Background/Prefab/" + BlSingleton<StageDataTable>.Instance.Get(tier).fileName] = background.gameObject;
