@@ -133,13 +133,7 @@ public class BattleJobTests
 	[Fact]
 	public void WithThePenetrationBuffAShotAlsoHitsTheZombieBehind()
 	{
-		string shipped = Path.Combine(Path.GetTempPath(), "zz-shipped-" + Path.GetRandomFileName());
-		foreach (string file in Directory.GetFiles(Program.ShippedData(), "*", SearchOption.AllDirectories))
-		{
-			string copy = Path.Combine(shipped, Path.GetRelativePath(Program.ShippedData(), file));
-			Directory.CreateDirectory(Path.GetDirectoryName(copy));
-			File.Copy(file, copy);
-		}
+		string shipped = Game.DataCopy();
 		string define = Path.Combine(shipped, "ScriptData/TapZombie_Heroes/HeroDefine.csv");
 		File.WriteAllText(define, File.ReadAllText(define).Replace("1,1,0.1,1.5,30,300,10,5,5,", "1,1,0.1,1.5,30,300,10,0,0,"));
 		Game.Play(shipped);

@@ -39,6 +39,19 @@ public static class Game
 		foreach (var callback in initialCallbacks) callback.Item1.SetValue(null, callback.Item2);
 	}
 
+	// A copy of the shipped data, for a test that changes a table.
+	public static string DataCopy()
+	{
+		string copy = Path.Combine(Path.GetTempPath(), "zz-data-" + Path.GetRandomFileName());
+		foreach (string file in Directory.GetFiles(Program.ShippedData(), "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(copy, Path.GetRelativePath(Program.ShippedData(), file));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(file, to);
+		}
+		return copy;
+	}
+
 	public static void Run(params string[] commands)
 	{
 		foreach (string command in commands) Program.Run(command);

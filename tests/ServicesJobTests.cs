@@ -11,22 +11,10 @@ using Object = UnityEngine.Object;
 public class ServicesJobTests
 {
 	// A copy of the shipped data, to be edited by a test.
-	internal static string DataCopy()
-	{
-		string copy = Path.Combine(Path.GetTempPath(), "zz-data-" + Path.GetRandomFileName());
-		foreach (string file in Directory.GetFiles(Program.ShippedData(), "*", SearchOption.AllDirectories))
-		{
-			string to = Path.Combine(copy, Path.GetRelativePath(Program.ShippedData(), file));
-			Directory.CreateDirectory(Path.GetDirectoryName(to));
-			File.Copy(file, to);
-		}
-		return copy;
-	}
-
 	[Fact]
 	public void ChangingTheLanguageReloadsTheStringAndGuideTablesInThatLanguageThenReturnsToBattle()
 	{
-		string copy = DataCopy();
+		string copy = Game.DataCopy();
 		File.AppendAllText(Path.Combine(copy, "ScriptData/TapZombie_String/Korean.csv"), "Kor001,안녕하세요\n");
 		File.AppendAllText(Path.Combine(copy, "ScriptData/TapZombie_Guide/GuideKorean.csv"), "Kor001,좀비를 쏘세요\n");
 		Game.Play(copy);
@@ -234,7 +222,7 @@ public class ServicesJobTests
 	[Fact]
 	public void ClosingAMenuShowsAnInterstitialOnlyWhenTheSystemTableTimesHavePassedAndNoPurchaseBlocksAds()
 	{
-		string copy = DataCopy();
+		string copy = Game.DataCopy();
 		string system = Path.Combine(copy, "ScriptData/TapZombie_System/System.csv");
 		File.WriteAllText(system, File.ReadAllText(system).Replace("InterstitialAdsBRIRIRELOpenTimeCondition,60", "InterstitialAdsBRIRIRELOpenTimeCondition,5").Replace("InterstitialAdsPlayTimeCondition,300", "InterstitialAdsPlayTimeCondition,30"));
 		Game.Play(copy);
@@ -298,7 +286,7 @@ public class ServicesJobTests
 	[Fact]
 	public void LoadersFindAssetsByNameThroughTheirTablesAndTheListMakersFileIsReadBackByTheParser()
 	{
-		string copy = DataCopy();
+		string copy = Game.DataCopy();
 		Game.Play(copy);
 		Assert.Same(EngineHost.Prefabs["Prefab/UISocialButton"], BlResourcesLoader.Instance.Load("UISocialButton.prefab"));
 		Assert.Equal("Prefab/UISocialButton", BlAssetsLoader.Instance.AbsolutePath("UISocialButton.prefab"));

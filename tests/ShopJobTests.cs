@@ -120,7 +120,7 @@ public class ShopJobTests
 	[Fact]
 	public void AutoTapFiresJasonByItselfWhileItLastsThenStops()
 	{
-		string data = ServicesJobTests.DataCopy(), system = System.IO.Path.Combine(data, "ScriptData/TapZombie_System/System.csv");
+		string data = Game.DataCopy(), system = System.IO.Path.Combine(data, "ScriptData/TapZombie_System/System.csv");
 		System.IO.File.WriteAllText(system, System.IO.File.ReadAllText(system).Replace("Item_AutoTapping_Duration,30", "Item_AutoTapping_Duration,8"));
 		Game.Play(data);
 		var battle = BlSingleton<StatisticsDataManager>.Instance.battleSceneStatistics;
