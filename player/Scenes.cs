@@ -13,7 +13,7 @@ public static class Scenes
 
 	public static void Build(string name)
 	{
-		Camera("Main Camera", "MainCamera");
+		Camera("Main Camera", "MainCamera", true);
 		switch (name)
 		{
 			case "SceneLogo":
@@ -38,7 +38,7 @@ public static class Scenes
 				break;
 			case "ScenePlay":
 				// The heroes' 3D models stand a few tenths of a unit before a perspective camera, at the bottom of the view.
-				Camera("Hero Camera", "HeroCamera").orthographic = false;
+				Camera("Hero Camera", "HeroCamera", false);
 				ScenePlay();
 				Barricade();
 				break;
@@ -474,14 +474,12 @@ public static class Scenes
 		f.SetValue(owner, array);
 	}
 
-	static Camera Camera(string name, string tag)
+	static void Camera(string name, string tag, bool orthographic)
 	{
 		var go = new GameObject(name);
 		go.tag = tag;
-		var camera = go.AddComponent<Camera>();
-		camera.orthographic = true;
+		go.AddComponent<Camera>().orthographic = orthographic;
 		go.transform.position = new Vector3(0, 0, -10);
-		return camera;
 	}
 
 	// A type of the game or of the engine stand-in, by its name.
