@@ -52,6 +52,21 @@ public static class Game
 		return copy;
 	}
 
+	// A tap where the given point of the battle's world shows on screen.
+	public static void Tap(Vector2 world)
+	{
+		Vector2 at = BlScreenCoordinate2D.WorldToScreenCoordinatePosition(world);
+		Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.y));
+	}
+
+	// Taps the zombie nearest the barricade, as a player clears a wave.
+	public static void ShootNearest()
+	{
+		var zombie = TZSceneHelper.Scene().ZombieManager_Get().ZombieList().Where(z => z.AttackPossible()).OrderBy(z => z.zombieTransform.position.y).FirstOrDefault();
+		if (zombie != null) Tap(zombie.zombieTransform.position);
+		Run("wait 0.5");
+	}
+
 	public static void Run(params string[] commands)
 	{
 		foreach (string command in commands) Program.Run(command);

@@ -160,8 +160,8 @@ public class ServicesJobTests
 		DroneController drone = Object.FindObjectsOfType<DroneController>().Single();
 		for (int i = 0; i < 6 && Object.FindObjectsOfType<UIPopupDrone>().Length == 0; i++)
 		{
-			Vector3 at = Camera.main.WorldToScreenPoint(drone.transform.position);
-			Game.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.y), "wait 1");
+			Game.Tap(drone.transform.position);
+			Game.Run("wait 1");
 		}
 		Assert.Contains("Watch a video to get this present?", Program.Show());
 		Game.Run("press UIPopupDrone.OnConfirmButtonClicked", "wait 2", "press UIPopupDroneReward.OnRewardButtonClicked", "wait 20");
@@ -193,8 +193,8 @@ public class ServicesJobTests
 		int before = counter();
 		for (int i = 0; i < 6 && counter() == before; i++)
 		{
-			Vector3 at = Camera.main.WorldToScreenPoint(drone.transform.position);
-			Game.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.y), "wait 1");
+			Game.Tap(drone.transform.position);
+			Game.Run("wait 1");
 		}
 		Game.Run("wait 5");
 	}

@@ -21,13 +21,6 @@ public class ShopJobTests
 		Game.Run("wait 1");
 	}
 
-	static void Tap(Vector2 world, params string[] then)
-	{
-		Vector2 at = BlScreenCoordinate2D.WorldToScreenCoordinatePosition(world);
-		Game.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.y));
-		Game.Run(then);
-	}
-
 	static GameSaveDataBRIRIRELItemShopUsingItemRecord Active(HeroSkill.Type item) { return Save.bririrel_itemShop.usingItem.Get((int)item); }
 
 	[Fact]
@@ -98,9 +91,9 @@ public class ShopJobTests
 		// While the drones bring the gold: Jason's skill, used through its guide at wave 2, cools down; the starter ticket resets it.
 		var jason = TZSceneHelper.Scene().HeroManager_Get().Hero(HeroScriptData.Identifier.Jason);
 		for (int i = 0; i < 100 && !Program.Show().Contains("Jason's skill"); i++)
-			foreach (var zombie in TZSceneHelper.Scene().ZombieManager_Get().ZombieList().Where(z => z.AttackPossible()).OrderBy(z => z.zombieTransform.position.y).Take(1).DefaultIfEmpty()) Tap(zombie == null ? Vector2.zero : (Vector2)zombie.zombieTransform.position, "wait 0.5");
+			Game.ShootNearest();
 		// (his skill reads the touch in FixedUpdate, which a frame may skip, as on a device: the player taps again)
-		for (int i = 0; i < 3 && jason.skill.state == HeroSkill.State.Ready; i++) Tap(jason.PositionInMainCamera().ToVector2().MoveY(0.25f));
+		for (int i = 0; i < 3 && jason.skill.state == HeroSkill.State.Ready; i++) Game.Tap(jason.PositionInMainCamera().ToVector2().MoveY(0.25f));
 		Game.Run("wait 3", "press Canvas/UIOneButtonPopup(Clone)/m_button");
 		Assert.Equal(HeroSkill.State.WaitingCoolTime, jason.skill.state);
 		Assert.Equal(pack.value * System.Math.Pow(10, pack.exponent), (double)Save.resource.gold, 3);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -19,20 +18,6 @@ public class SkillDroneJobTests
 		BlSingleton<TutorialManager>.Instance.SetState(TutorialIdentifier.GuideBRIRIREL_SURVIVORS, TutorialItem.State.Finished);
 	}
 
-	static void Tap(Vector2 world)
-	{
-		Vector2 s = BlScreenCoordinate2D.WorldToScreenCoordinatePosition(world);
-		Game.Run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", s.x, s.y));
-	}
-
-	// Taps the zombie nearest the barricade, as a player clears a wave.
-	static void ShootNearest()
-	{
-		var zombie = TZSceneHelper.Scene().ZombieManager_Get().ZombieList().Where(z => z.AttackPossible()).OrderBy(z => z.zombieTransform.position.y).FirstOrDefault();
-		if (zombie != null) Tap(zombie.zombieTransform.position);
-		Game.Run("wait 0.5");
-	}
-
 	// Unlocks the heroes up to the given one as the hero layer's unlock button does (a new hero waits paused until the layer closes and the battle resumes).
 	static void Unlock(HeroScriptData.Identifier last)
 	{
@@ -46,7 +31,7 @@ public class SkillDroneJobTests
 	public void JasonsSkillTappedOnHimHitsEveryZombieThenCoolsDownUntilReady()
 	{
 		Play();
-		for (int i = 0; i < 100 && !Program.Show().Contains("Jason's skill"); i++) ShootNearest();
+		for (int i = 0; i < 100 && !Program.Show().Contains("Jason's skill"); i++) Game.ShootNearest();
 		Assert.Contains("Jason's skill", Program.Show());
 		HeroController jason = Hero(HeroScriptData.Identifier.Jason);
 		Assert.Equal(HeroSkill.State.Ready, jason.skill.state);
@@ -54,7 +39,7 @@ public class SkillDroneJobTests
 		var health = zombies.ToDictionary(z => z, z => z.health);
 		Assert.True(zombies.Count >= 2);
 
-		Tap(jason.PositionInMainCamera().ToVector2().MoveY(0.25f));
+		Game.Tap(jason.PositionInMainCamera().ToVector2().MoveY(0.25f));
 		Assert.Equal(HeroSkill.State.UsingSkill, jason.skill.state);
 		Game.Run("wait 0.5");
 		Assert.All(zombies, z => Assert.True(z.health < health[z] || !z.gameObject.activeSelf));
@@ -121,7 +106,7 @@ public class SkillDroneJobTests
 		DroneController drone = PlayDrone();
 		DroneController.Present present = drone.present;
 		double clicks = BlSingleton<StatisticsDataManager>.Instance.npcInfoStatistics.totalNPCClickedCount, gold = Save.resource.gold, enzyme = Save.resource.enzyme;
-		Tap(drone.transform.position);
+		Game.Tap(drone.transform.position);
 		Assert.Equal(DroneController.State.DropBox, drone.state);
 		Game.Run("wait 14");
 		Assert.Equal(clicks + 1, BlSingleton<StatisticsDataManager>.Instance.npcInfoStatistics.totalNPCClickedCount);
@@ -143,7 +128,7 @@ public class SkillDroneJobTests
 	{
 		Drones.RequestPlayDrone(present, amount, exponent);
 		Game.Run("wait 3");
-		Tap(PlayDrone().transform.position);
+		Game.Tap(PlayDrone().transform.position);
 		Game.Run("wait 1");
 	}
 

@@ -78,8 +78,7 @@ public class TutorialJobTests
 		Assert.False(Saved.Complete(TutorialIdentifier.GuideBattle_AmySkill));
 
 		HeroController jason = TZSceneHelper.Scene().HeroManager_Get().Hero(HeroScriptData.Identifier.Jason);
-		Vector2 at = jason.PositionInMainCamera().ToVector2().MoveY(0.25f).ToScreenCoordinatePosition();
-		Game.Run("tap " + (int)at.x + " " + (int)at.y);
+		Game.Tap(jason.PositionInMainCamera().ToVector2().MoveY(0.25f));
 		Assert.Equal(HeroSkill.State.UsingSkill, jason.skill.state);
 		for (int i = 0; i < 20 && !Saved.Complete(TutorialIdentifier.GuideBattle_AmySkill); i++) Game.Run("wait 0.5");
 		Assert.NotEqual(HeroSkill.State.UsingSkill, jason.skill.state);
