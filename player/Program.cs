@@ -32,7 +32,7 @@ public static class Program
 		return 0;
 	}
 
-	// The data folder holds persistentDataPath, PlayerPrefs and the Parse and Facebook stand-ins' stores; the shipped data is read where it ships.
+	// The data folder holds persistentDataPath, PlayerPrefs, the device clock and the Parse and Facebook stand-ins' stores; the shipped data is read where it ships.
 	public static void Boot(string dataFolder, string shippedData)
 	{
 		EngineHost.Reset();

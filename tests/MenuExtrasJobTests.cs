@@ -100,7 +100,7 @@ public class MenuExtrasJobTests
 	static UIOfflineEnzyme AwayFor(double minutes)
 	{
 		Game.Run("pause");
-		Save.systemInfo.lastPlayTime = DateTime.UtcNow.AddMinutes(-minutes);
+		Save.systemInfo.lastPlayTime = EngineHost.UtcNow.AddMinutes(-minutes);
 		Game.Run("resume", "wait 2");
 		return UnityEngine.Object.FindObjectOfType<UIOfflineEnzyme>();
 	}
@@ -133,7 +133,7 @@ public class MenuExtrasJobTests
 		Game.Run("pause");
 		Assert.Equal(10, NotificationActivity.Scheduled.Count);
 		var daily = NotificationActivity.Scheduled.Single(n => n.id == 3);
-		Assert.InRange(daily.fireTimeMillis - DateTimeOffset.UtcNow.AddHours(24).ToUnixTimeMilliseconds(), -60000, 60000);
+		Assert.InRange(daily.fireTimeMillis - new DateTimeOffset(EngineHost.UtcNow.AddHours(24)).ToUnixTimeMilliseconds(), -60000, 60000);
 		Assert.Equal("Zap Zombies", daily.title);
 		Game.Run("resume");
 		Assert.Empty(NotificationActivity.Scheduled);

@@ -150,7 +150,7 @@ public class PersistJobTests
 		Game.Run("wait 4");
 		foreach (TutorialIdentifier guide in System.Enum.GetValues(typeof(TutorialIdentifier))) if (guide != TutorialIdentifier.None) Save.tutorial.Complete(guide, true);
 		Save.awaken.introSceneWatch = true;
-		Save.systemInfo.lastPlayTime = System.DateTime.UtcNow.AddSeconds(seconds);
+		Save.systemInfo.lastPlayTime = EngineHost.UtcNow.AddSeconds(seconds);
 		Save.systemInfo.abuseCount = earlierAbuses;
 		Save.systemInfo.abuseStep = step;
 		Login();
@@ -189,6 +189,16 @@ public class PersistJobTests
 		StartWithTheClockRolledBack(600, 0, 1);
 		Assert.True(Save.systemInfo.abusePunish);
 		Assert.Equal(1, Save.systemInfo.abuseStep);
+	}
+
+	[Fact]
+	public void MinutesOfPlayFasterThanTheMachinesClockAreNoRollBackAtResumeOrAtTheNextStart()
+	{
+		string data = Game.Play();
+		Game.Run("wait 120", "pause", "resume", "wait 1", "quit");
+		Restart(data);
+		Assert.Equal(0, Save.systemInfo.accumulatedAbuseCount);
+		Assert.False(Save.systemInfo.bAbused);
 	}
 
 	static ParseObject Row(string className, params object[] fields)

@@ -28,7 +28,7 @@ public class SdkFlowTests
 
 		var info = BlSingleton<GameSaveDataManager>.Instance.systemInfo;
 		Assert.True(info.isRunOnline);
-		Assert.InRange(info.onlineRunTime, DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow);
+		Assert.InRange(info.onlineRunTime, DateTime.UtcNow.AddMinutes(-1), UnityEngine.EngineHost.UtcNow);
 	}
 
 	[Fact]

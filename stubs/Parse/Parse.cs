@@ -235,7 +235,7 @@ namespace Parse
 	{
 		public static Task<T> CallFunctionAsync<T>(string name, IDictionary<string, object> parameters)
 		{
-			if (name == "getTime") return Task.FromResult((T)ParseCodec.ConvertTo(DateTime.UtcNow, typeof(T)));
+			if (name == "getTime") return Task.FromResult((T)ParseCodec.ConvertTo(UnityEngine.EngineHost.UtcNow, typeof(T)));
 			return Task.FromException<T>(new ParseException(ParseException.ErrorCode.ScriptFailed, "Cloud function '" + name + "' is not defined."));
 		}
 	}

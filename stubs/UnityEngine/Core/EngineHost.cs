@@ -28,6 +28,12 @@ namespace UnityEngine
 		}
 		/// <summary>A scene object standing for scene content that is not written here: asked for a component it lacks, it gets one (as a blank placeholder does).</summary>
 		public static GameObject Blank(string name) { return new GameObject(name) { blank = true }; }
+		/// <summary>The device's clock, which the game's server answers too (the Parse stand-in's getTime): this machine's UTC time, but never behind
+		/// the simulated time that the frames have run, so that the game's play time, counted in frames, doesn't pass its server's clock. Kept in
+		/// the data folder at pause and quit, when the game saves its last play time.</summary>
+		public static DateTime UtcNow { get { if (clock < DateTime.UtcNow) clock = DateTime.UtcNow; return clock; } }
+		static DateTime clock;
+		static string clockFile;
 		/// <summary>Set by Application.Quit: the host ends its loop.</summary>
 		public static bool QuitRequested { get; internal set; }
 
@@ -41,6 +47,7 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			Time.unscaledTime += unscaled;
 			Time.realtimeSinceStartup += unscaled;
+			clock = UtcNow.AddSeconds(unscaled);
 			Time.timeSinceLevelLoad += Time.deltaTime;
 			Input.BeginFrame();
 			World.RunFrame();
@@ -60,8 +67,9 @@ namespace UnityEngine
 		{
 			World.Broadcast("OnApplicationFocus", !paused);
 			World.Broadcast("OnApplicationPause", paused);
+			if (paused) KeepClock();
 		}
-		/// <summary>Sets the folders: persistentDataPath, temporaryCachePath and the PlayerPrefs file under dataFolder; streamingAssetsPath = shippedDataFolder, Resources under shippedDataFolder/Resources.</summary>
+		/// <summary>Sets the folders: persistentDataPath, temporaryCachePath, the PlayerPrefs file and the device clock's under dataFolder; streamingAssetsPath = shippedDataFolder, Resources under shippedDataFolder/Resources.</summary>
 		public static void SetPaths(string dataFolder, string shippedDataFolder)
 		{
 			Directory.CreateDirectory(dataFolder);
@@ -71,12 +79,17 @@ namespace UnityEngine
 			Application.dataPath = shippedDataFolder;
 			Resources.root = Path.Combine(shippedDataFolder, "Resources");
 			PlayerPrefs.Load(Path.Combine(dataFolder, "PlayerPrefs.txt"));
+			clockFile = Path.Combine(dataFolder, "Clock.txt");
+			if (File.Exists(clockFile)) clock = DateTime.FromBinary(long.Parse(File.ReadAllText(clockFile)));
 		}
+		static void KeepClock() { if (clockFile != null) File.WriteAllText(clockFile, UtcNow.ToBinary().ToString()); }
 		/// <summary>For tests: destroys every object and clears time, input, in-memory prefs, loaded assets, the scenes and their loader, the scene name and the quit flag.</summary>
 		public static void Reset()
 		{
 			World.Clear();
 			Time.Reset();
+			clock = default(DateTime);
+			clockFile = null;
 			Input.Reset();
 			PlayerPrefs.Clear();
 			Resources.cache.Clear();
@@ -89,6 +102,6 @@ namespace UnityEngine
 		}
 
 		internal static void Report(Exception e) { Exceptions.Add(e); Debug.LogException(e); }
-		internal static void RequestQuit() { if (!QuitRequested) { QuitRequested = true; World.Broadcast("OnApplicationQuit", null); } }
+		internal static void RequestQuit() { if (!QuitRequested) { QuitRequested = true; World.Broadcast("OnApplicationQuit", null); KeepClock(); } }
 	}
 }
