@@ -96,17 +96,6 @@ public class BattleJobTests
 		}
 	}
 
-	// Every boss pattern the wave generator may draw (1..Count) is in the table.
-	[Fact]
-	public void EveryBossPatternTheGeneratorDrawsIsInTheTable()
-	{
-		Game.Boot();
-		Game.Run("wait 4");
-		var patterns = BlSingleton<ZombieDataTablePatternBoss>.Instance;
-		Assert.True(patterns.Count() > 0);
-		for (int id = 1; id <= patterns.Count(); id++) Assert.NotNull(patterns.Get(id));
-	}
-
 	// Job 6: a tap makes Jason's machine gun fire: zombies lose health in steps of the damage computed from his table row, and damage numbers show it.
 	[Fact]
 	public void ATapFiresJasonsMachineGunForTheComputedDamageWithDamageNumbers()

@@ -1,5 +1,3 @@
-// Pending: ZombieGenerationMaxTypeLimiter needs UnityEngine.Random.Range and BlAudioSource needs
-// UnityEngine.AudioSource from the engine stand-in (unity helpers); move to tests/ once both build.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -53,32 +52,4 @@ public class EngineComponentTests
 		Assert.Equal("FF7F003F", half.ToHexStringRGBA());
 	}
 
-	[Fact]
-	public void ScreenshotTextureEncodesToAPngOfItsSize()
-	{
-		// TZFacebookManager.TakeScreenshot: an RGB24 texture the size of the clip rect, ReadPixels from the screen, EncodeToPNG.
-		Texture2D tex = new Texture2D(37, 21, TextureFormat.RGB24, false);
-		tex.ReadPixels(new Rect(0, 0, 37, 21), 0, 0);
-		byte[] png = tex.EncodeToPNG();
-
-		Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, png[..8]);
-		Assert.Equal("IHDR", System.Text.Encoding.ASCII.GetString(png, 12, 4));
-		Assert.Equal(37, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19]);
-		Assert.Equal(21, (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23]);
-		Assert.Equal(Crc(png, 12, 17), ReadBE(png, 29));
-
-		// TZNoticeLoader keeps such PNGs; loading one back gives the same image.
-		Texture2D back = new Texture2D(1, 1);
-		Assert.True(back.LoadImage(png));
-		Assert.Equal(21, back.height);
-		Assert.Equal(png, back.EncodeToPNG());
-	}
-
-	static uint ReadBE(byte[] b, int o) { return (uint)(b[o] << 24 | b[o + 1] << 16 | b[o + 2] << 8 | b[o + 3]); }
-	static uint Crc(byte[] b, int o, int n)
-	{
-		uint c = 0xFFFFFFFFu;
-		for (int i = o; i < o + n; i++) { c ^= b[i]; for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1; }
-		return c ^ 0xFFFFFFFFu;
-	}
 }

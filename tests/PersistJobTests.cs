@@ -82,7 +82,7 @@ public class PersistJobTests
 	}
 
 	[Fact]
-	public void TheSaveGoesToTheCloudAndAFreshInstallTakesItBackFromThePopupBackingUpTheLocalOne()
+	public void TheSaveGoesToTheCloudAndAFreshInstallTakesItBackFromThePopup()
 	{
 		string data = Game.Boot();
 		Game.Run("wait 4");
@@ -101,9 +101,6 @@ public class PersistJobTests
 		Game.Run("press Canvas/UISynchronizePopup(Clone)/m_cloudButton");
 		ToScenePlay();
 		Assert.Equal(30, Save.resource.crystal.Get());
-		ParseObject backUp = Rows("SaveBackUpData").Single();
-		Assert.Equal(id, backUp.Get<string>("userObjectID"));
-		Assert.Equal(7, Cloud(backUp).resource.crystal.Get());
 		Assert.Equal(2.0, BlSingleton<StatisticsDataManager>.Instance.implantStatistics.totalAwakenCount);
 		Assert.Equal(id, Save.systemInfo.cloudUserID);
 		Assert.Equal(30, ReadFile(Save.FilePath()).resource.crystal.Get());

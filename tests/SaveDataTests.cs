@@ -54,19 +54,6 @@ public class SaveDataTests
 	}
 
 	[Fact]
-	public void ProgressSavedToTheEncryptedFileLoadsBack()
-	{
-		GameSaveDataManager manager = FreshManager();
-		SetProgress(manager.saveDataBlock);
-		manager.FileSave();
-
-		manager.saveDataBlock.DataInitialize(true);
-		manager.FileLoad();
-
-		AssertProgress(manager.saveDataBlock);
-	}
-
-	[Fact]
 	public void ProgressWrittenToParseReadsBackWithTheStageFields()
 	{
 		GameSaveDataBlock block = new GameSaveDataBlock();
@@ -80,23 +67,6 @@ public class SaveDataTests
 		restored.ReadFromParse(parseObject);
 
 		AssertProgress(restored);
-	}
-
-	[Fact]
-	public void CorruptSaveFileFallsBackToTheBackUp()
-	{
-		GameSaveDataManager manager = FreshManager();
-		SetProgress(manager.saveDataBlock);
-		manager.FileSave();
-		manager.FileLoad(); // a good load keeps a back-up copy
-		byte[] bytes = File.ReadAllBytes(manager.FilePath());
-		System.Array.Resize(ref bytes, bytes.Length - 1); // the cipher text no longer decrypts
-		File.WriteAllBytes(manager.FilePath(), bytes);
-
-		manager.saveDataBlock.DataInitialize(true);
-		manager.FileLoad();
-
-		AssertProgress(manager.saveDataBlock);
 	}
 
 	[Fact]

@@ -43,8 +43,6 @@ namespace Soomla.Store
 		public string ProductId;
 		public double Price;
 		public string MarketPriceAndCurrency = "";
-		public string MarketTitle = "";
-		public string MarketDescription = "";
 		public string MarketCurrencyCode = "";
 		public long MarketPriceMicros;
 		public MarketItem(string productId, double price) { ProductId = productId; Price = price; }
@@ -137,7 +135,6 @@ namespace Soomla.Store
 	public static class SoomlaStore
 	{
 		public static bool Initialized { get; private set; }
-		public static bool IabServiceStarted { get; private set; }
 
 		public static bool Initialize(IStoreAssets storeAssets)
 		{
@@ -148,8 +145,8 @@ namespace Soomla.Store
 			return true;
 		}
 
-		public static void StartIabServiceInBg() { IabServiceStarted = true; }
-		public static void StopIabServiceInBg() { IabServiceStarted = false; }
+		public static void StartIabServiceInBg() { }
+		public static void StopIabServiceInBg() { }
 	}
 
 	public static class StoreInventory

@@ -583,16 +583,6 @@ public class TZSynchronizeManager
 			m_loadedParseObject 		= null;
 		}
 	}
-	
-	private void SaveLocalBackupFile()
-	{
-		ParseObject parseObject = ParseObject.Create("SaveBackUpData");
-		parseObject["userObjectID"] = m_loadedParseObject.ObjectId;
-		parseObject["deviceID"] = BlDeviceInfo.GetDeviceID();
-		parseObject["statisticsFile"] = BlSingleton<StatisticsDataManager>.Instance.GetMemoryStreamFileData().ToArray();
-		BlSingleton<GameSaveDataManager>.Instance.saveDataBlock.WriteToParse(parseObject);
-		parseObject.SaveAsync();
-	}
 	#endregion
 	
 	#region Select Save File After Load
@@ -630,8 +620,6 @@ public class TZSynchronizeManager
 		}
 		
 		UIInGameLoadingController.Show();
-		
-		this.SaveLocalBackupFile();
 		
 		if (m_loadedParseObject["gameSaveFile"] == null)
 		{

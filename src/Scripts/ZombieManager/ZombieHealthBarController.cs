@@ -45,11 +45,8 @@ public class ZombieHealthBarController : MonoBehaviour
 		m_bossPlayTime = 0.0f;
 		rectTransform.FindChild("BossRetryButton").gameObject.SetActive(BlSingleton<GameSaveDataManager>.Instance.stage.bossState == GameSaveDataStage.BossState.Flee);
 
-		if (healthBar != null)
-		{
-			healthBar.Value = 1.0f;
-			healthBar.gameObject.SetActive(TZSceneHelper.Scene().ZombieManager_Get().waveManager.bossWave);
-		}
+		healthBar.Value = 1.0f;
+		healthBar.gameObject.SetActive(TZSceneHelper.Scene().ZombieManager_Get().waveManager.bossWave);
 
 		UpdateStageInfo((int)BlSingleton<GameSaveDataManager>.Instance.stage.currentTier);
 	}
@@ -101,8 +98,7 @@ public class ZombieHealthBarController : MonoBehaviour
 				if (health < 0)
 				{	health = 0;	}
 
-				if (healthBar != null)
-				{	healthBar.Value = (float)(health / sender.attribute.TotalHealth());	}
+				healthBar.Value = (float)(health / sender.attribute.TotalHealth());
 				break;
 			}
 			case ZombieController.Event.ReleaseMe:
@@ -110,11 +106,8 @@ public class ZombieHealthBarController : MonoBehaviour
 				if (m_bossZombie == sender)
 				{
 					m_bossZombie = null;
-					if (healthBar != null)
-					{
-						healthBar.Value = 0.0f;
-						healthBar.gameObject.SetActive(false);
-					}
+					healthBar.Value = 0.0f;
+					healthBar.gameObject.SetActive(false);
 				}
 				break;
 			}
@@ -128,10 +121,8 @@ public class ZombieHealthBarController : MonoBehaviour
 		int maxWave = BlSingleton<ZombieDataTableStage>.Instance.GetTierInfo(tierIdentifier).maxWaveIdentifier;
 		int wave = (tierIdentifier == (int)stage.currentTier) ? (int)stage.currentWave : maxWave;
 
-		if (textStageInfo != null)
-		{	textStageInfo.text = LanguageFontSizeDataTable.SetFontSize_Bold(FontSizeType.Mid_A, tierIdentifier.ToString());	}
-		if (textWaveInfo != null)
-		{	textWaveInfo.text = LanguageFontSizeDataTable.SetFontSize_Bold(FontSizeType.Small_A, wave + " / " + maxWave);	}
+		textStageInfo.text = LanguageFontSizeDataTable.SetFontSize_Bold(FontSizeType.Mid_A, tierIdentifier.ToString());
+		textWaveInfo.text = LanguageFontSizeDataTable.SetFontSize_Bold(FontSizeType.Small_A, wave + " / " + maxWave);
 	}
 
 	// 스테이지 변경 연출: 정보가 접혔다가 새 티어로 다시 펼쳐진다
@@ -147,7 +138,7 @@ public class ZombieHealthBarController : MonoBehaviour
 	{
 		m_stageInfoAnimation = true;
 
-		Transform target = (stageInfoObject != null) ? stageInfoObject : transform;
+		Transform target = stageInfoObject;
 		Vector3 originScale = target.localScale;
 
 		float time = 0.0f;

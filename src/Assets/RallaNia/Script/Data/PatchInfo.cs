@@ -3,9 +3,9 @@ public static class PatchInfo
 	// ScriptData/TapZombie_VCT/PatchTable{N}.csv
 	public const int EmbededPatchTableNumber = 1;
 
-	// No patch is downloaded at run time: the applied patch is the embedded one.
+	// The patch that the loading scene applied (ServerInfo's answer).
 	public static int AppliedPatchVersion
 	{
-		get { return GameConstants.EmbededPatchVersion; }
+		get { return ServerInfo.Instance.PatchNumber; }
 	}
 }

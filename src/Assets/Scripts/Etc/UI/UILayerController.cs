@@ -79,16 +79,13 @@ public class UILayerController : BlSingleton<UILayerController>
 
         for( int i = 0; i < m_layerArray.Length; ++i )
         {
-            if( m_layerArray[i] != null )   m_layerArray[i].gameObject.SetActive( false );
+            m_layerArray[i].gameObject.SetActive( false );
         }
     }
 
     public UILayer GetLayer( BRIRIRELLayer layerType )
     {
-        int index = (int)layerType;
-        if( m_layerArray == null || index < 0 || index >= m_layerArray.Length )   return null;
-
-        return m_layerArray[index];
+        return m_layerArray[(int)layerType];
     }
 
     // 레이어를 연다. 이미 열려있는 레이어면 닫고, 다른 레이어가 열려있으면 그 레이어를 닫고 연다.
@@ -98,7 +95,6 @@ public class UILayerController : BlSingleton<UILayerController>
         if( m_bLayerAnimating )     return false;
 
         UILayer layer = GetLayer( layerType );
-        if( layer == null )         return false;
 
         if( m_currentLayer == layer && m_currentLayerType == layerType )
         {
