@@ -141,6 +141,7 @@ public class ShopJobTests
 		string screen = Program.Show();
 		Assert.Contains("GemCell(Clone)/Name: 60 Crystals", screen);
 		Assert.Contains("GemCell(Clone)/m_cellButton/Text0: 1.99", screen);
+		Assert.Contains("GemCell(Clone)/Explain: Bonus 10% / ", screen);
 		Object.FindObjectsOfType<UIGemsCellData>().First().OnBuyButtonClick();
 		Game.Run("wait 1");
 		Assert.Equal(0, Save.resource.crystal.Get());
