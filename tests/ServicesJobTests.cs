@@ -10,21 +10,21 @@ using Object = UnityEngine.Object;
 // Jobs 4 and 31–37: language reload, Facebook, deep links, ads, analytics, achievements, resources, sound.
 public class ServicesJobTests
 {
-	// A copy of the shipped data, to be edited by a test.
 	[Fact]
-	public void ChangingTheLanguageReloadsTheStringAndGuideTablesInThatLanguageThenReturnsToBattle()
+	public void ChangingTheLanguageReloadsTheTablesInThatLanguageThenReturnsToBattleAndARestartKeepsIt()
 	{
-		string copy = Game.DataCopy();
-		File.AppendAllText(Path.Combine(copy, "ScriptData/TapZombie_String/Korean.csv"), "Kor001,안녕하세요\n");
-		File.AppendAllText(Path.Combine(copy, "ScriptData/TapZombie_Guide/GuideKorean.csv"), "Kor001,좀비를 쏘세요\n");
-		Game.Play(copy);
-		Game.Run("press GMBController.OnSettingClicked", "wait 1", "press UISettingLayer.OnLangaugeClicked", "wait 1", "press UILanguageContext.OnKoreanButtonClicked", "wait 1");
-		Game.Run("wait 3");
+		string data = Game.Play();
+		Game.Run("press GMBController.OnSettingClicked", "wait 1", "press UISettingLayer.OnLangaugeClicked", "wait 1", "press UILanguageContext.OnGermanButtonClicked", "wait 4");
 		Assert.Equal("ScenePlay", Application.loadedLevelName);
-		Assert.Equal("Korean", BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.language);
-		Assert.Equal("안녕하세요", BlSingleton<StringDataTable>.Instance.Get("Kor001"));
-		Assert.Equal("좀비를 쏘세요", BlSingleton<GuideDataTable>.Instance.Get("Kor001"));
 		Assert.NotEmpty(Object.FindObjectsOfType<ZombieController>());
+		Game.Run("press GMBController.OnSettingClicked", "wait 1");
+		Assert.Contains("Setting/Button4: Sprache", Program.Show());
+		Game.Run("press UISettingLayer.OnLangaugeClicked", "wait 1", "press UILanguageContext.OnJapaneseButtonClicked", "wait 4", "quit");
+		Game.Restart(data);
+		Game.Run("wait 4");
+		Assert.Equal("Japanese", BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.language);
+		Assert.Equal("言語", BlSingleton<StringDataTable>.Instance.Get("set008"));
+		Assert.Equal("画面をタップしてゾンビを撃とう。", BlSingleton<GuideDataTable>.Instance.Get("hlp001"));
 	}
 
 	// The app requests in the Facebook stand-in's store sent to a user (answered on the next frame).
