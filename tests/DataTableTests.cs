@@ -78,7 +78,7 @@ public class DataTableTests
 		Assert.Equal("Zombie01", BlSingleton<ZombieDataTableGraphic>.Instance.Get(1).prefabName);
 		Assert.Equal(3, BlSingleton<ZombieDataTablePatternNormal>.Instance.Count());
 		Assert.Equal(3, BlSingleton<ZombieDataTablePatternBoss>.Instance.Count());
-		Assert.Equal(10, BlSingleton<ZombieDataTableStage>.Instance.MaxStageIdentifier());
+		Assert.Equal(310, BlSingleton<ZombieDataTableStage>.Instance.MaxStageIdentifier());
 		Assert.Equal(300.0, BlSingleton<ZombieDataTableStage>.Instance.Get(1).WaveInfo(ZombieDataTableStageRecordWaveInfo.WaveType.Normal).TotalHealth(), 3);
 		Assert.Equal(5, BlSingleton<HeroDataTableDefinition>.Instance.Count());
 		Assert.Equal(6, BlSingleton<HeroDataTableImplantChip>.Instance.Count());

@@ -79,10 +79,39 @@ public class MenuExtrasJobTests
 			"press UICheatWave.OnIncreaseWave", "press UICheatWave.OnIncreaseWave", "press UICheatWave.OnMoveWave", "wait 1");
 		Assert.Equal(4, (int)Save.stage.currentWave);
 		Assert.Contains("Accumulate / ", Program.Show());
-		// Ten tiers on: tier 11's last wave, whose next wave lies past the table's 10 tiers, so play starts over at tier 1.
-		Game.Run("press UICheatStage.OnMoveTier", "wait 1");
-		Assert.Equal(1, (int)Save.stage.currentTier);
-		Assert.Equal(1, (int)Save.stage.currentWave);
+	}
+
+	// The stage tables run past tier 10: the cheat panel's +10 and +300 jumps from tier 1 land on the last wave of tier
+	// 11 and 301, whose next waves are tiers 12 and 302, and play goes on there; killing tier 10's boss opens tier 11.
+	[Fact]
+	public void TheCheatTierJumpsAndTierTensBossLeadPastTheTenthTier()
+	{
+		Game.Play();
+		// (the guides past tier 1 are done: each would close the panel and hold every other action)
+		for (var guide = TutorialIdentifier.GuideBattle_AmySkill; guide <= TutorialIdentifier.Guide_Battle_Boss_Retry_Fail; guide++)
+			BlSingleton<TutorialManager>.Instance.SetState(guide, TutorialItem.State.Finished);
+		foreach (int presses in new[] { 0, 29 })
+		{
+			Save.stage.currentTier = 1;
+			Game.Run("press GMBController.OnSettingClicked", "wait 2", "press UISettingLayer.OnCheatClicked", "wait 2");
+			for (int i = 0; i < presses; i++) Game.Run("press UICheatStage.OnIncreaseTier");
+			Game.Run("press UICheatStage.OnMoveTier", "wait 1", "press GMBController.OnSettingClicked", "wait 1");
+			int tier = 12 + presses * 10;
+			Assert.Equal(tier, (int)Save.stage.currentTier);
+			Assert.Equal(1, (int)Save.stage.currentWave);
+			for (int i = 0; i < 20 && UnityEngine.Object.FindObjectsOfType<ZombieController>().Length == 0; i++) Game.Run("wait 0.5");
+			var zombies = UnityEngine.Object.FindObjectsOfType<ZombieController>();
+			Assert.NotEmpty(zombies);
+			Assert.All(zombies, z => Assert.Contains(z.attribute.zombieGraphicIdentifier, BlSingleton<ZombieDataTableStage>.Instance.Get(tier).AllZombieGraphicIdentifiers()));
+		}
+
+		Save.stage.currentTier = 10;
+		Save.stage.currentWave = 9;
+		Save.bririrel_heroes.bririrel_heroes_weaponLevel[1] = 60;
+		BlSingleton<BRIRIRELDataManager>.Instance.ReLoadAllData();
+		Game.Run("press ScenePlayManager.PrepareNextWave true");
+		for (int i = 0; i < 200 && Save.stage.currentTier == 10; i++) Game.ShootNearest();
+		Assert.Equal(11, (int)Save.stage.currentTier);
 	}
 
 	[Fact]
