@@ -345,10 +345,17 @@ public static class Scenes
 	}
 
 	// The hero upgrade badges beside the battle: one tag per hero, shown by UIHeroNotiManager when an upgrade is affordable.
+	// Each tag's sprite animator is on the tag itself, not on a blank child: the manager slides the tag in and out with it
+	// and hides the tag through the animator's object when the slide out ends.
 	static void HeroBadges(GameObject canvas)
 	{
 		GameObject badges = Child(canvas, "UIHeroNoti", typeof(RectTransform)).gameObject;
-		for (int i = 0; i < 5; i++) Child(badges, "UIHeroNotiTag" + i, typeof(UIHeroNotiTag));
+		for (int i = 0; i < 5; i++)
+		{
+			var tag = (UIHeroNotiTag)Child(badges, "UIHeroNotiTag" + i, typeof(UIHeroNotiTag));
+			UnityEngine.Object.DestroyImmediate(tag.SpriteAnimator.gameObject);
+			typeof(UIHeroNotiTag).GetField("m_spriteAnimator", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(tag, tag.gameObject.AddComponent<UISpriteAnimator>());
+		}
 		badges.AddComponent<UIHeroNotiManager>();
 	}
 

@@ -110,6 +110,24 @@ public class MenuJobTests
 	}
 
 	[Fact]
+	public void AmysBadgeSlidesInWhileHerUnlockIsAffordableAndHidesOnceTheEnzymeIsSpentOnIt()
+	{
+		Game.Play();
+		Save.tutorial.Complete(TutorialIdentifier.GuideBRIRIREL_SURVIVORS, true);
+		BlSingleton<TutorialExtensionGuideEtc>.Instance.PrepareReset();
+		UIHeroNotiTag amy = Object.FindObjectOfType<UIHeroNotiManager>().GetComponentsInChildren<UIHeroNotiTag>(true)[1];
+		Save.resource.enzyme = 200;
+		Game.Run("wait 2");
+		Assert.True(amy.gameObject.activeSelf);
+		Assert.Contains("Canvas/UIHeroNoti/UIHeroNotiTag1 at", Program.Show());
+
+		Game.Run("press GMBController.OnHeroClicked", "wait 1", "press UIHeroLayer.OnSelectAmyButton", "press UIHeroLayer.OnButtonClicked", "wait 2");
+		Assert.True(Save.bririrel_heroes.bririrel_heroes_opened[2]);
+		Assert.False(amy.gameObject.activeSelf);
+		Assert.DoesNotContain("UIHeroNotiTag1", Program.Show());
+	}
+
+	[Fact]
 	public void ALabResearchTakesItsGoldPriceAndRaisesTheDamageTheWeaponsDeal()
 	{
 		Game.Play();
