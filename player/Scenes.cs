@@ -126,20 +126,19 @@ public static class Scenes
 		Hold(drone, "spriteBox", 4);
 	}
 
-	// The Facebook friends popup: its friend table (the table user beside its table) and its two buttons with their labels.
+	// The Facebook friends popup: the layer's serialized parts as its children (texts, select-all toggle, the send and invite
+	// buttons with their labels, the friend table). The table user holds the table on its own object, points back to the
+	// layer (not to blank children of its own, which would wake as a second popup and a table without a user) and clones
+	// its friend cells from a prefab of their own.
 	static void SocialPopup()
 	{
-		GameObject popup = Prefab("Prefab/UISocialFriend", typeof(RectTransform));
-		var user = (UIPopupSocialTableUser)Part(popup, "Table", typeof(UIPopupSocialTableUser));
-		user.m_table = user.gameObject.AddComponent<BlTable>();
-		var layer = popup.AddComponent<UIPopupSocialLayer>();
+		var layer = Prefab("Prefab/UISocialFriend", typeof(RectTransform), typeof(UIPopupSocialLayer)).GetComponent<UIPopupSocialLayer>();
+		UIPopupSocialTableUser user = layer.tableUser;
+		foreach (Component blank in new Component[] { user.m_layer, user.m_table, user.m_cellPrefab.transform }) UnityEngine.Object.DestroyImmediate(blank.gameObject);
 		user.m_layer = layer;
-		foreach (string name in new[] { "m_tableUser", "m_button", "m_invitePopupButton" })
-		{
-			var f = typeof(UIPopupSocialLayer).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-			if (name != "m_tableUser") Part(Part(popup, name, typeof(RectTransform)).gameObject, "Text", typeof(Text));
-			f.SetValue(layer, name == "m_tableUser" ? user : popup.transform.Find(name).gameObject.AddComponent<UILayerButton>());
-		}
+		user.m_table = user.gameObject.AddComponent<BlTable>();
+		user.m_cellPrefab = (GameObject)EngineHost.Placeholder(typeof(GameObject), "UISocialFriendCell");
+		foreach (UILayerButton button in layer.GetComponentsInChildren<UILayerButton>(true)) Part(button.gameObject, "Text", typeof(Text));
 	}
 
 	// A child of a prefab, holding the given component.

@@ -86,6 +86,27 @@ public class ServicesJobTests
 	}
 
 	[Fact]
+	public void TheSocialButtonsFriendsPopupListsAPlayingFriendForAGiftThenAnInvitableOneForAnInviteAndWakesAlone()
+	{
+		Game.Play();
+		FB.AddFriend("20001", "Ann", "Lee");
+		FB.AddFriend("20002", "Bob", "Kim", true);
+		Game.Run("press GMBController.OnSettingClicked", "wait 1", "press UISettingContext.OnFacebookLogInButtonClicked", "wait 1", "press UILayerBackgroundButton.CloseOpenedBRIRIRELLayer", "wait 1");
+		Game.Run("press UISocialButton.OnButtonClicked", "wait 2");
+		string screen = Program.Show();
+		Assert.Contains("m_firstNameText: Ann", screen);
+		Assert.DoesNotContain("Canvas/m_layer", screen);
+		Game.Run("press UIPopupSocialLayer.OnSelectButtonClicked true", "press UIPopupSocialLayer.OnSendButtonClicked", "wait 1", "press Canvas/UIOneButtonPopup(Clone)/m_button", "wait 2");
+		Assert.Equal("Gift", Requests("20001").Single()["data"]);
+
+		Game.Run("press UISocialButton.OnButtonClicked", "wait 2", "press UIPopupSocialLayer.OnOpenInvitePopup", "wait 2");
+		Assert.Contains("m_firstNameText: Bob", Program.Show());
+		Game.Run("press UIPopupSocialLayer.OnSelectButtonClicked true", "press UIPopupSocialLayer.OnSendButtonClicked", "wait 1");
+		Assert.Equal("Invite", Requests("20002").Single()["data"]);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
 	public void AFriendsSecondGiftWithinADayIsRefusedAndOneSentADayAgoIsTakenAgain()
 	{
 		var received = new SocialReceiveSaveData();
