@@ -42,8 +42,8 @@ public class StringTextTests
 	{
 		LoadTexts("Korean");
 		// UIHeroDataView: "her" + (Jason = 1) + 1 is Jason's name, + 13 his skill
-		Assert.Equal("Jason", S(string.Format("her{0:000}", (int)HeroScriptData.Identifier.Jason + 1)));
-		Assert.Equal("Larry", S(string.Format("her{0:000}", (int)HeroScriptData.Identifier.Larry + 1)));
+		Assert.Equal("제이슨", S(string.Format("her{0:000}", (int)HeroScriptData.Identifier.Jason + 1)));
+		Assert.Equal("래리", S(string.Format("her{0:000}", (int)HeroScriptData.Identifier.Larry + 1)));
 		Assert.NotEmpty(S(string.Format("her{0:000}", (int)HeroScriptData.Identifier.Larry + 13)));
 		// UIImplantCellData: names at category + 6, abilities at category + 29
 		for (int i = 29; i <= 50; ++i) Assert.Contains("7", string.Format(S(string.Format("imp{0:000}", i)), "7"));
