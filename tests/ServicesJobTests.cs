@@ -25,6 +25,10 @@ public class ServicesJobTests
 		Assert.Equal("안녕하세요", BlSingleton<StringDataTable>.Instance.Get("Kor001"));
 		Assert.Equal("좀비를 쏘세요", BlSingleton<GuideDataTable>.Instance.Get("Kor001"));
 		Assert.NotEmpty(Object.FindObjectsOfType<ZombieController>());
+		// The battle's HUD is the reloaded scene's only: the old scene's Canvas is not kept (InfoSideController is its child).
+		string shown = Program.Show();
+		Assert.Single(shown.Split('\n'), l => l.StartsWith("  text Canvas/UI_Coin/Amount:"));
+		Assert.Contains("text Canvas/ZombieWaveInfo/textStageInfo: 1", shown);
 	}
 
 	// The app requests in the Facebook stand-in's store sent to a user (answered on the next frame).

@@ -196,6 +196,12 @@ public class ImplantJobTests
 		Assert.Equal(1, (int)Save.stage.currentTier);
 		Assert.Equal(0, (double)Save.resource.gold, 0);
 		Assert.True((int)Save.bririrel_implant.bioChip >= record.basicChipAmount);
+
+		// Back in battle, in the same session, the pull-up reaches the new scene's implant layer.
+		for (int i = 0; i < 30 && Application.loadedLevelName != "ScenePlay"; i++) Game.Run("wait 1");
+		Save.bririrel_implant.bioChip = 100;
+		Game.Run("wait 1", "press GMBController.OnImplantClicked", "wait 1", "press UIImplantLayer.OnPullUpImplantClick", "wait 1");
+		Assert.Single(Save.bririrel_implant.openImplant);
 	}
 
 	[Fact]
