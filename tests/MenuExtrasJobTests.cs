@@ -149,6 +149,8 @@ public class MenuExtrasJobTests
 		Game.Run("press Canvas/UITwoButtonPopup(Clone)/m_rightButton");
 		Assert.Equal("http://reviews.example/storelink.html", Application.openedURLs.Last());
 		Assert.True(Save.estimate.isReviewed);
+		// The login popup's listener stayed with the login popup (a clone of the same prefab).
+		Assert.False(Facebook.Unity.FB.IsLoggedIn);
 	}
 
 	[Fact]

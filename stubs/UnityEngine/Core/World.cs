@@ -408,6 +408,7 @@ namespace UnityEngine
 		{
 			if (v == null) return null;
 			if (v is Object o) { Object m; return map.TryGetValue(o, out m) ? m : o; }
+			if (v is Events.UnityEventBase ev) return ev.Copy();
 			if (v is Array a)
 			{
 				var na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
