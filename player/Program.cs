@@ -118,6 +118,10 @@ public static class Program
 			else if (go.GetComponents<UnityEngine.UI.Image>().Any(i => i.enabled) || go.GetComponents<Renderer>().Any(r => r.enabled))
 				s.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} at ({1:0.##}, {2:0.##})", PathOf(go), go.transform.position.x, go.transform.position.y));
 		}
+		// What would be heard: each playing audio source, by its object and its place among that object's sources (the sound manager's channel).
+		foreach (var a in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying))
+			s.AppendLine(string.Format(CultureInfo.InvariantCulture, "  audio {0} #{1}: {2} volume {3:0.##}{4}", PathOf(a.gameObject),
+				Array.IndexOf(a.GetComponents<AudioSource>(), a), a.clip != null ? a.clip.name : "-", a.volume, a.loop ? " loop" : ""));
 		return s.ToString();
 	}
 

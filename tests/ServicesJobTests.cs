@@ -310,19 +310,19 @@ public class ServicesJobTests
 		Assert.False(parser.IsExist("GiftDrone.prefab.meta"));
 	}
 
-	// The clips playing, with their channel and volume.
-	static string[] Playing() { return BlSoundManager.Instance.AudioSources.Where(a => a.isPlaying).Select(a => a.SoundType + " " + a.clip.name + " " + a.volume.ToString(System.Globalization.CultureInfo.InvariantCulture)).ToArray(); }
+	// The clips playing, as `show` lists them: object and channel, clip, volume, loop.
+	static string[] Playing() { return Program.Show().Split('\n').Where(l => l.StartsWith("  audio ")).Select(l => l.Substring(8)).ToArray(); }
 
 	[Fact]
 	public void BattleMusicPlaysOnTheBgmChannelDucksWhileAMenuIsOpenAndTheSettingsSwitchMusicAndEffectsOff()
 	{
 		Game.Play();
-		Assert.Contains("BGM BGM_ingame.wav 1", Playing());
-		Assert.Contains("BGM ambience_battle01.wav 1", Playing());
+		Assert.Contains("SoundManager #0: BGM_ingame.wav volume 1 loop", Playing());
+		Assert.Contains("SoundManager #1: ambience_battle01.wav volume 1 loop", Playing());
 		Game.Run("press GMBController.OnHeroClicked", "wait 2");
-		Assert.Equal(new[] { "BGM BGM_ingame.wav 0.3", "BGM ambience_battle01.wav 0.3" }, Playing());
+		Assert.Equal(new[] { "SoundManager #0: BGM_ingame.wav volume 0.3 loop", "SoundManager #1: ambience_battle01.wav volume 0.3 loop" }, Playing());
 		Game.Run("press UIHeroLayer.Close", "wait 2");
-		Assert.Equal(new[] { "BGM BGM_ingame.wav 1", "BGM ambience_battle01.wav 1" }, Playing().Where(p => p.StartsWith("BGM")));
+		Assert.Equal(new[] { "SoundManager #0: BGM_ingame.wav volume 1 loop", "SoundManager #1: ambience_battle01.wav volume 1 loop" }, Playing().Where(p => p.EndsWith(" loop")));
 
 		Game.Run("press GMBController.OnSettingClicked", "wait 1", "press UISettingContext.OnMusicOnOffButtonClicked", "press UISettingContext.OnSoundOnOffButtonClicked", "wait 1");
 		Assert.Empty(Playing());
@@ -332,6 +332,6 @@ public class ServicesJobTests
 		BlSingleton<TZSoundManager>.Instance.Play(BlAudioSource.Type.Effect, 5, "item_drone(-8d).wav");
 		Assert.Empty(Playing());
 		Game.Run("press UISettingContext.OnMusicOnOffButtonClicked", "wait 1");
-		Assert.Contains("BGM BGM_ingame.wav 0.3", Playing());
+		Assert.Contains("SoundManager #0: BGM_ingame.wav volume 0.3 loop", Playing());
 	}
 }
