@@ -1,7 +1,7 @@
 // The Zap Zombies player: plays the Unity player's part on the engine stand-in (stubs/). It loads the first scene,
 // builds each scene's root objects when the scripts load it by name (Scenes.cs), runs the frame loop in simulated
 // time and feeds the typed input commands below, one a line, from stdin or from a file named on the command line.
-//   wait <seconds> | tap <x> <y> | press <Type.Method> [argument] | key <KeyCode> | pause | resume | show | quit
+//   wait <seconds> | tap <x> <y>  press <Type.Method> [argument] | key <KeyCode> | pause | resume | show | quit
 // Usage: dotnet run --project player [-- [script file] [--data <folder>]]
 using System;
 using System.Globalization;
@@ -61,7 +61,9 @@ public static class Program
 		switch (w[0])
 		{
 			case "wait": EngineHost.Frames(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
-			case "tap": EngineHost.Tap(new Vector2(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture))); EngineHost.Frame(); EngineHost.Frame(); break;
+			case "tap":
+				var at = new Vector2(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture));
+				EngineHost.Tap(at); EngineHost.Frame(); PointerDown(at); EngineHost.Frame(); break;
 			case "press": Press(w[1], w.Length > 2 ? string.Join(" ", w.Skip(2)) : null); EngineHost.Frame(); break;
 			case "key": EngineHost.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); EngineHost.Frame(); EngineHost.Frame(); break;
 			case "pause": EngineHost.Pause(true); break;
@@ -70,6 +72,20 @@ public static class Program
 			case "quit": Application.Quit(); break;
 			default: Console.WriteLine("! unknown command: " + w[0]); break;
 		}
+	}
+
+	// The EventSystem's part of a touch that begins: the topmost (last made) object with a pointer-down handler (an event
+	// trigger) whose rect holds the point gets the pointer-down event.
+	static void PointerDown(Vector2 at)
+	{
+		var corners = new Vector3[4];
+		var hit = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().OfType<UnityEngine.EventSystems.IPointerDownHandler>().LastOrDefault(h =>
+		{
+			var rect = ((Component)h).transform as RectTransform;
+			if (rect != null) rect.GetWorldCorners(corners);
+			return rect != null && at.x >= corners[0].x && at.x <= corners[2].x && at.y >= corners[0].y && at.y <= corners[2].y;
+		});
+		if (hit != null) hit.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = at });
 	}
 
 	// Calls the handler a button's listener would call, on the active component of that type; or, given the path of a

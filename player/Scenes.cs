@@ -264,6 +264,11 @@ public static class Scenes
 		Child(layers[3].gameObject, "UIAwaken", typeof(UIAwakenLayer));
 		var mine = Child(layers[2].gameObject, "GoldCell", typeof(UIMineGoldCell)).gameObject;
 		foreach (Type t in new[] { typeof(UIMineTapCursor), typeof(UIMineTapEffectManager) }) Child(mine, t.Name, t);
+		// Its tap area: an image whose event trigger hands the cell's rect to the tap handler when a touch begins over it.
+		mine.AddComponent<Image>();
+		var tap = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = UnityEngine.EventSystems.EventTriggerType.PointerDown };
+		tap.callback.AddListener(data => mine.GetComponent<UIMineGoldCell>().OnMineTapButtonClicked(mine.GetComponent<RectTransform>()));
+		mine.AddComponent<UnityEngine.EventSystems.EventTrigger>().triggers.Add(tap);
 		Settings(layers[5].gameObject);
 		Hold(((UISettingLayer)layers[5]).m_titleImage, "Images", 6);
 		Trophies(layers[6].gameObject);

@@ -141,15 +141,11 @@ public class MenuJobTests
 		Assert.Equal(99, (double)Save.resource.gold);
 	}
 
-	// A tap on the mine: the touch begins, and in that frame the mine's event trigger calls its handler with the mine's rect.
+	// A tap over the mine cell, where `show` prints it: the touch begins, and the cell's event trigger calls its handler with the cell's rect.
 	static void TapMine()
 	{
-		var mine = Object.FindObjectOfType<UIMineGoldCell>();
-		var rect = mine.GetComponent<RectTransform>();
-		EngineHost.Tap(new Vector2(rect.position.x, rect.position.y));
-		EngineHost.Frame();
-		mine.OnMineTapButtonClicked(rect);
-		EngineHost.Frame();
+		Vector3 at = Object.FindObjectOfType<UIMineGoldCell>().transform.position;
+		Game.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.y));
 	}
 
 	[Fact]
