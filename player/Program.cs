@@ -1,7 +1,8 @@
 // The Zap Zombies player: plays the Unity player's part on the engine stand-in (stubs/). It loads the first scene,
 // builds each scene's root objects when the scripts load it by name (Scenes.cs), runs the frame loop in simulated
 // time and feeds the typed input commands below, one a line, from stdin or from a file named on the command line.
-//   wait <seconds> | tap <x> <y>  press <Type.Method> [argument] | key <KeyCode> | pause | resume | show | quit
+//   wait <seconds> | tap <x> <y> | press <Type.Method> [argument | object path] | press <object path> | key <KeyCode> | pause | resume
+//   | show | quit
 // Usage: dotnet run --project player [-- [script file] [--data <folder>]]
 using System;
 using System.Globalization;
@@ -88,20 +89,22 @@ public static class Program
 		if (hit != null) hit.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = at });
 	}
 
-	// Calls the handler a button's listener would call, on the active component of that type; or, given the path of a
-	// button's object (as `show` prints it), clicks that button.
+	// Calls the handler a button's listener would call, on the active component of that type (or on the object whose path
+	// `show` prints, given as the argument); or, given the path of a button's object, clicks that button.
 	public static object Press(string handler, string argument)
 	{
 		if (handler.Contains("/"))
 		{
-			GameObject go = GameObject.Find(handler) ?? throw new ArgumentException("no object " + handler);
+			GameObject go = Find(handler);
 			(go.GetComponentInChildren<UnityEngine.UI.Button>() ?? throw new ArgumentException("no button at " + handler)).onClick.Invoke();
 			return null;
 		}
 		int dot = handler.LastIndexOf('.');
 		string typeName = handler.Substring(0, dot), methodName = handler.Substring(dot + 1);
 		Type type = Scenes.FindType(typeName) ?? throw new ArgumentException("no type " + typeName);
-		UnityEngine.Object target = UnityEngine.Object.FindObjectOfType(type) ?? throw new ArgumentException("no active " + typeName);
+		GameObject cell = argument != null && argument.Contains("/") ? Find(argument) : null;
+		UnityEngine.Object target = (cell != null ? cell.GetComponents(type).FirstOrDefault() : UnityEngine.Object.FindObjectOfType(type)) ?? throw new ArgumentException("no active " + typeName);
+		if (cell != null) argument = null;
 		MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 			.Where(m => m.Name == methodName && m.GetParameters().Length == (argument == null ? 0 : 1)).FirstOrDefault()
 			?? throw new ArgumentException("no handler " + handler);
@@ -137,5 +140,30 @@ public static class Program
 		return s.ToString();
 	}
 
-	static string PathOf(GameObject go) { return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name; }
+	// An object's path: a name that active siblings share takes the object's place among them, name[0], name[1]…
+	static string PathOf(GameObject go)
+	{
+		var same = Named(go.transform.parent, go.name);
+		string name = same.Count > 1 ? go.name + "[" + same.IndexOf(go) + "]" : go.name;
+		return go.transform.parent == null ? name : PathOf(go.transform.parent.gameObject) + "/" + name;
+	}
+
+	// The active object at a path as `show` prints it.
+	static GameObject Find(string path)
+	{
+		GameObject go = null;
+		foreach (string part in path.Split('/'))
+		{
+			var m = System.Text.RegularExpressions.Regex.Match(part, @"^(.*?)(?:\[(\d+)\])?$");
+			go = Named(go?.transform, m.Groups[1].Value).ElementAtOrDefault(m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : 0) ?? throw new ArgumentException("no object " + path);
+		}
+		return go;
+	}
+
+	// The active children of a parent (or the roots) that have the given name.
+	static System.Collections.Generic.List<GameObject> Named(Transform parent, string name)
+	{
+		return (parent == null ? UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null) : parent.Cast<Transform>().Select(t => t.gameObject))
+			.Where(g => g.name == name && g.activeInHierarchy).ToList();
+	}
 }

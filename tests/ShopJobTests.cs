@@ -21,6 +21,13 @@ public class ShopJobTests
 		Game.Run("wait 1");
 	}
 
+	// The path of the list cell that `show` prints with the given name, as a user reads it off the screen.
+	static string Cell(string name)
+	{
+		string line = Program.Show().Split('\n').First(l => l.EndsWith("/Name: " + name));
+		return line.Substring("  text ".Length, line.Length - "  text ".Length - ("/Name: " + name).Length);
+	}
+
 	static GameSaveDataBRIRIRELItemShopUsingItemRecord Active(HeroSkill.Type item) { return Save.bririrel_itemShop.usingItem.Get((int)item); }
 
 	[Fact]
@@ -34,12 +41,13 @@ public class ShopJobTests
 		Assert.Contains("ItemCell(Clone)/Explain: Get 500 enzyme at once.", screen);
 		Assert.Contains("ItemCell(Clone)/m_cellButton/Text0: Free x 1", screen);
 
-		// The pack's enzyme comes in drones that carry it.
-		Use(ItemShopType.EnzymePack);
+		// The pack's enzyme comes in drones that carry it; the third cell, the eraser, is named by its path.
+		Game.Run("press UIItemCellData.OnUseButtonClick " + Cell("Enzyme pack"), "wait 1");
 		Assert.Equal(50, Save.resource.crystal.Get());
 		Assert.NotEmpty(Object.FindObjectsOfType<DroneController>());
 
-		Use(ItemShopType.Eraser);
+		if (Object.FindObjectsOfType<UIItemCellData>().Length == 0) Game.Run("press GMBController.OnMarketClicked", "wait 1");
+		Game.Run("press UIItemCellData.OnUseButtonClick " + Cell("Eraser"), "wait 1");
 		Assert.Equal(0, Save.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.Eraser));
 		Assert.Equal(50, Save.resource.crystal.Get());
 		Game.Run("wait 2");
@@ -141,7 +149,7 @@ public class ShopJobTests
 		string screen = Program.Show();
 		Assert.Contains("GemCell(Clone)/Name: 60 Crystals", screen);
 		Assert.Contains("GemCell(Clone)/m_cellButton/Text0: 1.99", screen);
-		Object.FindObjectsOfType<UIGemsCellData>().First().OnBuyButtonClick();
+		Game.Run("press UIGemsCellData.OnBuyButtonClick " + Cell("60 Crystals"));
 		Game.Run("wait 1");
 		Assert.Equal(0, Save.resource.crystal.Get());
 		Assert.False(Save.bririrel_itemShop.adBannerBlocked);
