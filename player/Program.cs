@@ -2,7 +2,7 @@
 // builds each scene's root objects when the scripts load it by name (Scenes.cs), runs the frame loop in simulated
 // time and feeds the typed input commands below, one a line, from stdin or from a file named on the command line.
 //   wait <seconds> | tap <x> <y> | press <Type.Method> [argument | object path] | press <object path> | key <KeyCode> | pause | resume
-//   | show | quit
+//   | show | cheat <detector> | filelist <folder> <list> [option] | quit
 // Usage: dotnet run --project player [-- [script file] [--data <folder>]]
 using System;
 using System.Globalization;
@@ -70,6 +70,8 @@ public static class Program
 			case "pause": EngineHost.Pause(true); break;
 			case "resume": EngineHost.Pause(false); EngineHost.Frame(); break;
 			case "show": Console.Write(Show()); break;
+			case "cheat": (((CodeStage.AntiCheat.Detectors.ActDetectorBase)Scenes.FindType(w[1])?.GetProperty("Instance").GetValue(null)) ?? throw new ArgumentException("no " + w[1] + " running")).ReportCheat(); EngineHost.Frame(); break;
+			case "filelist": FileList(w[1], w[2], w.Length > 3 ? (BlCsvFileListMaker.BlOption)Enum.Parse(typeof(BlCsvFileListMaker.BlOption), w[3]) : BlCsvFileListMaker.BlOption.Optimize_ResourcesFolder); break;
 			case "quit": Application.Quit(); break;
 			default: Console.WriteLine("! unknown command: " + w[0]); break;
 		}
@@ -87,6 +89,13 @@ public static class Program
 			return rect != null && at.x >= corners[0].x && at.x <= corners[2].x && at.y >= corners[0].y && at.y <= corners[2].y;
 		});
 		if (hit != null) hit.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = at });
+	}
+
+	// The Unity Editor's menu of the file-list maker: the list of a folder's files into <list>.csv; prints the list made.
+	static void FileList(string folder, string list, BlCsvFileListMaker.BlOption option)
+	{
+		new BlCsvFileListMaker().MakeFile(folder, list, option);
+		Console.Write(File.Exists(list + ".csv") ? File.ReadAllText(list + ".csv") : "! no list made: no file in " + folder + "\n");
 	}
 
 	// Calls the handler a button's listener would call, on the active component of that type (or on the object whose path

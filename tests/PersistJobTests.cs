@@ -135,8 +135,7 @@ public class PersistJobTests
 	{
 		Game.Boot();
 		Game.Run("wait 4");
-		CodeStage.AntiCheat.Detectors.SpeedHackDetector.Instance.ReportCheat();
-		Game.Run("wait 1");
+		Game.Run("cheat SpeedHackDetector", "wait 1");
 		Assert.Contains("A cheating tool was found. The game will now close.", Program.Show());
 		Assert.False(EngineHost.QuitRequested);
 		Game.Run("press Canvas/UIOneButtonPopup(Clone)/m_button");

@@ -297,7 +297,7 @@ public class ServicesJobTests
 		Directory.CreateDirectory(Path.Combine(folder, "Prefab", "Drone"));
 		File.WriteAllText(Path.Combine(folder, "Prefab", "Drone", "GiftDrone.prefab"), "");
 		File.WriteAllText(Path.Combine(folder, "Prefab", "Drone", "GiftDrone.prefab.meta"), "");
-		new BlCsvFileListMaker().MakeFile(folder, Path.Combine(copy, "Resources", "MadeTable"), BlCsvFileListMaker.BlOption.Optimize_ResourcesFolder);
+		Game.Run("filelist " + folder + " " + Path.Combine(copy, "Resources", "MadeTable"));
 		var parser = new BlCsvFileListParser("MadeTable");
 		parser.Parsing();
 		string directory;
