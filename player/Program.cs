@@ -104,7 +104,7 @@ public static class Program
 	{
 		if (handler.Contains("/"))
 		{
-			GameObject go = Find(handler);
+			GameObject go = Find(handler) ?? throw new ArgumentException("no object " + handler);
 			(go.GetComponentInChildren<UnityEngine.UI.Button>() ?? throw new ArgumentException("no button at " + handler)).onClick.Invoke();
 			return null;
 		}
@@ -149,22 +149,25 @@ public static class Program
 		return s.ToString();
 	}
 
-	// An object's path: a name that active siblings share takes the object's place among them, name[0], name[1]…
+	// An object's path: the name of an object that follows active siblings of the same name takes its place among them,
+	// name[1], name[2]… (the first, which Find finds by the name alone, keeps it).
 	static string PathOf(GameObject go)
 	{
-		var same = Named(go.transform.parent, go.name);
-		string name = same.Count > 1 ? go.name + "[" + same.IndexOf(go) + "]" : go.name;
+		int index = Named(go.transform.parent, go.name).IndexOf(go);
+		string name = index > 0 ? go.name + "[" + index + "]" : go.name;
 		return go.transform.parent == null ? name : PathOf(go.transform.parent.gameObject) + "/" + name;
 	}
 
-	// The active object at a path as `show` prints it.
+	// The active object at a path as `show` prints it (one without an index is found as GameObject.Find finds it), or null.
 	static GameObject Find(string path)
 	{
-		GameObject go = null;
+		GameObject go = GameObject.Find(path);
+		if (go != null) return go;
 		foreach (string part in path.Split('/'))
 		{
 			var m = System.Text.RegularExpressions.Regex.Match(part, @"^(.*?)(?:\[(\d+)\])?$");
-			go = Named(go?.transform, m.Groups[1].Value).ElementAtOrDefault(m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : 0) ?? throw new ArgumentException("no object " + path);
+			go = Named(go?.transform, m.Groups[1].Value).ElementAtOrDefault(m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : 0);
+			if (go == null) return null;
 		}
 		return go;
 	}
