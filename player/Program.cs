@@ -116,7 +116,7 @@ public static class Program
 		if (cell != null) argument = null;
 		MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 			.Where(m => m.Name == methodName && m.GetParameters().Length == (argument == null ? 0 : 1)).FirstOrDefault()
-			?? throw new ArgumentException("no handler " + handler);
+			?? throw new ArgumentException("no handler " + handler + (argument == null ? "" : " for " + argument));
 		object[] args = argument == null ? new object[0] : new[] { Convert(argument, method.GetParameters()[0].ParameterType) };
 		return method.Invoke(target, args);
 	}
