@@ -70,7 +70,9 @@ public static class Program
 			case "pause": EngineHost.Pause(true); break;
 			case "resume": EngineHost.Pause(false); EngineHost.Frame(); break;
 			case "show": Console.Write(Show()); break;
-			case "cheat": (((CodeStage.AntiCheat.Detectors.ActDetectorBase)Scenes.FindType(w[1])?.GetProperty("Instance").GetValue(null)) ?? throw new ArgumentException("no " + w[1] + " running")).ReportCheat(); EngineHost.Frame(); break;
+			case "cheat":
+				var detector = (CodeStage.AntiCheat.Detectors.ActDetectorBase)Scenes.FindType(w[1])?.GetProperty("Instance").GetValue(null);
+				(detector ?? throw new ArgumentException("no " + w[1] + " running")).ReportCheat(); EngineHost.Frame(); break;
 			case "filelist": FileList(w[1], w[2], w.Length > 3 ? (BlCsvFileListMaker.BlOption)Enum.Parse(typeof(BlCsvFileListMaker.BlOption), w[3]) : BlCsvFileListMaker.BlOption.Optimize_ResourcesFolder); break;
 			case "quit": Application.Quit(); break;
 			default: Console.WriteLine("! unknown command: " + w[0]); break;
