@@ -160,10 +160,15 @@ public class MenuJobTests
 	}
 
 	// A tap over the mine cell, where `show` prints it: the touch begins, and the cell's event trigger calls its handler with the cell's rect.
-	static void TapMine()
+	// It comes just after the mine's gold of the second, so that the gold it gives is the tap's alone; returns that gold.
+	static double TapMine()
 	{
+		double gold = Save.resource.gold;
+		for (int i = 0; i < 100 && Save.resource.gold == gold; i++) Game.Run("wait 0.02");
+		gold = Save.resource.gold;
 		Vector3 at = Object.FindObjectOfType<UIMineGoldCell>().transform.position;
 		Game.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.y));
+		return Save.resource.gold - gold;
 	}
 
 	[Fact]
@@ -174,20 +179,16 @@ public class MenuJobTests
 		var record = BlSingleton<BRIRIRELDataTableFactoryGold>.Instance;
 		Game.Run("press GMBController.OnMineClicked", "wait 1");
 		Assert.Equal(2, Layers.LayerIndex);
-		double gold = Save.resource.gold;
-		TapMine();
-		Assert.Equal(gold + record.Get(1).outputPerTapping, (double)Save.resource.gold, 3);
+		Assert.Equal(record.Get(1).outputPerTapping, TapMine(), 3);
 
 		Save.resource.enzyme = 100;
 		Game.Run("press UIMineGoldCell.OnLevelUpButtonClicked");
 		Assert.Equal(2, (int)Save.bririrel_factory.bririrel_factory_goldLevel);
 		Assert.Equal(100 - 65, (double)Save.resource.enzyme, 3);
-		gold = Save.resource.gold;
-		TapMine();
-		Assert.Equal(gold + record.Get(2).outputPerTapping, (double)Save.resource.gold, 3);
+		Assert.Equal(record.Get(2).outputPerTapping, TapMine(), 3);
 
 		Game.Run("press UILayerBackgroundButton.CloseOpenedBRIRIRELLayer", "wait 1");
-		gold = Save.resource.gold;
+		double gold = Save.resource.gold;
 		Game.Run("wait 10");
 		Assert.InRange(Save.resource.gold - gold, 9 * 1.2, 11 * 1.2);
 	}
