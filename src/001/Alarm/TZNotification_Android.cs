@@ -8,7 +8,7 @@ public class TZNotification_Android : TZNotificationInterface
     private AndroidJavaObject m_pluginInstance;
 
     private static readonly DateTime Jan1st1970
-        = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).ToLocalTime();
+        = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         
     public void OnApplicationPause()
     {
@@ -72,7 +72,7 @@ public class TZNotification_Android : TZNotificationInterface
     // 시스템 타임으로 변경 후 등록
     private long ConvertDateTimeToSysteMilliseconds(System.DateTime dateTime)
     {
-        return (long) (dateTime - Jan1st1970).TotalMilliseconds;
+        return (long) (dateTime.ToUniversalTime() - Jan1st1970).TotalMilliseconds;
     }
 
     void ParsePushNotificationReceived(object sender, ParsePushNotificationEventArgs args)
