@@ -198,7 +198,7 @@ public abstract class UIPopup : MonoBehaviour
 
 	protected IEnumerator ScaneSizeScaleAnimation(float time, bool bUpScale)
 	{
-		m_bOpening = true;
+		m_bOpening = bUpScale;
 		float StartDegree = 0f;
 		float EndDegree = 110f;
 		Vector3 originScale = m_rectTransform.localScale;
