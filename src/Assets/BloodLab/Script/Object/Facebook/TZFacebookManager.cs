@@ -86,7 +86,7 @@ public class TZFacebookManager : BlSingleton<TZFacebookManager>
 			m_userMessage = userMessage;
 			m_imageRect   = imageRect;
 
-			if (!PublishPermissionCheck())
+			if (!PublishPermissionCheck() || !IsLoggedIn())
 				LogInWithPublishPermission(OnLogInWithPublishPermissionSharedPicture);
 		}
 	}
