@@ -99,12 +99,20 @@ public class BlCsvFileListMaker
 			if( index > 0 )
 			{
 				directoryName = directoryName.Remove( index );
-				index = directoryName.IndexOf( resString ) + resString.Length;
+				index = directoryName.IndexOf( resString );
+				if( index >= 0 )
+				{
+					index += resString.Length;
+				}
 			}
 		}
 		else if( (m_fileListOption & BlOption.Optimize_RootFolder) == BlOption.Optimize_RootFolder )
         {
-            index = directoryName.IndexOf( basePath ) + basePath.Length;
+            index = directoryName.IndexOf( basePath );
+            if( index >= 0 )
+            {
+                index += basePath.Length;
+            }
         }
 
 		if( index < 0 )
