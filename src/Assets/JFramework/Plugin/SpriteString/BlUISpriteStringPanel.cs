@@ -328,7 +328,7 @@ public class BlUISpriteStringPanel : MonoBehaviour
     {
         for (int i = dataUnitList.Count, j = 0; j < i; j++)
         {
-            dataUnitList[j].SetActive(true);
+            dataUnitList[j].SetActive(j < _data.Length);
         }
         hidden = false;
     }
