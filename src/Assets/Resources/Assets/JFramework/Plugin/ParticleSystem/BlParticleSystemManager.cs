@@ -90,11 +90,15 @@ public class BlParticleSystem : MonoBehaviour
 			emitter.OnFixedUpdate();
 		}
 		
-		if (emitter.active == false && looping)
+		if (started == true && emitter.active == false && looping)
 		{
 			playTime = 0;
 			started = false;
-			emitter.Start();
+			if (startDelay <= 0)
+			{
+				started = true;
+				emitter.Start();
+			}
 		}
 	}
 }
