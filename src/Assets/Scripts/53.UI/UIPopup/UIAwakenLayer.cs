@@ -220,6 +220,7 @@ public class UIAwakenLayer : UILayer
             this.m_totalStageBonusBiochip = 0;
             this.m_originalBiochip = 0;
             this.m_totalBiochip = 0;
+            this.m_superAwakenBiochip = 0;
         }
         else
         {
@@ -380,6 +381,8 @@ public class UIAwakenLayer : UILayer
 
     private void RefreshNextStageBiochipText()
     {
+        if (this.m_nextBiochipRecord == null)
+            return;
         string str = string.Format(BlSingleton<StringDataTable>.Instance.Get("imp066"), (object)this.m_nextBiochipRecord.minimumWaveIdentifier, (object)this.m_nextStageBiochip);
         this.m_nextStageBiochipText.text = LanguageFontSizeDataTable.SetFontSize_Bold(FontSizeType.Small_B, str);
     }
