@@ -29,7 +29,20 @@ public class AssetBundleHelper
         string path = Path.Combine(Application.streamingAssetsPath, assetBundleName);
         TextAsset result = null;
 
-        if (File.Exists(path))
+        if (path.Contains("://"))
+        {
+            WWW csvWWW = new WWW(path);
+            yield return csvWWW;
+            if (csvWWW.error == null)
+            {
+                result = new TextAsset(csvWWW.text);
+            }
+            else
+            {
+                Debug.LogError("AssetBundleHelper.LoadCSV: no file " + path);
+            }
+        }
+        else if (File.Exists(path))
         {
             result = new TextAsset(File.ReadAllText(path));
         }
