@@ -63,8 +63,13 @@ public class BlCSVParser : MonoBehaviour
 
         while (inputData.Count(wrapperBegin) % 2 == 1)
         {
+            string nextLine = textReader.ReadLine();
+            if (nextLine == null)
+            {
+                break;
+            }
             inputData = inputData.Append(System.Environment.NewLine);
-            inputData = inputData.Append(textReader.ReadLine());
+            inputData = inputData.Append(nextLine);
         }
 
         int lastParsedLineCount = 0;
@@ -109,8 +114,13 @@ public class BlCSVParser : MonoBehaviour
 
                 while (inputData.Count(wrapperBegin) % 2 == 1)
                 {
+                    string nextLine = textReader.ReadLine();
+                    if (nextLine == null)
+                    {
+                        break;
+                    }
                     inputData = inputData.Append(System.Environment.NewLine);
-                    inputData = inputData.Append(textReader.ReadLine());
+                    inputData = inputData.Append(nextLine);
                 }
                 
                 lineCount++;
