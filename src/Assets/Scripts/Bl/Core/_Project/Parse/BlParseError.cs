@@ -63,13 +63,13 @@ public class BlParseErrorHandler
         //오류에 대한 설명을 리스트로 보낸다.
         foreach (System.Exception e in exceptions)
         {
-            Parse.ParseException ex = (Parse.ParseException)e;
+            Parse.ParseException ex = e as Parse.ParseException;
 
             BlParseError pError = new BlParseError();
 
             pError.eventHandler = eventHandler;
-            pError.message = ex.Message;
-            pError.code = ex.Code;
+            pError.message = e.Message;
+            pError.code = ex != null ? ex.Code : Parse.ParseException.ErrorCode.OtherCause;
             newErrorList.Add( pError ); //생성항 리스트에 아이템 추가.
         }
 
