@@ -26,20 +26,22 @@ public class BlEncryptionAES
 	// 		패딩은 PKCS#7 규격, 나머지 부분에 대해 패딩을 추가 한다. 16바이트 조각으로
 	// 		참고: http://www.cryptopp.com/wiki/Rijndael
 	//------------------------------------------------------------	
-	// key가 키 크기(32자)보다 짧으면 뒤에 "a"를 붙혀 채워 주고, 길다면 그 크기만큼 잘라 준다.
+	// key가 키 크기(32바이트)보다 짧으면 뒤에 "a"를 붙혀 채워 주고, 길다면 그 크기만큼 잘라 준다.
 	private static string MakeKeyValid( string key )
 	{
 		int keyLength = KeySize() / 8;
 
-		if (key.Length > keyLength)
+		if (Encoding.UTF8.GetByteCount(key) > keyLength)
 		{
-			key = key.Substring(0, keyLength);
-		}
-		else
-		{
-			for ( ; key.Length < keyLength; key = key.Append("a"))
-			{  
+			key = key.Substring(0, Math.Min(key.Length, keyLength));
+			while (Encoding.UTF8.GetByteCount(key) > keyLength)
+			{
+				key = key.Substring(0, key.Length - 1);
 			}
+		}
+
+		for ( ; Encoding.UTF8.GetByteCount(key) < keyLength; key = key.Append("a"))
+		{  
 		}
 
 		return key;
