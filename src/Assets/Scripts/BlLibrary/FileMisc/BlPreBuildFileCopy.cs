@@ -66,8 +66,16 @@ public class BlPreBuildFileCopy
 		Queue<DirectoryInfo> taskQueue = new Queue<DirectoryInfo>();
 		taskQueue.Enqueue( sourceDirectory );
 		
-		int startIndex = sourceDirectory.FullName.IndexOf("Assets/");
-		startIndex += "Assets/".Length;
+		string sourceFullName = sourceDirectory.FullName.Replace('\\', '/');
+		int startIndex = sourceFullName.IndexOf("Assets/");
+		if (startIndex < 0)
+		{
+			startIndex = sourceFullName.TrimEnd('/').Length - sourceDirectory.Name.Length;
+		}
+		else
+		{
+			startIndex += "Assets/".Length;
+		}
 		
 
 		StringBuilder tempStringStream = new StringBuilder();
