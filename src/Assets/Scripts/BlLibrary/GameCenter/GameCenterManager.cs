@@ -23,6 +23,10 @@ public static class BlGameCenterManager
 		{
 			m_gameCenter.Authenticate( successCallback );
 		}
+		else if( successCallback != null )
+		{
+			successCallback( true );
+		}
 	}
 
 	//------------------------------------------------------------
