@@ -41,6 +41,7 @@ public class BlGameObjectPauseProcessor
 	public void OnUpdatePause()
 	{
 		// an. , rig ,particle 전부 체크 수행
+		List<Animator> pausedAnimatorList = stoppedAnimatorList;
 		stoppedAnimatorList = gameObject.GetAllComponentsInHierarchy<Animator>();
 		foreach (Animator animator in stoppedAnimatorList.ToArray())
 		{
@@ -49,13 +50,14 @@ public class BlGameObjectPauseProcessor
 			{
 				animator.enabled = false;
 			}
-			else
+			else if (!pausedAnimatorList.Contains(animator))
 			{
 				// 이미 멈췄다면 리스트에의해서 제거
 				stoppedAnimatorList.Remove(animator);
 			}
 		}
 		
+		List<Rigidbody2D> pausedRigidbody2DList = stoppedRigidbody2DList;
 		stoppedRigidbody2DList = gameObject.GetAllComponentsInHierarchy<Rigidbody2D>();
 		foreach (Rigidbody2D rigidbody2d in stoppedRigidbody2DList.ToArray())
 		{
@@ -63,12 +65,13 @@ public class BlGameObjectPauseProcessor
 			{
 				rigidbody2d.isKinematic = true;
 			}
-			else
+			else if (!pausedRigidbody2DList.Contains(rigidbody2d))
 			{
 				stoppedRigidbody2DList.Remove(rigidbody2d);
 			}
 		}
 		/////////////////////////////////////////////////
+		List<ParticleSystem> pausedParticleSystemList = particleSystemList;
 		particleSystemList = gameObject.GetAllComponentsInHierarchy<ParticleSystem>();
 		foreach (ParticleSystem particleSystem in particleSystemList.ToArray())
 		{
@@ -76,7 +79,7 @@ public class BlGameObjectPauseProcessor
 			{
                 particleSystem.Pause();
 			}
-			else
+			else if (!pausedParticleSystemList.Contains(particleSystem))
 			{
 				particleSystemList.Remove(particleSystem);
 			}
