@@ -103,6 +103,7 @@ public class BlGUIPrimitiveRenderer : BlSingleton<BlGUIPrimitiveRenderer>
 						   Vector2 pointWorldCoordinateB,
 	 					   Color   color )
 	{
+		Line_Initialize();
 		Line_Draw( pointWorldCoordinateA, pointWorldCoordinateB, color, line.width );
 	}
 }
