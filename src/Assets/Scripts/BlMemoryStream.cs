@@ -323,7 +323,7 @@ public class BlMemoryStream : MemoryStream
 	}
 
 	public void WriteToFile (string fullPath) {
-		BlFileManager.Write(fullPath, GetBuffer());
+		BlFileManager.Write(fullPath, ToArray());
 	}
 
 	public void ReadFromFile (string fullPath) {
