@@ -166,6 +166,7 @@ public abstract class UILayer : MonoBehaviour {
     public void CloseButtonClicked()
     {
 		BlSoundManager.Instance.Play (BlAudioSource.Type.Effect, "UI_button_touch(-3d).wav", 1.0f, false);
+        BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeToBRIRIRELButtonImage(BRIRIRELType());
         Close( null );
     }
 
