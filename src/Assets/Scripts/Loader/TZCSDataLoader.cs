@@ -115,7 +115,10 @@ public class TZCSDataLoader : ILoadingComponent {
 
                 m_csDataParseObject.DeleteAsync().ContinueWith(t =>
                 {
-                    ApplyModifyData(m_csDataParseObject);
+                    if (!t.IsFaulted && !t.IsCanceled)
+                    {
+                        ApplyModifyData(m_csDataParseObject);
+                    }
 
                     m_bSynced = true;
                 });
