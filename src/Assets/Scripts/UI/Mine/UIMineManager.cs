@@ -184,8 +184,8 @@ public class UIMineManager : BlSingletonNoneObject<UIMineManager>
 		else
 		{
 			// MAX
-			m_generateTotalGoldPerSecondNextLevel	= BlSingleton<BRIRIRELDataTableFactoryGold>.Instance.Get ( m_mineMaxLevel ).outputPerSecond;
-			m_generateTotalGoldPerTapNextLevel		= BlSingleton<BRIRIRELDataTableFactoryGold>.Instance.Get ( m_mineMaxLevel ).outputPerTapping;
+			m_generateTotalGoldPerSecondNextLevel	= CurrencyHelper.GetExponentialCurrencyToTotal ( BlSingleton<BRIRIRELDataTableFactoryGold>.Instance.Get ( m_mineMaxLevel ).outputPerSecond , ( int )BlSingleton<BRIRIRELDataTableFactoryGold>.Instance.Get ( m_mineMaxLevel ).outputPerSecondExponent );
+			m_generateTotalGoldPerTapNextLevel		= CurrencyHelper.GetExponentialCurrencyToTotal ( BlSingleton<BRIRIRELDataTableFactoryGold>.Instance.Get ( m_mineMaxLevel ).outputPerTapping , ( int )BlSingleton<BRIRIRELDataTableFactoryGold>.Instance.Get ( m_mineMaxLevel ).outputPerTappingExponent );
 
 			m_generateTotalGoldPerSecondNextLevel	+= m_generateTotalGoldPerSecondNextLevel * bonus;
 			
