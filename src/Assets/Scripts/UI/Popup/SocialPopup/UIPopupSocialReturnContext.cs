@@ -186,7 +186,7 @@ public class UIPopupSocialReturnContext : UIPopupSocialContext
                 }
             }
 
-			if( list.Count > 0 )
+			if( userIdList.Count > 0 )
 				bSuccess = true;
 
 			for (int i = 0; i < m_receivedFriendsCount; i ++) {
