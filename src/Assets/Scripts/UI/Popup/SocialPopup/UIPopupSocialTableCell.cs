@@ -56,7 +56,7 @@ public class UIPopupSocialTableCell : MonoBehaviour {
             return;
         }
 
-        if ( m_info.Id.CompareTo(prevID) != 0)
+        if ( m_info.Id.CompareTo(prevID) != 0 || m_info.Picture.sprite == null)
         {
             // download Cancel!
             StopAllCoroutines();
