@@ -92,8 +92,8 @@ public class UIPopupSynchronize : UIPopup
         // 16/03/09
         // 마지막 스테이지 가보지 않았음, 견문 스탯이 0(저장이되는 세이브 환생 횟수) 였다면 default 데이터로 판단한다. 클라이언트 데이터가.
 
-		if (m_clientGameData.stage.currentTier == 1 && m_clientGameData.stage.currentWave == 1
-			&& m_clientStatisticsData.implantStatistics.totalAwakenCount == 0)
+		if (m_clientGameData == null || (m_clientGameData.stage.currentTier == 1 && m_clientGameData.stage.currentWave == 1
+			&& m_clientStatisticsData.implantStatistics.totalAwakenCount == 0))
 		{
 			bShowClientSaveData = false;
 		}
@@ -122,7 +122,7 @@ public class UIPopupSynchronize : UIPopup
 		{
 			m_cloudText.UIText.text = LanguageFontSizeDataTable.SetFontSize_Bold(FontSizeType.Mid_A, BlSingleton<StringDataTable>.Instance.Get("cld017"));
 		}
-		m_cloudText.UISecondText.text = RefreshSaveData(m_cloudGameData, m_cloudStatisticsData);
+		m_cloudText.UISecondText.text = m_cloudGameData != null ? RefreshSaveData(m_cloudGameData, m_cloudStatisticsData) : string.Empty;
 
 
 		if(!bShowClientSaveData)
