@@ -90,6 +90,7 @@ public class BlUINumberDigit {
             number %= 10;
         }
         m_number = number;
+        m_targetNumber = number;
     }
 
     public int GetNumber()
