@@ -27,7 +27,7 @@ public class BlUINumberPanel : MonoBehaviour {
 		get { return _number; }
 		set
 		{
-			if (_number.Length() != value.Length())
+			if (_number.Length() != value.Length() || numberPanelUnitList.Count < value.Length())
 				maxLength = value.Length();
 			_number = value;
 			UpdateNumber();
