@@ -141,6 +141,8 @@ public class GameSaveDataBlock
 
 			case 106:
 				success = ReadFromVer106(memoryStream); break;
+			default:
+				success = false; break;
 			}
 		}
 
