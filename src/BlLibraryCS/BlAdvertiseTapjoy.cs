@@ -78,7 +78,7 @@ public class BlAdvertiseTapjoy : BlAdvertiseInterface
             return;
         }
 
-        if (m_placements.ContainsKey(placementId) == false)
+        if (placementId == null || m_placements.ContainsKey(placementId) == false)
         {
             return;
         }
@@ -99,7 +99,7 @@ public class BlAdvertiseTapjoy : BlAdvertiseInterface
 
     public override bool IsContentReady(string placementId = null)
     {
-        if (m_placements.ContainsKey (placementId) == false)
+        if (placementId == null || m_placements.ContainsKey (placementId) == false)
         {
             return false;
         }
