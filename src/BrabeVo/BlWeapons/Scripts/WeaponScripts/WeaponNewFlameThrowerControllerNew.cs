@@ -308,7 +308,7 @@ public class WeaponNewFlameThrowerControllerNew : WeaponNewController
                 ZombieController zc = zombieControllerList[i];
                 if (zombieControllerAddedCount >= this.heroController.scriptData.definitionRecord.SplashMaxCount) { break; }
                 if (zc == zombieController) { continue; }
-                if (zombieController.AttackPossible() == false) { continue; }
+                if (zc.AttackPossible() == false) { continue; }
                 if ((zombieController.zombieTransform.position - zc.zombieTransform.position).magnitude > this.heroController.scriptData.definitionRecord.SplashDistance) { continue; }
 
                 zombieControllerAddedCount++;
