@@ -233,7 +233,7 @@ public abstract class WeaponNewController : MonoBehaviour, EffectCapsuleActionWa
         int cha = (int)BlSingleton<GameSaveDataManager>.Instance.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[1]; //치확증
         if (cha > 0) {
             BRIRIRELDataTableLabRecord m = BlSingleton<BRIRIRELDataManager>.Instance.labData[1].data;
-            criticalChance += (float)(m.ValueFinal() / 100);
+            criticalChance += (float)m.ValueFinal();
         }
 
         criticalChance += (float)BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(BRIRIRELDataTableImplant.Category.Critical_Probability) * 100;
