@@ -79,6 +79,11 @@ public class MenuExtrasJobTests
 			"press UICheatWave.OnIncreaseWave", "press UICheatWave.OnIncreaseWave", "press UICheatWave.OnMoveWave", "wait 1");
 		Assert.Equal(4, (int)Save.stage.currentWave);
 		Assert.Contains("Accumulate / ", Program.Show());
+		// Each value stands on its label's line.
+		var statistics = UnityEngine.Object.FindObjectOfType<UICheatStatistics>();
+		int labels = statistics.m_entryText.text.Split('\n').Length;
+		Assert.Equal(labels, statistics.m_currentText.text.Split('\n').Length);
+		Assert.Equal(labels, statistics.m_accumulateText.text.Split('\n').Length);
 	}
 
 	// The stage tables run past tier 10: the cheat panel's +10 and +300 jumps from tier 1 land on the last wave of tier

@@ -103,6 +103,10 @@ public class UICheatStatistics : UICheatCell
 		m_strBuilder.Append( ExpMarkDataTable.Instance.ValueToStringWithExponent( dataManager.factoryStatistics.currentGainedGold ) );
 		m_strBuilder.AppendLine();
 		
+		m_strBuilder.AppendLine();
+		
+		m_strBuilder.AppendLine();
+		
 		m_strBuilder.Append( ExpMarkDataTable.Instance.ValueToStringWithExponent( dataManager.analyticsData.currentUsedWeaponCurrency[ 0 ].enzyme ) );
 		m_strBuilder.AppendLine();
 		
@@ -190,6 +194,10 @@ public class UICheatStatistics : UICheatCell
 		m_strBuilder.AppendLine();
 		
 		m_strBuilder.Append( ExpMarkDataTable.Instance.ValueToStringWithExponent( dataManager.factoryStatistics.totalGainedGold ) );
+		m_strBuilder.AppendLine();
+		
+		m_strBuilder.AppendLine();
+		
 		m_strBuilder.AppendLine();
 		
 		m_strBuilder.Append( ExpMarkDataTable.Instance.ValueToStringWithExponent( dataManager.analyticsData.totalUsedWeaponCurrency[ 0 ].enzyme ) );
