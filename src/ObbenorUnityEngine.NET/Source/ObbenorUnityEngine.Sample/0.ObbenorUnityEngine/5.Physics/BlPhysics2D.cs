@@ -86,6 +86,6 @@ public class BlPhysics2D
 
     public static void RotateAxisZ(Transform transform, Vector3 pivot, float angleDegree)
     {
-        transform.RotateAround(transform.position, pivot, angleDegree);
+        transform.RotateAround(pivot, Vector3.forward, angleDegree);
     }
 }
