@@ -10,7 +10,7 @@ public abstract class BlUnityObject<T> : MonoBehaviour where T : BlUnityObject<T
     //////////////////////////////////////////////////
     public static T Create()
     {
-        return Create(false);
+        return Create(true);
     }
 
     public static T Create(bool bDestroyOnSceneChange)
@@ -18,7 +18,7 @@ public abstract class BlUnityObject<T> : MonoBehaviour where T : BlUnityObject<T
         GameObject gameObject = new GameObject();
         T t = gameObject.AddComponent<T>();
 
-        if (bDestroyOnSceneChange) GameObject.DontDestroyOnLoad(gameObject);
+        if (!bDestroyOnSceneChange) GameObject.DontDestroyOnLoad(gameObject);
 
         return t;
     }
