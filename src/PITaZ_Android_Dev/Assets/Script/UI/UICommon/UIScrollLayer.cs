@@ -139,10 +139,13 @@ public class UIScrollLayer : MonoBehaviour
         endPosition.y -= m_rectTransform.sizeDelta.y;
         m_scrolling.EndPosition = endPosition;
 
-        var lastNode = m_cellList[m_cellList.Count - 1];
-        Vector2 newPosition = lastNode.rectTransform.localPosition;
-        newPosition.y -= lastNode.RectSize.y * 0.5f;
-        node.rectTransform.localPosition = newPosition;
+        if (m_cellList.Count > 0)
+        {
+            var lastNode = m_cellList[m_cellList.Count - 1];
+            Vector2 newPosition = lastNode.rectTransform.localPosition;
+            newPosition.y -= lastNode.RectSize.y * 0.5f;
+            node.rectTransform.localPosition = newPosition;
+        }
 
         m_cellList.Add(node);
     }
