@@ -305,7 +305,7 @@ public class EffectCapsuleActionLookAtPositionAxisZ : EffectCapsuleAction {
 			this.transformToControl.localRotation = Quaternion.Euler(0.0f, 0.0f, this.baseAngleDegree + lookAtAngle);
 		}
 		else {
-			float begin = this.transformToControl.eulerAngles.y - baseAngleDegree;
+			float begin = this.transformToControl.localEulerAngles.z - baseAngleDegree;
 			float end   = BlMath.AngleDegreeWithPosition(this.transformToControl.position.ToVector2(), this.targetPosition + this.relativePositionFromTarget);
 			
 			float lookAtAngle = begin + (end - begin) * owner.PlayRate();
