@@ -181,6 +181,9 @@ public class EffectCapsule
         if (loopCommandGroupIndex < 0)
             loopCommandGroupIndex = 0;
 
+        if (loopCommandGroupIndex >= commandGroupList.Count)
+            return;
+
         List<EffectCapsuleCommand> commandGroup = commandGroupList[loopCommandGroupIndex];
 
         for (int i = commandGroup.Count, ii = 0; ii < i; ++ii)
@@ -198,6 +201,9 @@ public class EffectCapsule
 
         if (loopCommandGroupIndex < 0)
             loopCommandGroupIndex = 0;
+
+        if (loopCommandGroupIndex >= commandGroupList.Count)
+            return;
 
         List<EffectCapsuleCommand> commandGroup = commandGroupList[loopCommandGroupIndex];
 
