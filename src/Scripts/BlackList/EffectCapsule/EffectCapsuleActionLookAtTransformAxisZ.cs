@@ -37,7 +37,7 @@ public class EffectCapsuleActionLookAtTransformAxisZ : EffectCapsuleAction
         this.relativePositionFromTarget = Vector2.zero;
         this.baseAngleDegree = baseAngleDegree;
         this.applyImmediately = applyImmediately;
-        this.basisPosition = transformToControl.localPosition.ToVector2();
+        this.basisPosition = transformToControl.position.ToVector2();
 
 
     }
@@ -61,7 +61,7 @@ public class EffectCapsuleActionLookAtTransformAxisZ : EffectCapsuleAction
         }
         else
         {
-            float lastAngle = transformToControl.eulerAngles.y - baseAngleDegree;
+            float lastAngle = transformToControl.localEulerAngles.z - baseAngleDegree;
             float currentAngle = BlMath.AngleDegreeWithPosition(transformToControl.position.ToVector2(), targetTransform.position.ToVector2() + relativePositionFromTarget);
             float usingAngle = lastAngle + (currentAngle - lastAngle) * owner.PlayRate();
             transformToControl.localRotation = Quaternion.Euler(0, 0, baseAngleDegree + usingAngle);
