@@ -42,8 +42,9 @@ public class EffectCapsuleActionWatchParticleSystemPlayState : EffectCapsuleActi
 
     public override void OnUpdate()
     {
-        if (target.isPlaying != lastPlayState)
+        if (eventTriggered == false && target.isPlaying != lastPlayState)
         {
+            lastPlayState = target.isPlaying;
             eventHandlerOfReceiver.EffectCapsuleActionWatchParticleSystemPlayStateEventHandler_StateChanged(owner.owner, rootGameObjectOfParticleSystem, target);
             eventTriggered = true;
         }
