@@ -50,6 +50,11 @@ public class EffectCapsuleCommand
     /// <returns>The rate.</returns>
     public float PlayRate()
     {
+        if (totalPlayTime == 0)
+        {
+            return 1;
+        }
+
         float playRate = currentPlayTime / totalPlayTime;
 
         if (playRate > 1)
