@@ -8,7 +8,7 @@ public static class BlArrayExtension
     /// </summary>
     public static T[] CloneReversed<T>(this T[] thisArray) {
         if (thisArray.Length == 0) {
-            return null;
+            return new T[0];
         }
         var array = new List<T>();
 
