@@ -282,7 +282,7 @@ public class WeaponNewSniperRifle : WeaponNewController
 					targetEffectObject = BlSingleton<BlGameObjectMemoryPoolManager>.Instance.Request(TargetEffectNormalPrefabName());
 				}
 				
-				if(attackInfo.penetration == true || CheckPenetration(zombieController.attribute.TotalHealth()) == true)
+				if((attackInfo.penetration == true && attackInfo.remainingPenetrationCount > 0) || (attackInfo.penetration == false && CheckPenetration(zombieController.attribute.TotalHealth()) == true))
 				{
 					if(attackInfo.penetration == true)
 						penetrateTrail = (TrailRenderer)dataArray[2];
