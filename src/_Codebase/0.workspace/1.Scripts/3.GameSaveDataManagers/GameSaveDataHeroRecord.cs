@@ -187,7 +187,7 @@ public class GameSaveDataHeroRecord : BlMemoryStreamHandler, GameSaveDataManager
 		
 		// Input Parse Value
 		for(int i = 0; i < array.Length; ++i) {
-            memoryStream.Write(parse_heroDataVersion);
+            memoryStream.Write(latestVersion);
 			memoryStream.Write(GameSaveDataHelper.GetData<bool>(i, parse_skillRemainingInfoReady, array[i].skillRemainingInfoReady));
 			memoryStream.Write(GameSaveDataHelper.GetData<float>(i, parse_skillRemainingCoolTime, array[i].skillRemainingCoolTime));
 			memoryStream.Write(GameSaveDataHelper.GetData<float>(i, parse_skillRemainingPlayTime, array[i].skillRemainingPlayTime));
