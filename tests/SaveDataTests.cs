@@ -33,6 +33,7 @@ public class SaveDataTests
 		block.bririrel_itemShop.freeTicket.Add(7, 2);
 		block.bririrel_itemShop.usingItem.Add(3, true, 2.0, 0f, false);
 		block.bririrel_itemShop.purchaseList[2] = 1;
+		block.hero.Data(HeroScriptData.Identifier.Larry).skillRemainingCoolTime = 30f;
 	}
 
 	static void AssertProgress(GameSaveDataBlock block)
@@ -51,6 +52,7 @@ public class SaveDataTests
 		Assert.Equal(2, block.bririrel_itemShop.freeTicket.GetTicketCount(7));
 		Assert.Equal(2.0, block.bririrel_itemShop.usingItem.Get(3).value);
 		Assert.Equal(1, block.bririrel_itemShop.purchaseList[2]);
+		Assert.Equal(30f, block.hero.Data(HeroScriptData.Identifier.Larry).skillRemainingCoolTime);
 	}
 
 	[Fact]
@@ -67,6 +69,14 @@ public class SaveDataTests
 		restored.ReadFromParse(parseObject);
 
 		AssertProgress(restored);
+
+		// A save from an older client: version 1 of the hero and the used-item records.
+		parseObject["heroDataVersion"] = 1;
+		parseObject["usingItemDataVersion"] = 1;
+		GameSaveDataBlock older = new GameSaveDataBlock();
+		older.DataInitialize(true);
+		older.ReadFromParse(parseObject);
+		AssertProgress(older);
 	}
 
 	[Fact]

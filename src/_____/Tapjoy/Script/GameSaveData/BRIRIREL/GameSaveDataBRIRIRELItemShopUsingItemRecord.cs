@@ -178,7 +178,8 @@ public class GameSaveDataBRIRIRELItemShopUsingItemRecord : BlMemoryStreamHandler
             memoryStream.Write(GameSaveDataHelper.GetData<double>(i, values, 0.0f));
             memoryStream.Write(GameSaveDataHelper.GetData<double>(i, remainingTimes, 0.0f));
             memoryStream.Write(GameSaveDataHelper.GetData<double>(i, totalPlayTimes, 0.0f));
-            memoryStream.Write(GameSaveDataHelper.GetData<bool>(i, awakenDurations, false));
+            if (version >= 2)
+                memoryStream.Write(GameSaveDataHelper.GetData<bool>(i, awakenDurations, false));
         }
     }
 
