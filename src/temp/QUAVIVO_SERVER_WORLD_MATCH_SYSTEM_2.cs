@@ -294,7 +294,7 @@ public class BlSoundManager  : UnityEngine.MonoBehaviour
 																loadAudioClip.LoadAudioData();
 												}
 												
-												m_audioClips.Add(clipFileName, loadAudioClip);
+												m_audioClips[clipFileName] = loadAudioClip;
 								}
 				}
 			
@@ -311,7 +311,7 @@ public class BlSoundManager  : UnityEngine.MonoBehaviour
 																loadAudioClip.LoadAudioData();
 												}
 												
-												m_audioClips.Add(clipFileName, loadAudioClip);
+												m_audioClips[clipFileName] = loadAudioClip;
 								}
 				}
 				
