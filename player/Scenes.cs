@@ -274,7 +274,7 @@ public static class Scenes
 		layers[6].gameObject.AddComponent<UIDynamicCurrencyController>().m_crystalPoolManager = CrystalPool(layers[6].gameObject);
 	}
 
-	// The menu layers (in UILayerController.BRIRIRELLayer order), their background, and the bottom button bar (GMB).
+	// The menu layers (in UILayerController.GNBLayer order), their background, and the bottom button bar (GMB).
 	static void Menu(GameObject canvas)
 	{
 		Type[] layerTypes = { typeof(UIHeroLayer), typeof(UILaboratoryLayer), typeof(UIMineFactoryLayer), typeof(UIImplantLayer), typeof(UIItemShopLayer), typeof(UISettingLayer), typeof(UITrophyLayer) };
@@ -298,7 +298,7 @@ public static class Scenes
 		GameObject gmb = EngineHost.Blank("GMB");
 		gmb.AddComponent<RectTransform>();
 		gmb.transform.SetParent(canvas.transform, false);
-		var buttons = new RectTransform[(int)GMBController.BRIRIRELButtonOrder.Max];
+		var buttons = new RectTransform[(int)GMBController.GNBButtonOrder.Max];
 		string[] icons = { "IconHero", "IconResearch", "IconMine", "IconImplant", "IconShop", "IconExtra", "IconSetting", "IconTrophy", "IconLeaderBoard" };
 		for (int i = 0; i < buttons.Length; i++)
 		{
@@ -306,8 +306,8 @@ public static class Scenes
 			Hold(button, "Images", 3);
 			buttons[i] = button.GetComponent<RectTransform>();
 		}
-		ExtraIcon(Child(gmb, "Extra", typeof(RectTransform)).gameObject).AddComponent<BRIRIRELExtraIcon>();
-		foreach (Type t in new[] { typeof(BRIRIRELLaboratoryRequireMessage), typeof(BRIRIRELMineFactoryRequireMessage) })
+		ExtraIcon(Child(gmb, "Extra", typeof(RectTransform)).gameObject).AddComponent<GNBExtraIcon>();
+		foreach (Type t in new[] { typeof(GNBLaboratoryRequireMessage), typeof(GNBMineFactoryRequireMessage) })
 		{
 			GameObject message = Child(gmb, t.Name, typeof(RectTransform)).gameObject;
 			Child(message, "Text", typeof(Text));
@@ -367,7 +367,7 @@ public static class Scenes
 	static GameObject ExtraIcon(GameObject extra)
 	{
 		GameObject mask = Child(extra, "Mask", typeof(Mask)).gameObject;
-		for (int i = 0; i < 3; i++) Child(mask, "Icon" + i, typeof(BRIRIRELIconAnimation));
+		for (int i = 0; i < 3; i++) Child(mask, "Icon" + i, typeof(GNBIconAnimation));
 		return extra;
 	}
 

@@ -19,8 +19,8 @@ public class BattleJobTests
 	// A veteran Jason: his weapon level raised as the hero layer's level-up does.
 	static void StrongJason(int level)
 	{
-		Save.bririrel_heroes.bririrel_heroes_weaponLevel[1] = level;
-		BlSingleton<BRIRIRELDataManager>.Instance.ReLoadAllData();
+		Save.gnb_heroes.gnb_heroes_weaponLevel[1] = level;
+		BlSingleton<GNBDataManager>.Instance.ReLoadAllData();
 	}
 
 	// Job 5: the first wave's zombies come from the tier-1 row of the stage table; clearing it advances the wave, which the autosave writes.
@@ -45,7 +45,7 @@ public class BattleJobTests
 	{
 		Game.Play();
 		// (the survivors and skill guides are done: while open, each holds every other action, the retry button's too)
-		BlSingleton<TutorialManager>.Instance.SetState(TutorialIdentifier.GuideBRIRIREL_SURVIVORS, TutorialItem.State.Finished);
+		BlSingleton<TutorialManager>.Instance.SetState(TutorialIdentifier.GuideGNB_SURVIVORS, TutorialItem.State.Finished);
 		BlSingleton<TutorialManager>.Instance.SetState(TutorialIdentifier.GuideBattle_AmySkill, TutorialItem.State.Finished);
 		Save.stage.currentWave = 9;
 		Game.Run("press ScenePlayManager.PrepareNextWave true");
@@ -153,7 +153,7 @@ public class BattleJobTests
 	public void HeroesOtherThanJasonAutoFireTheirOwnWeapons()
 	{
 		Game.Play();
-		for (int i = 2; i <= 5; i++) Save.bririrel_heroes.bririrel_heroes_opened[i] = true;
+		for (int i = 2; i <= 5; i++) Save.gnb_heroes.gnb_heroes_opened[i] = true;
 		var heroes = TZSceneHelper.Scene().HeroManager_Get();
 		heroes.AddNewOpenedHero();
 		Game.Run("press ScenePlayManager.PopupDisabled", "wait 0.5");
@@ -175,9 +175,9 @@ public class BattleJobTests
 		var jason = TZSceneHelper.Scene().HeroManager_Get().Hero(0).weaponNew;
 		for (int i = 0; i < 20; i++) Assert.True(jason.GetDamageCritical() >= normal + 1 - 1e-9);
 
-		Save.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[0] = 3;
-		BlSingleton<BRIRIRELDataManager>.Instance.ReLoadAllData();
-		double percent = BlSingleton<BRIRIRELDataManager>.Instance.labData[0].data.ValueFinal();
+		Save.gnb_lab.GNB_Lab_UpgradeLevel[0] = 3;
+		BlSingleton<GNBDataManager>.Instance.ReLoadAllData();
+		double percent = BlSingleton<GNBDataManager>.Instance.labData[0].data.ValueFinal();
 		Assert.True(percent > 0);
 		Assert.Equal(normal * (1 + percent / 100.0), WeaponNewController.GetDamageNormal(HeroScriptData.Identifier.Jason), 6);
 	}

@@ -24,7 +24,7 @@ public class DataTableTests
 	{
 		EngineHost.Reset();
 		EngineHost.SetPaths(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), Path.Combine(RepoRoot(), "data"));
-		BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.SetLanguage(language);
+		BlSingleton<GameSaveDataManager>.Instance.gnb_setting.SetLanguage(language);
 	}
 
 	static void RunToEnd(IEnumerator routine)
@@ -48,9 +48,9 @@ public class DataTableTests
 		DataTableBaseInterface[] tables = {
 			BlSingleton<SystemDataTable>.Instance, BlSingleton<LanguageFontSizeDataTable>.Instance, BlSingleton<AdvertisementDataTable>.Instance,
 			BlSingleton<PriceDataTable>.Instance, BlSingleton<DroneDataTable>.Instance, BlSingleton<NotificationDataTable>.Instance,
-			BlSingleton<ExpMarkDataTable>.Instance, BlSingleton<StringDataTable>.Instance, BlSingleton<BRIRIRELDataTableTrophy>.Instance,
-			BlSingleton<BRIRIRELDataTableImplant>.Instance, BlSingleton<BRIRIRELDataTableItemEnzymePack>.Instance, BlSingleton<BRIRIRELDataTableItemGoldPack>.Instance,
-			BlSingleton<BRIRIRELDataTableItemSkillCoolTimePack>.Instance, BlSingleton<BRIRIRELDataTableLab>.Instance, BlSingleton<BRIRIRELDataTableFactoryGold>.Instance,
+			BlSingleton<ExpMarkDataTable>.Instance, BlSingleton<StringDataTable>.Instance, BlSingleton<GNBDataTableTrophy>.Instance,
+			BlSingleton<GNBDataTableImplant>.Instance, BlSingleton<GNBDataTableItemEnzymePack>.Instance, BlSingleton<GNBDataTableItemGoldPack>.Instance,
+			BlSingleton<GNBDataTableItemSkillCoolTimePack>.Instance, BlSingleton<GNBDataTableLab>.Instance, BlSingleton<GNBDataTableFactoryGold>.Instance,
 			BlSingleton<ZombieDataTableGraphic>.Instance, BlSingleton<ZombieDataTablePatternNormal>.Instance, BlSingleton<ZombieDataTablePatternBoss>.Instance,
 			BlSingleton<ZombieDataTableStage>.Instance, BlSingleton<HeroDataTableDefinition>.Instance, BlSingleton<HeroDataTableImplantChip>.Instance,
 			BlSingleton<HeroDataTableImplantRequiredChip>.Instance, BlSingleton<HeroDataTableCharacters>.Instance, BlSingleton<HeroDataTableSkill>.Instance,
@@ -68,13 +68,13 @@ public class DataTableTests
 		Assert.Equal(1, BlSingleton<NotificationDataTable>.Instance.Get(1).identifier);
 		Assert.Equal("K", BlSingleton<ExpMarkDataTable>.Instance.Get(3).markString);
 		Assert.Equal("Version {0} is out. Please update.", BlSingleton<StringDataTable>.Instance.Get("upd002"));
-		Assert.Equal(10, BlSingleton<BRIRIRELDataTableTrophy>.Instance.GetMaxUpgradeLevel(BRIRIRELDataTableTrophy.Category.KilledZombieCount));
-		Assert.Equal(3, BlSingleton<BRIRIRELDataTableImplant>.Instance.GetMaxUpgradeLevel(BRIRIRELDataTableImplant.Category.Wave_DecreaseNormalWaveInTier));
-		Assert.NotNull(BlSingleton<BRIRIRELDataTableItemEnzymePack>.Instance.Get(1));
-		Assert.NotNull(BlSingleton<BRIRIRELDataTableItemGoldPack>.Instance.Get(1));
-		Assert.NotNull(BlSingleton<BRIRIRELDataTableItemSkillCoolTimePack>.Instance.GetWithSumOfHeroesSkillCoolTime(300));
-		Assert.Equal(1, BlSingleton<BRIRIRELDataTableLab>.Instance.Get(BRIRIRELDataTableLab.Type.GoldResearch, 1).level);
-		Assert.Equal(40, BlSingleton<BRIRIRELDataTableFactoryGold>.Instance.GetMaxUpgradeLevel());
+		Assert.Equal(10, BlSingleton<GNBDataTableTrophy>.Instance.GetMaxUpgradeLevel(GNBDataTableTrophy.Category.KilledZombieCount));
+		Assert.Equal(3, BlSingleton<GNBDataTableImplant>.Instance.GetMaxUpgradeLevel(GNBDataTableImplant.Category.Wave_DecreaseNormalWaveInTier));
+		Assert.NotNull(BlSingleton<GNBDataTableItemEnzymePack>.Instance.Get(1));
+		Assert.NotNull(BlSingleton<GNBDataTableItemGoldPack>.Instance.Get(1));
+		Assert.NotNull(BlSingleton<GNBDataTableItemSkillCoolTimePack>.Instance.GetWithSumOfHeroesSkillCoolTime(300));
+		Assert.Equal(1, BlSingleton<GNBDataTableLab>.Instance.Get(GNBDataTableLab.Type.GoldResearch, 1).level);
+		Assert.Equal(40, BlSingleton<GNBDataTableFactoryGold>.Instance.GetMaxUpgradeLevel());
 		Assert.Equal("Zombie01", BlSingleton<ZombieDataTableGraphic>.Instance.Get(1).prefabName);
 		Assert.Equal(3, BlSingleton<ZombieDataTablePatternNormal>.Instance.Count());
 		Assert.Equal(3, BlSingleton<ZombieDataTablePatternBoss>.Instance.Count());

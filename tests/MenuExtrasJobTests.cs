@@ -17,13 +17,13 @@ public class MenuExtrasJobTests
 		for (int i = 0; i < 30; i++) Game.Run("tap 320 480", "wait 0.3");
 		var kills = BlSingleton<StatisticsDataManager>.Instance.battleSceneStatistics;
 		Assert.True(kills.totalKillZombies > 0);
-		Assert.Equal(kills.totalKillZombies, Save.bririrel_trophy.itemValueArray[0].value);
+		Assert.Equal(kills.totalKillZombies, Save.gnb_trophy.itemValueArray[0].value);
 		kills.SetKillZombies(100 - kills.totalKillZombies); // the rest of the goal's kills, as each kill records them
 		int crystals = Save.resource.crystal.Get();
 		Game.Run("press GMBController.OnTrophyClicked", "wait 2", "press UITrophyCellData.OnRewardButtonClick");
 		Assert.Equal(crystals + 5, Save.resource.crystal.Get());
-		Assert.Equal(1, (int)Save.bririrel_trophy.rewardedLevelArray[0]);
-		Assert.Equal(2, (int)Save.bririrel_trophy.levelArray[0]);
+		Assert.Equal(1, (int)Save.gnb_trophy.rewardedLevelArray[0]);
+		Assert.Equal(2, (int)Save.gnb_trophy.levelArray[0]);
 		Assert.Contains("Kill 300 zombies.", Program.Show());
 	}
 
@@ -33,8 +33,8 @@ public class MenuExtrasJobTests
 		Game.Play();
 		Game.Run("press GMBController.OnTrophyClicked", "wait 2", "press UITrophyCellData.OnRewardButtonClick");
 		Assert.Equal(0, Save.resource.crystal.Get());
-		Assert.Equal(1, (int)Save.bririrel_trophy.levelArray[0]);
-		Assert.Equal(0, (int)Save.bririrel_trophy.rewardedLevelArray[0]);
+		Assert.Equal(1, (int)Save.gnb_trophy.levelArray[0]);
+		Assert.Equal(0, (int)Save.gnb_trophy.rewardedLevelArray[0]);
 	}
 
 	[Fact]
@@ -66,9 +66,9 @@ public class MenuExtrasJobTests
 		Assert.False(BlSingleton<TZFacebookManager>.Instance.IsLoggedIn());
 		Game.Run("quit");
 		Restart(data);
-		Assert.False(Save.bririrel_setting.soundPlay);
-		Assert.False(Save.bririrel_setting.musicPlay);
-		Assert.False(Save.bririrel_setting.pushState);
+		Assert.False(Save.gnb_setting.soundPlay);
+		Assert.False(Save.gnb_setting.musicPlay);
+		Assert.False(Save.gnb_setting.pushState);
 	}
 
 	[Fact]
@@ -112,8 +112,8 @@ public class MenuExtrasJobTests
 
 		Save.stage.currentTier = 10;
 		Save.stage.currentWave = 9;
-		Save.bririrel_heroes.bririrel_heroes_weaponLevel[1] = 60;
-		BlSingleton<BRIRIRELDataManager>.Instance.ReLoadAllData();
+		Save.gnb_heroes.gnb_heroes_weaponLevel[1] = 60;
+		BlSingleton<GNBDataManager>.Instance.ReLoadAllData();
 		Game.Run("press ScenePlayManager.PrepareNextWave true");
 		for (int i = 0; i < 200 && Save.stage.currentTier == 10; i++) Game.ShootNearest();
 		Assert.Equal(11, (int)Save.stage.currentTier);
@@ -177,7 +177,7 @@ public class MenuExtrasJobTests
 	public void UnlockingLarryAsksForAReviewWhoseButtonOpensTheStore()
 	{
 		Game.Play();
-		Save.bririrel_heroes.bririrel_heroes_opened[5] = true;
+		Save.gnb_heroes.gnb_heroes_opened[5] = true;
 		Game.Run("wait 1");
 		Assert.True(Save.estimate.bShowLarryReview);
 		Game.Run("press Canvas/UITwoButtonPopup(Clone)/m_rightButton");
@@ -191,7 +191,7 @@ public class MenuExtrasJobTests
 	public void ADeclinedReviewStaysAwayForThirtyDays()
 	{
 		string data = Game.Play();
-		Save.bririrel_heroes.bririrel_heroes_opened[5] = true;
+		Save.gnb_heroes.gnb_heroes_opened[5] = true;
 		Game.Run("wait 1", "press Canvas/UITwoButtonPopup(Clone)/m_leftButton", "quit");
 		Restart(data);
 		Assert.Equal("ScenePlay", Application.loadedLevelName);

@@ -12,15 +12,15 @@ public class MenuJobTests
 	public void EachMenuButtonOpensItsLayerTheBackgroundClosesItAndBackAsksToQuit()
 	{
 		Game.Play();
-		Save.bririrel_lab.BRIRIREL_Lab_Opened(99);
-		Save.bririrel_factory.BRIRIREL_Factory_Opened(99);
+		Save.gnb_lab.GNB_Lab_Opened(99);
+		Save.gnb_factory.GNB_Factory_Opened(99);
 		string[] buttons = { "OnHeroClicked", "OnResearchClicked", "OnMineClicked", "OnImplantClicked", "OnMarketClicked", "OnSettingClicked", "OnTrophyClicked" };
 		for (int i = 0; i < buttons.Length; i++)
 		{
 			Game.Run("press GMBController." + buttons[i], "wait 1");
 			Assert.Equal(i, Layers.LayerIndex);
 			Assert.True(Layers.LayerArray[i].gameObject.activeInHierarchy);
-			Game.Run(i % 2 == 0 ? "press UILayerBackgroundButton.CloseOpenedBRIRIRELLayer" : "key Escape", "wait 1");
+			Game.Run(i % 2 == 0 ? "press UILayerBackgroundButton.CloseOpenedGNBLayer" : "key Escape", "wait 1");
 			Assert.Equal(-1, Layers.LayerIndex);
 			Assert.False(Layers.LayerArray[i].gameObject.activeSelf);
 		}
@@ -52,14 +52,14 @@ public class MenuJobTests
 	public void WithEnoughEnzymeAHeroIsUnlockedAndLevelledForTheTablesPriceAndItIsSaved()
 	{
 		string data = Game.Play();
-		var heroes = Save.bririrel_heroes;
-		var prices = BlSingleton<BRIRIRELDataManager>.Instance;
+		var heroes = Save.gnb_heroes;
+		var prices = BlSingleton<GNBDataManager>.Instance;
 		Save.resource.enzyme = 1e6;
 		Game.Run("wait 1");
 		Game.Run("press GMBController.OnHeroClicked", "wait 1");
 		double enzyme = Save.resource.enzyme, price = prices.currentHeroRequireCurrency[1];
 		Game.Run("press UIHeroLayer.OnButtonClicked", "wait 1");
-		Assert.Equal(2, (int)heroes.bririrel_heroes_weaponLevel[1]);
+		Assert.Equal(2, (int)heroes.gnb_heroes_weaponLevel[1]);
 		Assert.Equal(enzyme - price, Save.resource.enzyme, 6);
 
 		// The heroes tutorial's closing popup closes the menu; back to it.
@@ -67,37 +67,37 @@ public class MenuJobTests
 		Assert.Equal(UIHeroLayer.UpgradeState.Unlock, prices.heroUpgradeType[2]);
 		enzyme = Save.resource.enzyme; price = prices.currentHeroRequireCurrency[2];
 		Game.Run("press UIHeroLayer.OnButtonClicked");
-		Assert.True(heroes.bririrel_heroes_opened[2]);
+		Assert.True(heroes.gnb_heroes_opened[2]);
 		Assert.Equal(enzyme - price, Save.resource.enzyme, 6);
 
 		Game.Run("press UIHeroLayer.OnSelectJasonButton");
 		for (int i = 0; i < 30 && prices.heroUpgradeType[1] != UIHeroLayer.UpgradeState.SkillUp; i++) Game.Run("press UIHeroLayer.OnButtonClicked");
-		int skill = heroes.bririrel_heroes_skillLevel[1];
+		int skill = heroes.gnb_heroes_skillLevel[1];
 		enzyme = Save.resource.enzyme; price = prices.currentHeroRequireCurrency[1];
 		Game.Run("press UIHeroLayer.OnButtonClicked");
-		Assert.Equal(skill + 1, (int)heroes.bririrel_heroes_skillLevel[1]);
+		Assert.Equal(skill + 1, (int)heroes.gnb_heroes_skillLevel[1]);
 		Assert.Equal(enzyme - price, Save.resource.enzyme, 6);
-		int weapon = heroes.bririrel_heroes_weaponLevel[1];
+		int weapon = heroes.gnb_heroes_weaponLevel[1];
 
 		// The game saves every SynchronizeSaveTimeTerm (60 s); a minute at one frame a second, then a fresh start loads the file.
 		Application.targetFrameRate = 1;
 		Game.Run("wait 61");
 		Program.Boot(data, Program.ShippedData());
-		Assert.Equal(weapon, (int)Save.bririrel_heroes.bririrel_heroes_weaponLevel[1]);
-		Assert.Equal(skill + 1, (int)Save.bririrel_heroes.bririrel_heroes_skillLevel[1]);
-		Assert.True(Save.bririrel_heroes.bririrel_heroes_opened[2]);
+		Assert.Equal(weapon, (int)Save.gnb_heroes.gnb_heroes_weaponLevel[1]);
+		Assert.Equal(skill + 1, (int)Save.gnb_heroes.gnb_heroes_skillLevel[1]);
+		Assert.True(Save.gnb_heroes.gnb_heroes_opened[2]);
 	}
 
 	[Fact]
 	public void TooLittleEnzymeOrALockedPredecessorRefusesTheUpgradeAndBadgesShowOnlyWhatIsAffordable()
 	{
 		Game.Play();
-		Save.tutorial.Complete(TutorialIdentifier.GuideBRIRIREL_SURVIVORS, true);
+		Save.tutorial.Complete(TutorialIdentifier.GuideGNB_SURVIVORS, true);
 		BlSingleton<TutorialExtensionGuideEtc>.Instance.PrepareReset();
-		var heroes = Save.bririrel_heroes;
+		var heroes = Save.gnb_heroes;
 		var badges = Object.FindObjectOfType<UIHeroNotiManager>().GetComponentsInChildren<UIHeroNotiTag>(true);
 		Game.Run("press GMBController.OnHeroClicked", "wait 2", "press UIHeroLayer.OnButtonClicked");
-		Assert.Equal(1, (int)heroes.bririrel_heroes_weaponLevel[1]);
+		Assert.Equal(1, (int)heroes.gnb_heroes_weaponLevel[1]);
 		Assert.Equal(0, (double)Save.resource.enzyme);
 		Assert.DoesNotContain(badges, b => b.gameObject.activeSelf);
 
@@ -105,7 +105,7 @@ public class MenuJobTests
 		Game.Run("wait 2");
 		Assert.Equal(new[] { true, true, false, false, false }, badges.Select(b => b.gameObject.activeSelf));
 		Game.Run("press UIHeroLayer.OnSelectKurtButton", "press UIHeroLayer.OnButtonClicked");
-		Assert.False(heroes.bririrel_heroes_opened[3]);
+		Assert.False(heroes.gnb_heroes_opened[3]);
 		Assert.Equal(1e6, (double)Save.resource.enzyme);
 	}
 
@@ -113,7 +113,7 @@ public class MenuJobTests
 	public void AmysBadgeSlidesInWhileHerUnlockIsAffordableAndHidesOnceTheEnzymeIsSpentOnIt()
 	{
 		Game.Play();
-		Save.tutorial.Complete(TutorialIdentifier.GuideBRIRIREL_SURVIVORS, true);
+		Save.tutorial.Complete(TutorialIdentifier.GuideGNB_SURVIVORS, true);
 		BlSingleton<TutorialExtensionGuideEtc>.Instance.PrepareReset();
 		UIHeroNotiTag amy = Object.FindObjectOfType<UIHeroNotiManager>().GetComponentsInChildren<UIHeroNotiTag>(true)[1];
 		Save.resource.enzyme = 200;
@@ -122,7 +122,7 @@ public class MenuJobTests
 		Assert.Contains("Canvas/UIHeroNoti/UIHeroNotiTag1 at", Program.Show());
 
 		Game.Run("press GMBController.OnHeroClicked", "wait 1", "press UIHeroLayer.OnSelectAmyButton", "press UIHeroLayer.OnButtonClicked", "wait 2");
-		Assert.True(Save.bririrel_heroes.bririrel_heroes_opened[2]);
+		Assert.True(Save.gnb_heroes.gnb_heroes_opened[2]);
 		Assert.False(amy.gameObject.activeSelf);
 		Assert.DoesNotContain("UIHeroNotiTag1", Program.Show());
 	}
@@ -131,11 +131,11 @@ public class MenuJobTests
 	public void ALabResearchTakesItsGoldPriceAndRaisesTheDamageTheWeaponsDeal()
 	{
 		Game.Play();
-		Save.bririrel_lab.BRIRIREL_Lab_Opened(Save.bririrel_lab.BRIRIREL_Lab_MinimumTierIdentifierToOpen());
+		Save.gnb_lab.GNB_Lab_Opened(Save.gnb_lab.GNB_Lab_MinimumTierIdentifierToOpen());
 		Save.resource.gold = 1000;
 		double damage = WeaponNewController.GetDamageNormal(HeroScriptData.Identifier.Jason);
 		Game.Run("press GMBController.OnResearchClicked", "wait 1", "press UILaboratoryCellController.OnZombiesClicked");
-		Assert.Equal(1, (int)Save.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[0]);
+		Assert.Equal(1, (int)Save.gnb_lab.GNB_Lab_UpgradeLevel[0]);
 		Assert.Equal(900, (double)Save.resource.gold, 6);
 		Assert.Equal(damage * 1.1, WeaponNewController.GetDamageNormal(HeroScriptData.Identifier.Jason), 6);
 		Game.Run("press UILaboratoryCellController.OnZombiesClicked");
@@ -149,13 +149,13 @@ public class MenuJobTests
 		Game.Play();
 		Game.Run("press GMBController.OnResearchClicked", "wait 1");
 		Assert.Equal(-1, Layers.LayerIndex);
-		Assert.NotNull(Object.FindObjectOfType<BRIRIRELLaboratoryRequireMessage>());
+		Assert.NotNull(Object.FindObjectOfType<GNBLaboratoryRequireMessage>());
 
-		Save.bririrel_lab.BRIRIREL_Lab_Opened(Save.bririrel_lab.BRIRIREL_Lab_MinimumTierIdentifierToOpen());
+		Save.gnb_lab.GNB_Lab_Opened(Save.gnb_lab.GNB_Lab_MinimumTierIdentifierToOpen());
 		Save.resource.gold = 99;
 		Game.Run("press GMBController.OnResearchClicked", "wait 1", "press UILaboratoryCellController.OnZombiesClicked");
 		Assert.Equal(1, Layers.LayerIndex);
-		Assert.Equal(0, (int)Save.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[0]);
+		Assert.Equal(0, (int)Save.gnb_lab.GNB_Lab_UpgradeLevel[0]);
 		Assert.Equal(99, (double)Save.resource.gold);
 	}
 
@@ -175,19 +175,19 @@ public class MenuJobTests
 	public void TheMineGivesTheTablesGoldPerTapAndPerSecondAndLevelsUpForEnzyme()
 	{
 		Game.Play();
-		Save.bririrel_factory.BRIRIREL_Factory_Opened(Save.bririrel_factory.BRIRIREL_Factory_MinimumTierIdentifierToOpen());
-		var record = BlSingleton<BRIRIRELDataTableFactoryGold>.Instance;
+		Save.gnb_factory.GNB_Factory_Opened(Save.gnb_factory.GNB_Factory_MinimumTierIdentifierToOpen());
+		var record = BlSingleton<GNBDataTableFactoryGold>.Instance;
 		Game.Run("press GMBController.OnMineClicked", "wait 1");
 		Assert.Equal(2, Layers.LayerIndex);
 		Assert.Equal(record.Get(1).outputPerTapping, TapMine(), 3);
 
 		Save.resource.enzyme = 100;
 		Game.Run("press UIMineGoldCell.OnLevelUpButtonClicked");
-		Assert.Equal(2, (int)Save.bririrel_factory.bririrel_factory_goldLevel);
+		Assert.Equal(2, (int)Save.gnb_factory.gnb_factory_goldLevel);
 		Assert.Equal(100 - 65, (double)Save.resource.enzyme, 3);
 		Assert.Equal(record.Get(2).outputPerTapping, TapMine(), 3);
 
-		Game.Run("press UILayerBackgroundButton.CloseOpenedBRIRIRELLayer", "wait 1");
+		Game.Run("press UILayerBackgroundButton.CloseOpenedGNBLayer", "wait 1");
 		double gold = Save.resource.gold;
 		Game.Run("wait 10");
 		Assert.InRange(Save.resource.gold - gold, 9 * 1.2, 11 * 1.2);
@@ -199,14 +199,14 @@ public class MenuJobTests
 		Game.Play();
 		Game.Run("press GMBController.OnMineClicked");
 		Assert.Equal(-1, Layers.LayerIndex);
-		Assert.NotNull(Object.FindObjectOfType<BRIRIRELMineFactoryRequireMessage>());
+		Assert.NotNull(Object.FindObjectOfType<GNBMineFactoryRequireMessage>());
 		Game.Run("wait 5");
 		Assert.Equal(0, (double)Save.resource.gold);
 
-		Save.bririrel_factory.BRIRIREL_Factory_Opened(Save.bririrel_factory.BRIRIREL_Factory_MinimumTierIdentifierToOpen());
+		Save.gnb_factory.GNB_Factory_Opened(Save.gnb_factory.GNB_Factory_MinimumTierIdentifierToOpen());
 		Save.resource.enzyme = 64;
 		Game.Run("press GMBController.OnMineClicked", "wait 1", "press UIMineGoldCell.OnLevelUpButtonClicked");
-		Assert.Equal(1, (int)Save.bririrel_factory.bririrel_factory_goldLevel);
+		Assert.Equal(1, (int)Save.gnb_factory.gnb_factory_goldLevel);
 		Assert.Equal(64, (double)Save.resource.enzyme);
 	}
 
@@ -247,17 +247,17 @@ public class MenuJobTests
 		var record = BlSingleton<HeroDataTableCharacters>.Instance.Get(HeroScriptData.Identifier.Jason, 2);
 		Save.resource.enzyme = record.requiredEnzymeAmount - 1;
 		weapon.OnLevelUpButtonClicked();
-		Assert.Equal(1, (int)Save.bririrel_heroes.bririrel_heroes_weaponLevel[1]);
+		Assert.Equal(1, (int)Save.gnb_heroes.gnb_heroes_weaponLevel[1]);
 
 		Save.resource.enzyme = 100;
 		Save.resource.gold = 100;
 		weapon.OnLevelUpButtonClicked();
-		Assert.Equal(2, (int)Save.bririrel_heroes.bririrel_heroes_weaponLevel[1]);
+		Assert.Equal(2, (int)Save.gnb_heroes.gnb_heroes_weaponLevel[1]);
 		Assert.Equal(100 - record.requiredEnzymeAmount, (double)Save.resource.enzyme, 3);
 		Assert.Equal(100 - record.requiredGoldAmount, (double)Save.resource.gold, 3);
 		double enzyme = Save.resource.enzyme;
 		panel.GetComponentInChildren<UIHeroesSkillCell>().OnLevelUpButtonClicked();
-		Assert.Equal(2, (int)Save.bririrel_heroes.bririrel_heroes_skillLevel[1]);
+		Assert.Equal(2, (int)Save.gnb_heroes.gnb_heroes_skillLevel[1]);
 		var skill = BlSingleton<HeroDataTableSkill>.Instance.Get(HeroScriptData.Identifier.Jason, 2);
 		Assert.Equal(enzyme - skill.requiredEnzymeAmount * System.Math.Pow(10, skill.requiredEnzymeExponent), (double)Save.resource.enzyme, 3);
 	}

@@ -175,7 +175,7 @@ public class PersistJobTests
 		Save.stage.currentTier = 20;
 		Game.Run("press GMBController.OnImplantClicked", "wait 1", "press UIImplantLayer.OnAwakenClick", "wait 1", "press UIAwakenLayer.OnAwakenClicked", "wait 1");
 		Assert.Equal(1, (int)Save.stage.currentTier);
-		Assert.Equal(0, (int)Save.bririrel_implant.bioChip);
+		Assert.Equal(0, (int)Save.gnb_implant.bioChip);
 		Assert.False(Save.systemInfo.abusePunish);
 
 		StartWithTheClockRolledBack(30, 2);
@@ -220,16 +220,16 @@ public class PersistJobTests
 		Row("CS_Data", "userObjectID", Save.systemInfo.cloudUserID, "freeCrystal", new[] { 20 }, "purchaseCrystal", new[] { 5 },
 			"freeTicketID", new[] { 7 }, "freeTicketCount", new[] { 2 }, "implantOpenInfo", new[] { 1 }, "implantLevelInfo", new[] { 2 },
 			"biochip", 15, "currentStage", 3);
-		int tickets = Save.bririrel_itemShop.freeTicket.GetTicketCount(7);
+		int tickets = Save.gnb_itemShop.freeTicket.GetTicketCount(7);
 		Login();
 		Game.Run("quit");
 
 		Restart(data);
 		Assert.Equal(25, Save.resource.crystal.Get());
-		Assert.Equal(tickets + 2, Save.bririrel_itemShop.freeTicket.GetTicketCount(7));
-		Assert.True(Save.bririrel_implant.openList[1]);
-		Assert.Equal(2, (int)Save.bririrel_implant.levelList[1]);
-		Assert.Equal(15, (int)Save.bririrel_implant.bioChip);
+		Assert.Equal(tickets + 2, Save.gnb_itemShop.freeTicket.GetTicketCount(7));
+		Assert.True(Save.gnb_implant.openList[1]);
+		Assert.Equal(2, (int)Save.gnb_implant.levelList[1]);
+		Assert.Equal(15, (int)Save.gnb_implant.bioChip);
 		Assert.Equal(4, (int)Save.stage.currentTier);
 		Assert.Empty(Rows("CS_Data"));
 	}

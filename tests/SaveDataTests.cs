@@ -27,12 +27,12 @@ public class SaveDataTests
 		block.resource.gold = 99;
 		block.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InPlay, 30);
 		block.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InAppBilling, 25);
-		block.bririrel_heroes.HeroOpened(HeroScriptData.Identifier.Amy, true);
-		block.bririrel_heroes.HeroLevel(HeroScriptData.Identifier.Jason, 12);
-		block.bririrel_heroes.HeroSkillLevel(HeroScriptData.Identifier.Amy, 3);
-		block.bririrel_itemShop.freeTicket.Add(7, 2);
-		block.bririrel_itemShop.usingItem.Add(3, true, 2.0, 0f, false);
-		block.bririrel_itemShop.purchaseList[2] = 1;
+		block.gnb_heroes.HeroOpened(HeroScriptData.Identifier.Amy, true);
+		block.gnb_heroes.HeroLevel(HeroScriptData.Identifier.Jason, 12);
+		block.gnb_heroes.HeroSkillLevel(HeroScriptData.Identifier.Amy, 3);
+		block.gnb_itemShop.freeTicket.Add(7, 2);
+		block.gnb_itemShop.usingItem.Add(3, true, 2.0, 0f, false);
+		block.gnb_itemShop.purchaseList[2] = 1;
 		block.hero.Data(HeroScriptData.Identifier.Larry).skillRemainingCoolTime = 30f;
 	}
 
@@ -46,12 +46,12 @@ public class SaveDataTests
 		Assert.Equal(1234.5, (double)block.resource.enzyme);
 		Assert.Equal(99.0, (double)block.resource.gold);
 		Assert.Equal(55, block.resource.crystal.Get());
-		Assert.True(block.bririrel_heroes.HeroOpened(HeroScriptData.Identifier.Amy));
-		Assert.Equal(12, block.bririrel_heroes.HeroLevel(HeroScriptData.Identifier.Jason));
-		Assert.Equal(3, block.bririrel_heroes.HeroSkillLevel(HeroScriptData.Identifier.Amy));
-		Assert.Equal(2, block.bririrel_itemShop.freeTicket.GetTicketCount(7));
-		Assert.Equal(2.0, block.bririrel_itemShop.usingItem.Get(3).value);
-		Assert.Equal(1, block.bririrel_itemShop.purchaseList[2]);
+		Assert.True(block.gnb_heroes.HeroOpened(HeroScriptData.Identifier.Amy));
+		Assert.Equal(12, block.gnb_heroes.HeroLevel(HeroScriptData.Identifier.Jason));
+		Assert.Equal(3, block.gnb_heroes.HeroSkillLevel(HeroScriptData.Identifier.Amy));
+		Assert.Equal(2, block.gnb_itemShop.freeTicket.GetTicketCount(7));
+		Assert.Equal(2.0, block.gnb_itemShop.usingItem.Get(3).value);
+		Assert.Equal(1, block.gnb_itemShop.purchaseList[2]);
 		Assert.Equal(30f, block.hero.Data(HeroScriptData.Identifier.Larry).skillRemainingCoolTime);
 	}
 
@@ -97,7 +97,7 @@ public class SaveDataTests
 		Assert.Equal(3.0, statistics.heroStatistics.totalHeroesWeaponCount);
 		Assert.Equal(40.0, statistics.itemStatistics.totalUsedCrystal);
 		Assert.Equal(120.0, statistics.userInfoStatistics.totalOfflineTime);
-		GameSaveDataBRIRIRELTrophyItem trophy = BlSingleton<GameSaveDataManager>.Instance.bririrel_trophy.itemValueArray[(int)BRIRIRELDataTableTrophy.Category.HeroLevelUpCount];
+		GameSaveDataGNBTrophyItem trophy = BlSingleton<GameSaveDataManager>.Instance.gnb_trophy.itemValueArray[(int)GNBDataTableTrophy.Category.HeroLevelUpCount];
 		Assert.Equal(3.0, (double)trophy.value);
 	}
 }

@@ -26,7 +26,7 @@ public class ServicesJobTests
 		Game.Run("press UISettingLayer.OnLangaugeClicked", "wait 1", "press UILanguageContext.OnJapaneseButtonClicked", "wait 4", "quit");
 		Game.Restart(data);
 		Game.Run("wait 4");
-		Assert.Equal("Japanese", BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.language);
+		Assert.Equal("Japanese", BlSingleton<GameSaveDataManager>.Instance.gnb_setting.language);
 		Assert.Equal("言語", BlSingleton<StringDataTable>.Instance.Get("set008"));
 		Assert.Equal("画面をタップしてゾンビを撃とう。", BlSingleton<GuideDataTable>.Instance.Get("hlp001"));
 	}
@@ -43,7 +43,7 @@ public class ServicesJobTests
 	[Fact]
 	public void ALanguageWithoutTablesFallsBackToEnglishAndOnlyKoreanSetsTheKoreanFlag()
 	{
-		var setting = new GameSaveDataBRIRIRELSetting();
+		var setting = new GameSaveDataGNBSetting();
 		setting.SetLanguage("Klingon");
 		Assert.Equal("English", setting.language);
 		setting.SetLanguage("Korean");
@@ -95,7 +95,7 @@ public class ServicesJobTests
 		Game.Play();
 		FB.AddFriend("20001", "Ann", "Lee");
 		FB.AddFriend("20002", "Bob", "Kim", true);
-		Game.Run("press GMBController.OnSettingClicked", "wait 1", "press UISettingContext.OnFacebookLogInButtonClicked", "wait 1", "press UILayerBackgroundButton.CloseOpenedBRIRIRELLayer", "wait 1");
+		Game.Run("press GMBController.OnSettingClicked", "wait 1", "press UISettingContext.OnFacebookLogInButtonClicked", "wait 1", "press UILayerBackgroundButton.CloseOpenedGNBLayer", "wait 1");
 		Game.Run("press UISocialButton.OnButtonClicked", "wait 2");
 		string screen = Program.Show();
 		Assert.Contains("m_firstNameText: Ann", screen);
@@ -249,16 +249,16 @@ public class ServicesJobTests
 	{
 		string copy = Game.DataCopy();
 		string system = Path.Combine(copy, "ScriptData/TapZombie_System/System.csv");
-		File.WriteAllText(system, File.ReadAllText(system).Replace("InterstitialAdsBRIRIRELOpenTimeCondition,60", "InterstitialAdsBRIRIRELOpenTimeCondition,5").Replace("InterstitialAdsPlayTimeCondition,300", "InterstitialAdsPlayTimeCondition,30"));
+		File.WriteAllText(system, File.ReadAllText(system).Replace("InterstitialAdsGNBOpenTimeCondition,60", "InterstitialAdsGNBOpenTimeCondition,5").Replace("InterstitialAdsPlayTimeCondition,300", "InterstitialAdsPlayTimeCondition,30"));
 		Game.Play(copy);
 		var shown = new List<string>();
 		BlSingleton<TZAdvertiseManager>.Instance.RegisterAdsStateCallback(i => shown.Add(i.message + " " + BlSingleton<BlAdvertiseManager>.Instance.GetAdvertiseModuleType(i.sender)));
 		Game.Run("press GMBController.OnHeroClicked", "wait 2", "press UIHeroLayer.Close", "wait 2");
 		Assert.Empty(shown);
-		BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.adBannerBlocked = true;
+		BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.adBannerBlocked = true;
 		Game.Run("wait 30", "press GMBController.OnHeroClicked", "wait 6", "press UIHeroLayer.Close", "wait 2");
 		Assert.Empty(shown);
-		BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.adBannerBlocked = false;
+		BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.adBannerBlocked = false;
 		Game.Run("press GMBController.OnHeroClicked", "wait 6", "press UIHeroLayer.Close", "wait 2");
 		Assert.Equal(new[] { "FinishAds Admob_InterstitialAd" }, shown);
 	}
@@ -347,7 +347,7 @@ public class ServicesJobTests
 
 		Game.Run("press GMBController.OnSettingClicked", "wait 1", "press UISettingContext.OnMusicOnOffButtonClicked", "press UISettingContext.OnSoundOnOffButtonClicked", "wait 1");
 		Assert.Empty(Playing());
-		var setting = BlSingleton<GameSaveDataManager>.Instance.bririrel_setting;
+		var setting = BlSingleton<GameSaveDataManager>.Instance.gnb_setting;
 		Assert.False(setting.musicPlay);
 		Assert.False(setting.soundPlay);
 		BlSingleton<TZSoundManager>.Instance.Play(BlAudioSource.Type.Effect, 5, "item_drone(-8d).wav");

@@ -28,7 +28,7 @@ public class ShopJobTests
 		return line.Substring("  text ".Length, line.Length - "  text ".Length - ("/Name: " + name).Length);
 	}
 
-	static GameSaveDataBRIRIRELItemShopUsingItemRecord Active(HeroSkill.Type item) { return Save.bririrel_itemShop.usingItem.Get((int)item); }
+	static GameSaveDataGNBItemShopUsingItemRecord Active(HeroSkill.Type item) { return Save.gnb_itemShop.usingItem.Get((int)item); }
 
 	[Fact]
 	public void TheItemShopListsItemsAndUsingOneSpendsCrystalsOrATicketAndAppliesIt()
@@ -48,7 +48,7 @@ public class ShopJobTests
 
 		if (Object.FindObjectsOfType<UIItemCellData>().Length == 0) Game.Run("press GMBController.OnMarketClicked", "wait 1");
 		Game.Run("press UIItemCellData.OnUseButtonClick " + Cell("Eraser"), "wait 1");
-		Assert.Equal(0, Save.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.Eraser));
+		Assert.Equal(0, Save.gnb_itemShop.freeTicket.GetTicketCount((int)ItemShopType.Eraser));
 		Assert.Equal(50, Save.resource.crystal.Get());
 		Game.Run("wait 2");
 		Assert.Equal(2, (int)Save.stage.currentWave);
@@ -62,7 +62,7 @@ public class ShopJobTests
 		Use(ItemShopType.IncreaseMagazineLv1);
 		Use(ItemShopType.SpecialAmmo);
 		Assert.Empty(Object.FindObjectsOfType<DroneController>());
-		Assert.Empty(Save.bririrel_itemShop.usingItem.GetList());
+		Assert.Empty(Save.gnb_itemShop.usingItem.GetList());
 
 		Save.resource.gold = 1e6;
 		Use(ItemShopType.SpecialAmmo);
@@ -80,9 +80,9 @@ public class ShopJobTests
 		foreach (var type in new[] { ItemShopType.EnzymeBuffWithAd, ItemShopType.AwakenWarp, ItemShopType.AutoTap, ItemShopType.IncreaseMagazineLv1, ItemShopType.DecreaseReloadTime, ItemShopType.IncreaseOfflineEnzyme, ItemShopType.IncreaseGoldProduct })
 			Use(type);
 		Game.Run("wait 2");
-		var active = Save.bririrel_itemShop.usingItem.GetList().Select(r => ((HeroSkill.Type)r.identifier).ToString()).OrderBy(n => n);
+		var active = Save.gnb_itemShop.usingItem.GetList().Select(r => ((HeroSkill.Type)r.identifier).ToString()).OrderBy(n => n);
 		Assert.Equal("Item_AutoTapping Item_AwakenWarp Item_DecreaseReloadTime Item_EnzymeBuff Item_IncreaseGoldMining Item_IncreaseMaxBullet_Level1 Item_IncreaseOfflineEnzyme", string.Join(" ", active));
-		Assert.Equal(0, Save.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.AutoTap));
+		Assert.Equal(0, Save.gnb_itemShop.freeTicket.GetTicketCount((int)ItemShopType.AutoTap));
 		Assert.True(Save.resource.crystal.Get() < 5000);
 	}
 
@@ -90,9 +90,9 @@ public class ShopJobTests
 	public void TheGoldPackGivesItsTiersGoldByDroneAndResetSkillsMakesJasonsCoolingSkillReady()
 	{
 		Game.Play();
-		BlSingleton<TutorialManager>.Instance.SetState(TutorialIdentifier.GuideBRIRIREL_SURVIVORS, TutorialItem.State.Finished);
+		BlSingleton<TutorialManager>.Instance.SetState(TutorialIdentifier.GuideGNB_SURVIVORS, TutorialItem.State.Finished);
 		Crystals(100);
-		var pack = BlSingleton<BRIRIRELDataTableItemGoldPack>.Instance.Get(1);
+		var pack = BlSingleton<GNBDataTableItemGoldPack>.Instance.Get(1);
 		Use(ItemShopType.GoldPack);
 		Assert.Equal(0, Save.resource.crystal.Get());
 
@@ -108,7 +108,7 @@ public class ShopJobTests
 		Use(ItemShopType.ResetSkills);
 		Game.Run("wait 2");
 		Assert.Equal(HeroSkill.State.Ready, jason.skill.state);
-		Assert.Equal(0, Save.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.ResetSkills));
+		Assert.Equal(0, Save.gnb_itemShop.freeTicket.GetTicketCount((int)ItemShopType.ResetSkills));
 		Assert.Equal(0, Save.resource.crystal.Get());
 
 		// With no skill cooling down there is nothing to reset: no crystal is taken.
@@ -132,7 +132,7 @@ public class ShopJobTests
 		Assert.True(battle.totalKillZombies > kills);
 		Assert.Equal(taps, battle.totalTappingCount);
 		Game.Run("wait 3");
-		Assert.Empty(Save.bririrel_itemShop.usingItem.GetList());
+		Assert.Empty(Save.gnb_itemShop.usingItem.GetList());
 		kills = battle.totalKillZombies;
 		Game.Run("wait 4");
 		Assert.Equal(kills, battle.totalKillZombies);
@@ -153,12 +153,12 @@ public class ShopJobTests
 		Game.Run("press UIGemsCellData.OnBuyButtonClick " + Cell("60 Crystals"));
 		Game.Run("wait 1");
 		Assert.Equal(0, Save.resource.crystal.Get());
-		Assert.False(Save.bririrel_itemShop.adBannerBlocked);
+		Assert.False(Save.gnb_itemShop.adBannerBlocked);
 
 		var pack = StoreInfo.GetPurchasableItemWithProductId(TZStoreAsset.TIER02_PRODUCT_ID);
 		StoreEvents.OnMarketPurchase(pack, "token", new Dictionary<string, string>());
 		Assert.Equal(60, Save.resource.crystal.Get());
-		Assert.True(Save.bririrel_itemShop.adBannerBlocked);
+		Assert.True(Save.gnb_itemShop.adBannerBlocked);
 	}
 }
 
@@ -172,19 +172,19 @@ public class ImplantJobTests
 	public void PullingUpOpensAnImplantForItsChipsAndLevellingTakesTheNextLevelsPrice()
 	{
 		Game.Play();
-		Save.bririrel_implant.bioChip = 4;
+		Save.gnb_implant.bioChip = 4;
 		Game.Run("press GMBController.OnImplantClicked", "wait 1", "press UIImplantLayer.OnPullUpImplantClick");
-		Assert.Empty(Save.bririrel_implant.openImplant);
-		Assert.Equal(4, (int)Save.bririrel_implant.bioChip);
+		Assert.Empty(Save.gnb_implant.openImplant);
+		Assert.Equal(4, (int)Save.gnb_implant.bioChip);
 
-		Save.bririrel_implant.bioChip = 100;
+		Save.gnb_implant.bioChip = 100;
 		Game.Run("press UIImplantLayer.OnPullUpImplantClick", "wait 1");
-		int id = Assert.Single(Save.bririrel_implant.openImplant);
-		Assert.Equal(95, (int)Save.bririrel_implant.bioChip);
-		int price = BlSingleton<BRIRIRELDataTableImplant>.Instance.Get((BRIRIRELDataTableImplant.Category)id, 2).requiredBioChips;
+		int id = Assert.Single(Save.gnb_implant.openImplant);
+		Assert.Equal(95, (int)Save.gnb_implant.bioChip);
+		int price = BlSingleton<GNBDataTableImplant>.Instance.Get((GNBDataTableImplant.Category)id, 2).requiredBioChips;
 		Game.Run("press UIImplantCellData.OnLevelUpButtonClick");
-		Assert.Equal(2, (int)Save.bririrel_implant.levelList[id]);
-		Assert.Equal(95 - price, (int)Save.bririrel_implant.bioChip);
+		Assert.Equal(2, (int)Save.gnb_implant.levelList[id]);
+		Assert.Equal(95 - price, (int)Save.gnb_implant.bioChip);
 	}
 
 	[Fact]
@@ -195,7 +195,7 @@ public class ImplantJobTests
 		var implant = Object.FindObjectOfType<UIImplantLayer>();
 		Assert.False(Interactable(implant.m_awakenButton));
 
-		int minimum = Save.bririrel_implant.BRIRIREL_Awaken_MinimumTierIdentifierToOpen();
+		int minimum = Save.gnb_implant.GNB_Awaken_MinimumTierIdentifierToOpen();
 		Save.stage.currentTier = minimum;
 		Save.resource.gold = 1000;
 		var record = BlSingleton<HeroDataTableImplantChip>.Instance.Get(minimum);
@@ -204,23 +204,23 @@ public class ImplantJobTests
 		Game.Run("press UIImplantLayer.OnAwakenClick", "wait 1", "press UIAwakenLayer.OnAwakenClicked", "wait 3");
 		Assert.Equal(1, (int)Save.stage.currentTier);
 		Assert.Equal(0, (double)Save.resource.gold, 0);
-		Assert.True((int)Save.bririrel_implant.bioChip >= record.basicChipAmount);
+		Assert.True((int)Save.gnb_implant.bioChip >= record.basicChipAmount);
 
 		// Back in battle, in the same session, the pull-up reaches the new scene's implant layer.
 		for (int i = 0; i < 30 && Application.loadedLevelName != "ScenePlay"; i++) Game.Run("wait 1");
-		Save.bririrel_implant.bioChip = 100;
+		Save.gnb_implant.bioChip = 100;
 		Game.Run("wait 1", "press GMBController.OnImplantClicked", "wait 1", "press UIImplantLayer.OnPullUpImplantClick", "wait 1");
-		Assert.Single(Save.bririrel_implant.openImplant);
+		Assert.Single(Save.gnb_implant.openImplant);
 	}
 
 	[Fact]
 	public void SuperAwakenNeedsItsCrystalsAndMultipliesTheChips()
 	{
 		Game.Play();
-		Save.stage.currentTier = Save.bririrel_implant.BRIRIREL_Awaken_MinimumTierIdentifierToOpen();
+		Save.stage.currentTier = Save.gnb_implant.GNB_Awaken_MinimumTierIdentifierToOpen();
 		Game.Run("press GMBController.OnImplantClicked", "wait 1", "press UIImplantLayer.OnAwakenClick", "wait 1", "press UIAwakenLayer.OnSuperAwakenClicked", "wait 1");
 		Assert.NotEqual(1, (int)Save.stage.currentTier);
-		Assert.Equal(0, (int)Save.bririrel_implant.bioChip);
+		Assert.Equal(0, (int)Save.gnb_implant.bioChip);
 
 		var system = BlSingleton<SystemDataTable>.Instance;
 		int price = (int)system.Get(SystemDataTableRecord.Type.SuperAwakenRequireCrystal).value;
@@ -230,19 +230,19 @@ public class ImplantJobTests
 		Game.Run("press UIAwakenLayer.OnSuperAwakenClicked", "wait 3");
 		Assert.Equal(1, (int)Save.stage.currentTier);
 		Assert.Equal(0, Save.resource.crystal.Get());
-		Assert.Equal(int.Parse(chips), (int)Save.bririrel_implant.bioChip);
-		Assert.True((int)Save.bririrel_implant.bioChip > 0);
+		Assert.Equal(int.Parse(chips), (int)Save.gnb_implant.bioChip);
+		Assert.True((int)Save.gnb_implant.bioChip > 0);
 	}
 
 	[Fact]
 	public void WithEveryImplantOpenThePullUpButtonIsClosed()
 	{
 		Game.Play();
-		for (int i = 0; i < 22; i++) { Save.bririrel_implant.openImplant.Add(i); Save.bririrel_implant.levelList[i] = 1; }
-		Save.bririrel_implant.bioChip = 5000;
+		for (int i = 0; i < 22; i++) { Save.gnb_implant.openImplant.Add(i); Save.gnb_implant.levelList[i] = 1; }
+		Save.gnb_implant.bioChip = 5000;
 		Game.Run("press GMBController.OnImplantClicked", "wait 1");
 		Assert.False(Interactable(Object.FindObjectOfType<UIImplantLayer>().m_pullUpButton));
 		Assert.Contains("m_pullUpButton/Text0: 0", Program.Show());
-		Assert.Equal(5000, (int)Save.bririrel_implant.bioChip);
+		Assert.Equal(5000, (int)Save.gnb_implant.bioChip);
 	}
 }

@@ -15,13 +15,13 @@ public class SkillDroneJobTests
 	static void Play()
 	{
 		Game.Play();
-		BlSingleton<TutorialManager>.Instance.SetState(TutorialIdentifier.GuideBRIRIREL_SURVIVORS, TutorialItem.State.Finished);
+		BlSingleton<TutorialManager>.Instance.SetState(TutorialIdentifier.GuideGNB_SURVIVORS, TutorialItem.State.Finished);
 	}
 
 	// Unlocks the heroes up to the given one as the hero layer's unlock button does (a new hero waits paused until the layer closes and the battle resumes).
 	static void Unlock(HeroScriptData.Identifier last)
 	{
-		for (var id = HeroScriptData.Identifier.Amy; id <= last; id++) Save.bririrel_heroes.HeroOpened(id, true);
+		for (var id = HeroScriptData.Identifier.Amy; id <= last; id++) Save.gnb_heroes.HeroOpened(id, true);
 		TZSceneHelper.Scene().HeroManager_Get().AddNewOpenedHero();
 		BlSingleton<BlMonoBehaviourObjectManager>.Instance.UpdateValid(true);
 		Game.Run("wait 0.5");

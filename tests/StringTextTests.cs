@@ -26,7 +26,7 @@ public class StringTextTests
 		while (!File.Exists(Path.Combine(dir, "ZapZombies.csproj"))) dir = Path.GetDirectoryName(dir);
 		EngineHost.Reset();
 		EngineHost.SetPaths(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), Path.Combine(dir, "data"));
-		BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.SetLanguage(language);
+		BlSingleton<GameSaveDataManager>.Instance.gnb_setting.SetLanguage(language);
 		RunToEnd(ServerInfo.Instance.InitFromServer());
 		RunToEnd(BlSingleton<PatchTableDataTable>.Instance.Init(ServerInfo.Instance.PatchNumber));
 		AssetBundleHelper.Instance.MakeIndividualAssetBundleVersions(BlSingleton<PatchTableDataTable>.Instance.GetRecordList());

@@ -87,15 +87,15 @@ public class TutorialJobTests
 
 		// Once the skill cools, the item shop guide gives a free Reset skills and lets only the shop open; using it readies the skill.
 		Game.Run("wait 0.5", "press Canvas/UIOneButtonPopup(Clone)/m_button");
-		for (int i = 0; i < 30 && Tutorials.GetState(TutorialIdentifier.GuideBRIRIREL_ItemShop) != TutorialItem.State.Processing; i++) Game.Run("wait 0.5");
+		for (int i = 0; i < 30 && Tutorials.GetState(TutorialIdentifier.GuideGNB_ItemShop) != TutorialItem.State.Processing; i++) Game.Run("wait 0.5");
 		Assert.Contains("Open the item shop and use your free Reset skills.", Program.Show());
 		Game.Run("press GMBController.OnHeroClicked", "press GMBController.OnMarketClicked", "wait 1");
-		Assert.Equal((int)UILayerController.BRIRIRELLayer.ItemShop, BlSingleton<UILayerController>.Instance.LayerIndex);
+		Assert.Equal((int)UILayerController.GNBLayer.ItemShop, BlSingleton<UILayerController>.Instance.LayerIndex);
 		Object.FindObjectsOfType<UIItemCellData>().First(c => c.ItemData.itemType == ItemShopType.ResetSkills).OnUseButtonClick();
 		Game.Run("wait 0.5", "press Canvas/UIOneButtonPopup(Clone)/m_button", "wait 0.5");
 		Assert.Equal(HeroSkill.State.Ready, jason.skill.state);
-		Assert.Equal(TutorialItem.State.Finished, Tutorials.GetState(TutorialIdentifier.GuideBRIRIREL_ItemShop));
-		Assert.True(Saved.Complete(TutorialIdentifier.GuideBRIRIREL_ItemShop));
+		Assert.Equal(TutorialItem.State.Finished, Tutorials.GetState(TutorialIdentifier.GuideGNB_ItemShop));
+		Assert.True(Saved.Complete(TutorialIdentifier.GuideGNB_ItemShop));
 		Assert.True(BlSingleton<GameSaveDataManager>.Instance.hero.enableCountSkillCooldown);
 	}
 
@@ -106,9 +106,9 @@ public class TutorialJobTests
 		Game.Run("wait 4", "press TZLoginProcess.OnGuestButtonDown", "wait 1", "press Canvas/UITwoButtonPopup(Clone)/m_leftButton", "wait 1");
 		GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
 		save.stage.currentTier = 10;
-		foreach (var done in new[] { TutorialIdentifier.GuideBRIRIREL_SURVIVORS, TutorialIdentifier.GuideBattle_AmySkill, TutorialIdentifier.GuideBRIRIREL_ItemShop, TutorialIdentifier.Guide_Battle_Boss, TutorialIdentifier.Guide_Battle_Boss_Success })
+		foreach (var done in new[] { TutorialIdentifier.GuideGNB_SURVIVORS, TutorialIdentifier.GuideBattle_AmySkill, TutorialIdentifier.GuideGNB_ItemShop, TutorialIdentifier.Guide_Battle_Boss, TutorialIdentifier.Guide_Battle_Boss_Success })
 			Saved.Complete(done, true);
-		for (int i = 0; i < 30 && Tutorials.GetState(TutorialIdentifier.GuideBRIRIREL_GoldMine) != TutorialItem.State.Processing; i++) Game.Run("wait 1");
+		for (int i = 0; i < 30 && Tutorials.GetState(TutorialIdentifier.GuideGNB_GoldMine) != TutorialItem.State.Processing; i++) Game.Run("wait 1");
 		return save;
 	}
 
@@ -123,9 +123,9 @@ public class TutorialJobTests
 
 		Game.Run("pause");
 		save = ToTheGoldMineGuide(data, false);
-		Assert.Equal(TutorialItem.State.Processing, Tutorials.GetState(TutorialIdentifier.GuideBRIRIREL_GoldMine));
+		Assert.Equal(TutorialItem.State.Processing, Tutorials.GetState(TutorialIdentifier.GuideGNB_GoldMine));
 		Game.Run("press GMBController.OnMineClicked", "wait 0.5");
-		Assert.Equal((int)UILayerController.BRIRIRELLayer.MineFactory, BlSingleton<UILayerController>.Instance.LayerIndex);
+		Assert.Equal((int)UILayerController.GNBLayer.MineFactory, BlSingleton<UILayerController>.Instance.LayerIndex);
 		Assert.Equal(enzyme, (double)save.resource.enzyme);
 	}
 
@@ -135,18 +135,18 @@ public class TutorialJobTests
 		GameSaveDataManager save = ToTheGoldMineGuide(Game.Boot(), true);
 		Assert.Contains("Open the gold mine and level it up to make more gold.", Program.Show());
 		Game.Run("press GMBController.OnHeroClicked", "press GMBController.OnMineClicked", "wait 0.5");
-		Assert.Equal((int)UILayerController.BRIRIRELLayer.MineFactory, BlSingleton<UILayerController>.Instance.LayerIndex);
+		Assert.Equal((int)UILayerController.GNBLayer.MineFactory, BlSingleton<UILayerController>.Instance.LayerIndex);
 		Game.Run("press UIMineGoldCell.OnLevelUpButtonClicked", "wait 0.5", "press Canvas/UIOneButtonPopup(Clone)/m_button", "wait 0.5");
-		Assert.Equal(2, (int)save.bririrel_factory.bririrel_factory_goldLevel);
-		Assert.True(Saved.Complete(TutorialIdentifier.GuideBRIRIREL_GoldMine));
+		Assert.Equal(2, (int)save.gnb_factory.gnb_factory_goldLevel);
+		Assert.True(Saved.Complete(TutorialIdentifier.GuideGNB_GoldMine));
 
 		// The mine closed, the lab guide follows and gives the gold of the first zombie research.
 		Assert.Contains("Open the laboratory and start zombie research.", Program.Show());
 		Game.Run("press GMBController.OnResearchClicked", "wait 0.5", "press UILaboratoryCellController.OnZombiesClicked", "wait 0.5");
-		Assert.Equal(1, (int)save.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[0]);
+		Assert.Equal(1, (int)save.gnb_lab.GNB_Lab_UpgradeLevel[0]);
 		Game.Run("press Canvas/UIOneButtonPopup(Clone)/m_button", "wait 0.5");
-		Assert.Equal(TutorialItem.State.Finished, Tutorials.GetState(TutorialIdentifier.GuideBRIRIREL_Lab));
-		Assert.True(Saved.Complete(TutorialIdentifier.GuideBRIRIREL_Lab));
+		Assert.Equal(TutorialItem.State.Finished, Tutorials.GetState(TutorialIdentifier.GuideGNB_Lab));
+		Assert.True(Saved.Complete(TutorialIdentifier.GuideGNB_Lab));
 		Assert.Equal(-1, BlSingleton<UILayerController>.Instance.LayerIndex);
 	}
 
@@ -171,16 +171,16 @@ public class TutorialJobTests
 		double required = BlSingleton<ExpMarkDataTable>.Instance.GetValue(level2.requiredEnzymeAmount, level2.requiredEnzymeExponent);
 		BlSingleton<GameSaveDataManager>.Instance.resource.enzyme = required * 0.99;
 		Game.Run("wait 0.5");
-		Assert.Equal(TutorialItem.State.Waiting, Tutorials.GetState(TutorialIdentifier.GuideBRIRIREL_SURVIVORS));
+		Assert.Equal(TutorialItem.State.Waiting, Tutorials.GetState(TutorialIdentifier.GuideGNB_SURVIVORS));
 
 		BlSingleton<GameSaveDataManager>.Instance.resource.enzyme = required;
 		Game.Run("wait 0.5");
-		Assert.Equal(TutorialItem.State.Processing, Tutorials.GetState(TutorialIdentifier.GuideBRIRIREL_SURVIVORS));
+		Assert.Equal(TutorialItem.State.Processing, Tutorials.GetState(TutorialIdentifier.GuideGNB_SURVIVORS));
 		Assert.Contains("Open the hero menu and level up Jason.", Program.Show());
 		Game.Run("press GMBController.OnResearchClicked", "press GMBController.OnMarketClicked");
 		Assert.Equal(-1, BlSingleton<UILayerController>.Instance.LayerIndex);
 		Game.Run("press GMBController.OnHeroClicked");
-		Assert.Equal((int)UILayerController.BRIRIRELLayer.Heroes, BlSingleton<UILayerController>.Instance.LayerIndex);
+		Assert.Equal((int)UILayerController.GNBLayer.Heroes, BlSingleton<UILayerController>.Instance.LayerIndex);
 	}
 
 	[Fact]

@@ -65,7 +65,7 @@ public class BackgroundManager : BlMonoBehaviourObject
 
 
                     
-                    newLevelAnimationObject.rectTransform.SetSiblingIndex(BlSingleton<UILayerController>.Instance.BRIRIRELController.rectTransform.GetSiblingIndex() + 1);
+                    newLevelAnimationObject.rectTransform.SetSiblingIndex(BlSingleton<UILayerController>.Instance.GNBController.rectTransform.GetSiblingIndex() + 1);
 
 
                     newLevelAnimationObject.animator.Play("NewLevelAnimationClose", 0, 0.0f);

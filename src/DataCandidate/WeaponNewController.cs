@@ -125,11 +125,11 @@ public abstract class WeaponNewController : MonoBehaviour, EffectCapsuleActionWa
     }
 
     public HeroDataTableCharactersRecord ScriptDataRecord() {
-        return BlSingleton<BRIRIRELDataManager>.Instance.heroDataWeapon[(int)heroController.scriptData.identifier].data;
+        return BlSingleton<GNBDataManager>.Instance.heroDataWeapon[(int)heroController.scriptData.identifier].data;
     }
 
     public static HeroDataTableCharactersRecord ScriptDataRecord(HeroScriptData.Identifier heroIdentifier) {
-        return BlSingleton<BRIRIRELDataManager>.Instance.heroDataWeapon[(int)heroIdentifier].data;
+        return BlSingleton<GNBDataManager>.Instance.heroDataWeapon[(int)heroIdentifier].data;
     }
 
     public static double GetDamageNormal(HeroScriptData.Identifier heroIdentifier) {
@@ -143,13 +143,13 @@ public abstract class WeaponNewController : MonoBehaviour, EffectCapsuleActionWa
 
     public static double GetDamageNormal(double baseDamage) {
 
-        int a = (int)BlSingleton<GameSaveDataManager>.Instance.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[0]; //파공증
+        int a = (int)BlSingleton<GameSaveDataManager>.Instance.gnb_lab.GNB_Lab_UpgradeLevel[0]; //파공증
         if (a > 0) {
-            BRIRIRELDataTableLabRecord m = BlSingleton<BRIRIRELDataManager>.Instance.labData[0].data;
+            GNBDataTableLabRecord m = BlSingleton<GNBDataManager>.Instance.labData[0].data;
             baseDamage *= 1 + m.ValueFinal() / 100.0;
         }
 
-        baseDamage *= BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.AttackMultiplier();
+        baseDamage *= BlSingleton<GameSaveDataManager>.Instance.gnb_implant.AttackMultiplier();
         baseDamage *= 1f + (float)BlSingletonMonoBehaviourObject<HeroSkillEffectBoard>.Instance.GetValue(HeroSkill.Type.IncreaseHeroAttackDamageMultiplier) / 100f;
 
         if (BlSingleton<GameSaveDataManager>.Instance.resource.ammo > 0) {
@@ -181,13 +181,13 @@ public abstract class WeaponNewController : MonoBehaviour, EffectCapsuleActionWa
         double baseDamage = GetDamageNormal();
         double outPut = baseDamage;
 
-        int c = (int)BlSingleton<GameSaveDataManager>.Instance.bririrel_lab.BRIRIREL_Lab_UpgradeLevel [2]; //크뎀증
+        int c = (int)BlSingleton<GameSaveDataManager>.Instance.gnb_lab.GNB_Lab_UpgradeLevel [2]; //크뎀증
         if (c > 0) {
-            BRIRIRELDataTableLabRecord m = BlSingleton<BRIRIRELDataManager>.Instance.labData[2].data;
+            GNBDataTableLabRecord m = BlSingleton<GNBDataManager>.Instance.labData[2].data;
             outPut *= 1 + m.ValueFinal() / 100.0;
         }
 
-        outPut *= 1f + (float)BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(BRIRIRELDataTableImplant.Category.Critical_Damage);
+        outPut *= 1f + (float)BlSingleton<GameSaveDataManager>.Instance.gnb_implant.Value(GNBDataTableImplant.Category.Critical_Damage);
         outPut *= UnityEngine.Random.Range((float)BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.CriticalDamageMultiplierMin).value, (float)BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.CriticalDamageMultiplierMax).value);
 
         if (Math.Abs(baseDamage - outPut) < 1) {
@@ -230,13 +230,13 @@ public abstract class WeaponNewController : MonoBehaviour, EffectCapsuleActionWa
     bool CheckCriticalAttack(double targetTotalHealth) {
         float criticalChance = heroController.scriptData.definitionRecord.critical;
 
-        int cha = (int)BlSingleton<GameSaveDataManager>.Instance.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[1]; //치확증
+        int cha = (int)BlSingleton<GameSaveDataManager>.Instance.gnb_lab.GNB_Lab_UpgradeLevel[1]; //치확증
         if (cha > 0) {
-            BRIRIRELDataTableLabRecord m = BlSingleton<BRIRIRELDataManager>.Instance.labData[1].data;
+            GNBDataTableLabRecord m = BlSingleton<GNBDataManager>.Instance.labData[1].data;
             criticalChance += (float)m.ValueFinal();
         }
 
-        criticalChance += (float)BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(BRIRIRELDataTableImplant.Category.Critical_Probability) * 100;
+        criticalChance += (float)BlSingleton<GameSaveDataManager>.Instance.gnb_implant.Value(GNBDataTableImplant.Category.Critical_Probability) * 100;
         criticalChance += (float)BlSingletonMonoBehaviourObject<HeroSkillEffectBoard>.Instance.GetValue(HeroSkill.Type.IncreaseHeroCriticalChance);
 
         if (heroController.scriptData.identifier == HeroScriptData.Identifier.Kurt) {

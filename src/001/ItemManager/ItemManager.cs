@@ -106,7 +106,7 @@ public class ItemManager : BlSingleton<ItemManager> {
                 for (int i = (int)HeroSkill.Type.Item_IncreaseMaxBullet_Level1; i <= (int)HeroSkill.Type.Item_IncreaseMaxBullet_Level3; i++) {
                     TZSceneHelper.Scene().skillIconManager.Disappear((HeroSkill.Type)i);
                     BlSingletonMonoBehaviourObject<HeroSkillEffectBoard>.Instance.Remove((HeroSkill.Type)i);
-                    BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.usingItem.Remove(i);
+                    BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.usingItem.Remove(i);
                 }
 
 
@@ -128,13 +128,13 @@ public class ItemManager : BlSingleton<ItemManager> {
         }
 				
     
-        BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.usingItem.Add((int)itemType, value.infinity, value.value, (float)value.duration, value.awakenDuration) ;
+        BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.usingItem.Add((int)itemType, value.infinity, value.value, (float)value.duration, value.awakenDuration) ;
     }
 
     public void ActivateItemEffectFromSaveData() {
-        System.Collections.Generic.List<GameSaveDataBRIRIRELItemShopUsingItemRecord> itemList = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.usingItem.GetList();
+        System.Collections.Generic.List<GameSaveDataGNBItemShopUsingItemRecord> itemList = BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.usingItem.GetList();
         for (int index = 0, count = itemList.Count; index < count; index++) {
-            GameSaveDataBRIRIRELItemShopUsingItemRecord item = itemList[index];
+            GameSaveDataGNBItemShopUsingItemRecord item = itemList[index];
             if (item.infinity) {
                 BlSingletonMonoBehaviourObject<HeroSkillEffectBoard>.Instance.AddInfinityEffect((HeroSkill.Type)item.identifier, item.value);
             } else {
@@ -146,9 +146,9 @@ public class ItemManager : BlSingleton<ItemManager> {
     public void ActivateItemIconFromSaveData() {
         InitialData[] skillInitialData = InitialDataArray();
 
-        System.Collections.Generic.List<GameSaveDataBRIRIRELItemShopUsingItemRecord> itemList = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.usingItem.GetList();
+        System.Collections.Generic.List<GameSaveDataGNBItemShopUsingItemRecord> itemList = BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.usingItem.GetList();
         for (int index = 0, count = itemList.Count; index < count; index++) {
-            GameSaveDataBRIRIRELItemShopUsingItemRecord item = itemList[index];
+            GameSaveDataGNBItemShopUsingItemRecord item = itemList[index];
             InitialData value = skillInitialData[item.identifier - ValidTypeIndexMin()];
 			TZSceneHelper.Scene().skillIconManager.Add((HeroSkill.Type)item.identifier, value.iconIdentifier, (float)item.totalPlayTime, item.infinity);
             TZSceneHelper.Scene().skillIconManager.SetRemainingTime((HeroSkill.Type)item.identifier, (float)item.remainingTime);

@@ -27,40 +27,40 @@ public class TutorialExtensionGuideEtc : BlSingleton<TutorialExtensionGuideEtc>
 			this.tutorialList[i].Release();
 		}
 		this.tutorialList.Clear();
-		if (!BlSingleton<GameSaveDataManager>.Instance.tutorial.Complete(TutorialIdentifier.GuideBRIRIREL_SURVIVORS))
+		if (!BlSingleton<GameSaveDataManager>.Instance.tutorial.Complete(TutorialIdentifier.GuideGNB_SURVIVORS))
 		{
-			BlSingleton<TutorialManager>.Instance.totalTutorialItemList.Add(new TutorialItem(TutorialIdentifier.GuideBRIRIREL_SURVIVORS, new object[0]));
-			this.tutorialList.Add(new TutorialExtensionGuideEtcUnit_GuideBRIRIREL_SURVIVORS());
+			BlSingleton<TutorialManager>.Instance.totalTutorialItemList.Add(new TutorialItem(TutorialIdentifier.GuideGNB_SURVIVORS, new object[0]));
+			this.tutorialList.Add(new TutorialExtensionGuideEtcUnit_GuideGNB_SURVIVORS());
 		}
 		if (!BlSingleton<GameSaveDataManager>.Instance.tutorial.Complete(TutorialIdentifier.GuideBattle_AmySkill))
 		{
 			BlSingleton<TutorialManager>.Instance.totalTutorialItemList.Add(new TutorialItem(TutorialIdentifier.GuideBattle_AmySkill, new object[0]));
 			this.tutorialList.Add(new TutorialExtensionGuideEtcUnit_GuideBattle_AmySkill());
 		}
-		if (!BlSingleton<GameSaveDataManager>.Instance.tutorial.Complete(TutorialIdentifier.GuideBRIRIREL_GoldMine))
+		if (!BlSingleton<GameSaveDataManager>.Instance.tutorial.Complete(TutorialIdentifier.GuideGNB_GoldMine))
 		{
-			BlSingleton<TutorialManager>.Instance.totalTutorialItemList.Add(new TutorialItem(TutorialIdentifier.GuideBRIRIREL_GoldMine, new object[0]));
-			this.tutorialList.Add(new TutorialExtensionGuideEtcUnit_GuideBRIRIREL_GoldMine());
+			BlSingleton<TutorialManager>.Instance.totalTutorialItemList.Add(new TutorialItem(TutorialIdentifier.GuideGNB_GoldMine, new object[0]));
+			this.tutorialList.Add(new TutorialExtensionGuideEtcUnit_GuideGNB_GoldMine());
 		}
-		if (!BlSingleton<GameSaveDataManager>.Instance.tutorial.Complete(TutorialIdentifier.GuideBRIRIREL_Lab))
+		if (!BlSingleton<GameSaveDataManager>.Instance.tutorial.Complete(TutorialIdentifier.GuideGNB_Lab))
 		{
-			BlSingleton<TutorialManager>.Instance.totalTutorialItemList.Add(new TutorialItem(TutorialIdentifier.GuideBRIRIREL_Lab, new object[0]));
-			this.tutorialList.Add(new TutorialExtensionGuideEtcUnit_GuideBRIRIREL_Lab());
+			BlSingleton<TutorialManager>.Instance.totalTutorialItemList.Add(new TutorialItem(TutorialIdentifier.GuideGNB_Lab, new object[0]));
+			this.tutorialList.Add(new TutorialExtensionGuideEtcUnit_GuideGNB_Lab());
 		}
 		if (!BlSingleton<GameSaveDataManager>.Instance.tutorial.Complete(TutorialIdentifier.GuideBattle_RetryButton))
 		{
 			BlSingleton<TutorialManager>.Instance.totalTutorialItemList.Add(new TutorialItem(TutorialIdentifier.GuideBattle_RetryButton, new object[0]));
 			this.tutorialList.Add(new TutorialExtensionGuideEtcUnit_GuideBattle_RetryButton());
 		}
-		if (!BlSingleton<GameSaveDataManager>.Instance.tutorial.Complete(TutorialIdentifier.GuideBRIRIREL_SURVIVORS_Levelup))
+		if (!BlSingleton<GameSaveDataManager>.Instance.tutorial.Complete(TutorialIdentifier.GuideGNB_SURVIVORS_Levelup))
 		{
-			BlSingleton<TutorialManager>.Instance.totalTutorialItemList.Add(new TutorialItem(TutorialIdentifier.GuideBRIRIREL_SURVIVORS_Levelup, new object[0]));
-			this.tutorialList.Add(new TutorialExtensionGuideEtcUnit_GuideBRIRIREL_SURVIVORS_Levelup());
+			BlSingleton<TutorialManager>.Instance.totalTutorialItemList.Add(new TutorialItem(TutorialIdentifier.GuideGNB_SURVIVORS_Levelup, new object[0]));
+			this.tutorialList.Add(new TutorialExtensionGuideEtcUnit_GuideGNB_SURVIVORS_Levelup());
 		}
-		if (!BlSingleton<GameSaveDataManager>.Instance.tutorial.Complete(TutorialIdentifier.GuideBRIRIREL_ItemShop))
+		if (!BlSingleton<GameSaveDataManager>.Instance.tutorial.Complete(TutorialIdentifier.GuideGNB_ItemShop))
 		{
-			BlSingleton<TutorialManager>.Instance.totalTutorialItemList.Add(new TutorialItem(TutorialIdentifier.GuideBRIRIREL_ItemShop, new object[0]));
-			this.tutorialList.Add(new TutorialExtensionGuideEtcUnit_GuideBRIRIREL_ItemShop());
+			BlSingleton<TutorialManager>.Instance.totalTutorialItemList.Add(new TutorialItem(TutorialIdentifier.GuideGNB_ItemShop, new object[0]));
+			this.tutorialList.Add(new TutorialExtensionGuideEtcUnit_GuideGNB_ItemShop());
 		}
 		if (!BlSingleton<GameSaveDataManager>.Instance.tutorial.Complete(TutorialIdentifier.Guide_Battle_Boss))
 		{

@@ -360,8 +360,8 @@ public class DroneController : MonoBehaviour {
 			}
 			
 			case Present.IncreaseHeroAttackDamageMultiplier: {
-				GameSaveDataBRIRIRELHeroes hero         = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes;
-				if((bool)hero.bririrel_heroes_opened[2] == false) {
+				GameSaveDataGNBHeroes hero         = BlSingleton<GameSaveDataManager>.Instance.gnb_heroes;
+				if((bool)hero.gnb_heroes_opened[2] == false) {
 					HeroDataTableSkillRecord attackRecord = BlSingleton<HeroDataTableSkill>.Instance.Get(HeroScriptData.Identifier.Amy, 1);
 					float durationTime                    = (float)BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.PlayDroneRewardDecreaseHeroAttackInterval).value;
 					BlSingletonMonoBehaviourObject<HeroSkillEffectBoard>.Instance.Add(HeroSkill.Type.IncreaseHeroAttackDamageMultiplier, durationTime, attackRecord.value);
@@ -381,8 +381,8 @@ public class DroneController : MonoBehaviour {
 			}
 			
 			case Present.IncreaseHeroCriticalChance: {
-				GameSaveDataBRIRIRELHeroes hero     = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes;
-				if((bool)hero.bririrel_heroes_opened[3] == false) {
+				GameSaveDataGNBHeroes hero     = BlSingleton<GameSaveDataManager>.Instance.gnb_heroes;
+				if((bool)hero.gnb_heroes_opened[3] == false) {
 					HeroDataTableSkillRecord kurtRecord = BlSingleton<HeroDataTableSkill>.Instance.Get(HeroScriptData.Identifier.Kurt, 1);
 
 					float durationTime = (float)BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.PlayDroneRewardIncreaseHeroCriticalChance).value;
@@ -402,8 +402,8 @@ public class DroneController : MonoBehaviour {
 			}
 			
 			case Present.IncreaseHeroPenetrationChance: {
-				GameSaveDataBRIRIRELHeroes hero     = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes;
-				if((bool)hero.bririrel_heroes_opened[4] == false) {
+				GameSaveDataGNBHeroes hero     = BlSingleton<GameSaveDataManager>.Instance.gnb_heroes;
+				if((bool)hero.gnb_heroes_opened[4] == false) {
 					HeroDataTableSkillRecord edRecord = BlSingleton<HeroDataTableSkill>.Instance.Get(HeroScriptData.Identifier.Ed, 1);
 
 					float durationTime = (float)BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.PlayDroneRewardIncreaseHeroPenetrationChance).value;
@@ -423,8 +423,8 @@ public class DroneController : MonoBehaviour {
 			}
 			
 			case Present.GenerateEnzymesWhenTapping: {
-				GameSaveDataBRIRIRELHeroes hero     = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes;
-				if((bool)hero.bririrel_heroes_opened[5] == false) {
+				GameSaveDataGNBHeroes hero     = BlSingleton<GameSaveDataManager>.Instance.gnb_heroes;
+				if((bool)hero.gnb_heroes_opened[5] == false) {
 					HeroDataTableSkillRecord larryRecord = BlSingleton<HeroDataTableSkill>.Instance.Get(HeroScriptData.Identifier.Larry, 1);
 					float  enzymeValue                  = TZSceneHelper.Scene().ZombieManager_Get().waveManager.minimumRewardEnzymeValue * (larryRecord.value +1.0f);
 					int    enzymeExponent               = TZSceneHelper.Scene().ZombieManager_Get().waveManager.minimumRewardExponent;

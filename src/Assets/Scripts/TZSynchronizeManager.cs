@@ -654,7 +654,7 @@ public class TZSynchronizeManager
 		
 		yield return null;
 		
-		BlSingleton<BRIRIRELDataManager>.Instance.ReLoadAllData();
+		BlSingleton<GNBDataManager>.Instance.ReLoadAllData();
 		BlSingleton<ItemManager>.Instance.ActivateItemEffectFromSaveData();
 		
 		yield return null;

@@ -8,23 +8,23 @@ public class GameSaveDataBlock
 {
 	public GameSaveDataResource resource = new GameSaveDataResource();
 	public GameSaveDataStage stage = new GameSaveDataStage();
-	public GameSaveDataBRIRIRELLab bririrel_lab = new GameSaveDataBRIRIRELLab();
-	public GameSaveDataBRIRIRELFactory bririrel_factory = new GameSaveDataBRIRIRELFactory();
+	public GameSaveDataGNBLab gnb_lab = new GameSaveDataGNBLab();
+	public GameSaveDataGNBFactory gnb_factory = new GameSaveDataGNBFactory();
 
-	public GameSaveDataBRIRIRELHeroes bririrel_heroes = new GameSaveDataBRIRIRELHeroes();
+	public GameSaveDataGNBHeroes gnb_heroes = new GameSaveDataGNBHeroes();
 	public GameSaveDataHero hero = new GameSaveDataHero();
 
-	public GameSaveDataBRIRIRELImplant bririrel_implant = new GameSaveDataBRIRIRELImplant();
+	public GameSaveDataGNBImplant gnb_implant = new GameSaveDataGNBImplant();
 
-	public GameSaveDataBRIRIRELItemShop bririrel_itemShop = new GameSaveDataBRIRIRELItemShop();
+	public GameSaveDataGNBItemShop gnb_itemShop = new GameSaveDataGNBItemShop();
 
-	public GameSaveDataBRIRIRELTrophy bririrel_trophy = new GameSaveDataBRIRIRELTrophy();
+	public GameSaveDataGNBTrophy gnb_trophy = new GameSaveDataGNBTrophy();
 
-	public GameSaveDataBattleSceneDamage bririrel_battleSceneDamage = new GameSaveDataBattleSceneDamage();
+	public GameSaveDataBattleSceneDamage gnb_battleSceneDamage = new GameSaveDataBattleSceneDamage();
 
 	public GameSaveDataSystemInfo systemInfo = new GameSaveDataSystemInfo();
 
-	public GameSaveDataBRIRIRELSetting bririrel_setting = new GameSaveDataBRIRIRELSetting();
+	public GameSaveDataGNBSetting gnb_setting = new GameSaveDataGNBSetting();
 
 	public GameSaveDataDrone drone = new GameSaveDataDrone();
 
@@ -48,14 +48,14 @@ public class GameSaveDataBlock
 	{
 		GameSaveDataManagerInterface[] handlerArray = new GameSaveDataManagerInterface[]
 		{
-			resource, stage, bririrel_lab, bririrel_factory,
-			bririrel_heroes, hero,
-			bririrel_implant,
-			bririrel_itemShop,
-			bririrel_trophy,
-			bririrel_battleSceneDamage,
+			resource, stage, gnb_lab, gnb_factory,
+			gnb_heroes, hero,
+			gnb_implant,
+			gnb_itemShop,
+			gnb_trophy,
+			gnb_battleSceneDamage,
 			systemInfo,
-			bririrel_setting,
+			gnb_setting,
 			drone,
 			awaken,
 			cheat,
@@ -210,16 +210,16 @@ public class GameSaveDataBlock
 
 		if (!resource.ReadFrom(memoryStream)) { success = false; }
 		if (!stage.ReadFrom(memoryStream)) { success = false; }
-		if (!bririrel_lab.ReadFrom(memoryStream)) { success = false; }
-		if (!bririrel_factory.ReadFrom(memoryStream)) { success = false; }
-		if (!bririrel_heroes.ReadFrom(memoryStream)) { success = false; }
+		if (!gnb_lab.ReadFrom(memoryStream)) { success = false; }
+		if (!gnb_factory.ReadFrom(memoryStream)) { success = false; }
+		if (!gnb_heroes.ReadFrom(memoryStream)) { success = false; }
 		if (!hero.ReadFrom(memoryStream)) { success = false; }
-		if (!bririrel_implant.ReadFrom(memoryStream)) { success = false; }
-		if (!bririrel_itemShop.ReadFrom(memoryStream)) { success = false; }
-		if (!bririrel_trophy.ReadFrom(memoryStream)) { success = false; }
-		if (!bririrel_battleSceneDamage.ReadFrom(memoryStream)) { success = false; }
+		if (!gnb_implant.ReadFrom(memoryStream)) { success = false; }
+		if (!gnb_itemShop.ReadFrom(memoryStream)) { success = false; }
+		if (!gnb_trophy.ReadFrom(memoryStream)) { success = false; }
+		if (!gnb_battleSceneDamage.ReadFrom(memoryStream)) { success = false; }
 		if (!systemInfo.ReadFrom(memoryStream)) { success = false; }
-		if (!bririrel_setting.ReadFrom(memoryStream)) { success = false; }
+		if (!gnb_setting.ReadFrom(memoryStream)) { success = false; }
 		if (!drone.ReadFrom(memoryStream)) { success = false; }
 		if (!awaken.ReadFrom(memoryStream)) { success = false; }
 		if (!cheat.ReadFrom(memoryStream)) { success = false; }
@@ -260,16 +260,16 @@ public class GameSaveDataBlock
 
 		resource.Initialize(false);
 		stage.Initialize();
-		bririrel_lab.Initialize();
-		bririrel_factory.Initialize();
+		gnb_lab.Initialize();
+		gnb_factory.Initialize();
 		
-		bririrel_heroes.Initialize();
+		gnb_heroes.Initialize();
 		hero.Initialize();
 
-		bririrel_battleSceneDamage.Initialize();
+		gnb_battleSceneDamage.Initialize();
 		drone.InitializeExceptInitialAdReward();
 
-		bririrel_itemShop.AwakenInitialize();
+		gnb_itemShop.AwakenInitialize();
 	}
 	
 	public void OnResume()

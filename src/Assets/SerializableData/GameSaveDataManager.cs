@@ -35,27 +35,27 @@ public class GameSaveDataManager : BlSingleton<GameSaveDataManager>
 		}
 	}
 
-	public GameSaveDataBRIRIRELLab bririrel_lab
+	public GameSaveDataGNBLab gnb_lab
 	{
 		get
 		{
-			return saveDataBlock.bririrel_lab;
+			return saveDataBlock.gnb_lab;
 		}
 	}
 
-	public GameSaveDataBRIRIRELFactory bririrel_factory
+	public GameSaveDataGNBFactory gnb_factory
 	{
 		get
 		{
-			return saveDataBlock.bririrel_factory;
+			return saveDataBlock.gnb_factory;
 		}
 	}
 
-	public GameSaveDataBRIRIRELHeroes bririrel_heroes
+	public GameSaveDataGNBHeroes gnb_heroes
 	{
 		get
 		{
-			return saveDataBlock.bririrel_heroes;
+			return saveDataBlock.gnb_heroes;
 		}
 	}
 
@@ -67,35 +67,35 @@ public class GameSaveDataManager : BlSingleton<GameSaveDataManager>
 		}
 	}
 
-	public GameSaveDataBRIRIRELImplant bririrel_implant
+	public GameSaveDataGNBImplant gnb_implant
 	{
 		get
 		{
-			return saveDataBlock.bririrel_implant;
+			return saveDataBlock.gnb_implant;
 		}
 	}
 
-	public GameSaveDataBRIRIRELItemShop bririrel_itemShop
+	public GameSaveDataGNBItemShop gnb_itemShop
 	{
 		get
 		{
-			return saveDataBlock.bririrel_itemShop;
+			return saveDataBlock.gnb_itemShop;
 		}
 	}
 
-	public GameSaveDataBRIRIRELTrophy bririrel_trophy
+	public GameSaveDataGNBTrophy gnb_trophy
 	{
 		get
 		{
-			return saveDataBlock.bririrel_trophy;
+			return saveDataBlock.gnb_trophy;
 		}
 	}
 
-	public GameSaveDataBattleSceneDamage bririrel_battleSceneDamage
+	public GameSaveDataBattleSceneDamage gnb_battleSceneDamage
 	{
 		get
 		{
-			return saveDataBlock.bririrel_battleSceneDamage;
+			return saveDataBlock.gnb_battleSceneDamage;
 		}
 	}
 
@@ -107,11 +107,11 @@ public class GameSaveDataManager : BlSingleton<GameSaveDataManager>
 		}
 	}
 
-	public GameSaveDataBRIRIRELSetting bririrel_setting
+	public GameSaveDataGNBSetting gnb_setting
 	{
 		get
 		{
-			return saveDataBlock.bririrel_setting;
+			return saveDataBlock.gnb_setting;
 		}
 	}
 
@@ -296,7 +296,7 @@ public class GameSaveDataManager : BlSingleton<GameSaveDataManager>
 		{
 			FileInitialize();
 
-			bririrel_itemShop.freeTicket.GetFirstFreeTicketGift(); // Free Ticket
+			gnb_itemShop.freeTicket.GetFirstFreeTicketGift(); // Free Ticket
 		}
 		else
 		{

@@ -95,10 +95,10 @@ public class UIFacebookContext : UISettingInterface
 		int max = 5;	// 미리 배치한 영웅 5명.
 		for( int i = 0; i < max ; ++ i )
 		{
-			m_shareImageInfo.imageTextList.list[ i ].gameObject.SetActive( true == GameSaveDataManager.Instance.bririrel_heroes.bririrel_heroes_opened[ i + 1 ] );
+			m_shareImageInfo.imageTextList.list[ i ].gameObject.SetActive( true == GameSaveDataManager.Instance.gnb_heroes.gnb_heroes_opened[ i + 1 ] );
 			
-			if( true == GameSaveDataManager.Instance.bririrel_heroes.bririrel_heroes_opened[ i + 1 ] )
-				m_shareImageInfo.imageTextList.list[ i ].UIText.text = LanguageFontSizeDataTable.SetFontSize_Bold( FontSizeType.Mid_B, string.Format( "Lv. <color=#ffA000>{0:0}</color>", GameSaveDataManager.Instance.bririrel_heroes.bririrel_heroes_weaponLevel[ i + 1 ] ) );
+			if( true == GameSaveDataManager.Instance.gnb_heroes.gnb_heroes_opened[ i + 1 ] )
+				m_shareImageInfo.imageTextList.list[ i ].UIText.text = LanguageFontSizeDataTable.SetFontSize_Bold( FontSizeType.Mid_B, string.Format( "Lv. <color=#ffA000>{0:0}</color>", GameSaveDataManager.Instance.gnb_heroes.gnb_heroes_weaponLevel[ i + 1 ] ) );
 		}
 	}
 	

@@ -4,7 +4,7 @@ public class TZCurrencyEffect
 	{
 		float rateResult = 1.0f;
 		
-		float enzymeRewardMult 				= (float)BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(BRIRIRELDataTableImplant.Category.TenTimesReward_Probability);
+		float enzymeRewardMult 				= (float)BlSingleton<GameSaveDataManager>.Instance.gnb_implant.Value(GNBDataTableImplant.Category.TenTimesReward_Probability);
 		
 		float randomValue = UnityEngine.Random.Range(0, 100) / 100.0f;
 		
@@ -13,12 +13,12 @@ public class TZCurrencyEffect
 			rateResult *= 10.0f;
 		}
 		
-		int enzymeLabUpgradeLevel = (int)BlSingleton<GameSaveDataManager>.Instance.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[
-			(int)BRIRIRELDataTableLab.Type.EnzymeResearch];
+		int enzymeLabUpgradeLevel = (int)BlSingleton<GameSaveDataManager>.Instance.gnb_lab.GNB_Lab_UpgradeLevel[
+			(int)GNBDataTableLab.Type.EnzymeResearch];
 		if(enzymeLabUpgradeLevel > 0)
 		{
-			BRIRIRELDataTableLabRecord enzymeRewardLevel = BlSingleton<BRIRIRELDataTableLab>.Instance.Get(
-				BRIRIRELDataTableLab.Type.EnzymeResearch, 
+			GNBDataTableLabRecord enzymeRewardLevel = BlSingleton<GNBDataTableLab>.Instance.Get(
+				GNBDataTableLab.Type.EnzymeResearch, 
 				enzymeLabUpgradeLevel);
 
 			rateResult *= ( 1.0f + (((float)enzymeRewardLevel.ValueFinal()) / 100.0f) );

@@ -181,9 +181,9 @@ public class ZombieController : BlMonoBehaviourObject
 
 		float rewardEnzymeMultiplier = 1;
 		if(attribute.zombieType == ZombieAttribute.ZombieType.Normal) {
-			rewardEnzymeMultiplier = rewardEnzymeMultiplier + (float)BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(BRIRIRELDataTableImplant.Category.EnzymeAcquireAmount_GetByZombieNormal);
+			rewardEnzymeMultiplier = rewardEnzymeMultiplier + (float)BlSingleton<GameSaveDataManager>.Instance.gnb_implant.Value(GNBDataTableImplant.Category.EnzymeAcquireAmount_GetByZombieNormal);
 		} else {
-			rewardEnzymeMultiplier = rewardEnzymeMultiplier + (float)BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(BRIRIRELDataTableImplant.Category.EnzymeAcquireAmount_GetByZombieBoss);
+			rewardEnzymeMultiplier = rewardEnzymeMultiplier + (float)BlSingleton<GameSaveDataManager>.Instance.gnb_implant.Value(GNBDataTableImplant.Category.EnzymeAcquireAmount_GetByZombieBoss);
 		}
 		rewardEnzymeMultiplier = rewardEnzymeMultiplier * TZCurrencyEffect.GetIncreaseEnzymeMutiply();
 
@@ -358,7 +358,7 @@ public class ZombieController : BlMonoBehaviourObject
 			}
 		}
 		if(damage > 0) {
-			BlSingleton<GameSaveDataManager>.Instance.bririrel_battleSceneDamage.Add(damage);
+			BlSingleton<GameSaveDataManager>.Instance.gnb_battleSceneDamage.Add(damage);
 		}
 
 		if(bHealthChangedTest == true) {

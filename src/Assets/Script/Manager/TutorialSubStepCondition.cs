@@ -15,7 +15,7 @@ public class TutorialSubStepCondition
 		EndOfSkillEffect,
 		SkillRemainingCoolTimeRate,
 		EndOfItemEffect,
-		BRIRIREL_Select,
+		GNB_Select,
 		SubMenu_Upgrade,
 		SubMenu_Closed,
 		EnzymeIsOver,
@@ -155,7 +155,7 @@ public class TutorialSubStepCondition
 			case Type.EndOfItemEffect:
 			break;
 
-			case Type.BRIRIREL_Select:
+			case Type.GNB_Select:
 			{
 				if( BlSingleton<UILayerController>.Instance.LayerIndex == ( int )condition.values[ 0 ] )
 				{

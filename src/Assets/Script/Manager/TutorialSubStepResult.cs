@@ -25,7 +25,7 @@ public class TutorialSubStepResult
 		
 		CloseSubMenu,
 
-		DisableBRIRIRELSelection,
+		DisableGNBSelection,
 
 		SetActiveSubMenuShopScroll,
 		
@@ -37,7 +37,7 @@ public class TutorialSubStepResult
 		SetBattleUpdate,
 
 
-		BRIRIRELHeroFocusSomeone,
+		GNBHeroFocusSomeone,
 
 
 		DisableSkillCooldown,
@@ -101,9 +101,9 @@ public class TutorialSubStepResult
 	{
 		switch( type )
 		{
-			case TutorialSubStepUserAction.Type.BRIRIREL_Select:
+			case TutorialSubStepUserAction.Type.GNB_Select:
 			{
-				if( Valid( Type.DisableBRIRIRELSelection ) == true )
+				if( Valid( Type.DisableGNBSelection ) == true )
 				{
 					return false;
 				}
@@ -129,7 +129,7 @@ public class TutorialSubStepResult
 			{
 				if( BlSingleton<GameSaveDataManager>.Instance.tutorial.RewardRecrivedTutorialIdentifierList_Received( tutorialIdentifier ) == false )
 				{
-					BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.Add( ( int )result.values[ 0 ], ( int )result.values[ 1 ] );
+					BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.Add( ( int )result.values[ 0 ], ( int )result.values[ 1 ] );
 
 					BlSingleton<GameSaveDataManager>.Instance.tutorial.RewardRecrivedTutorialIdentifierList_Add( tutorialIdentifier );
 				}
@@ -174,7 +174,7 @@ public class TutorialSubStepResult
 			}
 			break;
 
-			case Type.DisableBRIRIRELSelection:
+			case Type.DisableGNBSelection:
 			{
 				if( BlSingleton<UILayerController>.Instance.CurrentLayer != null )
 				{
@@ -194,7 +194,7 @@ public class TutorialSubStepResult
 
 			case Type.SetSubMenuShopScrollOffset:
 			{
-				( ( UIItemShopLayer )BlSingleton<UILayerController>.Instance.LayerArray[ ( int )UILayerController.BRIRIRELLayer.ItemShop ] ).SetForceOffsetPosition( ( int )result.values[ 0 ] );
+				( ( UIItemShopLayer )BlSingleton<UILayerController>.Instance.LayerArray[ ( int )UILayerController.GNBLayer.ItemShop ] ).SetForceOffsetPosition( ( int )result.values[ 0 ] );
 			}
 			break;
 
@@ -210,9 +210,9 @@ public class TutorialSubStepResult
 			}
 			break;
 
-			case Type.BRIRIRELHeroFocusSomeone:
+			case Type.GNBHeroFocusSomeone:
 			{
-				UIHeroLayer heroLayer = ( UIHeroLayer )BlSingleton<UILayerController>.Instance.LayerArray[ ( int )UILayerController.BRIRIRELLayer.Heroes ];
+				UIHeroLayer heroLayer = ( UIHeroLayer )BlSingleton<UILayerController>.Instance.LayerArray[ ( int )UILayerController.GNBLayer.Heroes ];
 
 				heroLayer.SelectHero( ( HeroScriptData.Identifier )( int )result.values[ 0 ] );
 			}

@@ -7,7 +7,7 @@ public class TutorialSubStepUserAction
 {
 	public enum Type
 	{
-		BRIRIREL_Select,
+		GNB_Select,
 		
 		SubMenu_Upgrade,
 		
@@ -70,7 +70,7 @@ public class TutorialSubStepUserAction
 		{
 			switch( type )
 			{
-				case Type.BRIRIREL_Select:
+				case Type.GNB_Select:
 				{
 					if( ( int )userAction.values[ 0 ] == ( int )values[ 0 ] )
 					{

@@ -7,7 +7,7 @@ public class UIImplantCellData : MonoBehaviour
 {
     private UIImplantTableUser m_tableUser;
 
-    private BRIRIRELDataTableImplant.Category m_implantID;
+    private GNBDataTableImplant.Category m_implantID;
 
     public Text m_nameText;
     public Text m_levelText;
@@ -52,7 +52,7 @@ public class UIImplantCellData : MonoBehaviour
     private bool CheckRequireCurrency()
     {
         bool result = true;
-        if ((int)BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.bioChip < m_requireBioChip)
+        if ((int)BlSingleton<GameSaveDataManager>.Instance.gnb_implant.bioChip < m_requireBioChip)
         {
             result = false;
         }
@@ -71,12 +71,12 @@ public class UIImplantCellData : MonoBehaviour
         }
     }
 
-    public void SetImpalntID(BRIRIRELDataTableImplant.Category implantID, int index, Sprite implantIcon)
+    public void SetImpalntID(GNBDataTableImplant.Category implantID, int index, Sprite implantIcon)
     {
         m_implantID = implantID;
         m_implantIcon.sprite = implantIcon;
-        m_level = (int)BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.levelList[(int)implantID];
-        m_maxLevel = BlSingleton<BRIRIRELDataTableImplant>.Instance.GetMaxUpgradeLevel(m_implantID);
+        m_level = (int)BlSingleton<GameSaveDataManager>.Instance.gnb_implant.levelList[(int)implantID];
+        m_maxLevel = BlSingleton<GNBDataTableImplant>.Instance.GetMaxUpgradeLevel(m_implantID);
         GetData(m_implantID, m_level);
         CheckButtonState();
         RefreshAllText();
@@ -90,9 +90,9 @@ public class UIImplantCellData : MonoBehaviour
         }
         m_level++;
         BlSingleton<StatisticsDataManager>.Instance.implantStatistics.SetImplantLevelUpCount(1.0);
-        GameSaveDataBRIRIRELImplant bririrel_implant = BlSingleton<GameSaveDataManager>.Instance.bririrel_implant;
-        bririrel_implant.bioChip = (ObscuredInt)((int)bririrel_implant.bioChip - m_requireBioChip);
-        BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.levelList[(int)m_implantID] = (ObscuredInt)m_level;
+        GameSaveDataGNBImplant gnb_implant = BlSingleton<GameSaveDataManager>.Instance.gnb_implant;
+        gnb_implant.bioChip = (ObscuredInt)((int)gnb_implant.bioChip - m_requireBioChip);
+        BlSingleton<GameSaveDataManager>.Instance.gnb_implant.levelList[(int)m_implantID] = (ObscuredInt)m_level;
         BlSingleton<GameSaveDataManager>.Instance.FileSave();
         BlSingleton<StatisticsDataManager>.Instance.FileSave();
         TZAnalyticsManager.LogImplantLevelUp((int)m_implantID, m_requireBioChip);
@@ -126,7 +126,7 @@ public class UIImplantCellData : MonoBehaviour
         m_levelUpButton.ButtonText.text = m_strBuilder.ToString();
     }
 
-    private void RefreshNameText(BRIRIRELDataTableImplant.Category implantID)
+    private void RefreshNameText(GNBDataTableImplant.Category implantID)
     {
         m_strBuilder.Length = 0;
 
@@ -145,12 +145,12 @@ public class UIImplantCellData : MonoBehaviour
         m_levelText.text = m_strBuilder.ToString();
     }
 
-    private void RefreshAbilityText(BRIRIRELDataTableImplant.Category implantID)
+    private void RefreshAbilityText(GNBDataTableImplant.Category implantID)
     {
         m_strBuilder.Length = 0;
         int offsetNumber = (int)implantID + m_offsetImplantAbilityNumber;
         string textID = string.Format("imp{0:000}", offsetNumber);
-        if (implantID != BRIRIRELDataTableImplant.Category.Wave_DecreaseNormalWaveInTier)
+        if (implantID != GNBDataTableImplant.Category.Wave_DecreaseNormalWaveInTier)
         {
             m_strBuilder.AppendFormat(BlSingleton<StringDataTable>.Instance.Get(textID), string.Format("{0:0}", m_firstAbilityPower * 100));
         }
@@ -164,13 +164,13 @@ public class UIImplantCellData : MonoBehaviour
         m_abilityText.text = m_strBuilder.ToString();
     }
 
-    private void GetData(BRIRIRELDataTableImplant.Category implantID, int level)
+    private void GetData(GNBDataTableImplant.Category implantID, int level)
     {
-        m_firstAbilityPower = BlSingleton<BRIRIRELDataTableImplant>.Instance.Get(implantID, level).value;
-        m_secondAbilityPower = BlSingleton<BRIRIRELDataTableImplant>.Instance.Get(implantID, level).attack;
+        m_firstAbilityPower = BlSingleton<GNBDataTableImplant>.Instance.Get(implantID, level).value;
+        m_secondAbilityPower = BlSingleton<GNBDataTableImplant>.Instance.Get(implantID, level).attack;
         if (m_level < m_maxLevel)
         {
-            m_requireBioChip = BlSingleton<BRIRIRELDataTableImplant>.Instance.Get(implantID, level + 1).requiredBioChips;
+            m_requireBioChip = BlSingleton<GNBDataTableImplant>.Instance.Get(implantID, level + 1).requiredBioChips;
         }
         else
         {

@@ -24,7 +24,7 @@ public class UIImplantExplain : MonoBehaviour
 
     public void CheckImplantExplain()
     {
-        if (BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.openImplant.Count > 0)
+        if (BlSingleton<GameSaveDataManager>.Instance.gnb_implant.openImplant.Count > 0)
         {
             gameObject.SetActive(false);
         }

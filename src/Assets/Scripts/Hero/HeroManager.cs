@@ -270,7 +270,7 @@ public class HeroManager : MonoBehaviour {
       {0, 0, 0, 0, 0},
     };
 
-    xIndex = orderTable[(int) controller.scriptData.identifier, BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_openedCount()-1];
+    xIndex = orderTable[(int) controller.scriptData.identifier, BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_openedCount()-1];
     
     xform.position = BlVector3Helper.Create(0f, 0f, 0);
     xform.localPosition = BlVector3Helper.Create(xTable[xIndex, 0], xTable[xIndex, 1], xTable[xIndex, 2]);
@@ -295,7 +295,7 @@ public class HeroManager : MonoBehaviour {
 
   public void AddNewOpenedHero()
   {
-    var count = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_openedCount();
+    var count = BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_openedCount();
 
     while(count > heroControllerList.Count) {
       int i = 0;
@@ -326,7 +326,7 @@ public class HeroManager : MonoBehaviour {
   }
 
   private void GenerateHeroNew() {
-    int count = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_openedCount();
+    int count = BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_openedCount();
 
     heroControllerList = new List<HeroController> ();
 

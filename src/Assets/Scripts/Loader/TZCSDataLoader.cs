@@ -227,7 +227,7 @@ public class TZCSDataLoader : ILoadingComponent {
                 {
                     BlLogManager.Instance.Log("TZ", "CS_Save_" + freeTicketIDIntList[i] + "," + freeTicketCountIntList[i]);
 
-                    BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.Add(freeTicketIDIntList[i], freeTicketCountIntList[i]);             
+                    BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.Add(freeTicketIDIntList[i], freeTicketCountIntList[i]);             
 
                 }
             }
@@ -247,19 +247,19 @@ public class TZCSDataLoader : ILoadingComponent {
                     int implantID = implantOpenInfo[i];
                     int implantLevelAdd = implantLevelInfo[i];
 
-                    int implantMaxLevel = BlSingleton<BRIRIRELDataTableImplant>.Instance.GetMaxUpgradeLevel((BRIRIRELDataTableImplant.Category)implantID);
+                    int implantMaxLevel = BlSingleton<GNBDataTableImplant>.Instance.GetMaxUpgradeLevel((GNBDataTableImplant.Category)implantID);
 
-                    if (implantID >= (int)BRIRIRELDataTableImplant.Category.Max || implantLevelAdd == 0)
+                    if (implantID >= (int)GNBDataTableImplant.Category.Max || implantLevelAdd == 0)
                     {
                         continue;
                     }
 
                     BlLogManager.Instance.Log("TZ", "CS_Save_Implant_ " + implantID + "," + implantLevelAdd);
                     //현재 레벨이 0보다 크면 계속 증감만 한다.
-                    if (BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.openList[implantID] == true)
+                    if (BlSingleton<GameSaveDataManager>.Instance.gnb_implant.openList[implantID] == true)
                     {
                         //현재 레벨을 Add해줌.
-                        BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.levelList[implantID] = BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.levelList[implantID] + implantLevelAdd;
+                        BlSingleton<GameSaveDataManager>.Instance.gnb_implant.levelList[implantID] = BlSingleton<GameSaveDataManager>.Instance.gnb_implant.levelList[implantID] + implantLevelAdd;
 
                     }
                     else
@@ -267,25 +267,25 @@ public class TZCSDataLoader : ILoadingComponent {
                         if (implantLevelAdd > 0)
                         {
                             //현재 레벨이 0이면 First Add해준다.
-                            BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.openList[implantID] = true;
-                            BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.levelList[implantID] = implantLevelAdd;
+                            BlSingleton<GameSaveDataManager>.Instance.gnb_implant.openList[implantID] = true;
+                            BlSingleton<GameSaveDataManager>.Instance.gnb_implant.levelList[implantID] = implantLevelAdd;
 
-                            BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.openImplant.Add(implantID);
+                            BlSingleton<GameSaveDataManager>.Instance.gnb_implant.openImplant.Add(implantID);
                         }
                     }
 
                     //레벨이 0보다 내려가는 경우
-                    if (BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.levelList[implantID] < 0)
+                    if (BlSingleton<GameSaveDataManager>.Instance.gnb_implant.levelList[implantID] < 0)
                     {
-                        BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.levelList[implantID] = 0;
+                        BlSingleton<GameSaveDataManager>.Instance.gnb_implant.levelList[implantID] = 0;
 
-                        BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.openList[implantID] = false;
+                        BlSingleton<GameSaveDataManager>.Instance.gnb_implant.openList[implantID] = false;
 
-                        BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.openImplant.Remove(implantID);
+                        BlSingleton<GameSaveDataManager>.Instance.gnb_implant.openImplant.Remove(implantID);
                     }
-                    else if (BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.levelList[implantID] > implantMaxLevel)
+                    else if (BlSingleton<GameSaveDataManager>.Instance.gnb_implant.levelList[implantID] > implantMaxLevel)
                     {
-                        BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.levelList[implantID] = implantMaxLevel;
+                        BlSingleton<GameSaveDataManager>.Instance.gnb_implant.levelList[implantID] = implantMaxLevel;
                     }
                 }
             }
@@ -296,11 +296,11 @@ public class TZCSDataLoader : ILoadingComponent {
         {
             int biochipValue = parseObject.Get<int>("biochip");
 
-            BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.bioChip += biochipValue;
+            BlSingleton<GameSaveDataManager>.Instance.gnb_implant.bioChip += biochipValue;
 
-            if (BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.bioChip < 0)
+            if (BlSingleton<GameSaveDataManager>.Instance.gnb_implant.bioChip < 0)
             {
-                BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.bioChip = 0;
+                BlSingleton<GameSaveDataManager>.Instance.gnb_implant.bioChip = 0;
             }
         }
 

@@ -66,7 +66,7 @@ public class TZNoticePopupManager
     public bool CheckBattleScenePopupEnable() {
 
 
-        if (BlSingleton<GameSaveDataManager>.Instance.tutorial.Complete(TutorialIdentifier.GuideBRIRIREL_Lab) ||
+        if (BlSingleton<GameSaveDataManager>.Instance.tutorial.Complete(TutorialIdentifier.GuideGNB_Lab) ||
             BlSingleton<StatisticsDataManager>.Instance.implantStatistics.totalAwakenCount > 0)
         {
             enableShowPopup = true;
@@ -151,7 +151,7 @@ public class TZNoticePopupManager
 
     public void OnItemShopButtonClicked()
     {
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.OnMarketClicked();
+        BlSingleton<UILayerController>.Instance.GNBController.OnMarketClicked();
         ((UIItemShopLayer)BlSingleton<UILayerController>.Instance.LayerArray[4]).SetForceOffsetPosition();
     }
 }

@@ -67,10 +67,10 @@ public class UITrophyCellData : MonoBehaviour
 	public void SetItemType( int trophyID )
 	{
 		m_trophyID = trophyID;
-		m_trophyLevel = BlSingleton< GameSaveDataManager >.Instance.bririrel_trophy.levelArray[ m_trophyID ];
-		m_trophyMaxLevel = BlSingleton< BRIRIRELDataManager >.Instance.trophyData[ m_trophyID ].maxLevel;
+		m_trophyLevel = BlSingleton< GameSaveDataManager >.Instance.gnb_trophy.levelArray[ m_trophyID ];
+		m_trophyMaxLevel = BlSingleton< GNBDataManager >.Instance.trophyData[ m_trophyID ].maxLevel;
 
-		m_levelImage.ActiveAchievement( BlSingleton< GameSaveDataManager >.Instance.bririrel_trophy.rewardedLevelArray[ m_trophyID ] );
+		m_levelImage.ActiveAchievement( BlSingleton< GameSaveDataManager >.Instance.gnb_trophy.rewardedLevelArray[ m_trophyID ] );
 		GetData( m_trophyID, m_trophyLevel );
 		CheckButtonState();
 		RefreshAllText();
@@ -88,20 +88,20 @@ public class UITrophyCellData : MonoBehaviour
 		BlSingleton< GameSaveDataManager >.Instance.resource.crystal.Add( GameSaveDataCrystal.CrystalSource.InPlay, m_rewardGems );
 		BlSingleton< StatisticsDataManager >.Instance.itemStatistics.SetAcquiredCrystal( m_rewardGems );
 
-		BlSingleton< GameSaveDataManager >.Instance.bririrel_trophy.rewardedLevelArray[ m_trophyID ] = m_trophyLevel;
+		BlSingleton< GameSaveDataManager >.Instance.gnb_trophy.rewardedLevelArray[ m_trophyID ] = m_trophyLevel;
 		m_trophyLevel++;
-		BlSingleton< GameSaveDataManager >.Instance.bririrel_trophy.levelArray[ m_trophyID ] = m_trophyLevel;
+		BlSingleton< GameSaveDataManager >.Instance.gnb_trophy.levelArray[ m_trophyID ] = m_trophyLevel;
 		BlSingleton< StatisticsDataManager >.Instance.trophyData.SetTrophyAchievementLevel( 1 );
-		BlSingleton< BRIRIRELDataManager >.Instance.trophyData[ m_trophyID ].LoadData( ( BRIRIRELDataTableTrophy.Category )m_trophyID, m_trophyLevel );
+		BlSingleton< GNBDataManager >.Instance.trophyData[ m_trophyID ].LoadData( ( GNBDataTableTrophy.Category )m_trophyID, m_trophyLevel );
 		BlSingleton< GameSaveDataManager >.Instance.FileSave();
 		BlSingleton< StatisticsDataManager >.Instance.FileSave();
 		BlSingleton< TZSynchronizeManager >.Instance.Synchronize();
 
-		TZAnalyticsManager.LogTrophyAchievement( m_trophyID, BlSingleton< GameSaveDataManager >.Instance.bririrel_trophy.rewardedLevelArray[ m_trophyID ], m_rewardGems );
+		TZAnalyticsManager.LogTrophyAchievement( m_trophyID, BlSingleton< GameSaveDataManager >.Instance.gnb_trophy.rewardedLevelArray[ m_trophyID ], m_rewardGems );
 
 		BlSoundManager.Instance.Play( BlAudioSource.Type.Effect, "UI_button_touch(-3d).wav", 1.0f, false);
 		BlSoundManager.Instance.Play( BlAudioSource.Type.Effect, "UI_get_jewel(-6d).wav", 1.0f, false);
-		m_levelImage.ActiveAchievement( BlSingleton< GameSaveDataManager >.Instance.bririrel_trophy.rewardedLevelArray[ m_trophyID ] );
+		m_levelImage.ActiveAchievement( BlSingleton< GameSaveDataManager >.Instance.gnb_trophy.rewardedLevelArray[ m_trophyID ] );
 		GetData( m_trophyID, m_trophyLevel );
 		RefreshAllText();
 		CheckButtonState();
@@ -114,14 +114,14 @@ public class UITrophyCellData : MonoBehaviour
 			level = m_trophyMaxLevel;
 		}
 
-		m_currentTotal = BlSingleton< GameSaveDataManager >.Instance.bririrel_trophy.itemValueArray[ m_trophyID ].value;
+		m_currentTotal = BlSingleton< GameSaveDataManager >.Instance.gnb_trophy.itemValueArray[ m_trophyID ].value;
 		CurrencyHelper.GetTotalCurrencyToExponential( m_currentTotal, out m_currentAmount, out m_currentExponent );
 
-		m_goalAmount = BlSingleton< BRIRIRELDataManager >.Instance.trophyData[ trophyID ].data.value;
-		m_goalExponent = BlSingleton< BRIRIRELDataManager >.Instance.trophyData[ trophyID ].data.exponent;
-		m_goalTotal = BlSingleton< BRIRIRELDataManager >.Instance.trophyData[ trophyID ].totalRequiredCurrency;
+		m_goalAmount = BlSingleton< GNBDataManager >.Instance.trophyData[ trophyID ].data.value;
+		m_goalExponent = BlSingleton< GNBDataManager >.Instance.trophyData[ trophyID ].data.exponent;
+		m_goalTotal = BlSingleton< GNBDataManager >.Instance.trophyData[ trophyID ].totalRequiredCurrency;
 
-		m_rewardGems = BlSingleton< BRIRIRELDataManager >.Instance.trophyData[ trophyID ].data.rewardFactor;
+		m_rewardGems = BlSingleton< GNBDataManager >.Instance.trophyData[ trophyID ].data.rewardFactor;
 	}
 
 	private bool CheckRequireGoal()
@@ -146,7 +146,7 @@ public class UITrophyCellData : MonoBehaviour
 		else
 		{
 			m_rewardButton.gameObject.SetActive( false );
-			if( BlSingleton< GameSaveDataManager >.Instance.bririrel_trophy.rewardedLevelArray[m_trophyID] < m_trophyMaxLevel )
+			if( BlSingleton< GameSaveDataManager >.Instance.gnb_trophy.rewardedLevelArray[m_trophyID] < m_trophyMaxLevel )
 			   {
 				m_slider.gameObject.SetActive( true );
 			}
@@ -180,7 +180,7 @@ public class UITrophyCellData : MonoBehaviour
 	{
 		m_strBuilder.Length = 0;
 
-		if( BlSingleton< GameSaveDataManager >.Instance.bririrel_trophy.rewardedLevelArray[m_trophyID] < m_trophyMaxLevel )
+		if( BlSingleton< GameSaveDataManager >.Instance.gnb_trophy.rewardedLevelArray[m_trophyID] < m_trophyMaxLevel )
 		{
 			int trophyNameExplainNumber = category + m_offsetTrophyExplainNumber;
 			System.String sTrophyExplainString = string.Format( "trp{0:000}", trophyNameExplainNumber );
@@ -215,7 +215,7 @@ public class UITrophyCellData : MonoBehaviour
 
 	private void RefreshRewardGemsText()
 	{
-		if( BlSingleton< GameSaveDataManager >.Instance.bririrel_trophy.rewardedLevelArray[m_trophyID] < m_trophyMaxLevel )
+		if( BlSingleton< GameSaveDataManager >.Instance.gnb_trophy.rewardedLevelArray[m_trophyID] < m_trophyMaxLevel )
 		{
 		 	m_rewardText.text = LanguageFontSizeDataTable.SetFontSize_Bold( FontSizeType.Small_A, m_rewardGems.ToString() );
 		}

@@ -19,9 +19,9 @@ public class UITrophyLayer : UILayer
 		get{ return m_dynamicCurrencyCotroller; }
 	}
 	
-	public override UILayerController.BRIRIRELLayer BRIRIRELType()
+	public override UILayerController.GNBLayer GNBType()
 	{
-		return UILayerController.BRIRIRELLayer.Trophy;
+		return UILayerController.GNBLayer.Trophy;
 	}
 
 	protected override SceneAnimation OpenAnimation()

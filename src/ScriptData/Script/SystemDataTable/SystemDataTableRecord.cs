@@ -15,7 +15,7 @@ public class SystemDataTableRecord
 		CriticalDamageMultiplierMin,
 		EnzymeBuffDuration,
 		EnzymeBuffMultiplier,
-		InterstitialAdsBRIRIRELOpenTimeCondition,
+		InterstitialAdsGNBOpenTimeCondition,
 		InterstitialAdsMinimumInterval,
 		InterstitialAdsPlayTimeCondition,
 		Item_AutoTapping_Duration,

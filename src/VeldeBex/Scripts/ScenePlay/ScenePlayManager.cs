@@ -236,12 +236,12 @@ public class ScenePlayManager : MonoBehaviour
 
       BlSingleton<GameSaveDataManager>.Instance.stage.currentTier = nextWaveInstance.tierIdentifier;
 
-      int bririrelImplantDecreaseWaveCount = (int)BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(
-        BRIRIRELDataTableImplant.Category.Wave_DecreaseNormalWaveInTier
+      int gnbImplantDecreaseWaveCount = (int)BlSingleton<GameSaveDataManager>.Instance.gnb_implant.Value(
+        GNBDataTableImplant.Category.Wave_DecreaseNormalWaveInTier
       );
 
       // 특정 웨이브 이상 진행되면 스테이지 클리어 연출을 건너뛰고 바로 보스 스테이지로 이동함
-      if (nextWaveInstance.currentWaveIdentifier >= (nextWaveInstance.maxWaveIdentifier - bririrelImplantDecreaseWaveCount))
+      if (nextWaveInstance.currentWaveIdentifier >= (nextWaveInstance.maxWaveIdentifier - gnbImplantDecreaseWaveCount))
       {
         BlSingleton<GameSaveDataManager>.Instance.stage.currentWave = nextWaveInstance.maxWaveIdentifier;
       }
@@ -307,7 +307,7 @@ public class ScenePlayManager : MonoBehaviour
       heroManager.ReturnMemory();
     }
 
-    BlSingleton<UILayerController>.Instance.BRIRIRELController.CheckUIUnlock();
+    BlSingleton<UILayerController>.Instance.GNBController.CheckUIUnlock();
 
     this.Prepare();
 

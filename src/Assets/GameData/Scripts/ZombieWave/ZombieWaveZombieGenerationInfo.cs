@@ -60,7 +60,7 @@ public class ZombieWaveZombieGenerationInfo
 		var patternBossRecord = BlSingleton<ZombieDataTablePatternBoss>.Instance.GetRandomRecord();
 		
 		var waveInfo = stageRecord.WaveInfo(bossType);
-		double waveTotalHealth = waveInfo.TotalHealth() * (1.0d - BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(BRIRIRELDataTableImplant.Category.ZombieHealth_Boss));
+		double waveTotalHealth = waveInfo.TotalHealth() * (1.0d - BlSingleton<GameSaveDataManager>.Instance.gnb_implant.Value(GNBDataTableImplant.Category.ZombieHealth_Boss));
 
 		totalZombieCount = patternBossRecord.minionCount + 1;
 		waveType = bossType;

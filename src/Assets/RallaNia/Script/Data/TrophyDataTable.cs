@@ -2,15 +2,15 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 
-public class BRIRIRELDataTableTrophy : DataTableBase< BRIRIRELDataTableTrophy > 
+public class GNBDataTableTrophy : DataTableBase< GNBDataTableTrophy > 
 {
-	private List< List< BRIRIRELDataTableTrophyRecord > > recordGroupList = new List< List< BRIRIRELDataTableTrophyRecord > >();
+	private List< List< GNBDataTableTrophyRecord > > recordGroupList = new List< List< GNBDataTableTrophyRecord > >();
 
 	void Awake()
 	{
 		for( int index = 0; index < (int)Category.Max; ++index )
 		{
-			recordGroupList.Add( new List< BRIRIRELDataTableTrophyRecord >() );
+			recordGroupList.Add( new List< GNBDataTableTrophyRecord >() );
 		}
 	}
 
@@ -22,7 +22,7 @@ public class BRIRIRELDataTableTrophy : DataTableBase< BRIRIRELDataTableTrophy >
 
 			for( int index = 0; index < (int)Category.Max; ++index )
 			{
-				BRIRIRELDataTableTrophyRecord record = new BRIRIRELDataTableTrophyRecord( level, data.Read().ToDouble(), data.Read().ToInt32(), data.Read().ToInt32() );
+				GNBDataTableTrophyRecord record = new GNBDataTableTrophyRecord( level, data.Read().ToDouble(), data.Read().ToInt32(), data.Read().ToInt32() );
 				Add( index, record );
 			}
 		}
@@ -64,17 +64,17 @@ public class BRIRIRELDataTableTrophy : DataTableBase< BRIRIRELDataTableTrophy >
 		Max,
 	}
 
-	private List< BRIRIRELDataTableTrophyRecord > Group( int category )
+	private List< GNBDataTableTrophyRecord > Group( int category )
 	{
 		return recordGroupList[ category ];
 	}
-	private void Add( int category, BRIRIRELDataTableTrophyRecord record )
+	private void Add( int category, GNBDataTableTrophyRecord record )
 	{
 		var targetGroup = Group( category );
 		targetGroup.Add( record );
 	}
 
-	public BRIRIRELDataTableTrophyRecord Get( Category category, int level )
+	public GNBDataTableTrophyRecord Get( Category category, int level )
 	{
 		var targetGroup = Group( (int)category );
 		var wheredRecord = from record in targetGroup

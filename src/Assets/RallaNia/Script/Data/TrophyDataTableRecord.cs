@@ -1,8 +1,8 @@
 using UnityEngine;
 
-public class BRIRIRELDataTableTrophyRecord 
+public class GNBDataTableTrophyRecord 
 {
-	public BRIRIRELDataTableTrophyRecord( int _level, double _value, int _exponent, int _rewardFactor )
+	public GNBDataTableTrophyRecord( int _level, double _value, int _exponent, int _rewardFactor )
 	{
 		level				= _level;
 		value				= _value;
@@ -12,7 +12,7 @@ public class BRIRIRELDataTableTrophyRecord
 
 	public void Log()
 	{
-		strb.Set( "class BRIRIRELDataTableTrophyRecord log : level:" ).Append( level )
+		strb.Set( "class GNBDataTableTrophyRecord log : level:" ).Append( level )
 		    .Append( ", value:"				).Append( value )
 		    .Append( ", exponent:"			).Append( exponent )
 		    .Append( ", rewardFactor:"			).Append( rewardFactor )

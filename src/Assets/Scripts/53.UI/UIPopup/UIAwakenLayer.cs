@@ -45,9 +45,9 @@ public class UIAwakenLayer : UILayer
 
     private int m_superAwakenBiochip;
 
-    public override UILayerController.BRIRIRELLayer BRIRIRELType()
+    public override UILayerController.GNBLayer GNBType()
     {
-        return UILayerController.BRIRIRELLayer.Implant;
+        return UILayerController.GNBLayer.Implant;
     }
 
     protected override UILayer.SceneAnimation OpenAnimation()
@@ -104,8 +104,8 @@ public class UIAwakenLayer : UILayer
     private void PreAwakenEvent(bool superAwaken)
     {
         TZSceneHelper.Scene().stopUpdate = true;
-        if ((UnityEngine.Object)BlSingleton<UILayerController>.Instance.BRIRIRELController != (UnityEngine.Object)null)
-            BlSingleton<UILayerController>.Instance.BRIRIRELController.EnableBRIRIRELUpdate = false;
+        if ((UnityEngine.Object)BlSingleton<UILayerController>.Instance.GNBController != (UnityEngine.Object)null)
+            BlSingleton<UILayerController>.Instance.GNBController.EnableGNBUpdate = false;
         BlSingleton<ApplicationStatusController>.Instance.RemoveUIOfflineEnzyme();
         TZAnalyticsManager.LogFirstAwaken();
         TZAnalyticsManager.LogAwakenCountEvent();
@@ -130,28 +130,28 @@ public class UIAwakenLayer : UILayer
             TZAnalyticsManager.LogAcquiredAwakenBiochip(m_totalBiochip);
         }
 
-        GameSaveDataBRIRIRELImplant bririrel_implant = BlSingleton<GameSaveDataManager>.Instance.bririrel_implant;
-        bririrel_implant.bioChip = (ObscuredInt)((int)bririrel_implant.bioChip + m_totalBiochip);
+        GameSaveDataGNBImplant gnb_implant = BlSingleton<GameSaveDataManager>.Instance.gnb_implant;
+        gnb_implant.bioChip = (ObscuredInt)((int)gnb_implant.bioChip + m_totalBiochip);
         BlSingleton<GameSaveDataManager>.Instance.systemInfo.abusePunish = false;
         BlSingleton<StatisticsDataManager>.Instance.implantStatistics.SetAcquiredBiochip(this.m_totalBiochip);
         BlSingleton<StatisticsDataManager>.Instance.implantStatistics.SetAwakenCount(1.0);
         this.PostAwakenItemEffect();
         BlSingleton<GameSaveDataManager>.Instance.FileSave();
         BlSingleton<StatisticsDataManager>.Instance.FileSave();
-        BlSingleton<BRIRIRELDataManager>.Instance.ReLoadAllData();
+        BlSingleton<GNBDataManager>.Instance.ReLoadAllData();
         BlSingleton<UIMineFactoryManager>.Instance.Initialize();
         BlSingleton<UINotificationManager>.Instance.ResetAllObject();
         BlSingleton<ItemManager>.Instance.ActivateItemEffectFromSaveData();
         BlSingleton<TZSynchronizeManager>.Instance.Synchronize();
         TZAnalyticsManager.LogAwaken((int)BlSingleton<StatisticsDataManager>.Instance.implantStatistics.totalAwakenCount);
-        BlSingleton<UILayerController>.Instance.SetCurrentlayer(UILayerController.BRIRIRELLayer.None, null);
+        BlSingleton<UILayerController>.Instance.SetCurrentlayer(UILayerController.GNBLayer.None, null);
         TZSceneHelper.Scene().PlayAwaken();
         BlSoundManager.Instance.Play(BlAudioSource.Type.Effect, "UI_implant_awaken(-4d).wav", 1f, false);
     }
 
     private void PostAwakenItemEffect()
     {
-        if (BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.usingItem.Get(13) == null)
+        if (BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.usingItem.Get(13) == null)
             return;
         BlSingleton<GameSaveDataManager>.Instance.stage.currentTier = (ObscuredInt)(int)BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.Item_AwakenWarpStartStage).value;
         BlSingleton<GameSaveDataManager>.Instance.stage.currentWave = (ObscuredInt)1;
@@ -168,11 +168,11 @@ public class UIAwakenLayer : UILayer
         {
             if (heroWeaponLevels[index] >= 1)
             {
-                BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[index] = (ObscuredBool)true;
-                BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_weaponLevel[index] = (ObscuredInt)heroWeaponLevels[index];
+                BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_opened[index] = (ObscuredBool)true;
+                BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_weaponLevel[index] = (ObscuredInt)heroWeaponLevels[index];
             }
         }
-        BlSingleton<GameSaveDataManager>.Instance.bririrel_factory.bririrel_factory_goldLevel = (ObscuredInt)(int)BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.Item_AwakenWarpMineLv).value;
+        BlSingleton<GameSaveDataManager>.Instance.gnb_factory.gnb_factory_goldLevel = (ObscuredInt)(int)BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.Item_AwakenWarpMineLv).value;
         double enzymeAmount = BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.Item_AwakenWarpStartEnzymeAmount).value;
         int _enzymeExponent = (int)BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.Item_AwakenWarpStartEnzymeExponent).value;
         ObscuredDouble enzyme = CurrencyHelper.GetExponentialCurrencyToTotal(enzymeAmount, _enzymeExponent);
@@ -228,11 +228,11 @@ public class UIAwakenLayer : UILayer
                 return;
             int openedHeroCount = 0;
             double weaponLevelBonus = 0.0;
-            for (int index = 1; index < BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_weaponLevel.Length; ++index)
+            for (int index = 1; index < BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_weaponLevel.Length; ++index)
             {
-                if ((bool)BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[index])
+                if ((bool)BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_opened[index])
                 {
-                    weaponLevelBonus += (double)((int)BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_weaponLevel[index] / 20);
+                    weaponLevelBonus += (double)((int)BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_weaponLevel[index] / 20);
                     ++openedHeroCount;
                 }
             }
@@ -240,7 +240,7 @@ public class UIAwakenLayer : UILayer
             this.m_totalHeroBiochip = (int)heroBiochip;
             int evolutionBiochip = openedHeroCount * this.m_biochipRecord.evolutionBonusCoefficient;
             int stageBiochip = evolutionBiochip + this.m_biochipRecord.basicChipAmount;
-            double acquireRate = BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(BRIRIRELDataTableImplant.Category.ImplantAcquireAmount);
+            double acquireRate = BlSingleton<GameSaveDataManager>.Instance.gnb_implant.Value(GNBDataTableImplant.Category.ImplantAcquireAmount);
             this.m_totalImplantBonusBiochip = (int)((double)(this.m_totalHeroBiochip + stageBiochip) * acquireRate);
             this.m_totalStageBonusBiochip = stageBiochip;
             this.m_originalBiochip = this.m_totalStageBonusBiochip + this.m_totalHeroBiochip + this.m_totalImplantBonusBiochip;
@@ -269,18 +269,18 @@ public class UIAwakenLayer : UILayer
                 return;
             int openedHeroCount = 0;
             double weaponLevelBonus = 0.0;
-            for (int index = 1; index < BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_weaponLevel.Length; ++index)
+            for (int index = 1; index < BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_weaponLevel.Length; ++index)
             {
-                if ((bool)BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[index])
+                if ((bool)BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_opened[index])
                 {
-                    weaponLevelBonus += (double)((int)BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_weaponLevel[index] / 20);
+                    weaponLevelBonus += (double)((int)BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_weaponLevel[index] / 20);
                     ++openedHeroCount;
                 }
             }
             double heroBiochip = weaponLevelBonus * (double)this.m_nextBiochipRecord.evolutionBonusCoefficient / 3.0;
             int evolutionBiochip = openedHeroCount * this.m_nextBiochipRecord.evolutionBonusCoefficient;
             int stageBiochip = evolutionBiochip + this.m_nextBiochipRecord.basicChipAmount;
-            double acquireRate = BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(BRIRIRELDataTableImplant.Category.ImplantAcquireAmount);
+            double acquireRate = BlSingleton<GameSaveDataManager>.Instance.gnb_implant.Value(GNBDataTableImplant.Category.ImplantAcquireAmount);
             int implantBonusBiochip = (int)((double)(stageBiochip + (int)heroBiochip) * acquireRate);
             this.m_nextStageBiochip = stageBiochip + (int)heroBiochip + implantBonusBiochip;
             this.m_nextStageBiochip = (int)((double)this.m_nextStageBiochip * (double)BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.BonusBiochipMultiply).value);
@@ -290,7 +290,7 @@ public class UIAwakenLayer : UILayer
     private bool CheckMinimumAwakenTier()
     {
         bool flag = true;
-        if ((int)BlSingleton<GameSaveDataManager>.Instance.stage.currentTier < BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.BRIRIREL_Awaken_MinimumTierIdentifierToOpen())
+        if ((int)BlSingleton<GameSaveDataManager>.Instance.stage.currentTier < BlSingleton<GameSaveDataManager>.Instance.gnb_implant.GNB_Awaken_MinimumTierIdentifierToOpen())
             flag = false;
         return flag;
     }

@@ -168,7 +168,7 @@ public class OfflineController : MonoBehaviour
 		ZombieWaveManagerController waveManagerController = TZSceneHelper.Scene().ZombieManager_Get().waveManager;
 		double offlineEznyme = CurrencyHelper.GetExponentialCurrencyToTotal( waveManagerController.minimumRewardEnzymeValue, waveManagerController.minimumRewardExponent );
 		offlineEznyme *= (int)offlineMinute;
-		offlineEznyme *= ( 1.0d + BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(BRIRIRELDataTableImplant.Category.EnzymeAcquireAmount_OffLine) );
+		offlineEznyme *= ( 1.0d + BlSingleton<GameSaveDataManager>.Instance.gnb_implant.Value(GNBDataTableImplant.Category.EnzymeAcquireAmount_OffLine) );
 		offlineEznyme *= (int)BlSingleton<SystemDataTable>.Instance.Get( SystemDataTableRecord.Type.OffLineEnzymeAddVariable ).value;
 		offlineEznyme *= ( 1d + BlSingletonMonoBehaviourObject<HeroSkillEffectBoard>.Instance.GetValue( HeroSkill.Type.Item_IncreaseOfflineEnzyme ) );
 		return offlineEznyme;

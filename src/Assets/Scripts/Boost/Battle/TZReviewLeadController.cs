@@ -11,7 +11,7 @@ public class TZReviewLeadController : MonoBehaviour
 
 	void Awake()
 	{
-		m_larryUnlocked = (bool)BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[m_larryIndex];
+		m_larryUnlocked = (bool)BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_opened[m_larryIndex];
 		m_oldWatchedVideoCount = BlSingleton<StatisticsDataManager>.Instance.npcInfoStatistics.totalWatchedVideoAds;
 		m_awakenCount = (int)BlSingleton<StatisticsDataManager>.Instance.implantStatistics.totalAwakenCount;
 	}
@@ -46,7 +46,7 @@ public class TZReviewLeadController : MonoBehaviour
 		if( BlSingleton<GameSaveDataManager>.Instance.estimate.bShowLarryReview == false &&
 		    !m_larryUnlocked &&
 		    m_awakenCount == (int)BlSingleton<StatisticsDataManager>.Instance.implantStatistics.totalAwakenCount &&
-		    (bool)BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[m_larryIndex] &&
+		    (bool)BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_opened[m_larryIndex] &&
 		    BlSingleton<UILayerController>.Instance.IsLayerOpened == false )
 		{
 			BlSingleton<GameSaveDataManager>.Instance.estimate.bShowLarryReview = true;

@@ -17,7 +17,7 @@ public class TZNotification_Manager : BlSingleton<TZNotification_Manager>
 
 	private void OnApplicationPause( bool pauseState )
 	{
-		if( pauseState && BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.pushState )
+		if( pauseState && BlSingleton<GameSaveDataManager>.Instance.gnb_setting.pushState )
 		{
 			RegistLocalNotifications();
 
@@ -41,7 +41,7 @@ public class TZNotification_Manager : BlSingleton<TZNotification_Manager>
 
 		m_notification.Intialize();
 
-		InitializeRegistDevice( BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.pushState );
+		InitializeRegistDevice( BlSingleton<GameSaveDataManager>.Instance.gnb_setting.pushState );
 
 
 		m_bInitialized = true;

@@ -44,7 +44,7 @@ public abstract class UILayer : MonoBehaviour {
     }
 
     // 레이어를 여는 GNB의 종류
-    public abstract UILayerController.BRIRIRELLayer BRIRIRELType();
+    public abstract UILayerController.GNBLayer GNBType();
 
     protected EventLayerCallback m_callBack = null;
 
@@ -124,10 +124,10 @@ public abstract class UILayer : MonoBehaviour {
 
         ResizeByResolution( Screen.width, Screen.height );
 
-        BlSingleton<UILayerController>.Instance.SetCurrentlayer( BRIRIRELType(), null );
+        BlSingleton<UILayerController>.Instance.SetCurrentlayer( GNBType(), null );
         
         // 열려있는 레이어에 따라 GNB의 버튼 상태 고정을 해준다.
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeToBRIRIRELOpenImage( BRIRIRELType() ); 
+        BlSingleton<UILayerController>.Instance.GNBController.ChangeToGNBOpenImage( GNBType() ); 
 
         // Layer BackGround Image 활성화
         if( m_backgroundImage != null )  m_backgroundImage.gameObject.SetActive( true );
@@ -142,7 +142,7 @@ public abstract class UILayer : MonoBehaviour {
 
     public void Close( AnimationCallback finishCallback )
     {
-        BlSingleton<UILayerController>.Instance.SetCurrentlayer( UILayerController.BRIRIRELLayer.None, this );
+        BlSingleton<UILayerController>.Instance.SetCurrentlayer( UILayerController.GNBLayer.None, this );
 
         // Layer BackGround Image 비활성화
         if (m_backgroundImage != null)  m_backgroundImage.gameObject.SetActive(false);
@@ -157,8 +157,8 @@ public abstract class UILayer : MonoBehaviour {
 
     public void Close()
     {
-        BlSingleton<TZAdvertiseManager>.Instance.ShowScreenViewWithBRIRIRELCondition(m_openedTime);
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeToBRIRIRELButtonImage(BRIRIRELType());
+        BlSingleton<TZAdvertiseManager>.Instance.ShowScreenViewWithGNBCondition(m_openedTime);
+        BlSingleton<UILayerController>.Instance.GNBController.ChangeToGNBButtonImage(GNBType());
         Close( null );
     }
 
@@ -166,7 +166,7 @@ public abstract class UILayer : MonoBehaviour {
     public void CloseButtonClicked()
     {
 		BlSoundManager.Instance.Play (BlAudioSource.Type.Effect, "UI_button_touch(-3d).wav", 1.0f, false);
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeToBRIRIRELButtonImage(BRIRIRELType());
+        BlSingleton<UILayerController>.Instance.GNBController.ChangeToGNBButtonImage(GNBType());
         Close( null );
     }
 

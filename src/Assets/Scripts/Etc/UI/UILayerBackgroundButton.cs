@@ -6,7 +6,7 @@ using UnityEngine;
 // 다른쪽을 찍으면 꺼지게 만들어짐.
 public class UILayerBackgroundButton : MonoBehaviour {
     
-    public void CloseOpenedBRIRIRELLayer()
+    public void CloseOpenedGNBLayer()
     {
         if( !BlSingleton<TutorialExtensionGuideEtc>.Instance.UserActionValid(TutorialSubStepUserAction.Type.Etc) )
         {

@@ -7,8 +7,8 @@ using UnityEngine;
 //
 public class UILayerController : BlSingleton<UILayerController>
 {
-    // GMBController.BRIRIRELButtonOrder 와 같은 순서 (LayerArray 인덱스)
-    public enum BRIRIRELLayer
+    // GMBController.GNBButtonOrder 와 같은 순서 (LayerArray 인덱스)
+    public enum GNBLayer
     {
         Heroes      = 0,
         Laboratory  = 1,
@@ -20,18 +20,18 @@ public class UILayerController : BlSingleton<UILayerController>
         None,
     }
 
-    private GMBController   m_BRIRIRELController    = null;
+    private GMBController   m_GNBController    = null;
     private UILayer[]       m_layerArray            = null;
     private GameObject      m_background            = null;
     private UILayer         m_currentLayer          = null;
-    private BRIRIRELLayer   m_currentLayerType      = BRIRIRELLayer.None;
+    private GNBLayer   m_currentLayerType      = GNBLayer.None;
     private bool            m_bLayerAnimating       = false;
     private int             m_popupCount            = 0;
 
-    public GMBController BRIRIRELController
+    public GMBController GNBController
     {
-        get { return m_BRIRIRELController; }
-        set { m_BRIRIRELController = value; }
+        get { return m_GNBController; }
+        set { m_GNBController = value; }
     }
 
     public UILayer[] LayerArray
@@ -49,7 +49,7 @@ public class UILayerController : BlSingleton<UILayerController>
     public UILayer CurrentLayer
     { get { return m_currentLayer; } }
 
-    // 열린 레이어의 BRIRIRELLayer 값, 없으면 -1
+    // 열린 레이어의 GNBLayer 값, 없으면 -1
     public int LayerIndex
     { get { return ( m_currentLayer == null ) ? -1 : (int)m_currentLayerType; } }
 
@@ -73,7 +73,7 @@ public class UILayerController : BlSingleton<UILayerController>
     public void Initialize()
     {
         m_currentLayer      = null;
-        m_currentLayerType  = BRIRIRELLayer.None;
+        m_currentLayerType  = GNBLayer.None;
         m_bLayerAnimating   = false;
         m_popupCount        = 0;
 
@@ -83,14 +83,14 @@ public class UILayerController : BlSingleton<UILayerController>
         }
     }
 
-    public UILayer GetLayer( BRIRIRELLayer layerType )
+    public UILayer GetLayer( GNBLayer layerType )
     {
         return m_layerArray[(int)layerType];
     }
 
     // 레이어를 연다. 이미 열려있는 레이어면 닫고, 다른 레이어가 열려있으면 그 레이어를 닫고 연다.
     // 새로 열었으면 true
-    public bool OpenLayer( BRIRIRELLayer layerType )
+    public bool OpenLayer( GNBLayer layerType )
     {
         if( m_bLayerAnimating )     return false;
 
@@ -113,15 +113,15 @@ public class UILayerController : BlSingleton<UILayerController>
     }
 
     // UILayer.Open : ( 타입, null ) / UILayer.Close : ( None, 닫히는 레이어 ) / 씬 전환 : ( None, null )
-    public void SetCurrentlayer( BRIRIRELLayer layerType, UILayer layer )
+    public void SetCurrentlayer( GNBLayer layerType, UILayer layer )
     {
-        if( layerType == BRIRIRELLayer.None )
+        if( layerType == GNBLayer.None )
         {
             // 닫히는 레이어가 이미 다른 레이어로 바뀌었으면 그대로 둔다
             if( layer == null || layer == m_currentLayer )
             {
                 m_currentLayer      = null;
-                m_currentLayerType  = BRIRIRELLayer.None;
+                m_currentLayerType  = GNBLayer.None;
             }
             return;
         }

@@ -25,7 +25,7 @@ public class UIHeroDataEd : UIHeroDataTextInterface
 
     public override void RefreshSkillAbilityText(StringBuilder strBuilder, HeroDataTableSkillRecord heroSkillData)
     {
-        float time = HeroSkill.SkillPlayTime(HeroScriptData.Identifier.Ed) * (1f + (float)BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(BRIRIRELDataTableImplant.Category.SkillDuration_Ed));
+        float time = HeroSkill.SkillPlayTime(HeroScriptData.Identifier.Ed) * (1f + (float)BlSingleton<GameSaveDataManager>.Instance.gnb_implant.Value(GNBDataTableImplant.Category.SkillDuration_Ed));
         strBuilder.AppendFormat(BlSingleton<StringDataTable>.Instance.Get("her034"), time, string.Format("<color=#ffA000>+{0:0.00}</color>", heroSkillData.value));
         strBuilder.AppendLine();
     }

@@ -23,7 +23,7 @@ public class UIHeroDataKurt : UIHeroDataTextInterface
 
     public override void RefreshSkillAbilityText(StringBuilder strBuilder, HeroDataTableSkillRecord heroSkillData)
     {
-        float time = HeroSkill.SkillPlayTime(HeroScriptData.Identifier.Kurt) * (1f + (float)BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(BRIRIRELDataTableImplant.Category.SkillDuration_Kurt));
+        float time = HeroSkill.SkillPlayTime(HeroScriptData.Identifier.Kurt) * (1f + (float)BlSingleton<GameSaveDataManager>.Instance.gnb_implant.Value(GNBDataTableImplant.Category.SkillDuration_Kurt));
         strBuilder.AppendFormat(BlSingleton<StringDataTable>.Instance.Get("her033"), time, string.Format("<color=#ffA000>+{0:0.00}</color>", heroSkillData.value));
         strBuilder.AppendLine();
     }

@@ -53,7 +53,7 @@ public class UIHeroDataView : MonoBehaviour
         m_heroImage.SetImage(heroIndex - 1, false, 1f);
         m_weaponLevelUpEffect.StopEffect();
         m_skillLevelUpEffect.StopEffect();
-        if ((bool)BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[heroIndex] == false)
+        if ((bool)BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_opened[heroIndex] == false)
         {
             m_heroImage.image.color = m_disableColor;
         }

@@ -26,7 +26,7 @@ public class InfoBottomcDPSController : MonoBehaviour
         {
             remainingUpdateTime = updateTime;
 
-            double val = BlSingleton<GameSaveDataManager>.Instance.bririrel_battleSceneDamage.Get();
+            double val = BlSingleton<GameSaveDataManager>.Instance.gnb_battleSceneDamage.Get();
 
             // 숫자 표시 형식을 지수 표기법으로 바꾸기 위해 수정 합니다.
             string valueString = BlSingleton<ExpMarkDataTable>.Instance.ValueToStringWithExponent(val);

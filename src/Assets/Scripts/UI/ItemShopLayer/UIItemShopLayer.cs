@@ -15,9 +15,9 @@ public class UIItemShopLayer : UILayer
     private BlTable                     m_table = null;
     private UIItemShopTableUser         m_tableUser = null;
     
-    public override UILayerController.BRIRIRELLayer BRIRIRELType()
+    public override UILayerController.GNBLayer GNBType()
     {
-        return UILayerController.BRIRIRELLayer.ItemShop;
+        return UILayerController.GNBLayer.ItemShop;
     }
 
 	protected override UILayer.SceneAnimation OpenAnimation()

@@ -4,9 +4,9 @@ public class UILaboratoryWeaponsCell : UILaboratoryCell
 {
 	#region protected member function
 
-	protected override BRIRIRELDataTableLab.Type LaboratoryType ()
+	protected override GNBDataTableLab.Type LaboratoryType ()
 	{
-		return BRIRIRELDataTableLab.Type.GunResearch;
+		return GNBDataTableLab.Type.GunResearch;
 	}
 
 	protected override string LabCellName ()
@@ -21,7 +21,7 @@ public class UILaboratoryWeaponsCell : UILaboratoryCell
 		double value = 0f;
 		
 		if ( m_level > 0 )
-			value = BlSingleton<BRIRIRELDataManager>.Instance.labData[ (int)LaboratoryType() ].data.value;
+			value = BlSingleton<GNBDataManager>.Instance.labData[ (int)LaboratoryType() ].data.value;
 		
 		m_strBuilder.AppendFormat ( "Lv. <color=#15D0FFff>{0:0}</color>\n" , m_level );
 
@@ -33,9 +33,9 @@ public class UILaboratoryWeaponsCell : UILaboratoryCell
 		m_strBuilder.AppendLine();
 		
 		
-		if ( BlSingleton<BRIRIRELDataManager>.Instance.labData[ (int)LaboratoryType() ].IsMaxLevel( m_level ) == false )
+		if ( BlSingleton<GNBDataManager>.Instance.labData[ (int)LaboratoryType() ].IsMaxLevel( m_level ) == false )
 		{
-			value = BlSingleton<BRIRIRELDataManager>.Instance.labData[ (int)LaboratoryType() ].nextData.value;
+			value = BlSingleton<GNBDataManager>.Instance.labData[ (int)LaboratoryType() ].nextData.value;
 
 			if ( IsContainPointValue ( ref value ) )
 				m_strBuilder.AppendFormat ( "{0} <color=#C6F50Dff>{1:0.00}%</color>" , BlSingleton<StringDataTable>.Instance.Get ( "lab014" ) , value );

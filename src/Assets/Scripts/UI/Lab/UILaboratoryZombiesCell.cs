@@ -4,9 +4,9 @@ public class UILaboratoryZombiesCell : UILaboratoryCell
 {
 	#region protected member function
 
-	protected override BRIRIRELDataTableLab.Type LaboratoryType ()
+	protected override GNBDataTableLab.Type LaboratoryType ()
 	{
-		return BRIRIRELDataTableLab.Type.ZombieResearch;
+		return GNBDataTableLab.Type.ZombieResearch;
 	}
 
 	protected override string LabCellName ()
@@ -23,8 +23,8 @@ public class UILaboratoryZombiesCell : UILaboratoryCell
 		
 		if ( m_level > 0 )
 		{
-			value		= BlSingleton<BRIRIRELDataManager>.Instance.labData[ (int)LaboratoryType() ].data.value;
-			exponent	= ( int )BlSingleton<BRIRIRELDataManager>.Instance.labData[ (int)LaboratoryType() ].data.valueExponent;
+			value		= BlSingleton<GNBDataManager>.Instance.labData[ (int)LaboratoryType() ].data.value;
+			exponent	= ( int )BlSingleton<GNBDataManager>.Instance.labData[ (int)LaboratoryType() ].data.valueExponent;
 		}
 
 		m_strBuilder.AppendFormat ( "Lv. <color=#15D0FFff>{0:0}</color>\n" , m_level );
@@ -33,10 +33,10 @@ public class UILaboratoryZombiesCell : UILaboratoryCell
 		
 		m_strBuilder.AppendLine();
 
-		if ( BlSingleton<BRIRIRELDataManager>.Instance.labData[ (int)LaboratoryType() ].IsMaxLevel( m_level ) == false )
+		if ( BlSingleton<GNBDataManager>.Instance.labData[ (int)LaboratoryType() ].IsMaxLevel( m_level ) == false )
 		{
-			value		= BlSingleton<BRIRIRELDataManager>.Instance.labData[ (int)LaboratoryType() ].nextData.value;
-			exponent	= ( int )BlSingleton<BRIRIRELDataManager>.Instance.labData[ (int)LaboratoryType() ].nextData.valueExponent;
+			value		= BlSingleton<GNBDataManager>.Instance.labData[ (int)LaboratoryType() ].nextData.value;
+			exponent	= ( int )BlSingleton<GNBDataManager>.Instance.labData[ (int)LaboratoryType() ].nextData.valueExponent;
 
 			m_strBuilder.AppendFormat ( "{0} <color=#C6F50Dff>{1}%</color>" , BlSingleton<StringDataTable>.Instance.Get ( "lab014" ) , BlSingleton<ExpMarkDataTable>.Instance.ValueToStringWithExponent ( value , exponent ) );
 		}

@@ -46,9 +46,9 @@ public class UIHeroLayer : UILayer
         }
     }
 
-    public override UILayerController.BRIRIRELLayer BRIRIRELType()
+    public override UILayerController.GNBLayer GNBType()
     {
-        return UILayerController.BRIRIRELLayer.Heroes;
+        return UILayerController.GNBLayer.Heroes;
     }
 
     protected override SceneAnimation OpenAnimation()
@@ -94,8 +94,8 @@ public class UIHeroLayer : UILayer
     {
         for (int i = 0; i < m_heroSelectController.heroSelectTaps.Length; ++i)
         {
-            m_heroSelectController.heroSelectTaps[i].SetLevelText(BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_weaponLevel[i + 1]);
-            m_heroSelectController.heroSelectTaps[i].SetHeroTapButtonState(BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[i + 1]);
+            m_heroSelectController.heroSelectTaps[i].SetLevelText(BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_weaponLevel[i + 1]);
+            m_heroSelectController.heroSelectTaps[i].SetHeroTapButtonState(BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_opened[i + 1]);
         }
     }
 
@@ -224,14 +224,14 @@ public class UIHeroLayer : UILayer
 
         GetLevel();
 
-        CheckUpgradeStateRequireCurrency(m_weaponLevel, m_skillLevel, BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[(int)m_selectHero]);
+        CheckUpgradeStateRequireCurrency(m_weaponLevel, m_skillLevel, BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_opened[(int)m_selectHero]);
 
-        m_heroDataView.SetHeroType(heroType, BlSingleton<BRIRIRELDataManager>.Instance.heroDataWeapon[(int)m_selectHero].data, BlSingleton<BRIRIRELDataManager>.Instance.heroDataSkill[(int)m_selectHero].data);
+        m_heroDataView.SetHeroType(heroType, BlSingleton<GNBDataManager>.Instance.heroDataWeapon[(int)m_selectHero].data, BlSingleton<GNBDataManager>.Instance.heroDataSkill[(int)m_selectHero].data);
     }
 
     public void OnButtonClicked()
     {
-        if (!CheckRequireCurrency(BlSingleton<BRIRIRELDataManager>.Instance.currentHeroRequireCurrency[(int)m_selectHero]))
+        if (!CheckRequireCurrency(BlSingleton<GNBDataManager>.Instance.currentHeroRequireCurrency[(int)m_selectHero]))
         {
             return;
         }
@@ -270,27 +270,27 @@ public class UIHeroLayer : UILayer
                 break;
         }
 
-        BlSingleton<GameSaveDataManager>.Instance.resource.enzyme -= BlSingleton<BRIRIRELDataManager>.Instance.currentHeroRequireCurrency[(int)m_selectHero];
+        BlSingleton<GameSaveDataManager>.Instance.resource.enzyme -= BlSingleton<GNBDataManager>.Instance.currentHeroRequireCurrency[(int)m_selectHero];
 
-        BlSingleton<BRIRIRELDataManager>.Instance.LoadUpgradeStateRequireCurrency((int)m_selectHero);
+        BlSingleton<GNBDataManager>.Instance.LoadUpgradeStateRequireCurrency((int)m_selectHero);
 
-        CheckUpgradeStateRequireCurrency(m_weaponLevel, m_skillLevel, BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[(int)m_selectHero]);
+        CheckUpgradeStateRequireCurrency(m_weaponLevel, m_skillLevel, BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_opened[(int)m_selectHero]);
 
         CheckUnlockableHeroes();
     }
 
     private void OnUpgradeButtonClicked()
     {
-        if (BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_weaponLevel[(int)m_selectHero] < BlSingleton<BRIRIRELDataManager>.Instance.heroDataWeapon[(int)m_selectHero].maxLevel)
+        if (BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_weaponLevel[(int)m_selectHero] < BlSingleton<GNBDataManager>.Instance.heroDataWeapon[(int)m_selectHero].maxLevel)
         {
-            ++BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_weaponLevel[(int)m_selectHero];
+            ++BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_weaponLevel[(int)m_selectHero];
         }
 
-        m_weaponLevel = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_weaponLevel[(int)m_selectHero];
+        m_weaponLevel = BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_weaponLevel[(int)m_selectHero];
         m_heroSelectController.heroSelectTaps[(int)m_selectHero - 1].SetLevelText(m_weaponLevel);
 
-        BlSingleton<BRIRIRELDataManager>.Instance.heroDataWeapon[(int)m_selectHero].LoadData(m_selectHero, m_weaponLevel);
-        m_heroDataView.RefreshWeaponInfo(BlSingleton<BRIRIRELDataManager>.Instance.heroDataWeapon[(int)m_selectHero].data);
+        BlSingleton<GNBDataManager>.Instance.heroDataWeapon[(int)m_selectHero].LoadData(m_selectHero, m_weaponLevel);
+        m_heroDataView.RefreshWeaponInfo(BlSingleton<GNBDataManager>.Instance.heroDataWeapon[(int)m_selectHero].data);
 
         if (HeroScriptData.Identifier.Jason == m_selectHero)
         {
@@ -300,14 +300,14 @@ public class UIHeroLayer : UILayer
         m_heroDataView.PlayWeaponLevelUpEffect();
 
         BlSingleton<StatisticsDataManager>.Instance.heroStatistics.SetHeroesWeaponLevelUp(m_selectHero, 1);
-        BlSingleton<StatisticsDataManager>.Instance.analyticsData.SetUsedWeaponEnzyme(m_selectHero, BlSingleton<BRIRIRELDataManager>.Instance.currentHeroRequireCurrency[(int)m_selectHero]);
+        BlSingleton<StatisticsDataManager>.Instance.analyticsData.SetUsedWeaponEnzyme(m_selectHero, BlSingleton<GNBDataManager>.Instance.currentHeroRequireCurrency[(int)m_selectHero]);
     }
 
     private void OnUnlockButtonClicked()
     {
         int heroType = (int)m_selectHero;
 
-        BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[heroType] = true;
+        BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_opened[heroType] = true;
 
         TZSceneHelper.Scene().HeroManager_Get().AddNewOpenedHero();
 
@@ -317,42 +317,42 @@ public class UIHeroLayer : UILayer
 
         BlSingleton<StatisticsDataManager>.Instance.heroStatistics.SetHeroesWeaponLevelUp(m_selectHero, 1);
         BlSingleton<StatisticsDataManager>.Instance.heroStatistics.SetHeroesSkillLevelUp(m_selectHero, 1);
-        BlSingleton<StatisticsDataManager>.Instance.analyticsData.SetUsedWeaponEnzyme(m_selectHero, BlSingleton<BRIRIRELDataManager>.Instance.currentHeroRequireCurrency[(int)m_selectHero]);
+        BlSingleton<StatisticsDataManager>.Instance.analyticsData.SetUsedWeaponEnzyme(m_selectHero, BlSingleton<GNBDataManager>.Instance.currentHeroRequireCurrency[(int)m_selectHero]);
     }
 
     private void OnSkillButtonClicked()
     {
-        if (BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_skillLevel[(int)m_selectHero] < m_maxSkillLevel)
+        if (BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_skillLevel[(int)m_selectHero] < m_maxSkillLevel)
         {
-            ++BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_skillLevel[(int)m_selectHero];
+            ++BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_skillLevel[(int)m_selectHero];
         }
 
-        m_skillLevel = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_skillLevel[(int)m_selectHero];
+        m_skillLevel = BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_skillLevel[(int)m_selectHero];
 
-        BlSingleton<BRIRIRELDataManager>.Instance.heroDataSkill[(int)m_selectHero].LoadData(m_selectHero, m_skillLevel);
-        m_heroDataView.RefreshSkillInfo(BlSingleton<BRIRIRELDataManager>.Instance.heroDataSkill[(int)m_selectHero].data);
+        BlSingleton<GNBDataManager>.Instance.heroDataSkill[(int)m_selectHero].LoadData(m_selectHero, m_skillLevel);
+        m_heroDataView.RefreshSkillInfo(BlSingleton<GNBDataManager>.Instance.heroDataSkill[(int)m_selectHero].data);
 
         m_heroDataView.PlaySkillLevelUpEffect();
 
         BlSingleton<StatisticsDataManager>.Instance.heroStatistics.SetHeroesSkillLevelUp(m_selectHero, 1);
-        BlSingleton<StatisticsDataManager>.Instance.analyticsData.SetUsedSkillEnzyme(m_selectHero, BlSingleton<BRIRIRELDataManager>.Instance.currentHeroRequireCurrency[(int)m_selectHero]);
+        BlSingleton<StatisticsDataManager>.Instance.analyticsData.SetUsedSkillEnzyme(m_selectHero, BlSingleton<GNBDataManager>.Instance.currentHeroRequireCurrency[(int)m_selectHero]);
     }
 
     private void GetLevel()
     {
-        m_weaponLevel = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_weaponLevel[(int)m_selectHero];
-        m_maxWeaponLevel = BlSingleton<BRIRIRELDataManager>.Instance.heroDataWeapon[(int)m_selectHero].maxLevel;
+        m_weaponLevel = BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_weaponLevel[(int)m_selectHero];
+        m_maxWeaponLevel = BlSingleton<GNBDataManager>.Instance.heroDataWeapon[(int)m_selectHero].maxLevel;
 
-        m_skillLevel = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_skillLevel[(int)m_selectHero];
-        m_maxSkillLevel = BlSingleton<BRIRIRELDataManager>.Instance.heroDataSkill[(int)m_selectHero].maxLevel;
+        m_skillLevel = BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_skillLevel[(int)m_selectHero];
+        m_maxSkillLevel = BlSingleton<GNBDataManager>.Instance.heroDataSkill[(int)m_selectHero].maxLevel;
     }
 
     private void CheckUpgradeStateRequireCurrency(int weaponLevel, int skillLevel, bool unlock)
     {
-        m_upgradeState = BlSingleton<BRIRIRELDataManager>.Instance.heroUpgradeType[(int)m_selectHero];
+        m_upgradeState = BlSingleton<GNBDataManager>.Instance.heroUpgradeType[(int)m_selectHero];
         m_heroDataView.SetButtonImage(m_upgradeState);
 
-        m_heroDataView.RefreshButtonCurrency(BlSingleton<BRIRIRELDataManager>.Instance.currentHeroRequireCurrency[(int)m_selectHero]);
+        m_heroDataView.RefreshButtonCurrency(BlSingleton<GNBDataManager>.Instance.currentHeroRequireCurrency[(int)m_selectHero]);
 
         CheckUpgradeButtonCurrency();
     }
@@ -366,7 +366,7 @@ public class UIHeroLayer : UILayer
             doneUpgrade = false;
         }
 
-        if (CheckRequireCurrency(BlSingleton<BRIRIRELDataManager>.Instance.currentHeroRequireCurrency[(int)m_selectHero]) && !doneUpgrade)
+        if (CheckRequireCurrency(BlSingleton<GNBDataManager>.Instance.currentHeroRequireCurrency[(int)m_selectHero]) && !doneUpgrade)
         {
             m_heroDataView.SetButtonImage(m_upgradeState);
             if (m_upgradeState == UpgradeState.Unlock && !CheckUnlockCondition())
@@ -402,9 +402,9 @@ public class UIHeroLayer : UILayer
 
         for (int type = 2; type < 6; ++type)
         {
-            if (BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[type - 1] && !BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[type])
+            if (BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_opened[type - 1] && !BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_opened[type])
             {
-                var totalValue = (double)System.Convert.ChangeType(BlSingleton<BRIRIRELDataManager>.Instance.currentHeroRequireCurrency[type], typeof(double));
+                var totalValue = (double)System.Convert.ChangeType(BlSingleton<GNBDataManager>.Instance.currentHeroRequireCurrency[type], typeof(double));
 
                 if (BlSingleton<GameSaveDataManager>.Instance.resource.enzyme > totalValue)
                 {
@@ -429,7 +429,7 @@ public class UIHeroLayer : UILayer
     {
         bool buyable = true;
 
-        if (!BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[(int)m_selectHero - 1])
+        if (!BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_opened[(int)m_selectHero - 1])
         {
             buyable = false;
         }
@@ -443,7 +443,7 @@ public class UIHeroLayer : UILayer
 
         for (int heroCount = 1; heroCount < maxHeroCount; ++heroCount)
         {
-            if (BlSingleton<BRIRIRELDataManager>.Instance.enableUpgradeHero[heroCount])
+            if (BlSingleton<GNBDataManager>.Instance.enableUpgradeHero[heroCount])
             {
                 m_heroSelectController.heroSelectTaps[heroCount - 1].AttachNotificationTag();
             }

@@ -20,9 +20,9 @@ public class UIMineFactoryLayer : UILayer
 
 	#region public member function
 
-	public override UILayerController.BRIRIRELLayer BRIRIRELType() 
+	public override UILayerController.GNBLayer GNBType() 
 	{
-		return UILayerController.BRIRIRELLayer.MineFactory;
+		return UILayerController.GNBLayer.MineFactory;
 	}
 	
 	protected override UILayer.SceneAnimation OpenAnimation ()

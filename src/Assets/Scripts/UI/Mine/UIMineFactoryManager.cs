@@ -38,7 +38,7 @@ public class UIMineFactoryManager : BlSingleton<UIMineFactoryManager>
 	// Update is called once per frame
 	void Update () 
 	{
-		if ( BlSingleton<GameSaveDataManager>.Instance.bririrel_factory.Is_BRIRIREL_Factory_Open == false || m_bEnable == false )
+		if ( BlSingleton<GameSaveDataManager>.Instance.gnb_factory.Is_GNB_Factory_Open == false || m_bEnable == false )
 			return;
 
 		BlSingletonNoneObject<UIMineManager>.Instance.OnUpdate ();
@@ -58,7 +58,7 @@ public class UIMineFactoryManager : BlSingleton<UIMineFactoryManager>
 
 	public void OfflineTimeTerm ( double deltaTime )
 	{
-		if ( BlSingleton<GameSaveDataManager>.Instance.bririrel_factory.Is_BRIRIREL_Factory_Open )
+		if ( BlSingleton<GameSaveDataManager>.Instance.gnb_factory.Is_GNB_Factory_Open )
 		{
 			// caculate for offline
 			

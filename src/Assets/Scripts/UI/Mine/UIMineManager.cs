@@ -5,8 +5,8 @@ public class UIMineManager : BlSingletonNoneObject<UIMineManager>
 {
 	#region private member variable
 	
-	private BRIRIRELDataTableFactoryGoldRecord	m_mineLevelData;
-	private BRIRIRELDataTableFactoryGoldRecord	m_mineNextLevelData;
+	private GNBDataTableFactoryGoldRecord	m_mineLevelData;
+	private GNBDataTableFactoryGoldRecord	m_mineNextLevelData;
 	private double 					m_generateTotalGoldPerSecond	= 0;
 	private double 					m_generateTotalGoldPerSecondNextLevel	= 0;
 	private double					m_generateTotalGoldPerTap		= 0;
@@ -111,8 +111,8 @@ public class UIMineManager : BlSingletonNoneObject<UIMineManager>
 
 	public void Initialize()
 	{
-		m_mineLevel		= ( int )BlSingleton<GameSaveDataManager>.Instance.bririrel_factory.bririrel_factory_goldLevel;
-		m_mineMaxLevel	= BlSingleton<BRIRIRELDataTableFactoryGold>.Instance.GetMaxUpgradeLevel();
+		m_mineLevel		= ( int )BlSingleton<GameSaveDataManager>.Instance.gnb_factory.gnb_factory_goldLevel;
+		m_mineMaxLevel	= BlSingleton<GNBDataTableFactoryGold>.Instance.GetMaxUpgradeLevel();
 		
 		if ( m_mineLevel == 0 )
 			m_mineLevel = 1;
@@ -152,7 +152,7 @@ public class UIMineManager : BlSingletonNoneObject<UIMineManager>
 		if ( mineLevel > 0 )
 		{
 			// current level
-			m_mineLevelData = BlSingleton<BRIRIRELDataManager>.Instance.mineData.data;
+			m_mineLevelData = BlSingleton<GNBDataManager>.Instance.mineData.data;
 			
 			// setting generate gold per tap
 			m_generateTotalGoldPerTap	= CurrencyHelper.GetExponentialCurrencyToTotal ( m_mineLevelData.outputPerTapping , ( int )m_mineLevelData.outputPerTappingExponent );
@@ -166,7 +166,7 @@ public class UIMineManager : BlSingletonNoneObject<UIMineManager>
 		if ( mineLevel < m_mineMaxLevel )
 		{
 			// next level
-			m_mineNextLevelData						= BlSingleton<BRIRIRELDataManager>.Instance.mineData.nextData;
+			m_mineNextLevelData						= BlSingleton<GNBDataManager>.Instance.mineData.nextData;
 			m_generateTotalGoldPerTapNextLevel		= CurrencyHelper.GetExponentialCurrencyToTotal ( m_mineNextLevelData.outputPerTapping , ( int )m_mineNextLevelData.outputPerTappingExponent );
 			m_generateTotalGoldPerSecondNextLevel	= CurrencyHelper.GetExponentialCurrencyToTotal ( m_mineNextLevelData.outputPerSecond , ( int )m_mineNextLevelData.outputPerSecondExponent );
 			
@@ -177,15 +177,15 @@ public class UIMineManager : BlSingletonNoneObject<UIMineManager>
 		
 
 			// implant skill add
-			m_requireLevelupTotalEnzyme *= ( 1 - BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value( BRIRIRELDataTableImplant.Category.Cost_Production ) );
+			m_requireLevelupTotalEnzyme *= ( 1 - BlSingleton<GameSaveDataManager>.Instance.gnb_implant.Value( GNBDataTableImplant.Category.Cost_Production ) );
 			
 			CurrencyHelper.GetTotalCurrencyToExponential( m_requireLevelupTotalEnzyme , out m_requireLevelupEnzymeAmount , out m_requireLevelupEnzymeExponent );
 		}
 		else
 		{
 			// MAX
-			m_generateTotalGoldPerSecondNextLevel	= CurrencyHelper.GetExponentialCurrencyToTotal ( BlSingleton<BRIRIRELDataTableFactoryGold>.Instance.Get ( m_mineMaxLevel ).outputPerSecond , ( int )BlSingleton<BRIRIRELDataTableFactoryGold>.Instance.Get ( m_mineMaxLevel ).outputPerSecondExponent );
-			m_generateTotalGoldPerTapNextLevel		= CurrencyHelper.GetExponentialCurrencyToTotal ( BlSingleton<BRIRIRELDataTableFactoryGold>.Instance.Get ( m_mineMaxLevel ).outputPerTapping , ( int )BlSingleton<BRIRIRELDataTableFactoryGold>.Instance.Get ( m_mineMaxLevel ).outputPerTappingExponent );
+			m_generateTotalGoldPerSecondNextLevel	= CurrencyHelper.GetExponentialCurrencyToTotal ( BlSingleton<GNBDataTableFactoryGold>.Instance.Get ( m_mineMaxLevel ).outputPerSecond , ( int )BlSingleton<GNBDataTableFactoryGold>.Instance.Get ( m_mineMaxLevel ).outputPerSecondExponent );
+			m_generateTotalGoldPerTapNextLevel		= CurrencyHelper.GetExponentialCurrencyToTotal ( BlSingleton<GNBDataTableFactoryGold>.Instance.Get ( m_mineMaxLevel ).outputPerTapping , ( int )BlSingleton<GNBDataTableFactoryGold>.Instance.Get ( m_mineMaxLevel ).outputPerTappingExponent );
 
 			m_generateTotalGoldPerSecondNextLevel	+= m_generateTotalGoldPerSecondNextLevel * bonus;
 			
@@ -198,7 +198,7 @@ public class UIMineManager : BlSingletonNoneObject<UIMineManager>
 
 	private void AddCurrentGold( double amount )
 	{
-		if ( BlSingleton<GameSaveDataManager>.Instance.bririrel_factory.Is_BRIRIREL_Factory_Open == false )
+		if ( BlSingleton<GameSaveDataManager>.Instance.gnb_factory.Is_GNB_Factory_Open == false )
 		{
 			return;
 		}
@@ -232,12 +232,12 @@ public class UIMineManager : BlSingletonNoneObject<UIMineManager>
 		m_mineLevel += 1;
 		
 		// save level
-		BlSingleton<GameSaveDataManager>.Instance.bririrel_factory.bririrel_factory_goldLevel = m_mineLevel;
+		BlSingleton<GameSaveDataManager>.Instance.gnb_factory.gnb_factory_goldLevel = m_mineLevel;
 		
 		BlSingleton<StatisticsDataManager>.Instance.analyticsData.SetUsedMineLevelupCurrency ( m_requireLevelupTotalEnzyme );
 		BlSingleton<StatisticsDataManager>.Instance.analyticsData.SetMineLevel ( 1 );
 
-		BlSingleton<BRIRIRELDataManager>.Instance.mineData.LoadData ( m_mineLevel );
+		BlSingleton<GNBDataManager>.Instance.mineData.LoadData ( m_mineLevel );
 		
 		GetMineData ( m_mineLevel );
 	}

@@ -12,7 +12,7 @@ public class TZAdvertiseManager : BlSingleton<TZAdvertiseManager>
 
 	// Private(For Admob InterstitialAd)
 	private float	m_minimumPlayTime		= -1000000;
-	private float	m_minimumBRIRIRELOpenedTime	= -100000;
+	private float	m_minimumGNBOpenedTime	= -100000;
 	private float	m_minimumInterstitialAdTime	= -10000000;
 	private	bool	m_bIntializedInterstitialAd = false;
 	private	float	m_interstitialIntervalTime	= 0.0f;
@@ -312,7 +312,7 @@ public class TZAdvertiseManager : BlSingleton<TZAdvertiseManager>
 	private void IntializeInterstitialAd( )
 	{
 		m_minimumPlayTime			= (float)BlSingleton<SystemDataTable>.Instance.Get( SystemDataTableRecord.Type.InterstitialAdsPlayTimeCondition ).value;
-		m_minimumBRIRIRELOpenedTime		= (float)BlSingleton<SystemDataTable>.Instance.Get( SystemDataTableRecord.Type.InterstitialAdsBRIRIRELOpenTimeCondition ).value;
+		m_minimumGNBOpenedTime		= (float)BlSingleton<SystemDataTable>.Instance.Get( SystemDataTableRecord.Type.InterstitialAdsGNBOpenTimeCondition ).value;
 		m_minimumInterstitialAdTime = (float)BlSingleton<SystemDataTable>.Instance.Get( SystemDataTableRecord.Type.InterstitialAdsMinimumInterval ).value;
 
 		m_interstitialIntervalTime += (float)BlSingleton<SystemDataTable>.Instance.Get( SystemDataTableRecord.Type.InterstitialAdsMinimumInterval ).value;
@@ -320,9 +320,9 @@ public class TZAdvertiseManager : BlSingleton<TZAdvertiseManager>
 		m_bIntializedInterstitialAd	= true;
 	}
 
-	public void ShowScreenViewWithBRIRIRELCondition( float openedTime )
+	public void ShowScreenViewWithGNBCondition( float openedTime )
 	{
-		if( BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.adBannerBlocked == true )
+		if( BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.adBannerBlocked == true )
 		{
 			return;
 		}
@@ -333,7 +333,7 @@ public class TZAdvertiseManager : BlSingleton<TZAdvertiseManager>
 		}
 
 		if( BlSingleton<StatisticsDataManager>.Instance.userInfoStatistics.totalPlayThisTime > m_minimumPlayTime &&
-			openedTime	> m_minimumBRIRIRELOpenedTime &&
+			openedTime	> m_minimumGNBOpenedTime &&
 			m_interstitialIntervalTime	> m_minimumInterstitialAdTime )
 		{
 			ShowScreenView( );

@@ -116,13 +116,13 @@ public class SceneLoadingManager : MonoBehaviour
 			BlSingleton<NotificationDataTable>.Instance,
 			BlSingleton<ExpMarkDataTable>.Instance,
 			BlSingleton<StringDataTable>.Instance,
-			BlSingleton<BRIRIRELDataTableTrophy>.Instance,
-			BlSingleton<BRIRIRELDataTableImplant>.Instance,
-			BlSingleton<BRIRIRELDataTableItemEnzymePack>.Instance,
-			BlSingleton<BRIRIRELDataTableItemGoldPack>.Instance,
-			BlSingleton<BRIRIRELDataTableItemSkillCoolTimePack>.Instance,
-			BlSingleton<BRIRIRELDataTableLab>.Instance,
-			BlSingleton<BRIRIRELDataTableFactoryGold>.Instance,
+			BlSingleton<GNBDataTableTrophy>.Instance,
+			BlSingleton<GNBDataTableImplant>.Instance,
+			BlSingleton<GNBDataTableItemEnzymePack>.Instance,
+			BlSingleton<GNBDataTableItemGoldPack>.Instance,
+			BlSingleton<GNBDataTableItemSkillCoolTimePack>.Instance,
+			BlSingleton<GNBDataTableLab>.Instance,
+			BlSingleton<GNBDataTableFactoryGold>.Instance,
 			BlSingleton<ZombieDataTableGraphic>.Instance,
 			BlSingleton<ZombieDataTablePatternNormal>.Instance,
 			BlSingleton<ZombieDataTablePatternBoss>.Instance,
@@ -209,7 +209,7 @@ public class SceneLoadingManager : MonoBehaviour
 		loadingManager.ProcessStep3 ();
 		yield return null;
 
-		BlSingleton<BRIRIRELDataManager>.Instance.Initialize ();
+		BlSingleton<GNBDataManager>.Instance.Initialize ();
 		yield return null;
 
 		ChristmasEventManager eventManager = new ChristmasEventManager ();

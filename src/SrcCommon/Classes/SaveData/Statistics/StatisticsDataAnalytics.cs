@@ -96,12 +96,12 @@ public class StatisticsDataAnalytics : StatisticsDataInterface
     //연구시설 강화에 사용한 통화량
     public StatisticsSpendDataRecord[] currentUsedLabCurrency { get; private set; }
     public StatisticsSpendDataRecord[] totalUsedLabCurrency { get; private set; }
-    public void SetUsedLabEnzyme(BRIRIRELDataTableLab.Type type, double increaseValue)
+    public void SetUsedLabEnzyme(GNBDataTableLab.Type type, double increaseValue)
     {
         currentUsedLabCurrency[(int)type].enzyme += increaseValue;
         totalUsedLabCurrency[(int)type].enzyme += increaseValue;
     }
-    public void SetUsedLabGold(BRIRIRELDataTableLab.Type type, double increaseValue)
+    public void SetUsedLabGold(GNBDataTableLab.Type type, double increaseValue)
     {
         currentUsedLabCurrency[(int)type].gold += increaseValue;
         totalUsedLabCurrency[(int)type].gold += increaseValue;

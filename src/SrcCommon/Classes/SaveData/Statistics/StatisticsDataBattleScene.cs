@@ -11,7 +11,7 @@ public class StatisticsDataBattleScene : StatisticsDataInterface
     public void SetMaxReachedTier(double value)
     {             
             totalMaxReachedTier = value;
-            GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[5].value = totalMaxReachedTier;
+            GameSaveDataManager.Instance.gnb_trophy.itemValueArray[5].value = totalMaxReachedTier;
     }
 
     //등급
@@ -30,7 +30,7 @@ public class StatisticsDataBattleScene : StatisticsDataInterface
     {
         currentKillZombies += increaseValue;
         totalKillZombies += increaseValue;
-        GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[0].value = totalKillZombies;        
+        GameSaveDataManager.Instance.gnb_trophy.itemValueArray[0].value = totalKillZombies;        
     }
 
     //처치한 보스 좀비
@@ -40,7 +40,7 @@ public class StatisticsDataBattleScene : StatisticsDataInterface
     {
         currentKillBoss += increaseValue;
         totalKillBoss += increaseValue;
-        GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[13].value = totalKillBoss;        
+        GameSaveDataManager.Instance.gnb_trophy.itemValueArray[13].value = totalKillBoss;        
     }
 
     //획득한 효소량
@@ -50,7 +50,7 @@ public class StatisticsDataBattleScene : StatisticsDataInterface
     {
         currentAcquiredEnzyme += increaseValue;
         totalAcquiredEnzyme += increaseValue;
-        GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[3].value = totalAcquiredEnzyme;        
+        GameSaveDataManager.Instance.gnb_trophy.itemValueArray[3].value = totalAcquiredEnzyme;        
     }
 
     //총 탭 횟수
@@ -60,7 +60,7 @@ public class StatisticsDataBattleScene : StatisticsDataInterface
     {
         currentTappingCount += increaseValue;
         totalTappingCount += increaseValue;
-        GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[1].value = totalTappingCount;        
+        GameSaveDataManager.Instance.gnb_trophy.itemValueArray[1].value = totalTappingCount;        
     }
 
     //크리티컬 발생 횟수
@@ -70,7 +70,7 @@ public class StatisticsDataBattleScene : StatisticsDataInterface
     {
         currentCriticalCount += increaseValue;
         totalCriticalCount += increaseValue;
-        GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[14].value = totalCriticalCount;        
+        GameSaveDataManager.Instance.gnb_trophy.itemValueArray[14].value = totalCriticalCount;        
     }
 
     //방어력 관통 횟수
@@ -94,7 +94,7 @@ public class StatisticsDataBattleScene : StatisticsDataInterface
     public void SetHeroesAllDPS(double value)
     {
         heroesAllDPS = value;
-        GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[11].value = heroesAllDPS;        
+        GameSaveDataManager.Instance.gnb_trophy.itemValueArray[11].value = heroesAllDPS;        
     }
 
     //스킬 사용 횟수
@@ -104,7 +104,7 @@ public class StatisticsDataBattleScene : StatisticsDataInterface
     {
         currentUsedSkillCount += increaseValue;
         totalUsedSkillCount += increaseValue;
-        GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[12].value = totalUsedSkillCount;        
+        GameSaveDataManager.Instance.gnb_trophy.itemValueArray[12].value = totalUsedSkillCount;        
     }
 
     public void Initialize()

@@ -25,7 +25,7 @@ public class GameSaveDataHeroRecord : BlMemoryStreamHandler, GameSaveDataManager
 		skillCoolTimeBackup = true;
 		skillCoolTimeBackupTime = skillRemainingCoolTime;
 
-		if(BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.HeroOpened(heroIdentifier)) {
+		if(BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.HeroOpened(heroIdentifier)) {
 			skillStateBackup = TZSceneHelper.Scene().HeroManager_Get().Hero(heroIdentifier).skill.state;
 		}
 		else {

@@ -35,7 +35,7 @@ public class HeroSkillTypeIncreaseHeroAttackDamageMultiplier : HeroSkill {
 	{
 		BlSingleton< TZSoundManager >.Instance.Play( BlAudioSource.Type.Effect, 2, "skill_hero_other.wav" );
 
-		GameSaveDataManager.Instance.hero.Data( heroController.scriptData.identifier ).skillRemainingPlayTime = SkillPlayTime() * ( 1 + ( float ) GameSaveDataManager.Instance.bririrel_implant.Value( BRIRIRELDataTableImplant.Category.SkillDuration_Amy ) );
+		GameSaveDataManager.Instance.hero.Data( heroController.scriptData.identifier ).skillRemainingPlayTime = SkillPlayTime() * ( 1 + ( float ) GameSaveDataManager.Instance.gnb_implant.Value( GNBDataTableImplant.Category.SkillDuration_Amy ) );
 		// charactor position
 		Vector3 localPosition = heroController.modelTransform.position;
 

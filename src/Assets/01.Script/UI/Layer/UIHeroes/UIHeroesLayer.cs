@@ -16,7 +16,7 @@ public class UIHeroesLayer : UILayer
     float m_updateTime = UPDATE_TIME;
     HeroScriptData.Identifier m_selectHero = HeroScriptData.Identifier.Jason;
 
-    public override UILayerController.BRIRIRELLayer BRIRIRELType() { return UILayerController.BRIRIRELLayer.Heroes; }
+    public override UILayerController.GNBLayer GNBType() { return UILayerController.GNBLayer.Heroes; }
     protected override UILayer.SceneAnimation OpenAnimation() { return UILayer.SceneAnimation.ScaleUp; }
     protected override UILayer.SceneAnimation CloseAnimation() { return UILayer.SceneAnimation.ScaleDown; }
 

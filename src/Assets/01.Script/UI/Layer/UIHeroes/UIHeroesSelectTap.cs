@@ -27,7 +27,7 @@ public abstract class UIHeroesSelectTap : MonoBehaviour
 
     void Start()
     {
-        m_bUnlocked = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[(int)HeroType()];
+        m_bUnlocked = BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_opened[(int)HeroType()];
 
         OnStart();
     }

@@ -373,7 +373,7 @@ public class TZFacebookManager : BlSingleton<TZFacebookManager>
 		if (BlSingleton<StatisticsDataManager>.Instance.implantStatistics.totalAwakenCount > 0)
 			return;
 
-		int minAvailableAwakenForFirstTimeTier = BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.BRIRIREL_Awaken_MinimumTierIdentifierToOpen();
+		int minAvailableAwakenForFirstTimeTier = BlSingleton<GameSaveDataManager>.Instance.gnb_implant.GNB_Awaken_MinimumTierIdentifierToOpen();
 
 		if ((int)BlSingleton<GameSaveDataManager>.Instance.stage.currentTier == minAvailableAwakenForFirstTimeTier - 1 && (int)BlSingleton<GameSaveDataManager>.Instance.stage.currentWave == 10)
 			BlSingleton<TZFacebookManager>.Instance.LogEvent("FunnelAwakenReady", null, null);
@@ -495,10 +495,10 @@ public class TZFacebookManager : BlSingleton<TZFacebookManager>
 		int[]	nHeroLevel = new int[ 6 ];
 		for (int i = 1; i < nHeroLevel.Length; ++i)
 		{
-			if (BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[i] == false)
+			if (BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_opened[i] == false)
 				nHeroLevel[i] = 0;
 			else
-				nHeroLevel[i] = (int)BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_weaponLevel[i];
+				nHeroLevel[i] = (int)BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_weaponLevel[i];
 		}
 
 		parameter.Add("numStage"			, BlSingleton<GameSaveDataManager>.Instance.stage.currentTier				);
@@ -518,10 +518,10 @@ public class TZFacebookManager : BlSingleton<TZFacebookManager>
 
 		parameter.Add("numStage"			, BlSingleton<GameSaveDataManager>.Instance.stage.currentTier				);
 		parameter.Add("numAwaken"			, BlSingleton<StatisticsDataManager>.Instance.implantStatistics.totalAwakenCount	);
-		parameter.Add("numLevelZombology"	, BlSingleton<GameSaveDataManager>.Instance.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[0]		);
-		parameter.Add("numLevelMarkmanship"	, BlSingleton<GameSaveDataManager>.Instance.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[1]	);
-		parameter.Add("numLevelWeapons"		, BlSingleton<GameSaveDataManager>.Instance.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[2]		);
-		parameter.Add("numLevelEnzyme"		, BlSingleton<GameSaveDataManager>.Instance.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[3]		);
+		parameter.Add("numLevelZombology"	, BlSingleton<GameSaveDataManager>.Instance.gnb_lab.GNB_Lab_UpgradeLevel[0]		);
+		parameter.Add("numLevelMarkmanship"	, BlSingleton<GameSaveDataManager>.Instance.gnb_lab.GNB_Lab_UpgradeLevel[1]	);
+		parameter.Add("numLevelWeapons"		, BlSingleton<GameSaveDataManager>.Instance.gnb_lab.GNB_Lab_UpgradeLevel[2]		);
+		parameter.Add("numLevelEnzyme"		, BlSingleton<GameSaveDataManager>.Instance.gnb_lab.GNB_Lab_UpgradeLevel[3]		);
 
 		BlSingleton<TZFacebookManager>.Instance.LogEvent("LevelLab", null, parameter);
 	}

@@ -31,7 +31,7 @@ public class StatisticsDataFactory : StatisticsDataInterface
    {
       currentGainedGold += increaseValue;
       totalGainedGold += increaseValue;
-      GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[(int)BRIRIRELDataTableTrophy.Category.AccumulatedGoldAmount].value = totalGainedGold;
+      GameSaveDataManager.Instance.gnb_trophy.itemValueArray[(int)GNBDataTableTrophy.Category.AccumulatedGoldAmount].value = totalGainedGold;
    }
 
    public void Initialize()

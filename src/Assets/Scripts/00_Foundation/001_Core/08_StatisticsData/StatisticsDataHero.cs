@@ -22,7 +22,7 @@ public class StatisticsDataHero : StatisticsDataInterface
       heroesData[(int)type - 1].weaponLevel += increaseValue;
       currentHeroesWeaponCount              += increaseValue;
       totalHeroesWeaponCount                += increaseValue;
-      GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[(int)BRIRIRELDataTableTrophy.Category.HeroLevelUpCount].value += increaseValue;
+      GameSaveDataManager.Instance.gnb_trophy.itemValueArray[(int)GNBDataTableTrophy.Category.HeroLevelUpCount].value += increaseValue;
    }
 
    public double currentHeroesSkillCount { get; private set; }
@@ -32,7 +32,7 @@ public class StatisticsDataHero : StatisticsDataInterface
       heroesData[(int)type - 1].skillLevel += increaseValue;
       currentHeroesSkillCount              += increaseValue;
       totalHeroesSkillCount                += increaseValue;
-      GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[(int)BRIRIRELDataTableTrophy.Category.SkillLevelUpCount].value += increaseValue;
+      GameSaveDataManager.Instance.gnb_trophy.itemValueArray[(int)GNBDataTableTrophy.Category.SkillLevelUpCount].value += increaseValue;
    }
 
    public void Initialize()

@@ -17,21 +17,21 @@ public class StatisticsDataImplant : StatisticsDataInterface
    public void SetAwakenCount(double increaseValue)
    {
       totalAwakenCount += increaseValue;
-      GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[(int)BRIRIRELDataTableTrophy.Category.AwakenCount].value = totalAwakenCount;
+      GameSaveDataManager.Instance.gnb_trophy.itemValueArray[(int)GNBDataTableTrophy.Category.AwakenCount].value = totalAwakenCount;
    }
 
    public double totalAcquiredBiochip { get; private set; }
    public void SetAcquiredBiochip(double increaseValue)
    {
       totalAcquiredBiochip += increaseValue;
-      GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[(int)BRIRIRELDataTableTrophy.Category.AccumulatedBioChipsAmount].value = totalAcquiredBiochip;
+      GameSaveDataManager.Instance.gnb_trophy.itemValueArray[(int)GNBDataTableTrophy.Category.AccumulatedBioChipsAmount].value = totalAcquiredBiochip;
    }
 
    public double totalAcquiredImplant { get; private set; }
    public void SetAcquiredImplant(double value)
    {
       totalAcquiredImplant = value;
-      GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[(int)BRIRIRELDataTableTrophy.Category.AccumulatedImplantAmount].value = totalAcquiredImplant;
+      GameSaveDataManager.Instance.gnb_trophy.itemValueArray[(int)GNBDataTableTrophy.Category.AccumulatedImplantAmount].value = totalAcquiredImplant;
    }
 
    public double totalImplantLevelUpCount { get; private set; }

@@ -22,7 +22,7 @@ public class StatisticsDataLab : StatisticsDataInterface
    }
 
    public double[] currentLabData { get; private set; }
-   public void SetLabData(BRIRIRELDataTableLab.Type type, double value)
+   public void SetLabData(GNBDataTableLab.Type type, double value)
    {
       currentLabData[(int)type] = value;
    }

@@ -17,7 +17,7 @@ public class StatisticsDataNPCInfo : StatisticsDataInterface
    public void SetNPCClickedCount(double increaseValue)
    {
       totalNPCClickedCount += increaseValue;
-      GameSaveDataManager.Instance.bririrel_trophy.itemValueArray[(int)BRIRIRELDataTableTrophy.Category.NPCTouchCount].value = totalNPCClickedCount;
+      GameSaveDataManager.Instance.gnb_trophy.itemValueArray[(int)GNBDataTableTrophy.Category.NPCTouchCount].value = totalNPCClickedCount;
    }
 
    public double currentDroppedNPCEnzyme { get; private set; }

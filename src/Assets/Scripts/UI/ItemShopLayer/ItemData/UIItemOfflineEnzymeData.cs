@@ -106,7 +106,7 @@ public class UIItemOfflineEnzymeData : UIItemData
         SystemDataTableRecord temp_record = BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.Item_IncreaseOfflineEnzyme_RequiredCrystal);
         m_requireGems = (int)temp_record.value;
 
-        m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.IncreaseOfflineEnzyme);
+        m_ticket = BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.GetTicketCount((int)ItemShopType.IncreaseOfflineEnzyme);
     }
 
     public bool CheckItemUseable()
@@ -132,8 +132,8 @@ public class UIItemOfflineEnzymeData : UIItemData
     {
         if (m_ticket > 0)
         {
-            BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.UsedTicket((int)ItemShopType.IncreaseOfflineEnzyme);
-            m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.IncreaseOfflineEnzyme);
+            BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.UsedTicket((int)ItemShopType.IncreaseOfflineEnzyme);
+            m_ticket = BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.GetTicketCount((int)ItemShopType.IncreaseOfflineEnzyme);
 
             TZAnalyticsManager.LogUsedTicketEvent((int)ItemShopType.IncreaseOfflineEnzyme);
         }
@@ -147,17 +147,17 @@ public class UIItemOfflineEnzymeData : UIItemData
         }
 
         m_bButtonInteraction = false;
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.IsButtonInteract = false;
+        BlSingleton<UILayerController>.Instance.GNBController.IsButtonInteract = false;
 
         BlSingleton<UILayerController>.Instance.CurrentLayer.Close(SendEffectEvent);
 
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeToBRIRIRELButtonImage(UILayerController.BRIRIRELLayer.ItemShop);
+        BlSingleton<UILayerController>.Instance.GNBController.ChangeToGNBButtonImage(UILayerController.GNBLayer.ItemShop);
     }
 
     private void SendEffectEvent()
     {
         m_bButtonInteraction = true;
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.IsButtonInteract = true;
+        BlSingleton<UILayerController>.Instance.GNBController.IsButtonInteract = true;
 
         BlSingleton<ItemManager>.Instance.Activate(HeroSkill.Type.Item_IncreaseOfflineEnzyme);
 

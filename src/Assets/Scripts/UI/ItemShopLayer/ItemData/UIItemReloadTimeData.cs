@@ -106,7 +106,7 @@ public class UIItemReloadTimeData : UIItemData
         SystemDataTableRecord temp_record = BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.Item_DecreaseReloadTime_RequiredCrystal);
         m_requireGems = (int)temp_record.value;
 
-        m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.DecreaseReloadTime);
+        m_ticket = BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.GetTicketCount((int)ItemShopType.DecreaseReloadTime);
     }
 
     public bool CheckItemUseable()
@@ -132,8 +132,8 @@ public class UIItemReloadTimeData : UIItemData
     {
         if (m_ticket > 0)
         {
-            BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.UsedTicket((int)ItemShopType.DecreaseReloadTime);
-            m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.DecreaseReloadTime);
+            BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.UsedTicket((int)ItemShopType.DecreaseReloadTime);
+            m_ticket = BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.GetTicketCount((int)ItemShopType.DecreaseReloadTime);
 
             TZAnalyticsManager.LogUsedTicketEvent((int)ItemShopType.DecreaseReloadTime);
         }
@@ -147,17 +147,17 @@ public class UIItemReloadTimeData : UIItemData
         }
 
         m_bButtonInteraction = false;
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.IsButtonInteract = false;
+        BlSingleton<UILayerController>.Instance.GNBController.IsButtonInteract = false;
 
         BlSingleton<UILayerController>.Instance.CurrentLayer.Close(SendEffectEvent);
 
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeToBRIRIRELButtonImage(UILayerController.BRIRIRELLayer.ItemShop);
+        BlSingleton<UILayerController>.Instance.GNBController.ChangeToGNBButtonImage(UILayerController.GNBLayer.ItemShop);
     }
 
     private void SendEffectEvent()
     {
         m_bButtonInteraction = true;
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.IsButtonInteract = true;
+        BlSingleton<UILayerController>.Instance.GNBController.IsButtonInteract = true;
 
         BlSingleton<ItemManager>.Instance.Activate(HeroSkill.Type.Item_DecreaseReloadTime);
 

@@ -99,7 +99,7 @@ public class UIItemResetSkillsData : UIItemData
 
         for (int i = (int)HeroScriptData.Identifier.Jason; i < (int)HeroScriptData.Identifier.Max; ++i)
         {
-            if (!BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[i])
+            if (!BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_opened[i])
             {
                 continue;
             }
@@ -113,9 +113,9 @@ public class UIItemResetSkillsData : UIItemData
 
         m_skillCoolTime /= 60;
 
-        m_requireGems = BlSingleton<BRIRIRELDataTableItemSkillCoolTimePack>.Instance.GetWithSumOfHeroesSkillCoolTime((int)m_skillCoolTime).requiredCrystal;
+        m_requireGems = BlSingleton<GNBDataTableItemSkillCoolTimePack>.Instance.GetWithSumOfHeroesSkillCoolTime((int)m_skillCoolTime).requiredCrystal;
 
-        m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.ResetSkills);
+        m_ticket = BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.GetTicketCount((int)ItemShopType.ResetSkills);
     }
 
     public bool CheckItemUseable()
@@ -141,8 +141,8 @@ public class UIItemResetSkillsData : UIItemData
     {
         if (m_ticket > 0)
         {
-            BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.UsedTicket((int)ItemShopType.ResetSkills);
-            m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.ResetSkills);
+            BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.UsedTicket((int)ItemShopType.ResetSkills);
+            m_ticket = BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.GetTicketCount((int)ItemShopType.ResetSkills);
 
             TZAnalyticsManager.LogUsedTicketEvent((int)ItemShopType.ResetSkills);
         }
@@ -156,17 +156,17 @@ public class UIItemResetSkillsData : UIItemData
         }
 
         m_bButtonInteraction = false;
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.IsButtonInteract = false; 
+        BlSingleton<UILayerController>.Instance.GNBController.IsButtonInteract = false; 
 
         BlSingleton<UILayerController>.Instance.CurrentLayer.Close(SendEffectEvent);
 
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeToBRIRIRELButtonImage(UILayerController.BRIRIRELLayer.ItemShop);
+        BlSingleton<UILayerController>.Instance.GNBController.ChangeToGNBButtonImage(UILayerController.GNBLayer.ItemShop);
     }
 
     private void SendEffectEvent()
     {
         m_bButtonInteraction = true;
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.IsButtonInteract = true; 
+        BlSingleton<UILayerController>.Instance.GNBController.IsButtonInteract = true; 
 
         TZSceneHelper.Scene().ItemTempEventHandler_InitializeSkillCoolTime();
         BlSingleton<TZSynchronizeManager>.Instance.Synchronize();

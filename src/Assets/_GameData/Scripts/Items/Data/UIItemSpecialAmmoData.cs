@@ -162,17 +162,17 @@ public class UIItemSpecialAmmoData : UIItemData
 
 		resource.gold -= m_requireTotal;		//CodeStage.AntiCheat.ObscuredTypes.ObscuredDouble 가 바로 double로는 변경되지는 않아 이렇게 해줬습니다.
 			
-		BlSingleton<UILayerController>.Instance.BRIRIRELController.IsButtonInteract = false;
+		BlSingleton<UILayerController>.Instance.GNBController.IsButtonInteract = false;
 
 		BlSingleton<UILayerController>.Instance.CurrentLayer.Close(SendEffectEvent);
 
-		BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeToBRIRIRELButtonImage(UILayerController.BRIRIRELLayer.ItemShop);
+		BlSingleton<UILayerController>.Instance.GNBController.ChangeToGNBButtonImage(UILayerController.GNBLayer.ItemShop);
 	}
 
 	void SendEffectEvent()
 	{
 		m_bButtonInteraction = true;
-		BlSingleton<UILayerController>.Instance.BRIRIRELController.IsButtonInteract = true;
+		BlSingleton<UILayerController>.Instance.GNBController.IsButtonInteract = true;
 
 		BlSingleton<ItemManager>.Instance.Activate(HeroSkill.Type.Item_IncreaseAttackDamage);
 		BlSingleton<TZSynchronizeManager>.Instance.Synchronize();

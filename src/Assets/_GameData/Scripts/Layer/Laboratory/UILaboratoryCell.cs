@@ -49,7 +49,7 @@ public abstract class UILaboratoryCell : MonoBehaviour
 	/// <summary>
 	/// 연구소 타입.
 	/// </summary>
-	protected abstract BRIRIRELDataTableLab.Type	LaboratoryType();
+	protected abstract GNBDataTableLab.Type	LaboratoryType();
 	/// <summary>
 	/// 연구소 이름.
 	/// </summary>
@@ -94,7 +94,7 @@ public abstract class UILaboratoryCell : MonoBehaviour
 		m_titleText.text = LanguageFontSizeDataTable.SetFontSize_Bold(FontSizeType.Mid_B, BlSingleton<StringDataTable>.Instance.Get(LabCellName()));
 		m_cellButton.SecondText.text = LanguageFontSizeDataTable.SetFontSize_Bold(FontSizeType.Mid_B, BlSingleton<StringDataTable>.Instance.Get("lab007"));
 
-		m_level = BlSingleton<GameSaveDataManager>.Instance.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[(int)LaboratoryType()];
+		m_level = BlSingleton<GameSaveDataManager>.Instance.gnb_lab.GNB_Lab_UpgradeLevel[(int)LaboratoryType()];
 
 		OnStart();
 		
@@ -146,21 +146,21 @@ public abstract class UILaboratoryCell : MonoBehaviour
 		}
 		
 		GameSaveDataResource resource = BlSingleton<GameSaveDataManager>.Instance.resource;
-		resource.gold -= BlSingleton<BRIRIRELDataManager>.Instance.labData[(int)LaboratoryType()].totalRequiredCurrencyNext;
+		resource.gold -= BlSingleton<GNBDataManager>.Instance.labData[(int)LaboratoryType()].totalRequiredCurrencyNext;
 
 
-		BlSingleton<StatisticsDataManager>.Instance.analyticsData.SetUsedLabGold(LaboratoryType(), BlSingleton<BRIRIRELDataManager>.Instance.labData[(int)LaboratoryType()].totalRequiredCurrencyNext);
+		BlSingleton<StatisticsDataManager>.Instance.analyticsData.SetUsedLabGold(LaboratoryType(), BlSingleton<GNBDataManager>.Instance.labData[(int)LaboratoryType()].totalRequiredCurrencyNext);
 
 		// 레벨 상승
 		m_level++;
-		BlSingleton<GameSaveDataManager>.Instance.bririrel_lab.BRIRIREL_Lab_UpgradeLevel[(int)LaboratoryType()] = m_level;
+		BlSingleton<GameSaveDataManager>.Instance.gnb_lab.GNB_Lab_UpgradeLevel[(int)LaboratoryType()] = m_level;
 
 		BlSoundManager.Instance.Play(BlAudioSource.Type.Effect, "UI_levelup_common(-3d).wav", 1.0f, false);
 		m_levelUpEffect.StartAnimation(1.0f);
 
-		BlSingleton<BRIRIRELDataManager>.Instance.labData[(int)LaboratoryType()].LoadData(LaboratoryType(), m_level);
+		BlSingleton<GNBDataManager>.Instance.labData[(int)LaboratoryType()].LoadData(LaboratoryType(), m_level);
 
-		BlSingleton<StatisticsDataManager>.Instance.labStatistics.SetLabData(LaboratoryType(), BlSingleton<BRIRIRELDataManager>.Instance.labData[(int)LaboratoryType()].data.value);
+		BlSingleton<StatisticsDataManager>.Instance.labStatistics.SetLabData(LaboratoryType(), BlSingleton<GNBDataManager>.Instance.labData[(int)LaboratoryType()].data.value);
 		BlSingleton<StatisticsDataManager>.Instance.labStatistics.SetLabLevelUpCount(1);
 
 		CheckButtonState();
@@ -177,7 +177,7 @@ public abstract class UILaboratoryCell : MonoBehaviour
 		bool bCheck = true;
 		
 		// 현재 골드가 요구 골드보다 적으면 false 반환
-		if( BlSingleton<GameSaveDataManager>.Instance.resource.gold < BlSingleton<BRIRIRELDataManager>.Instance.labData[(int)LaboratoryType()].totalRequiredCurrencyNext ) 
+		if( BlSingleton<GameSaveDataManager>.Instance.resource.gold < BlSingleton<GNBDataManager>.Instance.labData[(int)LaboratoryType()].totalRequiredCurrencyNext ) 
 		{
 			bCheck = false;
 		}
@@ -191,7 +191,7 @@ public abstract class UILaboratoryCell : MonoBehaviour
 	/// <returns><c>true</c>, if max level was checked, <c>false</c> otherwise.</returns>
 	protected bool CheckMaxLevel()
 	{
-		return BlSingleton<BRIRIRELDataManager>.Instance.labData[(int)LaboratoryType()].IsMaxLevel(m_level);
+		return BlSingleton<GNBDataManager>.Instance.labData[(int)LaboratoryType()].IsMaxLevel(m_level);
 	}
 
 	/// <summary>
@@ -226,7 +226,7 @@ public abstract class UILaboratoryCell : MonoBehaviour
 		string value;
 		if(CheckMaxLevel() == false)
 		{
-			value = BlSingleton<ExpMarkDataTable>.Instance.ValueToStringWithExponent(BlSingleton<BRIRIRELDataManager>.Instance.labData[(int)LaboratoryType()].nextData.requiredGoldAmount, (int)BlSingleton<BRIRIRELDataManager>.Instance.labData[(int)LaboratoryType()].nextData.requiredGoldAmountExponent);
+			value = BlSingleton<ExpMarkDataTable>.Instance.ValueToStringWithExponent(BlSingleton<GNBDataManager>.Instance.labData[(int)LaboratoryType()].nextData.requiredGoldAmount, (int)BlSingleton<GNBDataManager>.Instance.labData[(int)LaboratoryType()].nextData.requiredGoldAmountExponent);
 		}
 		else
 		{

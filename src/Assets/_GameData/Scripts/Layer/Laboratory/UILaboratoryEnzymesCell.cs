@@ -5,9 +5,9 @@ using UnityEngine;
 /// </summary>
 public class UILaboratoryEnzymesCell : UILaboratoryCell 
 {
-	protected override BRIRIRELDataTableLab.Type LaboratoryType()
+	protected override GNBDataTableLab.Type LaboratoryType()
 	{
-		return BRIRIRELDataTableLab.Type.EnzymeResearch;
+		return GNBDataTableLab.Type.EnzymeResearch;
 	}
 
 	protected override string LabCellName()
@@ -22,7 +22,7 @@ public class UILaboratoryEnzymesCell : UILaboratoryCell
 		double value = 0;
 		if(m_level > 0)
 		{
-			value = BlSingleton<BRIRIRELDataManager>.Instance.labData[(int)LaboratoryType()].data.value;
+			value = BlSingleton<GNBDataManager>.Instance.labData[(int)LaboratoryType()].data.value;
 		}
 		
 		m_strBuilder.AppendFormat("Lv. <color=#15D0FFff>{0:0}</color>\n", m_level);
@@ -36,9 +36,9 @@ public class UILaboratoryEnzymesCell : UILaboratoryCell
 		}
 		m_strBuilder.AppendLine();
 
-		if(BlSingleton<BRIRIRELDataManager>.Instance.labData[(int)LaboratoryType()].IsMaxLevel(m_level) == false)
+		if(BlSingleton<GNBDataManager>.Instance.labData[(int)LaboratoryType()].IsMaxLevel(m_level) == false)
 		{
-			value = BlSingleton<BRIRIRELDataManager>.Instance.labData[(int)LaboratoryType()].nextData.value;
+			value = BlSingleton<GNBDataManager>.Instance.labData[(int)LaboratoryType()].nextData.value;
 			if( IsContainPointValue(ref value) )
 			{
 				m_strBuilder.AppendFormat("{0} <color=#C6F50Dff>{1:0.00}%</color>", BlSingleton<StringDataTable>.Instance.Get("lab014"), value);

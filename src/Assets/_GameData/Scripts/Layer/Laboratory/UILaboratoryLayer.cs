@@ -12,9 +12,9 @@ public class UILaboratoryLayer : UILayer
 	private float						m_updateLatency = 1f;
 	private float						m_updateTime = 1f;
 
-	public override UILayerController.BRIRIRELLayer BRIRIRELType ()
+	public override UILayerController.GNBLayer GNBType ()
 	{
-		return UILayerController.BRIRIRELLayer.Laboratory;
+		return UILayerController.GNBLayer.Laboratory;
 	}
 
 

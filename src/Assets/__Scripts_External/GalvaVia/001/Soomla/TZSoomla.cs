@@ -91,8 +91,8 @@ public class TZSoomla : MonoBehaviour
             int amount = vcp.CurrencyAmount;
             BlSingleton<GameSaveDataManager>.Instance.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InAppBilling, amount);
             BlSingleton<StatisticsDataManager>.Instance.itemStatistics.SetAcquiredCrystal(amount);
-            BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.adBannerBlocked = true;
-            BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.purchaseList[(int)purchaseID]++;
+            BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.adBannerBlocked = true;
+            BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.purchaseList[(int)purchaseID]++;
             BlSingleton<GameSaveDataManager>.Instance.FileSave();
             BlSingleton<StatisticsDataManager>.Instance.FileSave();
 

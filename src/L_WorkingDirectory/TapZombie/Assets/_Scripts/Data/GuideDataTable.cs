@@ -46,7 +46,7 @@ public class GuideDataTable : DataTableBase<GuideDataTable>
 		string path = string.Empty;
 
 		path = "ScriptData/TapZombie_Guide/Guide";
-		path = path.Append( BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.language );
+		path = path.Append( BlSingleton<GameSaveDataManager>.Instance.gnb_setting.language );
 		path = path.Append( ".csv" );
 
 		return path;

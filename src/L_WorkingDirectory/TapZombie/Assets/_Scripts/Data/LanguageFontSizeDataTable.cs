@@ -45,7 +45,7 @@ public class LanguageFontSizeDataTable : DataTableBase<LanguageFontSizeDataTable
 	// ----------------------------------
 	int Get( FontSizeType type )
 	{
-		return recordDictionary[ BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.language ][ (int)type ];
+		return recordDictionary[ BlSingleton<GameSaveDataManager>.Instance.gnb_setting.language ][ (int)type ];
 	}
 
 	public static string SetFontSize_Bold( FontSizeType type, string text )

@@ -78,7 +78,7 @@ public class StringDataTable : DataTableBase<StringDataTable>
 		string path = string.Empty;
 
 		path = "ScriptData/TapZombie_String/";
-		path = path.Append( BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.language );
+		path = path.Append( BlSingleton<GameSaveDataManager>.Instance.gnb_setting.language );
 		path = path.Append( ".csv" );
 
 		return path;

@@ -4,11 +4,11 @@ public class UILanguageContext : UISettingInterface
 {
     void ChangeLanguage(string languageID)
     {
-        BlSingleton<UILayerController>.Instance.SetCurrentlayer(UILayerController.BRIRIRELLayer.None, null);
+        BlSingleton<UILayerController>.Instance.SetCurrentlayer(UILayerController.GNBLayer.None, null);
 
         ScenePlayManager scene = TZSceneHelper.Scene();
         
-        BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.SetLanguage(languageID);
+        BlSingleton<GameSaveDataManager>.Instance.gnb_setting.SetLanguage(languageID);
         scene.stopUpdate = true;
         scene.ReleaseMemoryForSceneReLoad();
 

@@ -44,9 +44,9 @@ public class UISettingContext : UISettingInterface
     #region private
     private void InitOnOffButton()
     {
-        SetSoundState(BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.soundPlay);
-        SetMusicState(BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.musicPlay);
-        SetPushState(BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.pushState);
+        SetSoundState(BlSingleton<GameSaveDataManager>.Instance.gnb_setting.soundPlay);
+        SetMusicState(BlSingleton<GameSaveDataManager>.Instance.gnb_setting.musicPlay);
+        SetPushState(BlSingleton<GameSaveDataManager>.Instance.gnb_setting.pushState);
     }
 
     private void SetSoundState(bool state)
@@ -80,9 +80,9 @@ public class UISettingContext : UISettingInterface
             return;
         }
 
-        BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.soundPlay ^= changeFlag;
+        BlSingleton<GameSaveDataManager>.Instance.gnb_setting.soundPlay ^= changeFlag;
         RefreshSoundButtonText();
-        SetSoundState(BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.soundPlay);
+        SetSoundState(BlSingleton<GameSaveDataManager>.Instance.gnb_setting.soundPlay);
     }
 
     public void OnMusicOnOffButtonClicked()
@@ -94,9 +94,9 @@ public class UISettingContext : UISettingInterface
             return;
         }
 
-        BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.musicPlay ^= changeFlag;
+        BlSingleton<GameSaveDataManager>.Instance.gnb_setting.musicPlay ^= changeFlag;
         RefreshMusicButtonText();
-        SetMusicState(BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.musicPlay);
+        SetMusicState(BlSingleton<GameSaveDataManager>.Instance.gnb_setting.musicPlay);
     }
 
     public void OnPushOnOffButtonClicked()
@@ -108,9 +108,9 @@ public class UISettingContext : UISettingInterface
             return;
         }
 
-        BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.pushState ^= changeFlag;
+        BlSingleton<GameSaveDataManager>.Instance.gnb_setting.pushState ^= changeFlag;
         RefreshPushButtonText();
-        SetPushState(BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.pushState);
+        SetPushState(BlSingleton<GameSaveDataManager>.Instance.gnb_setting.pushState);
     }
 
     public void OnFacebookLogInButtonClicked()
@@ -149,19 +149,19 @@ public class UISettingContext : UISettingInterface
     private void RefreshSoundButtonText()
     {
         m_settingButtons[0].ButtonText.text =
-            RefreshOptionButtonText(BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.soundPlay, BlSingleton<StringDataTable>.Instance.Get("set002"));
+            RefreshOptionButtonText(BlSingleton<GameSaveDataManager>.Instance.gnb_setting.soundPlay, BlSingleton<StringDataTable>.Instance.Get("set002"));
     }
 
     private void RefreshMusicButtonText()
     {
         m_settingButtons[1].ButtonText.text =
-            RefreshOptionButtonText(BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.musicPlay, BlSingleton<StringDataTable>.Instance.Get("set003"));
+            RefreshOptionButtonText(BlSingleton<GameSaveDataManager>.Instance.gnb_setting.musicPlay, BlSingleton<StringDataTable>.Instance.Get("set003"));
     }
 
     private void RefreshPushButtonText()
     {
         m_settingButtons[2].ButtonText.text =
-            RefreshOptionButtonText(BlSingleton<GameSaveDataManager>.Instance.bririrel_setting.pushState, BlSingleton<StringDataTable>.Instance.Get("set006"));
+            RefreshOptionButtonText(BlSingleton<GameSaveDataManager>.Instance.gnb_setting.pushState, BlSingleton<StringDataTable>.Instance.Get("set006"));
     }
 
     private void RefreshGuideButtonText()

@@ -32,9 +32,9 @@ public class UISettingLayer : UILayer
         get { return m_bButtonInteractable; }
     }
 
-    public override UILayerController.BRIRIRELLayer BRIRIRELType()
+    public override UILayerController.GNBLayer GNBType()
     {
-        return UILayerController.BRIRIRELLayer.Setting;
+        return UILayerController.GNBLayer.Setting;
     }
 
     protected override UILayer.SceneAnimation OpenAnimation()
@@ -122,7 +122,7 @@ public class UISettingLayer : UILayer
         }
         else
         {
-            BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeExtraButtonImage(1);
+            BlSingleton<UILayerController>.Instance.GNBController.ChangeExtraButtonImage(1);
         }
 
         OnButtonClicked(next);
@@ -137,7 +137,7 @@ public class UISettingLayer : UILayer
             return;
         }
 
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeExtraButtonImage(2);
+        BlSingleton<UILayerController>.Instance.GNBController.ChangeExtraButtonImage(2);
         OnButtonClicked(ContextType.Langauge);
     }
 
@@ -148,7 +148,7 @@ public class UISettingLayer : UILayer
             return;
         }
 
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeExtraButtonImage(2);
+        BlSingleton<UILayerController>.Instance.GNBController.ChangeExtraButtonImage(2);
         OnButtonClicked(ContextType.Guide);
     }
 
@@ -159,7 +159,7 @@ public class UISettingLayer : UILayer
             return;
         }
 
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeExtraButtonImage(2);
+        BlSingleton<UILayerController>.Instance.GNBController.ChangeExtraButtonImage(2);
         OnButtonClicked(ContextType.Statistics);
     }
 
@@ -170,7 +170,7 @@ public class UISettingLayer : UILayer
             return;
         }
 
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeExtraButtonImage(2);
+        BlSingleton<UILayerController>.Instance.GNBController.ChangeExtraButtonImage(2);
         OnButtonClicked(ContextType.Cheat);
     }
 
@@ -181,7 +181,7 @@ public class UISettingLayer : UILayer
             return;
         }
 
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeExtraButtonImage(2);
+        BlSingleton<UILayerController>.Instance.GNBController.ChangeExtraButtonImage(2);
         OnButtonClicked(ContextType.Facebook);
     }
 

@@ -26,7 +26,7 @@ public class UIHalloweenPopup : UIPopupImageTwoButton {
 	// 이벤트
 	//====================================================================================================
 	public void OnItemShopButtonClicked() {
-		BlSingleton<UILayerController>.Instance.BRIRIRELController.OnMarketClicked();
-		((UIItemShopLayer)BlSingleton<UILayerController>.Instance.LayerArray[(int)UILayerController.BRIRIRELLayer.ItemShop]).SetForceOffsetPosition();
+		BlSingleton<UILayerController>.Instance.GNBController.OnMarketClicked();
+		((UIItemShopLayer)BlSingleton<UILayerController>.Instance.LayerArray[(int)UILayerController.GNBLayer.ItemShop]).SetForceOffsetPosition();
 	}
 }

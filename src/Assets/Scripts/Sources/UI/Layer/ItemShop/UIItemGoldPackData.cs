@@ -124,10 +124,10 @@ public class UIItemGoldPackData : UIItemData
 
 	public void RefreshData()
 	{
-		BRIRIRELDataTableItemGoldPackRecord goldPackRecord = BlSingleton<BRIRIRELDataTableItemGoldPack>.Instance.Get((int)BlSingleton<GameSaveDataManager>.Instance.stage.currentTier);
+		GNBDataTableItemGoldPackRecord goldPackRecord = BlSingleton<GNBDataTableItemGoldPack>.Instance.Get((int)BlSingleton<GameSaveDataManager>.Instance.stage.currentTier);
 		m_amountCurrency = goldPackRecord.value;
 		m_exponentCurrency = goldPackRecord.exponent;
-		m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount(1);
+		m_ticket = BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.GetTicketCount(1);
 	}
 
 	public bool CheckItemUseable()
@@ -149,8 +149,8 @@ public class UIItemGoldPackData : UIItemData
 	{
 		if (m_ticket > 0)
 		{
-			BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.UsedTicket(1);
-			m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount(1);
+			BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.UsedTicket(1);
+			m_ticket = BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.GetTicketCount(1);
 			TZAnalyticsManager.LogUsedTicketEvent(1);
 		}
 		else
@@ -161,15 +161,15 @@ public class UIItemGoldPackData : UIItemData
 			TZAnalyticsManager.LogSpendCrystal(m_requireGems, "goldPack");
 		}
 		m_bButtonInteraction = false;
-		BlSingleton<UILayerController>.Instance.BRIRIRELController.IsButtonInteract = false;
+		BlSingleton<UILayerController>.Instance.GNBController.IsButtonInteract = false;
 		BlSingleton<UILayerController>.Instance.CurrentLayer.Close(SendEffectEvent);
-		BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeToBRIRIRELButtonImage(UILayerController.BRIRIRELLayer.ItemShop);
+		BlSingleton<UILayerController>.Instance.GNBController.ChangeToGNBButtonImage(UILayerController.GNBLayer.ItemShop);
 	}
 
 	private void SendEffectEvent()
 	{
 		m_bButtonInteraction = true;
-		BlSingleton<UILayerController>.Instance.BRIRIRELController.IsButtonInteract = true;
+		BlSingleton<UILayerController>.Instance.GNBController.IsButtonInteract = true;
 		TZSceneHelper.Scene().ItemTempEventHandler_GoldPack(m_amountCurrency, m_exponentCurrency);
 		BlSingleton<TZSynchronizeManager>.Instance.Synchronize();
 	}

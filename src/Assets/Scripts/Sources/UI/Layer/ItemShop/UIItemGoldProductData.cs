@@ -132,7 +132,7 @@ public class UIItemGoldProductData : UIItemData
 	{
 		SystemDataTableRecord record = BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.Item_IncreaseGoldMining_RequiredCrystal);
 		m_requireGems = (int)record.value;
-		m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount(10);
+		m_ticket = BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.GetTicketCount(10);
 	}
 
 	public bool CheckItemUseable()
@@ -154,8 +154,8 @@ public class UIItemGoldProductData : UIItemData
 	{
 		if (m_ticket > 0)
 		{
-			BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.UsedTicket(10);
-			m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount(10);
+			BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.UsedTicket(10);
+			m_ticket = BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.GetTicketCount(10);
 			TZAnalyticsManager.LogUsedTicketEvent(10);
 		}
 		else
@@ -166,15 +166,15 @@ public class UIItemGoldProductData : UIItemData
 			TZAnalyticsManager.LogSpendCrystal(m_requireGems, "increaseGoldProduct");
 		}
 		m_bButtonInteraction = false;
-		BlSingleton<UILayerController>.Instance.BRIRIRELController.IsButtonInteract = false;
+		BlSingleton<UILayerController>.Instance.GNBController.IsButtonInteract = false;
 		BlSingleton<UILayerController>.Instance.CurrentLayer.Close(SendEffectEvent);
-		BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeToBRIRIRELButtonImage(UILayerController.BRIRIRELLayer.ItemShop);
+		BlSingleton<UILayerController>.Instance.GNBController.ChangeToGNBButtonImage(UILayerController.GNBLayer.ItemShop);
 	}
 
 	private void SendEffectEvent()
 	{
 		m_bButtonInteraction = true;
-		BlSingleton<UILayerController>.Instance.BRIRIRELController.IsButtonInteract = true;
+		BlSingleton<UILayerController>.Instance.GNBController.IsButtonInteract = true;
 		BlSingleton<ItemManager>.Instance.Activate(HeroSkill.Type.Item_IncreaseGoldMining);
 		BlSingleton<UIMineFactoryManager>.Instance.Initialize();
 		BlSingleton<TZSynchronizeManager>.Instance.Synchronize();

@@ -209,7 +209,7 @@ public class UIItemLikeRewardData : UIItemData
 		TZAnalyticsManager.LogAcquiredPlayCrystal(m_giftGems, "facebookLike");
 		BlSingletonMonoBehaviourObject<DroneManager>.Instance.RequestLikeRewardDrones(DroneController.Present.Crystal, m_giftGems, 0);
 		BlSingleton<UILayerController>.Instance.CurrentLayer.Close();
-		BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeToBRIRIRELButtonImage(UILayerController.BRIRIRELLayer.ItemShop);
+		BlSingleton<UILayerController>.Instance.GNBController.ChangeToGNBButtonImage(UILayerController.GNBLayer.ItemShop);
 	}
 
 	public void SetItemIconImage(Image iconImage, UIImageList iconList)

@@ -188,9 +188,9 @@ public class UIItemMagazineData : UIItemData
 		}
 		TZAnalyticsManager.LogSpendCrystal(m_requireGems, (int)m_itemType);
 		m_bButtonInteraction = false;
-		BlSingleton<UILayerController>.Instance.BRIRIRELController.IsButtonInteract = false;
+		BlSingleton<UILayerController>.Instance.GNBController.IsButtonInteract = false;
 		BlSingleton<UILayerController>.Instance.CurrentLayer.Close(SendEffectEvent);
-		BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeToBRIRIRELButtonImage(UILayerController.BRIRIRELLayer.ItemShop);
+		BlSingleton<UILayerController>.Instance.GNBController.ChangeToGNBButtonImage(UILayerController.GNBLayer.ItemShop);
 	}
 
 	private int CheckMagazineItem()
@@ -218,7 +218,7 @@ public class UIItemMagazineData : UIItemData
 	private void SendEffectEvent()
 	{
 		m_bButtonInteraction = true;
-		BlSingleton<UILayerController>.Instance.BRIRIRELController.IsButtonInteract = true;
+		BlSingleton<UILayerController>.Instance.GNBController.IsButtonInteract = true;
 		BlSingleton<ItemManager>.Instance.Activate(m_nextItem);
 		BlSingleton<TZSynchronizeManager>.Instance.Synchronize();
 	}

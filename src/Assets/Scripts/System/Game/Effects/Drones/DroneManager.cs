@@ -200,7 +200,7 @@ public class DroneManager : BlSingletonMonoBehaviourObject<DroneManager> {
 		// 광고를 일정시간 동안 보지 못했다면 무조건 공짜광고가 나온다.
 		bool droneWithAdvertisementNotAppearedForLimitedTime = DroneWithAdvertisementNotAppearedForLimitedTime();
 		
-		if (droneWithAdvertisementNotAppearedForLimitedTime || (BlRandomHelper.RollDice(100) <= TZSceneHelper.Scene().droneProbability + BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(BRIRIRELDataTableImplant.Category.NPC_AppearanceProbability) * 100.0f)) {
+		if (droneWithAdvertisementNotAppearedForLimitedTime || (BlRandomHelper.RollDice(100) <= TZSceneHelper.Scene().droneProbability + BlSingleton<GameSaveDataManager>.Instance.gnb_implant.Value(GNBDataTableImplant.Category.NPC_AppearanceProbability) * 100.0f)) {
 			int	 present = DroneController.Present.Enzyme.ToInt();
 			float amount = TZSceneHelper.Scene().ZombieManager_Get().waveManager.minimumRewardEnzymeValue * (float)BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.PlayDroneRewardEnzymeMultiplier).value;
 			int amountExponent = TZSceneHelper.Scene().ZombieManager_Get().waveManager.minimumRewardExponent;

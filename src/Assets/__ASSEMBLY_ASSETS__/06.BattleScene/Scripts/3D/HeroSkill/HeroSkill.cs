@@ -70,7 +70,7 @@ public abstract class HeroSkill {
 	public static float CoolTimeTotal(HeroScriptData.Identifier heroIdentifier) {
         var heroRecord = BlSingleton<HeroDataTableDefinition>.Instance.Get(heroIdentifier);
         float total = heroRecord.skillCoolTime;
-        total *= 1.0f + (float)BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(BRIRIRELDataTableImplant.Category.CoolTime_Jason + (heroIdentifier - HeroScriptData.Identifier.Jason));
+        total *= 1.0f + (float)BlSingleton<GameSaveDataManager>.Instance.gnb_implant.Value(GNBDataTableImplant.Category.CoolTime_Jason + (heroIdentifier - HeroScriptData.Identifier.Jason));
         return total;
 	}
 
@@ -120,7 +120,7 @@ public abstract class HeroSkill {
 			(this.skillUI.GetComponent<RectTransform>()).SetParent(GameObject.Find("Canvas").GetComponent<RectTransform>());
 		}
 
-		this.record = BlSingleton<HeroDataTableSkill>.Instance.Get(heroController.scriptData.identifier, (int)BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_skillLevel[(int)heroController.scriptData.identifier]);
+		this.record = BlSingleton<HeroDataTableSkill>.Instance.Get(heroController.scriptData.identifier, (int)BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_skillLevel[(int)heroController.scriptData.identifier]);
 
 		this.state = State.WaitingCoolTime;
 
@@ -186,7 +186,7 @@ public abstract class HeroSkill {
 				GameObject.Destroy(skillResetObject);
 			}
 			BlSingleton<StatisticsDataManager>.Instance.battleSceneStatistics.SetUsedSkillCount(1);
-			record = BlSingleton<HeroDataTableSkill>.Instance.Get(heroController.scriptData.identifier, (int)BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_skillLevel[(int)heroController.scriptData.identifier]);
+			record = BlSingleton<HeroDataTableSkill>.Instance.Get(heroController.scriptData.identifier, (int)BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_skillLevel[(int)heroController.scriptData.identifier]);
 			OnSkillInitialize();
 			if(ShowRemainingSkillTime()) {
 				coolTimePanel.SetActive(true);

@@ -139,15 +139,15 @@ public class UIItemAwakenWarpData : UIItemData
         TZAnalyticsManager.LogSpendCrystal(m_requireGems, 9);
         TZAnalyticsManager.LogSpendCrystal(m_requireGems, "phantomWarp");
         m_bButtonInteraction = false;
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.IsButtonInteract = false;
+        BlSingleton<UILayerController>.Instance.GNBController.IsButtonInteract = false;
         BlSingleton<UILayerController>.Instance.CurrentLayer.Close(new UILayer.AnimationCallback(SendEffectEvent));
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeToBRIRIRELButtonImage(UILayerController.BRIRIRELLayer.ItemShop);
+        BlSingleton<UILayerController>.Instance.GNBController.ChangeToGNBButtonImage(UILayerController.GNBLayer.ItemShop);
     }
 
     private void SendEffectEvent()
     {
         m_bButtonInteraction = true;
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.IsButtonInteract = true;
+        BlSingleton<UILayerController>.Instance.GNBController.IsButtonInteract = true;
         BlSingleton<ItemManager>.Instance.Activate(HeroSkill.Type.Item_AwakenWarp);
         BlSingleton<TZSynchronizeManager>.Instance.Synchronize();
     }

@@ -113,10 +113,10 @@ public class UIItemEnzymePackData : UIItemData
 
     public void RefreshData()
     {
-        BRIRIRELDataTableItemEnzymePackRecord record = BlSingleton<BRIRIRELDataTableItemEnzymePack>.Instance.Get((int)BlSingleton<GameSaveDataManager>.Instance.stage.currentTier);
+        GNBDataTableItemEnzymePackRecord record = BlSingleton<GNBDataTableItemEnzymePack>.Instance.Get((int)BlSingleton<GameSaveDataManager>.Instance.stage.currentTier);
         m_amountCurrency = record.value;
         m_exponentCurrency = record.exponent;
-        m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.EnzymePack);
+        m_ticket = BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.GetTicketCount((int)ItemShopType.EnzymePack);
     }
 
     public bool CheckItemUseable()
@@ -139,8 +139,8 @@ public class UIItemEnzymePackData : UIItemData
     {
         if (m_ticket > 0)
         {
-            BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.UsedTicket((int)ItemShopType.EnzymePack);
-            m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.EnzymePack);
+            BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.UsedTicket((int)ItemShopType.EnzymePack);
+            m_ticket = BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.GetTicketCount((int)ItemShopType.EnzymePack);
             TZAnalyticsManager.LogUsedTicketEvent((int)ItemShopType.EnzymePack);
         }
         else
@@ -151,15 +151,15 @@ public class UIItemEnzymePackData : UIItemData
             TZAnalyticsManager.LogSpendCrystal(m_requireGems, "enzymePack");
         }
         m_bButtonInteraction = false;
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.IsButtonInteract = false;
+        BlSingleton<UILayerController>.Instance.GNBController.IsButtonInteract = false;
         BlSingleton<UILayerController>.Instance.CurrentLayer.Close(new UILayer.AnimationCallback(SendEffectEvent));
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeToBRIRIRELButtonImage(UILayerController.BRIRIRELLayer.ItemShop);
+        BlSingleton<UILayerController>.Instance.GNBController.ChangeToGNBButtonImage(UILayerController.GNBLayer.ItemShop);
     }
 
     private void SendEffectEvent()
     {
         m_bButtonInteraction = true;
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.IsButtonInteract = true;
+        BlSingleton<UILayerController>.Instance.GNBController.IsButtonInteract = true;
         TZSceneHelper.Scene().ItemTempEventHandler_EnzymePack(m_amountCurrency, m_exponentCurrency);
         BlSingleton<TZSynchronizeManager>.Instance.Synchronize();
     }

@@ -115,7 +115,7 @@ public class UIItemEraserData : UIItemData
 
     public void RefreshData()
     {
-        m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.Eraser);
+        m_ticket = BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.GetTicketCount((int)ItemShopType.Eraser);
     }
 
     public bool CheckItemUseable()
@@ -142,8 +142,8 @@ public class UIItemEraserData : UIItemData
     {
         if (m_ticket > 0)
         {
-            BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.UsedTicket((int)ItemShopType.Eraser);
-            m_ticket = BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.freeTicket.GetTicketCount((int)ItemShopType.Eraser);
+            BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.UsedTicket((int)ItemShopType.Eraser);
+            m_ticket = BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.GetTicketCount((int)ItemShopType.Eraser);
             TZAnalyticsManager.LogUsedTicketEvent((int)ItemShopType.Eraser);
         }
         else
@@ -154,15 +154,15 @@ public class UIItemEraserData : UIItemData
             TZAnalyticsManager.LogSpendCrystal(m_requireGems, "eraser");
         }
         m_bButtonInteraction = false;
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.IsButtonInteract = false;
+        BlSingleton<UILayerController>.Instance.GNBController.IsButtonInteract = false;
         BlSingleton<UILayerController>.Instance.CurrentLayer.Close(new UILayer.AnimationCallback(SendEffectEvent));
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.ChangeToBRIRIRELButtonImage(UILayerController.BRIRIRELLayer.ItemShop);
+        BlSingleton<UILayerController>.Instance.GNBController.ChangeToGNBButtonImage(UILayerController.GNBLayer.ItemShop);
     }
 
     private void SendEffectEvent()
     {
         m_bButtonInteraction = true;
-        BlSingleton<UILayerController>.Instance.BRIRIRELController.IsButtonInteract = true;
+        BlSingleton<UILayerController>.Instance.GNBController.IsButtonInteract = true;
         TZSceneHelper.Scene().ItemTempEventHandler_KillAllZombies(this);
         BlSingleton<TZSynchronizeManager>.Instance.Synchronize();
     }

@@ -19,7 +19,7 @@ public class HeroSkillEffectBoard : BlSingletonMonoBehaviourObject<HeroSkillEffe
 	}
 
 	protected override void OnUpdate() {
-		BlSingleton<GameSaveDataManager>.Instance.bririrel_itemShop.usingItem.OnUpdate();
+		BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.usingItem.OnUpdate();
 		this.UpdateEffectUnit(Time.deltaTime);
 
 		// 효과적인 타입들 처리

@@ -33,7 +33,7 @@ public class UIHeroDataAmy : UIHeroDataTextInterface
 
     public override void RefreshSkillAbilityText(StringBuilder strBuilder, HeroDataTableSkillRecord heroSkillData)
     {
-        float skillPlayTime = HeroSkill.SkillPlayTime(HeroScriptData.Identifier.Amy) * (1.0f + (float)BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(BRIRIRELDataTableImplant.Category.SkillDuration_Amy));
+        float skillPlayTime = HeroSkill.SkillPlayTime(HeroScriptData.Identifier.Amy) * (1.0f + (float)BlSingleton<GameSaveDataManager>.Instance.gnb_implant.Value(GNBDataTableImplant.Category.SkillDuration_Amy));
         strBuilder.AppendFormat(BlSingleton<StringDataTable>.Instance.Get("her032"), skillPlayTime, string.Format("<color=#ffA000>+{0:0.00}</color>", heroSkillData.value));
         strBuilder.AppendLine();
     }

@@ -11,6 +11,6 @@ public class UIHeroesSelectTapAmy : UIHeroesSelectTapWithUnlcok
 
     protected override bool CheckUnlockCondition()
     {
-        return BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[(int)HeroScriptData.Identifier.Amy];
+        return BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_opened[(int)HeroScriptData.Identifier.Amy];
     }
 }

@@ -116,7 +116,7 @@ public abstract class UIHeroesSelectTapWithUnlcok : UIHeroesSelectTap
             CurrencyHelper.GetExponentialCurrencyToTotal(out this.m_requireEnzymeTotal, this.m_requireEnzymeAmount, this.m_requireEnzymeExponent);
 
             //필요한 비용 할인율을 계산
-            double discount = 1.0 - BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(BRIRIRELDataTableImplant.Category.Cost_HeroUnlock);
+            double discount = 1.0 - BlSingleton<GameSaveDataManager>.Instance.gnb_implant.Value(GNBDataTableImplant.Category.Cost_HeroUnlock);
 
             //비용을 할인해준다
             this.m_requireGoldTotal *= discount;
@@ -151,7 +151,7 @@ public abstract class UIHeroesSelectTapWithUnlcok : UIHeroesSelectTap
         BlSingleton<GameSaveDataManager>.Instance.resource.enzyme = BlSingleton<GameSaveDataManager>.Instance.resource.enzyme - this.m_requireEnzymeTotal;
         m_bUnlocked = true;
 
-        BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_opened[(int)HeroType()] = m_bUnlocked;
+        BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_opened[(int)HeroType()] = m_bUnlocked;
         //영웅 매니저에 새롭게 추가된 영웅이 있다고 알림
         TZSceneHelper.Scene().HeroManager_Get().AddNewOpenedHero();
         BlSingleton<StatisticsDataManager>.Instance.heroStatistics.SetHeroesWeaponLevelUp(HeroType(), 1.0);
@@ -161,7 +161,7 @@ public abstract class UIHeroesSelectTapWithUnlcok : UIHeroesSelectTap
         this.m_unlockButton.gameObject.SetActive(false);
 
         //부모 UI에 선택했던 영웅을 알려준다.
-        UIHeroesLayer heroLayer = (UIHeroesLayer)BlSingleton<UILayerController>.Instance.GetLayer(UILayerController.BRIRIRELLayer.Heroes);
+        UIHeroesLayer heroLayer = (UIHeroesLayer)BlSingleton<UILayerController>.Instance.GetLayer(UILayerController.GNBLayer.Heroes);
         heroLayer.OnHeroesClicked(HeroType());
     }
 

@@ -28,7 +28,7 @@ public class UIHeroesSkillCell : UIHeroesEnforceCell
             this.m_requireEnzymeExponent = recordData.requiredEnzymeExponent;
             CurrencyHelper.GetExponentialCurrencyToTotal(out this.m_requireEnzymeTotal, this.m_requireEnzymeAmount, this.m_requireEnzymeExponent);
 
-            double discount = 1.0 - BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(BRIRIRELDataTableImplant.Category.Cost_HeroUnlock);
+            double discount = 1.0 - BlSingleton<GameSaveDataManager>.Instance.gnb_implant.Value(GNBDataTableImplant.Category.Cost_HeroUnlock);
 
             this.m_requireGoldTotal *= discount;
             this.m_requireEnzymeTotal *= discount;
@@ -50,11 +50,11 @@ public class UIHeroesSkillCell : UIHeroesEnforceCell
     }
     protected override void SaveLevel()
     {
-        BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_skillLevel[(int)m_heroType] = m_abilityLevel;
+        BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_skillLevel[(int)m_heroType] = m_abilityLevel;
     }
     protected override void LoadLevel()
     {
-        m_abilityLevel = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_skillLevel[(int)m_heroType];
+        m_abilityLevel = BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_skillLevel[(int)m_heroType];
         m_abilityMaxLevel = BlSingleton<HeroDataTableSkill>.Instance.GetMaxUpgradeLevel(m_heroType);
     }
     protected override void RefreshAbilityNameText()

@@ -32,7 +32,7 @@ public class UIHeroesWeaponCell : UIHeroesEnforceCell
             CurrencyHelper.GetExponentialCurrencyToTotal(out this.m_requireEnzymeTotal, this.m_requireEnzymeAmount, this.m_requireEnzymeExponent);
 
             //필요한 비용 할인율을 계산
-            double discount = 1.0 - BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.Value(BRIRIRELDataTableImplant.Category.Cost_HeroUnlock);
+            double discount = 1.0 - BlSingleton<GameSaveDataManager>.Instance.gnb_implant.Value(GNBDataTableImplant.Category.Cost_HeroUnlock);
 
             //비용을 할인해준다
             this.m_requireGoldTotal *= discount;
@@ -55,11 +55,11 @@ public class UIHeroesWeaponCell : UIHeroesEnforceCell
     }
     protected override void SaveLevel()
     {
-        BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_weaponLevel[(int)m_heroType] = m_abilityLevel;
+        BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_weaponLevel[(int)m_heroType] = m_abilityLevel;
     }
     protected override void LoadLevel()
     {
-        m_abilityLevel = BlSingleton<GameSaveDataManager>.Instance.bririrel_heroes.bririrel_heroes_weaponLevel[(int)m_heroType];
+        m_abilityLevel = BlSingleton<GameSaveDataManager>.Instance.gnb_heroes.gnb_heroes_weaponLevel[(int)m_heroType];
         m_abilityMaxLevel = BlSingleton<HeroDataTableCharacters>.Instance.GetMaxUpgradeLevel(m_heroType);
     }
     protected override void RefreshAbilityNameText()

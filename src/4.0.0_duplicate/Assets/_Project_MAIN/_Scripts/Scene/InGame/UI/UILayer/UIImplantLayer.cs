@@ -39,9 +39,9 @@ public class UIImplantLayer : UILayer
 
     //----------------------implant layer base--------------------------
 
-    public override UILayerController.BRIRIRELLayer BRIRIRELType()
+    public override UILayerController.GNBLayer GNBType()
     {
-        return UILayerController.BRIRIRELLayer.Implant;
+        return UILayerController.GNBLayer.Implant;
     }
     protected override SceneAnimation OpenAnimation()
     {
@@ -105,7 +105,7 @@ public class UIImplantLayer : UILayer
     {
         m_pullUpButton.SecondText.text = LanguageFontSizeDataTable.SetFontSize_Bold(FontSizeType.Mid_A, BlSingleton<StringDataTable>.Instance.Get("imp005"));
 
-        GetData(BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.openImplant.Count);
+        GetData(BlSingleton<GameSaveDataManager>.Instance.gnb_implant.openImplant.Count);
 
         RefreshRequireBioChip();
         RefreshAwakenExplain();
@@ -135,7 +135,7 @@ public class UIImplantLayer : UILayer
     {
         if (m_bioChipText != null)
         {
-            m_bioChipText.text = LanguageFontSizeDataTable.SetFontSize_Bold(FontSizeType.Mid_B, BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.bioChip.ToString());
+            m_bioChipText.text = LanguageFontSizeDataTable.SetFontSize_Bold(FontSizeType.Mid_B, BlSingleton<GameSaveDataManager>.Instance.gnb_implant.bioChip.ToString());
         }
     }
 
@@ -143,7 +143,7 @@ public class UIImplantLayer : UILayer
     {
         if (m_pullUpButton != null)
         {
-            if (BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.openImplant.Count < 22)
+            if (BlSingleton<GameSaveDataManager>.Instance.gnb_implant.openImplant.Count < 22)
             {
                 m_pullUpButton.ButtonText.text = LanguageFontSizeDataTable.SetFontSize_Bold(FontSizeType.Mid_B, m_requireBioChip.ToString());
             }
@@ -170,7 +170,7 @@ public class UIImplantLayer : UILayer
         LanguageFontSizeDataTable.SetFontSize_Bold(FontSizeType.Mid_B, m_strBuilder);
 
         m_strBuilder.AppendFormat("<size=20>{0} {1}</size>", BlSingleton<StringDataTable>.Instance.Get("imp004")
-                                                                       , BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.BRIRIREL_Awaken_MinimumTierIdentifierToOpen());
+                                                                       , BlSingleton<GameSaveDataManager>.Instance.gnb_implant.GNB_Awaken_MinimumTierIdentifierToOpen());
         LanguageFontSizeDataTable.SetFontSize_Bold(FontSizeType.Small_A, m_strBuilder);
 
         m_awakenButton.ButtonText.text = m_strBuilder.ToString();
@@ -215,7 +215,7 @@ public class UIImplantLayer : UILayer
     {
         bool result = true;
 
-        if (BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.bioChip < m_requireBioChip)
+        if (BlSingleton<GameSaveDataManager>.Instance.gnb_implant.bioChip < m_requireBioChip)
             result = false;
 
         return result;
@@ -223,7 +223,7 @@ public class UIImplantLayer : UILayer
 
     void CheckAwakenButtonState()
     {
-        if (BlSingleton<GameSaveDataManager>.Instance.stage.currentTier >= BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.BRIRIREL_Awaken_MinimumTierIdentifierToOpen())
+        if (BlSingleton<GameSaveDataManager>.Instance.stage.currentTier >= BlSingleton<GameSaveDataManager>.Instance.gnb_implant.GNB_Awaken_MinimumTierIdentifierToOpen())
         {
             m_awakenButton.SetButtonInteractable(true, true);
 
@@ -239,7 +239,7 @@ public class UIImplantLayer : UILayer
 
     void CheckPullUpButtonState()
     {
-        if (CheckRequireCurrency() && BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.openImplant.Count < 22 && !m_table.IsAnimation)
+        if (CheckRequireCurrency() && BlSingleton<GameSaveDataManager>.Instance.gnb_implant.openImplant.Count < 22 && !m_table.IsAnimation)
         {
             m_pullUpButton.SetButtonInteractable(true, true);
         }
@@ -273,16 +273,16 @@ public class UIImplantLayer : UILayer
         {
             int index = UnityEngine.Random.Range(0, 22);
 
-            if (!BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.openImplant.Contains(index))
+            if (!BlSingleton<GameSaveDataManager>.Instance.gnb_implant.openImplant.Contains(index))
             {
-                BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.bioChip -= m_requireBioChip;
-                BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.openList[index] = true;
-                BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.levelList[index] = 1;
+                BlSingleton<GameSaveDataManager>.Instance.gnb_implant.bioChip -= m_requireBioChip;
+                BlSingleton<GameSaveDataManager>.Instance.gnb_implant.openList[index] = true;
+                BlSingleton<GameSaveDataManager>.Instance.gnb_implant.levelList[index] = 1;
 
-                BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.openImplant.Add(index);
-                BlSingleton<StatisticsDataManager>.Instance.implantStatistics.SetAcquiredImplant(BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.openImplant.Count);
+                BlSingleton<GameSaveDataManager>.Instance.gnb_implant.openImplant.Add(index);
+                BlSingleton<StatisticsDataManager>.Instance.implantStatistics.SetAcquiredImplant(BlSingleton<GameSaveDataManager>.Instance.gnb_implant.openImplant.Count);
                 TZAnalyticsManager.LogPullUpNewImplant(index, m_requireBioChip);
-                GetData(BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.openCount);
+                GetData(BlSingleton<GameSaveDataManager>.Instance.gnb_implant.openCount);
 
                 m_table.UpdateCellList();
                 BlSingleton<GameSaveDataManager>.Instance.FileSave();

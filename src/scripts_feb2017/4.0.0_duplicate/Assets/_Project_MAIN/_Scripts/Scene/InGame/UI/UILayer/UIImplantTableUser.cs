@@ -32,7 +32,7 @@ public class UIImplantTableUser : MonoBehaviour, BlITableUser
     }
     public int NumberOfCellDataInTable(BlTable table)
     {
-        return BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.openImplant.Count;
+        return BlSingleton<GameSaveDataManager>.Instance.gnb_implant.openImplant.Count;
     }
     public void PreUpdateCellList()
     {
@@ -51,12 +51,12 @@ public class UIImplantTableUser : MonoBehaviour, BlITableUser
             cellData = cell.DataTransform;
         }
 
-        int openIndex = BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.openCount - index - 1;
-        int cellID = BlSingleton<GameSaveDataManager>.Instance.bririrel_implant.openImplant[openIndex];
+        int openIndex = BlSingleton<GameSaveDataManager>.Instance.gnb_implant.openCount - index - 1;
+        int cellID = BlSingleton<GameSaveDataManager>.Instance.gnb_implant.openImplant[openIndex];
 
         UIImplantCellData cellDataScript = cellData.GetComponent<UIImplantCellData>();
         cellDataScript.TableUser = this;
-        cellDataScript.SetImpalntID((BRIRIRELDataTableImplant.Category)cellID, openIndex, m_implantImageList.Images[cellID]);
+        cellDataScript.SetImpalntID((GNBDataTableImplant.Category)cellID, openIndex, m_implantImageList.Images[cellID]);
 
         return cellData;
     }
