@@ -89,9 +89,9 @@ public class SceneLoadingManager : MonoBehaviour
 		BlSingleton<TZAdvertiseManager>.Instance.Initialize ();
 		yield return null;
 
-		BlSingleton<GalsaLia>.Instance.Initialize ();
+		BlSingleton<AntiCheatManager>.Instance.Initialize ();
 		yield return null;
-		yield return StartCoroutine(BlSingleton<GalsaLia>.Instance.WarningPopupCheckCoroutine ());
+		yield return StartCoroutine(BlSingleton<AntiCheatManager>.Instance.WarningPopupCheckCoroutine ());
 	}
 
 	IEnumerator InitGameData1()

@@ -2,7 +2,7 @@ using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System.Collections.Generic;
 
-public static class GalsaLia_ArrayExtension
+public static class ObscuredArrayExtension
 {
     public static bool[] ToBoolArray( this ObscuredBool[] thisArray )
     {

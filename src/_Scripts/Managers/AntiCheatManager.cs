@@ -2,7 +2,7 @@ using CodeStage.AntiCheat.Detectors;
 using System.Collections;
 using UnityEngine;
 
-public class GalsaLia : BlSingleton<GalsaLia>
+public class AntiCheatManager : BlSingleton<AntiCheatManager>
 {
     UIPopupOneButton m_popup;
 
