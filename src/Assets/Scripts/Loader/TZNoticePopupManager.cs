@@ -152,6 +152,6 @@ public class TZNoticePopupManager
     public void OnItemShopButtonClicked()
     {
         BlSingleton<UILayerController>.Instance.GNBController.OnMarketClicked();
-        ((UIItemShopLayer)BlSingleton<UILayerController>.Instance.LayerArray[4]).SetForceOffsetPosition();
+        ((UIItemShopLayer)BlSingleton<UILayerController>.Instance.GetLayer(UILayerController.GNBLayer.ItemShop)).SetForceOffsetPosition();
     }
 }

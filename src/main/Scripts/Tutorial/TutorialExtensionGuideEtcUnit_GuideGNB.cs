@@ -94,9 +94,9 @@ public class TutorialExtensionGuideEtcUnit_GuideGNB_GoldMine : TutorialExtension
 	// OnLevelUpCompletePopupClicked
 	void OnLevelUpCompletePopupClicked()
 	{
-		if (BlSingleton<UILayerController>.Instance.LayerArray[2].gameObject.activeSelf)
+		if (BlSingleton<UILayerController>.Instance.GetLayer(UILayerController.GNBLayer.MineFactory).gameObject.activeSelf)
 		{
-			BlSingleton<UILayerController>.Instance.LayerArray[2].Close();
+			BlSingleton<UILayerController>.Instance.GetLayer(UILayerController.GNBLayer.MineFactory).Close();
 		}
 	}
 	
@@ -181,7 +181,7 @@ public class TutorialExtensionGuideEtcUnit_GuideGNB_ItemShop : TutorialExtension
 				GameObject GMBIconShop = GameObject.Find("GMB").transform.FindChild("IconShop").gameObject;
 				return GMBIconShop.transform.position.ToVector2().MoveY(TutorialExtensionGuideFingerController.SpriteSize().y*1f);
 			case 1:
-				UIItemShopLayer itemShopLayer = (UIItemShopLayer)(object)(BlSingleton<UILayerController>.Instance.LayerArray[4]);
+				UIItemShopLayer itemShopLayer = (UIItemShopLayer)BlSingleton<UILayerController>.Instance.GetLayer(UILayerController.GNBLayer.ItemShop);
 				upgradeButtonTM = itemShopLayer.GetButtonTransformAboutItemCell(ItemShopType.ResetSkills);
 				FingerPositionUpdate();
 				return upgradeButtonPos;
@@ -311,9 +311,9 @@ public class TutorialExtensionGuideEtcUnit_GuideGNB_Lab : TutorialExtensionGuide
 	// OnLevelUpCompletePopupClicked
 	void OnLevelUpCompletePopupClicked()
 	{
-		if (BlSingleton<UILayerController>.Instance.LayerArray[1].gameObject.activeSelf)
+		if (BlSingleton<UILayerController>.Instance.GetLayer(UILayerController.GNBLayer.Laboratory).gameObject.activeSelf)
 		{
-			BlSingleton<UILayerController>.Instance.LayerArray[1].Close();
+			BlSingleton<UILayerController>.Instance.GetLayer(UILayerController.GNBLayer.Laboratory).Close();
 		}
 	}
 	
@@ -437,9 +437,9 @@ public class TutorialExtensionGuideEtcUnit_GuideGNB_SURVIVORS : TutorialExtensio
 	// OnLevelUpCompletePopupClicked
 	void OnLevelUpCompletePopupClicked()
 	{
-		if (BlSingleton<UILayerController>.Instance.LayerArray[0].gameObject.activeSelf)
+		if (BlSingleton<UILayerController>.Instance.GetLayer(UILayerController.GNBLayer.Heroes).gameObject.activeSelf)
 		{
-			BlSingleton<UILayerController>.Instance.LayerArray[0].Close();
+			BlSingleton<UILayerController>.Instance.GetLayer(UILayerController.GNBLayer.Heroes).Close();
 		}
 	}
 	

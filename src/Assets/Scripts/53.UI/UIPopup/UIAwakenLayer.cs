@@ -383,7 +383,7 @@ public class UIAwakenLayer : UILayer
     {
         if (this.m_nextBiochipRecord == null)
             return;
-        string str = string.Format(BlSingleton<StringDataTable>.Instance.Get("imp066"), (object)this.m_nextBiochipRecord.minimumWaveIdentifier, (object)this.m_nextStageBiochip);
+        string str = string.Format(BlSingleton<StringDataTable>.Instance.Get("imp066"), this.m_nextBiochipRecord.minimumWaveIdentifier, this.m_nextStageBiochip);
         this.m_nextStageBiochipText.text = LanguageFontSizeDataTable.SetFontSize_Bold(FontSizeType.Small_B, str);
     }
 

@@ -324,7 +324,7 @@ public class GMBController : MonoBehaviour
 		if (m_bButtonInteraction == false)
 		{	return;	}
 
-		UIImplantLayer implantLayer = (UIImplantLayer)BlSingleton<UILayerController>.Instance.LayerArray[3];
+		UIImplantLayer implantLayer = (UIImplantLayer)BlSingleton<UILayerController>.Instance.GetLayer(UILayerController.GNBLayer.Implant);
 		if (implantLayer.IsAwakenLayerOpened == false)
 		{
 			ChangeExtraButtonImage(0);
