@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 5–7: waves, tap to shoot, coins; played from the start through the player's commands.
+// Waves, tap to shoot, coins; played from the start through the player's commands.
 public class BattleJobTests
 {
 	static GameSaveDataManager Save { get { return BlSingleton<GameSaveDataManager>.Instance; } }
@@ -23,7 +23,7 @@ public class BattleJobTests
 		BlSingleton<GNBDataManager>.Instance.ReLoadAllData();
 	}
 
-	// Job 5: the first wave's zombies come from the tier-1 row of the stage table; clearing it advances the wave, which the autosave writes.
+	// The first wave's zombies come from the tier-1 row of the stage table; clearing it advances the wave, which the autosave writes.
 	[Fact]
 	public void ClearingAWaveOfTableZombiesAdvancesTheWaveAndTheAutosaveKeepsIt()
 	{
@@ -38,7 +38,7 @@ public class BattleJobTests
 		Assert.True(Until(() => saved.InitializeWithMemoryStream(BlFileManager.LoadAsMemoryStream(Save.FilePath())) && saved.stage.currentWave >= 2, 250, false));
 	}
 
-	// Job 5: the boss wave warns; a boss not killed in 30 s flees to the tier's normal waves; the retry button brings it
+	// The boss wave warns; a boss not killed in 30 s flees to the tier's normal waves; the retry button brings it
 	// back; killing it plays the new-level transition into the next tier.
 	[Fact]
 	public void TheBossWarnsFleesAfterItsTimeComesBackOnRetryAndItsDeathOpensTheNextTier()
@@ -96,7 +96,7 @@ public class BattleJobTests
 		}
 	}
 
-	// Job 6: a tap makes Jason's machine gun fire: zombies lose health in steps of the damage computed from his table row, and damage numbers show it.
+	// A tap makes Jason's machine gun fire: zombies lose health in steps of the damage computed from his table row, and damage numbers show it.
 	[Fact]
 	public void ATapFiresJasonsMachineGunForTheComputedDamageWithDamageNumbers()
 	{
@@ -117,7 +117,7 @@ public class BattleJobTests
 		Assert.DoesNotContain("SpriteStringPanel", Program.Show());
 	}
 
-	// Job 6: a penetrating bullet goes on to the zombie behind in its line. Jason's table chances (critical, penetration) set to 0,
+	// A penetrating bullet goes on to the zombie behind in its line. Jason's table chances (critical, penetration) set to 0,
 	// a shot hits only the first; with the penetration buff of Ed's top skill level (100 %), the one behind loses the same damage.
 	[Fact]
 	public void WithThePenetrationBuffAShotAlsoHitsTheZombieBehind()
@@ -148,7 +148,7 @@ public class BattleJobTests
 		Assert.Equal(0, shot(1.5f)[1]); // (out of the bullet's line, ~45° off)
 	}
 
-	// Job 6: the other heroes fire on their own, each with the weapon the hero holds; Jason fires only on taps.
+	// The other heroes fire on their own, each with the weapon the hero holds; Jason fires only on taps.
 	[Fact]
 	public void HeroesOtherThanJasonAutoFireTheirOwnWeapons()
 	{
@@ -182,7 +182,7 @@ public class BattleJobTests
 		Assert.Equal(normal * (1 + percent / 100.0), WeaponNewController.GetDamageNormal(HeroScriptData.Identifier.Jason), 6);
 	}
 
-	// Job 7: killed zombies drop enzyme coins that fly to the HUD; when the first wave is cleared the saved enzyme and the
+	// Killed zombies drop enzyme coins that fly to the HUD; when the first wave is cleared the saved enzyme and the
 	// HUD counter hold the wave table's reward (60, split evenly over the wave's 8–12 zombies, rounded up).
 	[Fact]
 	public void KilledZombiesDropCoinsThatFlyToTheHudAndAddTheWaveReward()

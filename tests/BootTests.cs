@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1–3: the logo, the loading scene's boot, the login step and the awaken intro, up to the battle scene.
+// The logo, the loading scene's boot, the login step and the awaken intro, up to the battle scene.
 public class BootTests
 {
 	[Fact]

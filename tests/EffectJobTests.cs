@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 11: toast messages, the boss warning, the barricade's shake, the Christmas skin.
+// Toast messages, the boss warning, the barricade's shake, the Christmas skin.
 public class EffectJobTests
 {
 	static DynamicMessageController[] Toasts() { return UnityEngine.Object.FindObjectsOfType<DynamicMessageController>(); }

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.AndroidStandIns;
 using Xunit;
 
-// Jobs 20–25: trophies, settings, the cheat panel, the offline enzyme, notifications and the review prompt.
+// Trophies, settings, the cheat panel, the offline enzyme, notifications and the review prompt.
 public class MenuExtrasJobTests
 {
 	static GameSaveDataManager Save { get { return BlSingleton<GameSaveDataManager>.Instance; } }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 12–15: the bottom menu, hero upgrades, the lab, the gold mine.
+// The bottom menu, hero upgrades, the lab, the gold mine.
 public class MenuJobTests
 {
 	static UILayerController Layers { get { return BlSingleton<UILayerController>.Instance; } }

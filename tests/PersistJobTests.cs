@@ -4,7 +4,7 @@ using Parse;
 using UnityEngine;
 using Xunit;
 
-// Jobs 26–30: the local save, the cloud save, the server data, the clock check and the anti-cheat warning.
+// The local save, the cloud save, the server data, the clock check and the anti-cheat warning.
 public class PersistJobTests
 {
 	// A later start on the same data folder: the boot again, the guest login, into the battle scene.

@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Jobs 4 and 31–37: language reload, Facebook, deep links, ads, analytics, achievements, resources, sound.
+// Language reload, Facebook, deep links, ads, analytics, achievements, resources, sound.
 public class ServicesJobTests
 {
 	[Fact]

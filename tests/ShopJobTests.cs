@@ -4,7 +4,7 @@ using Soomla.Store;
 using UnityEngine;
 using Xunit;
 
-// Jobs 16–19: the item shop, the crystal packs, awaken and the implants, through the menu layers.
+// The item shop, the crystal packs, awaken and the implants, through the menu layers.
 public class ShopJobTests
 {
 	static GameSaveDataManager Save { get { return BlSingleton<GameSaveDataManager>.Instance; } }

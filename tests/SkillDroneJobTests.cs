@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 8 (hero skills) and 9 (reward drones), played through the battle scene.
+// Hero skills and reward drones, played through the battle scene.
 public class SkillDroneJobTests
 {
 	static GameSaveDataManager Save { get { return BlSingleton<GameSaveDataManager>.Instance; } }

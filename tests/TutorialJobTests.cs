@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 10: the battle tutorial of a new save, step by step, and the guides of the battle and the menus.
+// The battle tutorial of a new save, step by step, and the guides of the battle and the menus.
 public class TutorialJobTests
 {
 	static TutorialManager Tutorials { get { return BlSingleton<TutorialManager>.Instance; } }
