@@ -184,8 +184,9 @@ public class UIMineManager : BlSingletonNoneObject<UIMineManager>
 		else
 		{
 			// MAX
-			m_generateTotalGoldPerSecondNextLevel	= CurrencyHelper.GetExponentialCurrencyToTotal ( BlSingleton<GNBDataTableFactoryGold>.Instance.Get ( m_mineMaxLevel ).outputPerSecond , ( int )BlSingleton<GNBDataTableFactoryGold>.Instance.Get ( m_mineMaxLevel ).outputPerSecondExponent );
-			m_generateTotalGoldPerTapNextLevel		= CurrencyHelper.GetExponentialCurrencyToTotal ( BlSingleton<GNBDataTableFactoryGold>.Instance.Get ( m_mineMaxLevel ).outputPerTapping , ( int )BlSingleton<GNBDataTableFactoryGold>.Instance.Get ( m_mineMaxLevel ).outputPerTappingExponent );
+			GNBDataTableFactoryGoldRecord maxLevelData	= BlSingleton<GNBDataTableFactoryGold>.Instance.Get ( m_mineMaxLevel );
+			m_generateTotalGoldPerSecondNextLevel	= CurrencyHelper.GetExponentialCurrencyToTotal ( maxLevelData.outputPerSecond , ( int )maxLevelData.outputPerSecondExponent );
+			m_generateTotalGoldPerTapNextLevel		= CurrencyHelper.GetExponentialCurrencyToTotal ( maxLevelData.outputPerTapping , ( int )maxLevelData.outputPerTappingExponent );
 
 			m_generateTotalGoldPerSecondNextLevel	+= m_generateTotalGoldPerSecondNextLevel * bonus;
 			
