@@ -176,7 +176,6 @@ public class GameSaveDataHeroRecord : BlMemoryStreamHandler, GameSaveDataManager
 	public static void ReadArrayToParse(GameSaveDataHeroRecord[] array, Parse.ParseObject parseObject, BlMemoryStream memoryStream)
 	{
 		// get Parse data
-		int parse_heroDataVersion = GameSaveDataHelper.GetParseData<int>(parseObject, "heroDataVersion", latestVersion);
 		IList<bool> parse_skillRemainingInfoReady = GameSaveDataHelper.GetParseData<IList<bool>>(parseObject, "skillRemainingReady", null);
 		IList<float> parse_skillRemainingCoolTime = GameSaveDataHelper.GetParseData<IList<float>>(parseObject, "skillRemainingCoolTime", null);
 		IList<float> parse_skillRemainingPlayTime = GameSaveDataHelper.GetParseData<IList<float>>(parseObject, "skillRemainingPlayTime", null);
