@@ -57,7 +57,7 @@ public class BlEncryptionAES
 			bStr[i] = ((byte)( bStr[i] ^ key ));
 		}
 		
-		return Encoding.UTF8.GetString(bStr);
+		return Encoding.GetEncoding(28591).GetString(bStr);
 	}
 	
 	
