@@ -16,7 +16,7 @@ public class UIDynamicCurrencyController : MonoBehaviour
             UIDynamicCurrency currency = m_crystalPoolManager.GetObject();
             currency.gameObject.SetActive( true );
 
-            currency.SetDynamicCurrency( 0, m_targetTM.transform.position, startPosition, firstRange, secondRange );
+            currency.SetDynamicCurrency( amount, m_targetTM.transform.position, startPosition, firstRange, secondRange );
 
             if( IsRotate )
                 currency.RandomRotate();
