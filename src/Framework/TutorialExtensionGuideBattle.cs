@@ -124,13 +124,13 @@ public class TutorialExtensionGuideBattle : BlSingleton<TutorialExtensionGuideBa
 			return;
 		}
 		
-		if(!guiComponentMoved) {
-			GUIComponent_Hide();
-		}
-	
 		if(resetOnUpdate) {
 			Reset();
 			resetOnUpdate = false;
+		}
+	
+		if(!guiComponentMoved) {
+			GUIComponent_Hide();
 		}
 		
 		// Physics initialize
