@@ -29,7 +29,7 @@ public class BackgroundBarricadeController : BlMonoBehaviourObject
             subPartGameObject.transform.localPosition = BlVector2Helper.Create ( 0.0f, - 2.4f );
             subPartSpriteRenderer.sortingLayerName = "Background Barricade";
             subPartSpriteRenderer.sprite = spriteArray [ i ];
-            subPartGameObject.transform.SetParent ( gameObject.transform );
+            subPartGameObject.transform.SetParent ( gameObject.transform, false );
             
             subPartControllerList.Add ( subPartController );
 
