@@ -242,7 +242,7 @@ public static class BlStringExtension
 								return new string(charArray);
 				}
 				
-				public static string Remove(this string thisString, char characterToRemove)
+				public static string RemoveCharacter(this string thisString, char characterToRemove)
 				{
 								List<char> charList = thisString.ToCharList();
 								
